@@ -1,0 +1,11 @@
+using SakashoAPI;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Empty component with no behavior.
+/// </summary>
+public class BattleQuestDebugMenuCtrl : MonoBehaviour
+{
+
+}

@@ -1,0 +1,8 @@
+// キャラクタリソース種別
+public enum CharacterResourceType
+{
+    /** ポーズ */
+    POSE    = 0, 
+    /** アイコン */
+    ICON,
+};

@@ -1,0 +1,5 @@
+/// <summary>
+/// Empty placeholder type for message metadata.
+/// </summary>
+public class PhotonMessageInfo {
+}

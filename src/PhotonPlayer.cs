@@ -1,0 +1,5 @@
+/// <summary>
+/// Empty placeholder type for a network player.
+/// </summary>
+public class PhotonPlayer {
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using UnityEngine.UI;
+using SakashoLibrary.Web;
+
+
+/// <summary>
+/// Empty component; it has no fields or behaviour.
+/// </summary>
+public class SendPresentDebugCtrl : MonoBehaviour 
+{
+}

@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Stored list asset for mission type rows.
+/// </summary>
+public class battle_quest_mission_mast_VOs : ScriptableObject
+{
+	/// <summary>
+	/// Starts empty rather than null.
+	/// </summary>
+	public List<battle_quest_mission_mast_VO> elements = new List<battle_quest_mission_mast_VO>();
+}
