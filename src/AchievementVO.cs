@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using SERVER.API;
-using SERVER;
 
 public class AchievementVO
 {

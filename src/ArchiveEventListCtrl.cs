@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using XD;
 
 /// <summary>
 /// Event list. Each event banner is loaded one at a time from the local cache or the asset server,

@@ -1,4 +1,3 @@
-using SaDef;
 
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using SQ;
 using UnityEngine;
 
 /// <summary>

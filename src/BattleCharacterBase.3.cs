@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Message;
 using MASTER_TABLE = Message.motion_anim_mast_Proxy;
 
 public partial class BattleCharacterBase : MonoBehaviour

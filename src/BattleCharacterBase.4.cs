@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Magi.Event;
 
 #if UNITY_EDITOR
 using UnityEditor;

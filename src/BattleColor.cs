@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using RapidXml;
 using Random = UnityEngine.Random;
-using DrateRo;
 
 /// <summary>
 /// 個々の色指定箇所の振る舞い

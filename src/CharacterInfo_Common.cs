@@ -1,8 +1,5 @@
 using UnityEngine;
-using DataDefine;
 using ExtensionMethods;
-using StarMessageDefine;
-using DataController;
 
 /// <summary>
 /// Shared state for the character screen's step machine, read and written by the screen's states;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using RENRELOR;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using JalbeBex;

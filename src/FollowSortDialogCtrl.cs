@@ -3,8 +3,6 @@ using UnityEngine.UI;
 using System;
 using System.Collections.Generic;
 using SakashoAPI;
-using Keicho_Common;
-using SakashoAPI.GAME;
 
 /// <summary>
 /// The dialog edits a private copy of the sort settings. The copy reaches m_SQ_FollowCtrl only

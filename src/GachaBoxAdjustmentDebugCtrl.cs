@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using SakashoLibrary.Web;
 
 /// <summary>
 /// Debug panel for a box gacha; it only hides itself here and reports whether it is visible.

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
-using SeasideResort;
 
 /// <summary>
 /// Client-side account service. Each request has its own static BaseProxy, and every callback,

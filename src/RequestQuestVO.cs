@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using SakashoLibrary.Datamaster;
 
 /// <summary>
 /// Holds one request mission as the server reports it. The master row is attached later by

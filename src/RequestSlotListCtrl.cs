@@ -2,9 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Ionic.Zip;
-using ValraLix.Net.API;
-using ValraLix.Net;
-using ValraLix;
 
 /// <summary>
 /// Lists the request slots as a staged build driven from Update: NONE, then START after MakeRq,

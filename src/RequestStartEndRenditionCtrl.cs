@@ -1,9 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using ValraLix.Net.API;
-using ValraLix.Net;
-using ValraLix;
 /// <summary>
 /// リクエスト実行画面演出制御
 /// </summary>

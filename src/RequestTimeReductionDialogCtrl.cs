@@ -1,8 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using ValraLix;
-using ValraLix.Net.API;
-using ValraLix.UI;
 
 
 

@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using ValraLix;
-using ValraLix.Net.API;
 
 /// <summary>
 /// One selectable request type entry; clicking it passes its type id to the stored callback.

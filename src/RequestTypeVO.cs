@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using SakashoLibrary.Datamaster;
 
 /// <summary>
 /// Holds one request type and its missions. The master row starts as an empty object rather than

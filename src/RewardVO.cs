@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using ExtensionMethods;
-using SakashoLibrary.Datamaster;
 
 // アクセサリー
 public class AccessoryRewardVO : RewardBase

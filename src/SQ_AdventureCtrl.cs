@@ -1,5 +1,4 @@
 using UnityEngine;
-using SQ;
 
 /// <summary>
 /// Drives one story scene as a per-frame state machine. Run or StartAdv start it, and Update

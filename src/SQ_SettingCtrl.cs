@@ -1,9 +1,6 @@
 using UnityEngine;
-using Sakasho;
 using JalbeBex;
-using TemplatePacks;
 using UnityEngine.UI;
-using JalbeBex.LocalNotificationCS;
 using System.Collections.Generic;
 
 /// <summary>

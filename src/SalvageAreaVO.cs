@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using SakashoLibrary.Datamaster;
 
 /// <summary>
 /// Holds one salvage area and the salvage quests in it.

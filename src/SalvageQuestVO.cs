@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using SakashoLibrary.Datamaster;
 
 /// <summary>
 /// Holds one salvage quest. drop_reward keeps the raw server dictionaries rather than RewardBase

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Mast;
 
 /// <summary>
 /// Every list starts empty rather than null, so screens can loop over a reply that left them out.

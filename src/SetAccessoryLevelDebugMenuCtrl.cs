@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using SakashoLibrary.Web;
 
 /// <summary>
 /// Shows which accessory is being leveled; the level and uqid are only stored here.

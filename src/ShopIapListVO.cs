@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Mast;
 
 /// <summary>
 /// In-app purchase offers left after sold-out ones are dropped, in display order.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Mast;
 
 /// <summary>
 /// Shop goods of one ShopItemType. Goods without a shop master entry are never listed.

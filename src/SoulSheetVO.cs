@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Mast;
 
 /// <summary>
 /// One soul sheet of a character, with its unlock costs, completion reward and per-soul unlock

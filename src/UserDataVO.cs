@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Mast;
 
 /// <summary>
 /// Player profile. The constructor sets empty or zero values, an empty tutorial_progress map and

@@ -1,4 +1,3 @@
-using ExcelData;
 using System;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using ExcelData;
 using System.Collections.Generic;
 using UnityEngine;
 

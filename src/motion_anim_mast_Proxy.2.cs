@@ -1,4 +1,3 @@
-using XD;
 using System.Collections.Generic;
 
 /// <summary>

@@ -1,4 +1,3 @@
-using XD;
 
 /// <summary>
 /// Static holder for the movement table; the data and the ready flag are set together in the load

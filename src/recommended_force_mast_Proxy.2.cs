@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using XD;
 
 public class recommended_force_mast_Proxy
 {

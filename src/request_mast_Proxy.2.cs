@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using XD;
 
 /// <summary>
 /// Keeps the table on a singleton that the load callback creates; the static property below reads

@@ -1,4 +1,3 @@
-using XD;
 
 /// <summary>
 /// Singleton-backed holder for request types, the same pattern as request_mast_Proxy.

@@ -1,4 +1,3 @@
-using XD;
 
 /// <summary>
 /// Static holder for the resident resource table, ready once the load callback has run.

@@ -1,4 +1,3 @@
-using XD;
 
 /// <summary>
 /// Static holder for the rotation table; Get_rot_VOs returns null before loading.

@@ -1,4 +1,3 @@
-using XD;
 
 /// <summary>
 /// Static holder for the sound effect table, keyed by chara_id.

@@ -1,4 +1,3 @@
-using XD;
 
 /// <summary>
 /// Gift menu table; every accessor needs the singleton that the load callback creates.

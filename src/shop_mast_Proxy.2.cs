@@ -1,4 +1,3 @@
-using XD;
 
 /// <summary>
 /// Static holder for the shop goods table.

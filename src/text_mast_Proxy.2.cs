@@ -1,5 +1,4 @@
 using System;
-using XD;
 
 public class text_mast_Proxy
 {

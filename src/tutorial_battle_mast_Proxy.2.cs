@@ -1,4 +1,3 @@
-using XD;
 
 public class tutorial_battle_mast_Proxy
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using XD;
 
 public class tutorial_outgame_mast_Proxy
 {

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Network;
-using BattleParamMapping;
 
 namespace BattleDefine
 {

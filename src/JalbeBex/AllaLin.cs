@@ -2,7 +2,6 @@ using System;
 using ExitGames.Client.Photon;
 using LitJson;
 using UnityEngine;
-using XDTenkaSDW;
 using System.Collections.Generic;
 
 namespace JalbeBex

@@ -1,21 +1,19 @@
 namespace ExitGames.Client.Photon {
-    /// <summary>
-    /// Serialize writes nothing and leaves the offset as it is; Deserialize always gives 0 and
-    /// reads no bytes.
-    /// </summary>
     public class Protocol {
         public static void Serialize(short value, byte[] target, ref int targetOffset) {
+            target[targetOffset++] = (byte)(value >> 8); target[targetOffset++] = (byte)value;
         }
 
         public static void Serialize(int value, byte[] target, ref int targetOffset) {
+            for (int s = 24; s >= 0; s -= 8) target[targetOffset++] = (byte)(value >> s);
         }
 
         public static void Deserialize(out short value, byte[] source, ref int offset) {
-            value = 0;
+            value = (short)(source[offset++] << 8 | source[offset++]);
         }
 
         public static void Deserialize(out int value, byte[] source, ref int offset) {
-            value = 0;
+            value = 0; for (int i = 0; i < 4; i++) value = value << 8 | source[offset++];
         }
     }
 }

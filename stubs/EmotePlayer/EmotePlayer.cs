@@ -1,0 +1,73 @@
+// Stand-in for the E-mote player plug-in (draws and animates a character from a PSB motion file).
+// Nothing is drawn and the PSB is not read, so no timeline labels are known and a timeline holds no
+// frames: one that is played reports playing until the next frame, then ends. Settings are kept.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class EmotePlayer : MonoBehaviour
+{
+	public struct TimelineInfo
+	{
+		public string label;
+	}
+
+	public float speed = 1f;
+	public Color mainColor = Color.white;
+	public float bustScale = 1f;
+	public bool stepUpdate;
+	public int texWidth;
+	public int texHeight;
+	public float meshDivisionRatio = 1f;
+	public Vector2 coord;
+	public float scale = 1f;
+
+	private TextAsset m_Data;
+	private readonly List<string> m_Playing = new List<string>();
+	private int m_PlayedFrame;
+
+	public bool animating { get { return m_Playing.Count > 0; } }
+	public string[] mainTimelineLabels { get { return new string[0]; } }
+	public string[] diffTimelineLabels { get { return new string[0]; } }
+
+	public void LoadData(TextAsset psb, TextAsset option)
+	{
+		UnloadData();
+		m_Data = psb;
+	}
+
+	public void UnloadData()
+	{
+		m_Data = null;
+		m_Playing.Clear();
+	}
+
+	public void PlayTimeline(string label, int flags)
+	{
+		if (m_Data == null) return;
+		if (!m_Playing.Contains(label)) m_Playing.Add(label);
+		m_PlayedFrame = Time.frameCount;
+	}
+
+	public bool IsTimelinePlaying(string label) { return m_Playing.Contains(label); }
+
+	public bool IsLoopTimeline(string label) { return false; }
+
+	public TimelineInfo[] GetPlayingTimelineInfoList()
+	{
+		var infos = new TimelineInfo[m_Playing.Count];
+		for (int i = 0; i < infos.Length; i++) infos[i].label = m_Playing[i];
+		return infos;
+	}
+
+	/// <summary>Stops every timeline at once.</summary>
+	public void Pass() { m_Playing.Clear(); }
+
+	public void SetVariable(string label, float value, float frameCount, float easing) { }
+
+	public void SetOuterForce(string label, float x, float y, float duration, float scale) { }
+
+	private void Update()
+	{
+		if (Time.frameCount > m_PlayedFrame) m_Playing.Clear();
+	}
+}

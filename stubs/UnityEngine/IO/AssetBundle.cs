@@ -1,0 +1,172 @@
+// Stand-in for the Unity engine: AssetBundle. A bundle is a plain zip archive whose entries are asset files in the formats
+// of AssetFiles.cs; an asset is found by entry path, or by name with or without folder and extension, case-insensitive.
+// The bundle's name is the archive comment when there is one, else the file name. Example: (cd dir && zip -r ../ui.bundle .)
+//   ui.bundle
+//     assets/ui/dialog.prefab      LoadAsset<GameObject>("dialog") or LoadAsset("assets/ui/dialog.prefab")
+//     assets/ui/title.png          LoadAsset<Sprite>("title") / LoadAsset<Texture2D>("Title.png")
+//     assets/data/text_mast.json   LoadAsset<TextAsset>("text_mast") or LoadAsset<text_mast_VOs>("text_mast")
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Security.Cryptography;
+
+namespace UnityEngine
+{
+    public class AssetBundleCreateRequest : AsyncOperation
+    {
+        internal AssetBundle bundle;
+        public AssetBundle assetBundle => bundle;
+    }
+
+    public class AssetBundleRequest : ResourceRequest
+    {
+        internal Object[] all = Array.Empty<Object>();
+        public Object[] allAssets => all;
+    }
+
+    public class AssetBundle : Object
+    {
+        static readonly List<AssetBundle> loadedBundles = new List<AssetBundle>();
+        readonly Dictionary<string, byte[]> entries = new Dictionary<string, byte[]>(StringComparer.OrdinalIgnoreCase);
+        readonly Dictionary<(string, Type), Object> assets = new Dictionary<(string, Type), Object>();
+        string identity;
+        bool loaded;
+
+        AssetBundle() { }
+        static AssetBundle() { EngineHost.Resetting += () => UnloadAllAssetBundles(false); }
+
+        public bool isStreamedSceneAssetBundle => false;
+
+        public static AssetBundle LoadFromFile(string path) => LoadFromFile(path, 0, 0);
+        public static AssetBundle LoadFromFile(string path, uint crc) => LoadFromFile(path, crc, 0);
+        public static AssetBundle LoadFromFile(string path, uint crc, ulong offset)
+        {
+            if (!File.Exists(path)) { Debug.LogError("Unable to open archive file: " + path); return null; }
+            byte[] b = File.ReadAllBytes(path);
+            return Open(offset == 0 ? b : b.Skip((int)offset).ToArray(), Path.GetFileName(path), path);
+        }
+
+        public static AssetBundle LoadFromMemory(byte[] binary) => LoadFromMemory(binary, 0);
+        public static AssetBundle LoadFromMemory(byte[] binary, uint crc) => Open(binary, "", "memory");
+
+        public static AssetBundleCreateRequest LoadFromFileAsync(string path) => LoadFromFileAsync(path, 0, 0);
+        public static AssetBundleCreateRequest LoadFromFileAsync(string path, uint crc) => LoadFromFileAsync(path, crc, 0);
+        public static AssetBundleCreateRequest LoadFromFileAsync(string path, uint crc, ulong offset) => Created(LoadFromFile(path, crc, offset));
+        public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary) => Created(LoadFromMemory(binary));
+        public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary, uint crc) => Created(LoadFromMemory(binary, crc));
+
+        static AssetBundleCreateRequest Created(AssetBundle b)
+        {
+            var r = new AssetBundleCreateRequest { bundle = b };
+            EngineHost.CompleteNextFrame(r);
+            return r;
+        }
+
+        /// <summary>Reads the archive; null (and an error log) when it is not a zip or the same bundle is already loaded.</summary>
+        internal static AssetBundle Open(byte[] data, string fileName, string where)
+        {
+            if (data == null) throw new ArgumentNullException("binary");
+            var b = new AssetBundle();
+            try
+            {
+                using var zip = new ZipArchive(new MemoryStream(data), ZipArchiveMode.Read);
+                foreach (var e in zip.Entries.Where(e => e.Name.Length > 0))
+                {
+                    using var s = e.Open();
+                    var ms = new MemoryStream();
+                    s.CopyTo(ms);
+                    b.entries[e.FullName.Replace('\\', '/')] = ms.ToArray();
+                }
+                b.name = string.IsNullOrEmpty(zip.Comment) ? fileName : zip.Comment;
+            }
+            catch (InvalidDataException) { Debug.LogError("Unable to read header from archive file: " + where); return null; }
+            b.identity = Convert.ToHexString(SHA1.HashData(data));
+            if (loadedBundles.Any(x => x.identity == b.identity))
+            {
+                Debug.LogError("The AssetBundle '" + where + "' can't be loaded because another AssetBundle with the same files is already loaded.");
+                return null;
+            }
+            b.loaded = true;
+            loadedBundles.Add(b);
+            return b;
+        }
+
+        public static IEnumerable<AssetBundle> GetAllLoadedAssetBundles() => loadedBundles.ToArray();
+
+        public static void UnloadAllAssetBundles(bool unloadAllObjects)
+        {
+            foreach (var b in loadedBundles.ToArray()) b.Unload(unloadAllObjects);
+        }
+
+        public string[] GetAllAssetNames() => entries.Keys.Select(k => k.ToLowerInvariant()).OrderBy(k => k, StringComparer.Ordinal).ToArray();
+        public bool Contains(string name) => Match(name).Any();
+
+        IEnumerable<string> Match(string name)
+        {
+            if (string.IsNullOrEmpty(name)) return Enumerable.Empty<string>();
+            name = name.Replace('\\', '/');
+            if (entries.ContainsKey(name)) return new[] { entries.Keys.First(k => string.Equals(k, name, StringComparison.OrdinalIgnoreCase)) };
+            bool Eq(string a) => string.Equals(a, name, StringComparison.OrdinalIgnoreCase);
+            return entries.Keys.Where(k => Eq(Path.ChangeExtension(k, null)) || Eq(Path.GetFileName(k)) || Eq(Path.GetFileNameWithoutExtension(k)))
+                .OrderBy(k => k, StringComparer.Ordinal);
+        }
+
+        Object Asset(string entry, Type type)
+        {
+            if (assets.TryGetValue((entry, type), out Object o) && o != null) return o;
+            o = AssetFiles.Make(Path.GetFileNameWithoutExtension(entry), Path.GetExtension(entry), entries[entry], type);
+            if (o != null) assets[(entry, type)] = o;
+            return o;
+        }
+
+        void CheckLoaded() { if (!loaded) throw new InvalidOperationException("This AssetBundle has been unloaded."); }
+
+        public Object LoadAsset(string name) => LoadAsset(name, typeof(Object));
+        public T LoadAsset<T>(string name) where T : Object => LoadAsset(name, typeof(T)) as T;
+        public Object LoadAsset(string name, Type type)
+        {
+            if (name == null) throw new NullReferenceException("The input asset name cannot be null.");
+            if (type == null) throw new NullReferenceException("The input type cannot be null.");
+            CheckLoaded();
+            return Match(name).Select(e => Asset(e, type)).FirstOrDefault(o => o != null);
+        }
+
+        public Object[] LoadAllAssets() => LoadAllAssets(typeof(Object));
+        public T[] LoadAllAssets<T>() where T : Object => LoadAllAssets(typeof(T)).Cast<T>().ToArray();
+        public Object[] LoadAllAssets(Type type)
+        {
+            CheckLoaded();
+            return entries.Keys.OrderBy(k => k, StringComparer.Ordinal).Select(e => Asset(e, type)).Where(o => o != null).ToArray();
+        }
+
+        public Object[] LoadAssetWithSubAssets(string name) => LoadAssetWithSubAssets(name, typeof(Object));
+        public Object[] LoadAssetWithSubAssets(string name, Type type) { var o = LoadAsset(name, type); return o != null ? new[] { o } : new Object[0]; }
+
+        public AssetBundleRequest LoadAssetAsync(string name) => LoadAssetAsync(name, typeof(Object));
+        public AssetBundleRequest LoadAssetAsync<T>(string name) => LoadAssetAsync(name, typeof(T));
+        public AssetBundleRequest LoadAssetAsync(string name, Type type) => Requested(LoadAsset(name, type) is Object o && o != null ? new[] { o } : new Object[0]);
+        public AssetBundleRequest LoadAllAssetsAsync() => LoadAllAssetsAsync(typeof(Object));
+        public AssetBundleRequest LoadAllAssetsAsync<T>() => LoadAllAssetsAsync(typeof(T));
+        public AssetBundleRequest LoadAllAssetsAsync(Type type) => Requested(LoadAllAssets(type));
+
+        static AssetBundleRequest Requested(Object[] found)
+        {
+            var r = new AssetBundleRequest { all = found, loaded = found.FirstOrDefault() };
+            EngineHost.CompleteNextFrame(r);
+            return r;
+        }
+
+        /// <summary>Frees the bundle; with unloadAllLoadedObjects the assets made from it are destroyed too.</summary>
+        public void Unload(bool unloadAllLoadedObjects)
+        {
+            if (!loaded) return;
+            loaded = false;
+            loadedBundles.Remove(this);
+            if (unloadAllLoadedObjects) foreach (var o in assets.Values) if (o != null) DestroyImmediate(o, true);
+            assets.Clear();
+            entries.Clear();
+        }
+    }
+}

@@ -1,0 +1,126 @@
+// Stand-in for the Unity engine: Animator and AnimatorStateInfo. No controller graph is evaluated (the controller
+// assets are absent): Play/CrossFade set the current state, whose normalized time moves with Time (one second per
+// loop, scaled by speed); parameters and triggers are held so a Get returns what a Set put.
+using System.Collections.Generic;
+using System.Text;
+
+namespace UnityEngine
+{
+    public enum AnimatorUpdateMode { Normal = 0, AnimatePhysics = 1, UnscaledTime = 2 }
+    public struct AnimatorStateInfo
+    {
+        internal int m_Full, m_Short, m_Tag;
+        internal float m_Normalized, m_Length, m_Speed;
+        public int fullPathHash => m_Full;
+        public int shortNameHash => m_Short;
+        public int tagHash => m_Tag;
+        public float normalizedTime => m_Normalized;
+        public float length => m_Length;
+        public float speed => m_Speed;
+        public float speedMultiplier => 1f;
+        public bool loop => false;
+        public bool IsName(string name) { int h = Animator.StringToHash(name); return h == m_Full || h == m_Short; }
+        public bool IsTag(string tag) => Animator.StringToHash(tag) == m_Tag;
+    }
+
+    public class Animator : Behaviour
+    {
+        const float StateLength = 1f;
+        readonly Dictionary<int, object> m_Params = new Dictionary<int, object>();
+        int m_Full, m_Short;
+        float m_Progress, m_Last = -1f, m_Speed = 1f;
+
+        public AnimatorUpdateMode updateMode { get; set; }
+        public bool applyRootMotion { get; set; }
+        public bool keepAnimatorControllerStateOnDisable { get; set; }
+        public bool isInitialized => true;
+        public int layerCount => 1;
+        public float speed { get { Advance(); return m_Speed; } set { Advance(); m_Speed = value; } }
+
+        float Now => updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledTime : Time.time;
+
+        // Folds the time passed since the last look into the current state's progress.
+        void Advance()
+        {
+            float now = Now;
+            if (m_Last >= 0f && now > m_Last && isActiveAndEnabled) m_Progress += (now - m_Last) * m_Speed;
+            m_Last = now;
+        }
+
+        public static int StringToHash(string name)
+        {
+            uint crc = 0xFFFFFFFFu;
+            foreach (byte b in Encoding.UTF8.GetBytes(name ?? ""))
+            {
+                crc ^= b;
+                for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? 0xEDB88320u ^ (crc >> 1) : crc >> 1;
+            }
+            return (int)~crc;
+        }
+
+        public void Play(string stateName) => Play(stateName, -1, float.NegativeInfinity);
+        public void Play(string stateName, int layer) => Play(stateName, layer, float.NegativeInfinity);
+        public void Play(string stateName, int layer, float normalizedTime)
+        {
+            Advance();
+            int full = StringToHash(stateName.Contains(".") ? stateName : "Base Layer." + stateName);
+            int shortHash = StringToHash(stateName.Substring(stateName.LastIndexOf('.') + 1));
+            Enter(full, shortHash, normalizedTime);
+        }
+        public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity) { Advance(); Enter(stateNameHash, stateNameHash, normalizedTime); }
+        void Enter(int full, int shortHash, float normalizedTime)
+        {
+            bool same = full == m_Full;
+            m_Full = full; m_Short = shortHash;
+            if (!float.IsNegativeInfinity(normalizedTime)) m_Progress = normalizedTime * StateLength;
+            else if (!same) m_Progress = 0f;
+        }
+        public void PlayInFixedTime(string stateName, int layer = -1, float fixedTime = float.NegativeInfinity) => Play(stateName, layer, float.IsNegativeInfinity(fixedTime) ? fixedTime : fixedTime / StateLength);
+        public void CrossFade(string stateName, float normalizedTransitionDuration) => Play(stateName, -1, 0f);
+        public void CrossFade(string stateName, float normalizedTransitionDuration, int layer) => Play(stateName, layer, 0f);
+        public void CrossFade(string stateName, float normalizedTransitionDuration, int layer, float normalizedTimeOffset) => Play(stateName, layer, normalizedTimeOffset);
+        public void CrossFadeInFixedTime(string stateName, float fixedTransitionDuration) => Play(stateName, -1, 0f);
+
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+        {
+            Advance();
+            if (m_Full == 0) return default;
+            return new AnimatorStateInfo { m_Full = m_Full, m_Short = m_Short, m_Normalized = m_Progress / StateLength, m_Length = StateLength, m_Speed = m_Speed };
+        }
+        public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) => default;
+        public bool IsInTransition(int layerIndex) => false;
+        public bool HasState(int layerIndex, int stateID) => stateID == m_Full || stateID == m_Short;
+        public float GetLayerWeight(int layerIndex) => layerIndex == 0 ? 1f : 0f;
+        public void SetLayerWeight(int layerIndex, float weight) { }
+        public string GetLayerName(int layerIndex) => layerIndex == 0 ? "Base Layer" : null;
+        public int GetLayerIndex(string layerName) => layerName == "Base Layer" ? 0 : -1;
+
+        /// <summary>Steps the current state by deltaTime seconds (scaled by speed), as a manual update does.</summary>
+        public void Update(float deltaTime) { Advance(); m_Progress += deltaTime * m_Speed; }
+        public void Rebind() { m_Full = m_Short = 0; m_Progress = 0f; m_Params.Clear(); }
+        public double GetTime() { Advance(); return m_Progress; }
+        public void SetTime(double time) { Advance(); m_Progress = (float)time; }
+        public float playbackTime { get; set; } = -1f;
+        public void StartPlayback() { }
+        public void StopPlayback() { }
+
+        T Get<T>(int id) => m_Params.TryGetValue(id, out var v) && v is T t ? t : default;
+        public void SetTrigger(string name) => m_Params[StringToHash(name)] = true;
+        public void SetTrigger(int id) => m_Params[id] = true;
+        public void ResetTrigger(string name) => m_Params[StringToHash(name)] = false;
+        public void ResetTrigger(int id) => m_Params[id] = false;
+        public void SetBool(string name, bool value) => m_Params[StringToHash(name)] = value;
+        public void SetBool(int id, bool value) => m_Params[id] = value;
+        public bool GetBool(string name) => Get<bool>(StringToHash(name));
+        public bool GetBool(int id) => Get<bool>(id);
+        public void SetInteger(string name, int value) => m_Params[StringToHash(name)] = value;
+        public void SetInteger(int id, int value) => m_Params[id] = value;
+        public int GetInteger(string name) => Get<int>(StringToHash(name));
+        public int GetInteger(int id) => Get<int>(id);
+        public void SetFloat(string name, float value) => m_Params[StringToHash(name)] = value;
+        public void SetFloat(int id, float value) => m_Params[id] = value;
+        public void SetFloat(string name, float value, float dampTime, float deltaTime) => SetFloat(name, value);
+        public float GetFloat(string name) => Get<float>(StringToHash(name));
+        public float GetFloat(int id) => Get<float>(id);
+    }
+}
