@@ -1,7 +1,6 @@
 // Stand-in for CRI ADX2 (CRI Atom for Unity: CriAtom, CriAtomCueSheet, CriAtomEx, CriAtomExAcb,
 // CriAtomExPlayer, CriAtomExPlayback, CriAtomExCategory, CriAtomSource): nothing is heard. An acb is
-// loaded from its file; its cue names and lengths are read from the file's @UTF cue tables when it has
-// them, else every cue name plays DefaultCueLength. A started cue reports playing for its length in
+// loaded when its file exists (its contents are not read) and every cue name in it plays DefaultCueLength. A started cue reports playing for its length in
 // stand-in time (CriStandInClock), then stops; category volumes are only kept.
 using System;
 using System.Collections.Generic;
@@ -47,7 +46,7 @@ public class CriAtomExAcb : IDisposable
 	public static CriAtomExAcb LoadAcbFile(CriFsBinder binder, string acbPath, string awbPath)
 	{
 		if (!File.Exists(acbPath)) { CriWareErrorHandler.Report("ACB file not found: " + acbPath); return null; }
-		return new CriAtomExAcb(CriUtfTable.ReadCues(File.ReadAllBytes(acbPath)));
+		return new CriAtomExAcb(null);
 	}
 
 	public bool Exists(string cueName)
@@ -268,93 +267,5 @@ public class CriAtomSource : MonoBehaviour
 	void OnDestroy()
 	{
 		if (exPlayer != null) exPlayer.Dispose();
-	}
-}
-
-// Reader of CRI's @UTF tables (big-endian), enough to take the cue names, ids, user data and lengths
-// from an acb's CueNameTable and CueTable.
-internal static class CriUtfTable
-{
-	internal static Dictionary<string, CriAtomEx.CueInfo> ReadCues(byte[] acb)
-	{
-		try
-		{
-			List<Dictionary<string, object>> header = Read(acb, 0);
-			var cueTable = Read((byte[])header[0]["CueTable"], 0);
-			var cues = new Dictionary<string, CriAtomEx.CueInfo>();
-			foreach (Dictionary<string, object> row in Read((byte[])header[0]["CueNameTable"], 0))
-			{
-				Dictionary<string, object> cue = cueTable[Convert.ToInt32(row["CueIndex"])];
-				long length = Convert.ToInt64(cue["Length"]);
-				cues[(string)row["CueName"]] = new CriAtomEx.CueInfo {
-					id = Convert.ToInt32(cue["CueId"]), name = (string)row["CueName"],
-					userData = cue.ContainsKey("UserData") ? (string)cue["UserData"] : "", length = length == 0xFFFFFFFF ? -1 : length };
-			}
-			return cues;
-		}
-		catch (Exception e) when (e is IndexOutOfRangeException || e is ArgumentException || e is KeyNotFoundException || e is InvalidCastException || e is InvalidDataException || e is OverflowException)
-		{
-			return null;
-		}
-	}
-
-	static List<Dictionary<string, object>> Read(byte[] b, int at)
-	{
-		if (Encoding.ASCII.GetString(b, at, 4) != "@UTF") throw new InvalidDataException("not an @UTF table");
-		int bas = at + 8;
-		int rowsAt = bas + U16(b, at + 10), stringsAt = bas + (int)U32(b, at + 12), dataAt = bas + (int)U32(b, at + 16);
-		int columns = U16(b, at + 24), rowCount = (int)U32(b, at + 28), p = at + 32;
-		var names = new string[columns];
-		var flags = new int[columns];
-		var constants = new object[columns];
-		for (int c = 0; c < columns; c++)
-		{
-			flags[c] = b[p];
-			names[c] = Str(b, stringsAt + (int)U32(b, p + 1));
-			p += 5;
-			if ((flags[c] & 0x20) != 0) constants[c] = Value(b, ref p, flags[c] & 0x0F, stringsAt, dataAt);
-		}
-		var rows = new List<Dictionary<string, object>>();
-		for (int r = 0; r < rowCount; r++)
-		{
-			var row = new Dictionary<string, object>();
-			for (int c = 0; c < columns; c++)
-			{
-				if ((flags[c] & 0x40) != 0) row[names[c]] = Value(b, ref rowsAt, flags[c] & 0x0F, stringsAt, dataAt);
-				else if ((flags[c] & 0x20) != 0) row[names[c]] = constants[c];
-			}
-			rows.Add(row);
-		}
-		return rows;
-	}
-
-	static object Value(byte[] b, ref int p, int type, int stringsAt, int dataAt)
-	{
-		int at = p;
-		switch (type)
-		{
-			case 0: case 1: p += 1; return (long)b[at];
-			case 2: case 3: p += 2; return (long)U16(b, at);
-			case 4: case 5: p += 4; return (long)U32(b, at);
-			case 6: case 7: p += 8; return (long)((ulong)U32(b, at) << 32 | U32(b, at + 4));
-			case 8: p += 4; return (double)BitConverter.Int32BitsToSingle((int)U32(b, at));
-			case 9: p += 8; return BitConverter.Int64BitsToDouble((long)((ulong)U32(b, at) << 32 | U32(b, at + 4)));
-			case 0xA: p += 4; return Str(b, stringsAt + (int)U32(b, at));
-			case 0xB:
-				p += 8;
-				var data = new byte[U32(b, at + 4)];
-				Array.Copy(b, dataAt + (int)U32(b, at), data, 0, data.Length);
-				return data;
-			default: throw new InvalidDataException("@UTF column type " + type);
-		}
-	}
-
-	static int U16(byte[] b, int p) { return b[p] << 8 | b[p + 1]; }
-	static uint U32(byte[] b, int p) { return (uint)(b[p] << 24 | b[p + 1] << 16 | b[p + 2] << 8 | b[p + 3]); }
-
-	static string Str(byte[] b, int p)
-	{
-		int end = Array.IndexOf(b, (byte)0, p);
-		return Encoding.UTF8.GetString(b, p, end - p);
 	}
 }
