@@ -9,7 +9,9 @@ public class APIErrorDialogCtrl : BaseDialogCtrl
 		APPLICATION_API,
 		SAKASHO_API,
 		ETC,
-		SECURELIB
+		SECURELIB,
+		// RetryCall reports a retry as COMMON; callers name it these ways.
+		RETRY = COMMON, Retry = COMMON, CONNECT_ERROR_RETRY = COMMON, CANCEL = COMMON
 	}
 
 	public const string ERROR_CODE_TIMEOUT = "errors.timeout";

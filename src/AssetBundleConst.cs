@@ -163,7 +163,7 @@ public class AssetBundleConst
 			switch (SVO.server_define_type)
 			{
 				case ServerDefineType.Asia:
-					return JalbeBex.DorneRix.GetCDNUrl(isAWSAssetPath:false);
+					return JalbeBex.DorneRix.GetCDNUrl(endsWithSlash:false);
 				// ---------------
 				// 本番
 				case ServerDefineType.Stage:		//b-prod

@@ -26,6 +26,11 @@ public class BaseProxy
 	///ダミー用成功
 	/// </summary>
 	public const int STATUS_DUMMY_SUCCESS=2;
+	/// <summary>
+	/// GetStatusCode while the answer has not come yet, and when it came as an error
+	/// </summary>
+	public const int API_ACCESS_RESULT_BUSY = STATUS_NONE;
+	public const int API_ACCESS_RESULT_FAILURE = STATUS_ERROR;
 	private int m_statusCode = STATUS_NONE;
 
 	BaseDebug m_BaseDebug = new BaseDebug();

@@ -223,12 +223,12 @@ public class BattleAttackCollider : MonoBehaviour {
                 }
             }
         }
-        else if(m_AttackData.Shape.ShapeType <= BattleDefine.ATTACK_SHAPE.PLAYER_FIRE && m_AttackData.Shape.ShapeType >= BattleDefine.ATTACK_SHAPE.PLAYER_STONE) {
+        else if(m_AttackData.Shape.ShapeType <= BattleDefine.ATTACK_SHAPE.ELEMENT_MATCH_NON && m_AttackData.Shape.ShapeType >= BattleDefine.ATTACK_SHAPE.ELEMENT_MATCH_SHIN) {
             //属性選択したキャラを殴る
             ResetHitList();
             // The shape's offset from PLAYER_FIRE, taken as an absolute value, is used as the
             // Element index for the shapes from PLAYER_STONE to PLAYER_FIRE.
-            int tempShapetype = (int)m_AttackData.Shape.ShapeType - (int)BattleDefine.ATTACK_SHAPE.PLAYER_FIRE;
+            int tempShapetype = (int)m_AttackData.Shape.ShapeType - (int)BattleDefine.ATTACK_SHAPE.ELEMENT_MATCH_NON;
             Element tempElement = (Element)Mathf.Abs(tempShapetype);
             HitElementMacthChara(SQ_BattleCtrl.Instance.Player, tempElement, m_AttackData.Buffs);
             HitElementMacthChara(SQ_BattleCtrl.Instance.Friend, tempElement, m_AttackData.Buffs);
@@ -310,7 +310,7 @@ public class BattleAttackCollider : MonoBehaviour {
                         || m_AttackData.Shape.ShapeType == BattleDefine.ATTACK_SHAPE.EXTERN
             || m_AttackData.Shape.ShapeType == BattleDefine.ATTACK_SHAPE.EXTERN_OFFSET_POS
                         || m_AttackData.Shape.ShapeType == BattleDefine.ATTACK_SHAPE.ATTACKER_EXTERN
-            || (m_AttackData.Shape.ShapeType <= BattleDefine.ATTACK_SHAPE.PLAYER_FIRE && m_AttackData.Shape.ShapeType >= BattleDefine.ATTACK_SHAPE.PLAYER_STONE)
+            || (m_AttackData.Shape.ShapeType <= BattleDefine.ATTACK_SHAPE.ELEMENT_MATCH_NON && m_AttackData.Shape.ShapeType >= BattleDefine.ATTACK_SHAPE.ELEMENT_MATCH_SHIN)
                         || (!isReset && m_Attacker != null && m_Attacker.IsHitStop)) {
             return;
         }
@@ -433,7 +433,7 @@ public class BattleAttackCollider : MonoBehaviour {
     }
 
     /// <summary>攻撃を終了</summary>
-    public void EndAttackData(BattleAttackData oldAttackData, BattleAttackData nextAttackData) {
+    public void EndAttackData(BattleAttackData oldAttackData, BattleAttackData nextAttackData = null) {
         //攻撃判定終了
         if(nextAttackData == null && m_AttackData != null) {
             // The end-of-motion hit is skipped when the old and current data share an EndTime.

@@ -195,7 +195,7 @@ public class BattleBuff
 			{
 				// condition_type 1..9 maps to elements starting at Element.FIRE: type 1 is FIRE,
 				// type 2 the next element; the enum order must stay in step with this.
-				return charVo.element == buffVo.condition_type-1 + Element.FIRE; // エレメント+1絶対守ってね
+				return charVo.element == buffVo.condition_type-1 + Element.JIN; // エレメント+1絶対守ってね
 			}
 
 			return false;
@@ -234,7 +234,7 @@ public class BattleBuff
                 BattlePlayer plyr = parent as BattlePlayer;
                 if (plyr != null)
                 {
-                    if (plyr.CharacterType != BattlePlayer.ENUM_CHARACTER_TYPE.CHARA)
+                    if (plyr.CharacterType != BattleCharacterBase.CHARACTER_TYPE.PLAYER)
                     {
                         return false;
                     }

@@ -96,7 +96,7 @@ public class BattleBuffData
 	public BattleDefine.BUFF_CONDITION			ConditionType	{ get { return BuffVo != null ? (BattleDefine.BUFF_CONDITION)BuffVo.condition_type : BattleDefine.BUFF_CONDITION.NON; } }
 
 	/// <summary>BuffVoのカウントダウン</summary>
-	public BattleDefine.BUFF_COUNT_DOWN			CountDownType	{ get { return BuffVo != null ? (BattleDefine.BUFF_COUNT_DOWN)BuffVo.count_down_type : BattleDefine.BUFF_COUNT_DOWN.NON; } }
+	public BattleDefine.BUFF_COUNT_DOWN			CountDownType	{ get { return BuffVo != null ? (BattleDefine.BUFF_COUNT_DOWN)BuffVo.count_down_type : BattleDefine.BUFF_COUNT_DOWN.NORMAL; } }
 
 	public void SetBuffVo(battle_buff_mast_VO vo)
 	{

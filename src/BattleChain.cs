@@ -182,7 +182,7 @@ public class BattleChain
         }
     }
 
-    public BattleChainData Get(int id , float time, BattleChainData beforeData)
+    public BattleChainData Get(int id , float time, BattleChainData beforeData = null)
     {
         bool WasBeforeData = false;
         for (int i = 0; i < Datas.Count; ++i)

@@ -185,7 +185,7 @@ public partial class BattleCharacterBase : MonoBehaviour
 		//当たり判定を取れているか
 		if (attackData != null)
 		{
-			BattleCollisionUtil.BaseCollisionResult result = BattleCollisionUtil.CheckInRangeWithPoint(
+			BattleCollisionUtil.CheckInRangeResult result = BattleCollisionUtil.CheckInRangeWithPoint(
 					this, target.transform.position, target.DamageBodySize, target.DamageBodyHeight,
 					attackData.Shape, homingTargetPos, transform.position, vec.x >= 0 ? +1 : -1
 				);

@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using MASTER_TABLE = Message.motion_anim_mast_Proxy;
+using MASTER_TABLE = motion_anim_mast_Proxy;
 
 public partial class BattleCharacterBase : MonoBehaviour
 {
@@ -408,7 +408,7 @@ public partial class BattleCharacterBase : MonoBehaviour
 									break;
 								}
 
-								is_next_mode = CheckElementInFieldPlayers( Message.Element.JIN );
+								is_next_mode = CheckElementInFieldPlayers( Element.JIN );
 								break;
 								
 								case BattleDefine.CONDITION.TYPE_JIN_MATCH_LOST:
@@ -417,7 +417,7 @@ public partial class BattleCharacterBase : MonoBehaviour
 									break;
 								}
 								
-								is_next_mode = ( CheckElementInFieldPlayers( Message.Element.JIN) == false );
+								is_next_mode = ( CheckElementInFieldPlayers( Element.JIN) == false );
 								break;
 						
 							case BattleDefine.CONDITION.TYPE_GI_MATCH_FOUND:
@@ -426,7 +426,7 @@ public partial class BattleCharacterBase : MonoBehaviour
 									break;
 								}
 								
-								is_next_mode = CheckElementInFieldPlayers( Message.Element.GI);
+								is_next_mode = CheckElementInFieldPlayers( Element.GI);
 								break;
 								
 							case BattleDefine.CONDITION.TYPE_GI_MATCH_LOST:
@@ -435,7 +435,7 @@ public partial class BattleCharacterBase : MonoBehaviour
 									break;
 								}
 								
-								is_next_mode = ( CheckElementInFieldPlayers( Message.Element.GI) == false );
+								is_next_mode = ( CheckElementInFieldPlayers( Element.GI) == false );
 								break;
 							
 							case BattleDefine.CONDITION.TYPE_REI_MATCH_FOUND:
@@ -444,7 +444,7 @@ public partial class BattleCharacterBase : MonoBehaviour
 									break;
 								}
 								
-								is_next_mode = CheckElementInFieldPlayers( Message.Element.REI);
+								is_next_mode = CheckElementInFieldPlayers( Element.REI);
 								break;
 								
 							case BattleDefine.CONDITION.TYPE_REI_MATCH_LOST:
@@ -453,7 +453,7 @@ public partial class BattleCharacterBase : MonoBehaviour
 									break;
 								}
 								
-								is_next_mode = ( CheckElementInFieldPlayers( Message.Element.REI) == false );
+								is_next_mode = ( CheckElementInFieldPlayers( Element.REI) == false );
 								break;
 								
 							case BattleDefine.CONDITION.TYPE_CHI_MATCH_FOUND:
@@ -462,7 +462,7 @@ public partial class BattleCharacterBase : MonoBehaviour
 									break;
 								}
 								
-								is_next_mode = CheckElementInFieldPlayers( Message.Element.CHI);
+								is_next_mode = CheckElementInFieldPlayers( Element.CHI);
 								break;
 								
 							case BattleDefine.CONDITION.TYPE_CHI_MATCH_LOST:
@@ -471,7 +471,7 @@ public partial class BattleCharacterBase : MonoBehaviour
 									break;
 								}
 								
-								is_next_mode = ( CheckElementInFieldPlayers( Message.Element.CHI) == false );
+								is_next_mode = ( CheckElementInFieldPlayers( Element.CHI) == false );
 								break;
 							
 							case BattleDefine.CONDITION.TYPE_SHIN_MATCH_FOUND:
@@ -480,7 +480,7 @@ public partial class BattleCharacterBase : MonoBehaviour
 									break;
 								}
 								
-								is_next_mode = CheckElementInFieldPlayers( Message.Element.SHIN);
+								is_next_mode = CheckElementInFieldPlayers( Element.SHIN);
 								break;
 								
 							case BattleDefine.CONDITION.TYPE_SHIN_MATCH_LOST:
@@ -489,14 +489,14 @@ public partial class BattleCharacterBase : MonoBehaviour
 									break;
 								}
 								
-								is_next_mode = ( CheckElementInFieldPlayers( Message.Element.SHIN) == false );
+								is_next_mode = ( CheckElementInFieldPlayers( Element.SHIN) == false );
 								break;
 							case BattleDefine.CONDITION.TYPE_JIN_MATCH_FOUND_WHEN_CHANGED:
 								if( SQ_BattleCtrl.Instance.IsEvent == true )
 								{
 									break;
 								}
-								is_next_mode |= CheckElementForSwitchInPlayer( Message.Element.JIN );
+								is_next_mode |= CheckElementForSwitchInPlayer( Element.JIN );
 								// The current player's unit id is recorded every time this is
 								// evaluated, outside events, whatever the result.
 								this.m_CurrentplayerUnitId = SQ_BattleCtrl.Instance.Player.UnitId;
@@ -507,7 +507,7 @@ public partial class BattleCharacterBase : MonoBehaviour
 									break;
 								}
 								
-								is_next_mode = CheckElementForSwitchInPlayer( Message.Element.GI );
+								is_next_mode = CheckElementForSwitchInPlayer( Element.GI );
 								this.m_CurrentplayerUnitId = SQ_BattleCtrl.Instance.Player.UnitId;
 								break;
 							
@@ -517,7 +517,7 @@ public partial class BattleCharacterBase : MonoBehaviour
 									break;
 								}
 								
-								is_next_mode = CheckElementForSwitchInPlayer( Message.Element.REI );
+								is_next_mode = CheckElementForSwitchInPlayer( Element.REI );
 								this.m_CurrentplayerUnitId = SQ_BattleCtrl.Instance.Player.UnitId;
 								break;
 							
@@ -527,7 +527,7 @@ public partial class BattleCharacterBase : MonoBehaviour
 									break;
 								}
 								
-								is_next_mode = CheckElementForSwitchInPlayer( Message.Element.CHI );
+								is_next_mode = CheckElementForSwitchInPlayer( Element.CHI );
 								this.m_CurrentplayerUnitId = SQ_BattleCtrl.Instance.Player.UnitId;
 								break;
 							
@@ -537,7 +537,7 @@ public partial class BattleCharacterBase : MonoBehaviour
 									break;
 								}
 								
-								is_next_mode = CheckElementForSwitchInPlayer( Message.Element.SHIN );
+								is_next_mode = CheckElementForSwitchInPlayer( Element.SHIN );
 								this.m_CurrentplayerUnitId = SQ_BattleCtrl.Instance.Player.UnitId;
 								break;
 

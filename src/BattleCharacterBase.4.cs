@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using BattleDefine;
 using UnityEngine.UI;
 
 #if UNITY_EDITOR

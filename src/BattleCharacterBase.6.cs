@@ -794,7 +794,7 @@ public partial class BattleCharacterBase : MonoBehaviour
         m_BattleEffectData = null;
     }
 
-    public void PlayEffect(BattleEffectData effectData, float currentTime, bool isCallBackForce = false)
+    public void PlayEffect(BattleEffectData effectData, float currentTime = 0f, bool isCallBackForce = false)
     {
         int animeCount = 1;
         // A bullet aimed at the target's children is played once for each hit the attack collider

@@ -1,4 +1,5 @@
 using UnityEngine;
+using BattleDefine;
 using System.Collections.Generic;
 using System;
 
@@ -7,20 +8,6 @@ using System;
 /// </summary>
 public partial class BattleCharacterBase : MonoBehaviour {
 
-	/// <summary>
-	/// キャラの種類
-	/// </summary>
-	public enum CHARACTER_TYPE {
-		PLAYER,
-		ENEMY,
-		NPC,
-		PHOTON_PLAYER,		// Photon対戦用
-		PHOTON_ENEMY,		// Photon対戦用
-		PHOTON_NPC,         // Photon対戦用
-		PHOTON_BULLET,      // Photon対戦用
-		SHADOW_AVATER,		// 協力プレイ用
-        CONDITION_GIMMICK,  // コンディションギミック
-	}
 	public CHARACTER_TYPE CharacterType { get ;set ;}
 
     /// <summary>
@@ -1444,7 +1431,6 @@ public partial class BattleCharacterBase : MonoBehaviour {
     /// 状態変化
     /// </summary>
     public event ConditionChangeEvent OnConditionChange;
-    public delegate float ConditionChangeEvent(StatusChangeValue.CONDITION_TYPE type, int param, bool is_force, float rate);
 
     /// <summary>
     /// モーション変更

@@ -1034,28 +1034,28 @@ public class BattleEnemy : BattleCharacterBase
 							m_Input.IsAttackButtonPress = true;
 							break;
 						case BattleDefine.ENEMY_MOVE.SKILL1:
-							m_Input.SkillButtonPressIndex = 0;
+							Input.SkillButtonPressIndex = 0;
 							break;
 						case BattleDefine.ENEMY_MOVE.SKILL2:
-							m_Input.SkillButtonPressIndex = 1;
+							Input.SkillButtonPressIndex = 1;
 							break;
 						case BattleDefine.ENEMY_MOVE.SKILL3:
-							m_Input.SkillButtonPressIndex = 2;
+							Input.SkillButtonPressIndex = 2;
 							break;
 						case BattleDefine.ENEMY_MOVE.SKILL4:
-							m_Input.SkillButtonPressIndex = 3;
+							Input.SkillButtonPressIndex = 3;
 							break;
 						case BattleDefine.ENEMY_MOVE.SKILL5:
-							m_Input.SkillButtonPressIndex = 4;
+							Input.SkillButtonPressIndex = 4;
 							break;
 						case BattleDefine.ENEMY_MOVE.SKILL6:
-							m_Input.SkillButtonPressIndex = 5;
+							Input.SkillButtonPressIndex = 5;
 							break;
 						case BattleDefine.ENEMY_MOVE.SKILL7:
-							m_Input.SkillButtonPressIndex = 6;
+							Input.SkillButtonPressIndex = 6;
 							break;
 						case BattleDefine.ENEMY_MOVE.SKILL8:
-							m_Input.SkillButtonPressIndex = 7;
+							Input.SkillButtonPressIndex = 7;
 							break;
 					}
 					break;

@@ -1,4 +1,5 @@
 using UnityEngine;
+using BattleDefine;
 using System.Collections.Generic;
 
 /// <summary>

@@ -2487,9 +2487,9 @@ public class BattlePlayer : BattleCharacterBase
     public void OnConditionChangeFunc(BattleDefine.CONDITION cond, int motionId)
     {
         // Skill conditions map in order to slots starting at ON_SKILL_0 and use one charge each.
-        if (BattleDefine.CONDITION.ON_SKILL_0 <= cond && cond < BattleDefine.CONDITION.ON_SKILL_MAX)
+        if (BattleDefine.CONDITION.ON_SKILL1 <= cond && cond <= BattleDefine.CONDITION.ON_SKILL8)
         {
-            m_CurrentSkillIndex = (int)cond - (int)BattleDefine.CONDITION.ON_SKILL_0;
+            m_CurrentSkillIndex = (int)cond - (int)BattleDefine.CONDITION.ON_SKILL1;
             m_Skills[m_CurrentSkillIndex].UseCount(1);
         }
         else if (cond == BattleDefine.CONDITION.ON_SUPER_SKILL || cond == BattleDefine.CONDITION.ON_SUPER_SKILL_IN_AIR_DAMAGE)

@@ -36,7 +36,7 @@ public class BattleStatus
     /**
 	 *  初期化
 	 */
-    public BattleBuff Create(CharaVO characterVo, CharaVO leaderVo, CharaVO friendVo, BattleCharacterBase parent)
+    public BattleBuff Create(CharaVO characterVo, CharaVO leaderVo, CharaVO friendVo, BattleCharacterBase parent = null)
     {
         // Builds the player unit's buff set and stats. Leader and friend skills, soul releases,
         // accessory passives and character buffs are attached before Init reads them.

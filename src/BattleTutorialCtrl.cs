@@ -190,7 +190,7 @@ public class BattleTutorialCtrl : MonoBehaviour {
         BattleUI.Instance.IsEnableInputStick = true;
 
         // スティックが指から離れるまで演出を一時停止
-        while( BattleUI.Instance.CurrentGuidGoType != BattleDefine.GUID_FOR_VIRTUAL_PAD.TOUCH )
+        while( !BattleUI.Instance.IsStickPress )
         {
             yield return null;
         }
@@ -866,7 +866,7 @@ public class BattleTutorialCtrl : MonoBehaviour {
                 if( SQ_BattleCtrl.Instance.m_Mode != SQ_BattleCtrl.MODE.BATTLE_LOOP
                     || SQ_BattleCtrl.Instance.Map == null
                     || currentMapIndex < SQ_BattleCtrl.Instance.Map.CurrentMapIndex
-                    || SQ_BattleCtrl.Instance.AutoMode != BattleDefine.BATTLE_AUTO.NONE
+                    || SQ_BattleCtrl.Instance.AutoMode != SQ_BattleCtrl.AUTO_MODE.NON
                 )
                 {
                     break;

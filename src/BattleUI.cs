@@ -701,6 +701,12 @@ public class BattleUI : MonoBehaviour, IBattleInput
 		CloseRightToLeft,
 
 		ForceClose,
+
+		// 進行方向で呼ぶ名前
+		Left = OpenLeftToRight,
+		Right = OpenRightToLeft,
+		CloseRight = CloseLeftToRight,
+		CloseLeft = CloseRightToLeft,
 	}
 	public void PlayWipeAnimation(WipeType wipeType , bool isUnscaleTime = false)
 	{
@@ -989,7 +995,7 @@ public class BattleUI : MonoBehaviour, IBattleInput
 	/// <summary>
 	/// 無効アイコン表示
 	/// </summary>
-	public void ShowArmored(BattleAttackData attackData, BattleCharacterBase characterBase, float delay)
+	public void ShowArmored(BattleAttackData attackData, BattleCharacterBase characterBase, float delay = 0f)
 	{
 		var target = m_ArmoredList[m_ArmoredIndex];
 
@@ -1078,7 +1084,7 @@ public class BattleUI : MonoBehaviour, IBattleInput
 		for( int i = 0; i < SQ_BattleCtrl.Instance.AllPlayer.Count; ++i ){
 			BattlePlayer playerData = SQ_BattleCtrl.Instance.AllPlayer[i];
 			if( playerData == null ){ continue; }
-			if( playerData.CharacterType == BattleDefine.BATTLE_CHARACTER_TYPE.NON ){
+			if( playerData.CharacterType == BattleCharacterBase.CHARACTER_TYPE.PLAYER ){
 				if( System.Array.IndexOf( haveExtraUICharacterList, playerData.Id ) >= 0 ){
                     loadCount++;
                     // The player is copied into a local so that the load callback uses this

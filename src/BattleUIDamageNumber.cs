@@ -182,7 +182,7 @@ public class BattleUIDamageNumber : BattleEffectBase {
         if (result.m_IsMiss) {
             scale = 1f;
         }
-        else if (target.CharacterType == BattleDefine.CHARACTER_TYPE.PLAYER) {
+        else if (target.CharacterType == BattleCharacterBase.CHARACTER_TYPE.PLAYER) {
             scale = PLAYER_DAMAGE_SCALE;
         }
         else if (result.m_IsCritical) {

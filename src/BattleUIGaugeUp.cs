@@ -15,6 +15,9 @@ public class BattleUIGaugeUp : MonoBehaviour
 		SPECIAL,
 		CHAR_SKILL,
 		ACCE_SKILL,
+		// スキルボタンの番号で呼ぶ名前
+		SKILL1 = CHAR_SKILL,
+		SKILL2 = ACCE_SKILL,
 	};
 
 

@@ -764,7 +764,7 @@ public class BattleWave : MonoBehaviour
         if (m_IsTutorialTriggerWave && (m_Enemies != null && m_Enemies.Count <= 0)){
             //ここでトリガー起動
 
-            tutorial_battle_mast_VO c_vo = tutorial_battle_mast_Proxy.GetTutorialBattle((int)SVO.battle_quest.chapter_id, (int)SVO.battle_quest.quest_id, SQ_BattleCtrl.Instance.Map.CurrentMapIndex+1, 3);
+            tutorial_battle_mast_VO c_vo = tutorial_battle_mast_Proxy.GetTutorialBattle(SVO.battle_quest.chapter_id, SVO.battle_quest.quest_id, SQ_BattleCtrl.Instance.Map.CurrentMapIndex+1, 3);
             if (null != c_vo)
             {
                 SQ_BattleCtrl.Instance.StartTutorialFromExternal(c_vo);

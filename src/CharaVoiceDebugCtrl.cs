@@ -172,7 +172,7 @@ public class CharaVoiceDebugCtrl : MonoBehaviour, IInfiniteScrollSetup
         SA.m_SoundManagerCtrl.LoadAsync(Adx2Const.CATEGORY.VOICE, m_CharaId
             , string.Format(Adx2Const.OUTGAME_VOICE_ACB_FORMAT, m_CharaId)
             , string.Format(Adx2Const.OUTGAME_VOICE_AWB_FORMAT, m_CharaId)
-            , forUnloadByCategory: false, callback: OnCompleteLoadVoice
+            , false, OnCompleteLoadVoice
             );
 
     }

@@ -21,6 +21,8 @@ public enum CharacterInfo_State_Scene_MoveMode
     SCENE_MOVEMODE_CLOSE = 0,
     /*! リストに戻る */
     SCENE_MOVEMODE_LIST = 1,
+    /*! キャラ情報からリストに戻る */
+    SCENE_MOVEMODE_CHARA_INFO_TO_LIST = 2,
 	/*! キャラ情報に戻る */
 	SCENE_MOVEMODE_CHARA_INFO = 3,
 	/*! キャラ限界突破に */

@@ -236,7 +236,7 @@ public class CharacterInfoProductionDialogCtrl : BaseUI
     {
       // The icon is requested from the pool only once per open. Repeated SetupCompleteItem calls
       // reuse it until CloseRq hands it back.
-      m_CompleteIcon = base.SA.m_ItemIconPoolCtrl.Request(m_CompleteItemParent);
+      m_CompleteIcon = SA.m_ItemIconPoolCtrl.Request(m_CompleteItemParent);
     }
 
     int item_type = sheetVO.comp_item_type;
@@ -543,7 +543,7 @@ public class CharacterInfoProductionDialogCtrl : BaseUI
       {
         if (m_CompleteIcon != null)
         {
-          base.SA.m_ItemIconPoolCtrl.Return(m_CompleteIcon);
+          SA.m_ItemIconPoolCtrl.Return(m_CompleteIcon);
           m_CompleteIcon = null;
         }
         if (a_CalleBackAfterCloseing != null)

@@ -185,6 +185,17 @@ public static class DictionaryUtil
 		return false;
 	}
 	
+	/// <summary>
+	/// The value as a bool, or defaultValue when the key is missing or its value is null.
+	/// </summary>
+	public static bool GetBool( Dictionary<string, object> dic, string key, bool defaultValue )
+	{
+		if( dic.ContainsKey( key ) == false || dic[ key ] == null )
+			return defaultValue;
+		
+		return Convert.ToBoolean( Convert.ToString( dic[ key ] ) );
+	}
+	
 	public static int GetInt( Dictionary<string, object> dic, string key )
 	{
 		// A missing key and a stored 0 both return 0. A key present with a null value becomes an

@@ -60,7 +60,7 @@ public class DropVO
 	/// Gets a flag? is the is gold.
 	/// </summary>
 	/// <value><c>true</c> if this instance is gold; otherwise, <c>false</c>.</value>
-	public bool IsGold { get { return m_rarity > BoxRarity.BRONZE; } }
+	public bool IsGold { get { return m_rarity > BoxRarity.NORMAL; } }
 
 	/// <summary>
 	/// Exactly one of IsGold and IsBronze is always true.

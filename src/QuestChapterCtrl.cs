@@ -7,6 +7,8 @@ using UnityEngine.UI;
 /// </summary>
 public class QuestChapterCtrl : MonoBehaviour
 {
+    public enum enMode { normal, special, selectedEvent }
+
     [SerializeField]
     private Sprite m_SpriteNormal;
     [SerializeField]

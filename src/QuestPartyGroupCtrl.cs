@@ -312,7 +312,7 @@ public class QuestPartyGroupCtrl : MonoBehaviour
 		{
 			if (i + 1 < SVO.user_data.exp_boost.curr)
 			{
-				m_BoostIconCtrls[i].SetOn(isOn: false);
+				m_BoostIconCtrls[i].SetOn(false);
 			}
 			else if (i + 1 == SVO.user_data.exp_boost.curr)
 			{

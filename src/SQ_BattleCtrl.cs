@@ -299,6 +299,8 @@ public class SQ_BattleCtrl : MonoBehaviour
 		NON,
 		SPEED_1,
 		SPEED_2,
+		// オートなし（NON と同じ）
+		OFF = NON,
 	}
 
 	private AUTO_MODE m_CurrentAutoMode = AUTO_MODE.NON;

@@ -943,7 +943,7 @@ public class SQ_CharacterInfoCtrl : MonoBehaviour
                     }
                     else
                     {
-                        m_EmoteCtrl.PlayAnimation(m_SQ_characterInfo_View.GetCharaViewFaceName(), null, true);
+                        m_EmoteCtrl.PlayAnimation(m_SQ_characterInfo_View.GetCharaViewFaceName(), (string)null, true);
                         m_BaseDebug.LogFormat("chara_id = {0}のtrust_state = {1}の値がおかしいです。", SVO.on_view_chara.chara_id, SVO.on_view_chara.trust_state);
                     }
                 }

@@ -837,7 +837,7 @@ public class SQ_GameStartCtrl : MonoBehaviour
                             HandleError(error_CreatePlayer.ErrorCode);
                         }
                     },
-                    byRetry: true
+                    isAllowRetry: true
                 );
 
                 ModeChange(MODE.SAKASHO_CREATE_PLAYER_LOOP);

@@ -145,7 +145,7 @@ public class SQ_LoginBonusBase : MonoBehaviour {
 
 		// キャラ表示位置
 		m_EmoteRenderImageCtrl.SetPosition( EmoteRenderImageCtrl.AT_ACCESSORY_LIST_POSITION );
-		m_EmoteCtrl.Init( isBustup : false );
+		m_EmoteCtrl.Init( a_InFrontUI : false );
 
 		// 主人公PSBロード[立ち絵]
 		m_EmoteCtrl.LoadPSB();

@@ -1342,8 +1342,8 @@ public class SQ_MyPageCtrl : MonoBehaviour
 				SA.m_APILoadingCtrl.OpenRq();
 				m_RecoverMode = MODE.READ_EVENT_API_INIT;
 				QuestProxy.ScenarioReadCall(
-					eventId: m_UnReadOpeningEventDatas[0].event_id,
-					scenarioId: m_UnReadOpeningEventDatas[0].opening_scenario_id);
+					_chapter_id: m_UnReadOpeningEventDatas[0].event_id,
+					_scenario_id: m_UnReadOpeningEventDatas[0].opening_scenario_id);
 				ModeChange(MODE.READ_EVENT_API_LOOP);
 				break;
 
@@ -1447,7 +1447,7 @@ public class SQ_MyPageCtrl : MonoBehaviour
 				break;
 			case MODE.COMPLETE_REQUEST_RENDITION_PLAY_INIT:
 				m_BaseDebug.LogFormat("RequestSlot {0} is Completed.", m_CompletedRequestSlots[0].slot_no);
-				m_RequestEndRenditionCtrl.OpenRq(RequestStartEndRenditionCtrl.RENDITION_TYPE.END);
+				m_RequestEndRenditionCtrl.OpenRq(RequestStartEndRenditionCtrl.MODE_END);
 				SA.m_SoundManagerCtrl.PlayVoice(OutGameConst.requestEndVoiceKey, 1.0f, 1.0f);
 				ModeChange(MODE.COMPLETE_REQUEST_RENDITION_PLAY_LOOP);
 				break;

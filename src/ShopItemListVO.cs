@@ -55,7 +55,7 @@ public class ShopItemListVO
             }
             else 
             {
-                if(type!=ShopItemType.ITEM){
+                if(type!=ShopItemType.NORMAL){
                     continue;
                 }
             }

@@ -7,7 +7,7 @@ using UnityEngine;
 /// volume from settings and a sub volume for fades per category. The volume sent to ADX2 is always
 /// main times sub.
 /// </summary>
-public class SoundManagerCtrl: MonoBehaviour{
+public partial class SoundManagerCtrl: MonoBehaviour{
     /// <summary>
     /// Number of SE players created in Awake. When all are busy, PlaySE reuses the first one and
     /// cuts off whatever it was playing.
@@ -258,7 +258,7 @@ public class SoundManagerCtrl: MonoBehaviour{
     /// </summary>
     /// <param name="isAsync">非同期読み込みかそうでないか</param>
     /// <param name="callbackOnFinished">読み込み完了後のコールバック</param>
-    public void LoadExternalSe(bool isAsync, System.Action callbackOnFinished = null)
+    public void LoadExternalSe(bool isAsync = false, System.Action callbackOnFinished = null)
     {
         if (isAsync)
         {
@@ -281,7 +281,7 @@ public class SoundManagerCtrl: MonoBehaviour{
     /// </summary>
     /// <param name="isAsync">非同期読み込みフラグ</param>
     /// <param name="callbackOnFinished">読み込み完了後のコールバック</param>
-    public void LoadExternalOutgameSe(bool isAsync, System.Action callbackOnFinished)
+    public void LoadExternalOutgameSe(bool isAsync = false, System.Action callbackOnFinished = null)
     {
         if (isAsync)
         {
@@ -342,7 +342,7 @@ public class SoundManagerCtrl: MonoBehaviour{
         SA.m_Adx2Manager.UnloadSoundData(category, sourceName);
     }
 
-    public void LoadAsync(Adx2Const.CATEGORY category, string sourceName, string acbFilePath, string awbFilePath, bool isInternal, System.Action onLoadComplete = null)
+    public void LoadAsync(Adx2Const.CATEGORY category, string sourceName, string acbFilePath, string awbFilePath, bool isInternal = false, System.Action onLoadComplete = null)
     {
         m_IsLoading = true;
 
@@ -466,7 +466,7 @@ public class SoundManagerCtrl: MonoBehaviour{
         return false;
     }
 
-    public void PlaySE(string key, float volume, float pitch)
+    public void PlaySE(string key, float volume = 1f, float pitch = 1f)
     {
         // Requires a camera tagged MainCamera. Camera.main returns null otherwise and this line
         // would throw.
@@ -592,7 +592,7 @@ public class SoundManagerCtrl: MonoBehaviour{
     /// Voiceの再生
     /// </summary>
     /// <param name="sourceName">CueSheet の名前を指定</param>
-    public void PlayVoice(string sourceName, string key, float volume, float pitch)
+    public void PlayVoice(string sourceName, string key, float volume = 1f, float pitch = 1f)
     {
         PlayVoice(sourceName, key, volume, pitch, Camera.main.transform.position);
     }

@@ -32,9 +32,9 @@ public class text_mast_Proxy
 		}
 	}
 
-	public static string Get_string(string a_id)
+	public static string Get_string(string key)
 	{
-		return singletonInstance.Get_string_local (a_id);
+		return singletonInstance.Get_string_local (key);
 	}
 
 	/// <summary>

@@ -1,6 +1,15 @@
 
 public class tutorial_battle_mast_Proxy
 {
+	/// <summary>
+	/// When a battle tutorial row plays (its timing column).
+	/// </summary>
+	public enum playTimingIds
+	{
+		PLAYTIMING_ON_START_WAVE = 1,
+		PLAYTIMING_ON_ENTRY_PLAYER = 2,
+	}
+
 	public static void mfLoadAsync ()
 	{
 		 ResourceUtil.LoadExcelMasterAny<tutorial_battle_mast_VOs>("tutorial_battle_mast_VOs",delegate(tutorial_battle_mast_VOs aValue) {

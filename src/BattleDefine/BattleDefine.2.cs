@@ -485,7 +485,9 @@ namespace BattleDefine
 		// Token: 0x04002673 RID: 9843
 		DODGE,
 		// Token: 0x04002674 RID: 9844
-		FLYING_AND_ALL
+		FLYING_AND_ALL,
+		// 全てに無効（ALL と同じ）
+		INVINCIBLE = ALL
 	}
 
 	// Token: 0x020002B2 RID: 690
@@ -566,7 +568,9 @@ namespace BattleDefine
 		// Token: 0x04002784 RID: 10116
 		PARENT_HIT_TARGET = 4096,
 		// Token: 0x04002785 RID: 10117
-		ENEMY_AND_PLAYER_GIMMICK = 20
+		ENEMY_AND_PLAYER_GIMMICK = 20,
+		// 攻撃者自身の攻撃対象領域
+		OWN = 8192
 	}
 
 	// Token: 0x020002A3 RID: 675
@@ -641,7 +645,9 @@ namespace BattleDefine
 		// Token: 0x04003638 RID: 13880
 		NORMAL,
 		// Token: 0x04003639 RID: 13881
-		MONOCHROME
+		MONOCHROME,
+		// モノクロ（MONOCHROME と同じ）
+		GRAY = MONOCHROME
 	}
 
 	// Token: 0x0200027C RID: 636

@@ -18,43 +18,43 @@ namespace BattleDefine
         /// </summary>
         public static bool IsThrown( this CHARA_MODE me )
         {
-            return ( CHARA_MODE.THROWN <= me && me < CHARA_MODE.THROWN2 );
+            return ( CHARA_MODE.THROWN <= me && me < CHARA_MODE.THROWN_END );
         }
 
         public static bool IsSuijinDance( this CHARA_MODE me )
         {
             // SUIJIN_DANCE3 is the lower bound, so the dance modes must stay declared from 3 down
             // to 1.
-            return ( CHARA_MODE.SUIJIN_DANCE3 <= me && me <= CHARA_MODE.SUIJIN_DANCE1 );
+            return ( CHARA_MODE.SUIJINGIRI_DANCE <= me && me <= CHARA_MODE.SUIJINGIRI_DANCE3 );
         }
 
         public static bool IsAttack( this CHARA_MODE me )
         {
             // There are four half-open ranges; the end value of each range is excluded, so
             // SP_SKILL itself and AIR_ATTACK_THROW are not attacks.
-            return ( ( CHARA_MODE.ATTACK <= me && me < CHARA_MODE.SKILL ) ||
-                     ( CHARA_MODE.SKILL <= me && me < CHARA_MODE.SP_SKILL ) ||
-                     ( CHARA_MODE.SP_SKILL_1 <= me && me < CHARA_MODE.SP_SKILL_END ) ||
-                     ( CHARA_MODE.END_DINAMIC <= me && me < CHARA_MODE.AIR_ATTACK_THROW ) );
+            return ( ( CHARA_MODE.COMMON_ATTACK_START <= me && me < CHARA_MODE.SKILL_START ) ||
+                     ( CHARA_MODE.SKILL_START <= me && me < CHARA_MODE.SKILL_END ) ||
+                     ( CHARA_MODE.SUPER_SKILL <= me && me < CHARA_MODE.SUPER_SKILL_END ) ||
+                     ( CHARA_MODE.SUPER_SKILL_END <= me && me < CHARA_MODE.FINISH ) );
         }
 
         public static bool IsCommon( this CHARA_MODE me )
         {
-            return ( CHARA_MODE.DEADLIFT <= me && me < CHARA_MODE.CHARACTER );
+            return ( CHARA_MODE.COMMON_START <= me && me < CHARA_MODE.COMMON_END );
         }
 
         public static bool IsBlowDamage(this CHARA_MODE me)
         {
             // Besides the BLOW range, only the two side blows count; other blow-like modes outside
             // the range return false.
-            return ( ( CHARA_MODE.BLOW <= me && me < CHARA_MODE.BLOW2 ) ||
+            return ( ( CHARA_MODE.SIDE_BLOW <= me && me < CHARA_MODE.SIDE_BLOW_END ) ||
                      me == CHARA_MODE.CIRCLE_SIDE_BLOW ||
                      me == CHARA_MODE.THROW_SIDE_BLOW );
         }
 
         public static bool IsDash( this CHARA_MODE me )
         {
-            return ( CHARA_MODE.DASH_START <= me && me < CHARA_MODE.DASH_ATTACK );
+            return ( CHARA_MODE.DASH_START <= me && me < CHARA_MODE.DASH_END );
         }
     };
 }

@@ -211,3 +211,17 @@ namespace UnityEngine.UI
         public abstract void ModifyMesh(VertexHelper vh);
     }
 }
+
+namespace UnityEngine.UI
+{
+    /// <summary>Outline mesh effect: holds its colour and distance; nothing is drawn.</summary>
+    public class Outline : BaseMeshEffect
+    {
+        public Color effectColor = new Color(0f, 0f, 0f, 0.5f);
+        public Vector2 effectDistance = new Vector2(1f, -1f);
+        public override void ModifyMesh(VertexHelper vh) { }
+    }
+
+    /// <summary>Raycaster of a canvas: a marker component; taps are sent with ExecuteEvents.</summary>
+    public class GraphicRaycaster : MonoBehaviour { }
+}

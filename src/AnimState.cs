@@ -1,0 +1,8 @@
+/// <summary>
+/// バトルUIの Animator のステート名
+/// </summary>
+public enum AnimState
+{
+	Count10,
+	CloseLoop,
+}

@@ -1,0 +1,531 @@
+// Stand-in for the game's API server: the rest of APIProxy's table. Lists the server alone decides (quests, gacha,
+// shop, missions, ...) come from the seed's "content" object under the API's name, else an empty list of the shape the
+// callers read; calls that change the player's holdings change the in-memory state and answer from it. No game rules
+// (drop rates, growth, battle outcome) are computed: such answers keep before == after.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json.Nodes;
+
+namespace GameServer
+{
+    public partial class StandInServer
+    {
+        void AddRoutes()
+        {
+            AddMemberRoutes();
+            AddCharaRoutes();
+            AddBoxRoutes();
+            AddFriendRoutes();
+            AddContentRoutes();
+        }
+
+        /// <summary>The seed's content["name"], or the skeleton.</summary>
+        JsonObject Content(string name, JsonObject skeleton) => Seed["content"]?[name]?.DeepClone() as JsonObject ?? skeleton;
+
+        static JsonObject Chara(Call c)
+        {
+            string id = c.Str("chara_id"), group = c.Str("chara_group_id");
+            return (id.Length > 0 ? CharaOf(c.User, "chara_id", id) : null) ?? (group.Length > 0 ? CharaOf(c.User, "chara_group_id", group) : null)
+                ?? throw new ApiError("errors.chara.notfound");
+        }
+
+        static JsonObject Item(User user, string itemId) =>
+            user.List("item").OfType<JsonObject>().FirstOrDefault(i => i["item_id"]?.ToString() == itemId);
+
+        /// <summary>Takes n of an item; the answer is {item_id, cnt_after}.</summary>
+        static JsonObject UseItem(User user, string itemId, int n)
+        {
+            JsonObject item = Item(user, itemId);
+            int cnt = In(item?["cnt"]) ?? 0;
+            if (item == null || cnt < n) throw new ApiError("errors.item.notenough");
+            item["cnt"] = cnt - n;
+            return new JsonObject { ["item_id"] = itemId, ["cnt_before"] = cnt, ["cnt_after"] = cnt - n };
+        }
+
+        /// <summary>Adds a reward (coins, item, chara, accessory) to the player's holdings.</summary>
+        static void Grant(User user, JsonObject reward, long now)
+        {
+            string type = reward["reward_type"]?.ToString();
+            JsonObject profile = P(user);
+            switch (type)
+            {
+                case "gold_coin":
+                case "silver_coin":
+                case "copper_coin":
+                    profile[type] = (Ln(profile[type]) ?? 0) + (Ln(reward[type]) ?? 0);
+                    break;
+                case "item":
+                    JsonObject item = Item(user, reward["item_id"]?.ToString());
+                    if (item == null)
+                        user.List("item").Add(item = new JsonObject { ["item_id"] = reward["item_id"]?.ToString(), ["item_type"] = reward["item_type"]?.ToString(), ["param"] = reward["param"]?.DeepClone() ?? 0, ["cnt"] = 0 });
+                    item["cnt"] = (In(item["cnt"]) ?? 0) + (In(reward["cnt"]) ?? 1);
+                    break;
+                case "chara":
+                    if (CharaOf(user, "chara_id", reward["chara_id"]?.ToString()) == null)
+                        user.List("chara").Add(new JsonObject { ["chara_id"] = reward["chara_id"]?.ToString(), ["chara_group_id"] = reward["chara_group_id"]?.ToString() ?? string.Empty, ["chara_rank"] = 1, ["level"] = 1, ["trust_level"] = 1, ["get_time"] = now, ["slot"] = new JsonArray(), ["status"] = string.Empty });
+                    break;
+                case "accessory":
+                    user.List("accessory").Add(new JsonObject { ["accessory_uqid"] = NextId(user, "accessory_seq"), ["accessory_id"] = reward["accessory_id"]?.ToString(), ["type"] = reward["type"]?.ToString() ?? string.Empty, ["level"] = 1, ["limit_over"] = 0, ["protect"] = false, ["get_time"] = now });
+                    break;
+            }
+        }
+
+        JsonObject Coins(User user)
+        {
+            var reply = new JsonObject();
+            foreach (string coin in new[] { "gold_coin", "silver_coin", "copper_coin" })
+            {
+                reply[coin + "_before"] = P(user)[coin]?.DeepClone();
+                reply[coin + "_after"] = P(user)[coin]?.DeepClone();
+            }
+            reply["reward_order"] = new JsonArray();
+            return reply;
+        }
+
+        /// <summary>Grants (times times) the reward lists that source names in its reward_order; the reply carries them and the coins.</summary>
+        JsonObject Granted(Call c, JsonObject source, int times)
+        {
+            JsonObject before = Coins(c.User);
+            var reply = new JsonObject();
+            foreach (var kv in source) reply[kv.Key] = kv.Value?.DeepClone();
+            var order = reply["reward_order"] as JsonArray ?? new JsonArray();
+            foreach (string key in order.Select(k => k?.ToString()))
+                foreach (JsonObject reward in (reply[key] as JsonArray ?? new JsonArray()).OfType<JsonObject>())
+                {
+                    if (reward["cnt"] != null) reward["cnt"] = (In(reward["cnt"]) ?? 1) * times;
+                    foreach (string coin in new[] { "gold_coin", "silver_coin", "copper_coin" }) if (reward[coin] != null) reward[coin] = (Ln(reward[coin]) ?? 0) * times;
+                    Grant(c.User, reward, c.Now);
+                }
+            foreach (var kv in Coins(c.User)) if (kv.Key.EndsWith("_after")) reply[kv.Key] = kv.Value?.DeepClone();
+            foreach (var kv in before) if (kv.Key.EndsWith("_before")) reply[kv.Key] = kv.Value?.DeepClone();
+            reply["reward_order"] = order.DeepClone();
+            return reply;
+        }
+
+        static JsonObject TrustUnchanged(JsonObject chara) => new JsonObject
+        {
+            ["chara_id"] = chara["chara_id"]?.ToString(), ["trust_level_before"] = chara["trust_level"]?.DeepClone(), ["trust_level_after"] = chara["trust_level"]?.DeepClone(),
+            ["trust_exp_before"] = chara["trust_exp"]?.DeepClone(), ["trust_exp_after"] = chara["trust_exp"]?.DeepClone(),
+            ["trust_exp_table"] = chara["trust_exp_table"]?.DeepClone() ?? new JsonArray(), ["reward_order"] = new JsonArray(),
+        };
+
+        void AddCharaRoutes()
+        {
+            Route("CharaList", "chara/list", c =>
+            {
+                JsonObject favorite = CharaOf(c.User, "chara_id", c.User.D["favorite_chara_id"]?.ToString());
+                return new JsonObject { ["chara"] = c.User.List("chara").DeepClone(), ["favorite_chara_id"] = favorite?["chara_id"]?.ToString() ?? string.Empty, ["favorite_chara_group_id"] = favorite?["chara_group_id"]?.ToString() ?? string.Empty };
+            });
+            Route("Visit", "chara/visit", c => { Chara(c)["last_visit"] = c.Now; return new JsonObject(); });
+            Route("SetFavorite", "chara/setfavorite", c =>
+            {
+                JsonObject chara = Chara(c);
+                c.User.D["favorite_chara_id"] = chara["chara_id"]?.ToString();
+                return new JsonObject
+                {
+                    ["favorite_type"] = c.Data["favorite_type"]?.DeepClone(), ["favorite_element_type"] = c.Data["favorite_element_type"]?.DeepClone(),
+                    ["favorite_chara_id"] = chara["chara_id"]?.ToString(), ["favorite_chara_group_id"] = chara["chara_group_id"]?.ToString(),
+                };
+            });
+            Route("Burnish", "chara/burnish", c =>
+            {
+                JsonObject chara = Chara(c);
+                chara["burnish_flg"] = true;
+                return new JsonObject { ["chara"] = TrustUnchanged(chara), ["return_gift"] = new JsonArray(), ["reward_order"] = new JsonArray(), ["chara_story_open"] = new JsonArray() };
+            });
+            Route("SetCostume", "chara/setcostume", c =>
+            {
+                JsonObject chara = Chara(c);
+                chara["costume_id"] = c.Str("costume_id");
+                return new JsonObject { ["chara"] = chara.DeepClone() };
+            });
+            Route("SetBackground", "chara/setbackground", c => { Chara(c)["background"] = c.Str("item_id"); return new JsonObject(); });
+            Route("CsRead", "chara/csread", c =>
+            {
+                JsonObject chara = Chara(c);
+                string scenario = c.Str("scenario_id");
+                var story = chara["chara_story"] as JsonObject ?? new JsonObject();
+                var all = new[] { "main", "sub", "cos" }.SelectMany(k => story[k] as JsonArray ?? new JsonArray()).OfType<JsonObject>();
+                JsonObject read = all.FirstOrDefault(s => s["scenario_id"]?.ToString() == scenario);
+                if (read == null) throw new ApiError("errors.csread.notopen");
+                if (read["read"].IsTrue()) throw new ApiError("errors.csread.alreadyreadscenario");
+                read["read"] = true;
+                return new JsonObject { ["chara_id"] = chara["chara_id"]?.ToString(), ["chara_story"] = story.DeepClone() };
+            });
+            // Slots are filled in order from the uqids sent ("null" leaves a slot empty); an accessory leaves any other slot it was in.
+            Route("SetSlot", "chara/setslot", c =>
+            {
+                JsonObject chara = Chara(c);
+                var uqids = (c.Data["slot_accessory_uqid"] as JsonArray ?? new JsonArray()).Select(u => u?.ToString()).ToList();
+                var changed = new List<JsonObject> { chara };
+                foreach (JsonObject other in c.User.List("chara").OfType<JsonObject>().Where(o => o != chara))
+                {
+                    var slots = other["slot"] as JsonArray ?? new JsonArray();
+                    foreach (JsonObject slot in slots.OfType<JsonObject>().Where(s => uqids.Contains(s["accessory_uqid"]?.ToString())).ToList())
+                    {
+                        slot["accessory_uqid"] = null; slot["accessory_id"] = null; slot["level"] = null; slot["limit_over"] = null;
+                        if (!changed.Contains(other)) changed.Add(other);
+                    }
+                }
+                var newSlots = new JsonArray();
+                for (int i = 0; i < uqids.Count; i++)
+                {
+                    JsonObject acc = c.User.List("accessory").OfType<JsonObject>().FirstOrDefault(a => a["accessory_uqid"]?.ToString() == uqids[i]);
+                    newSlots.Add(new JsonObject
+                    {
+                        ["no"] = i + 1, ["type"] = acc?["type"]?.ToString() ?? ((chara["slot"] as JsonArray)?.ElementAtOrDefault(i)?["type"]?.ToString() ?? string.Empty),
+                        ["accessory_uqid"] = acc?["accessory_uqid"]?.DeepClone(), ["accessory_id"] = acc?["accessory_id"]?.DeepClone(),
+                        ["level"] = acc?["level"]?.DeepClone(), ["limit_over"] = acc?["limit_over"]?.DeepClone(),
+                    });
+                }
+                chara["slot"] = newSlots;
+                return new JsonObject { ["chara"] = new JsonArray(changed.Select(ch => (JsonNode)ch.DeepClone()).ToArray()) };
+            });
+            Route("Gifting", "chara/gift", c =>
+            {
+                JsonObject chara = Chara(c);
+                JsonObject item = UseItem(c.User, c.Str("item_id"), 1);
+                return new JsonObject { ["chara_after_gift"] = new JsonObject { ["chara"] = TrustUnchanged(chara) }, ["item"] = item, ["return_gift"] = new JsonArray(), ["reward_order"] = new JsonArray(), ["chara_story_open"] = new JsonArray(), ["success_degree"] = string.Empty };
+            });
+            Route("CharaReviseCheck", "chara/revisecheck", c =>
+            {
+                JsonObject chara = Chara(c);
+                return new JsonObject { ["chara_id"] = chara["chara_id"]?.ToString(), ["soul_sheet"] = chara["soul_sheet"]?.DeepClone() ?? new JsonArray() };
+            });
+            // Rank up by one (up to max_chara_rank) for one of the item sent.
+            Route("CharaRankUp", "chara/rankup", c =>
+            {
+                JsonObject chara = Chara(c);
+                JsonObject item = UseItem(c.User, c.Str("item_id"), 1);
+                int rank = In(chara["chara_rank"]) ?? 1, max = In(chara["max_chara_rank"]) ?? rank + 1;
+                chara["chara_rank"] = Math.Min(rank + 1, max);
+                return new JsonObject
+                {
+                    ["chara_id"] = chara["chara_id"]?.ToString(), ["chara_rank_before"] = rank, ["chara_rank_after"] = chara["chara_rank"]?.DeepClone(),
+                    ["level"] = chara["level"]?.DeepClone(), ["max_level"] = chara["max_level"]?.DeepClone(), ["exp"] = chara["exp"]?.DeepClone(),
+                    ["exp_table"] = chara["exp_table"]?.DeepClone() ?? new JsonArray(), ["item"] = new JsonArray(item),
+                };
+            });
+            Route("CharaRevise", "chara/revise", c =>
+            {
+                JsonObject chara = Chara(c);
+                var souls = chara["release_soul_id"] as JsonArray ?? (JsonArray)(chara["release_soul_id"] = new JsonArray());
+                if (!souls.Any(s => s?.ToString() == c.Str("soul_id"))) souls.Add(c.Str("soul_id"));
+                return new JsonObject { ["chara_id"] = chara["chara_id"]?.ToString(), ["soul_id"] = c.Str("soul_id"), ["item"] = new JsonArray() };
+            });
+            Route("ChangeChara", "chara/changechara", c =>
+            {
+                JsonObject chara = CharaOf(c.User, "chara_group_id", c.Str("chara_group_id")) ?? throw new ApiError("errors.chara.notfound");
+                chara["chara_id"] = c.Str("chara_id");
+                return new JsonObject { ["chara"] = new JsonArray(chara.DeepClone()) };
+            });
+            Route("GetIdList", "chara/getidlist", c => new JsonObject
+            {
+                ["chara_ids"] = new JsonArray(c.User.List("chara").Where(ch => ch?["chara_group_id"]?.ToString() == c.Str("chara_group_id")).Select(ch => (JsonNode)ch["chara_id"]?.ToString()).ToArray()),
+            });
+        }
+
+        void AddBoxRoutes()
+        {
+            // Party: stored as sent, one per party_no.
+            Route("PartyList", "party/list", c => new JsonObject { ["party"] = c.User.List("party").DeepClone() });
+            Route("PartySetParty", "party/setparty", c =>
+            {
+                JsonArray parties = c.User.List("party");
+                JsonObject party = parties.OfType<JsonObject>().FirstOrDefault(p => p["party_no"]?.ToString() == c.Str("party_no"));
+                if (party == null) parties.Add(party = new JsonObject { ["party_no"] = c.Long("party_no"), ["default"] = parties.Count == 0 });
+                foreach (var kv in c.Data) if (kv.Key != "party_no") party[kv.Key] = kv.Value?.DeepClone();
+                return new JsonObject { ["party"] = parties.DeepClone() };
+            });
+            Route("SetDefault", "party/setdefault", c =>
+            {
+                foreach (JsonObject p in c.User.List("party").OfType<JsonObject>()) p["default"] = p["party_no"]?.ToString() == c.Str("party_no");
+                return new JsonObject { ["party"] = c.User.List("party").DeepClone() };
+            });
+
+            // Present box: receiving grants the present and moves it to the history.
+            Route("GetPresentList", "presentbox/list", c => new JsonObject { ["present"] = c.User.List("present").DeepClone(), ["present_cnt"] = c.User.List("present").Count });
+            JsonObject Receive(Call c, IEnumerable<JsonObject> presents)
+            {
+                var got = new JsonArray();
+                JsonObject before = Coins(c.User);
+                foreach (JsonObject present in presents.ToList())
+                {
+                    Grant(c.User, present, c.Now);
+                    c.User.List("present").Remove(present);
+                    present["receive_dt"] = c.Now;
+                    c.User.List("present_history").Add(present);
+                    got.Add(present.DeepClone());
+                }
+                JsonObject reply = Coins(c.User);
+                foreach (string coin in new[] { "gold_coin", "silver_coin", "copper_coin" }) reply[coin + "_before"] = before[coin + "_before"]?.DeepClone();
+                reply["received"] = got;
+                reply["reward_order"] = new JsonArray("received");
+                reply["present_cnt"] = c.User.List("present").Count;
+                reply["item"] = c.User.List("item").DeepClone();
+                return reply;
+            }
+            Route("ReceivePresent", "presentbox/receive", c =>
+            {
+                var ids = c.Data["present_id"] is JsonArray a ? a.Select(i => i?.ToString()).ToList() : new List<string> { c.Str("present_id") };
+                var presents = c.User.List("present").OfType<JsonObject>().Where(p => ids.Contains(p["present_id"]?.ToString())).ToList();
+                if (presents.Count == 0) throw new ApiError("errors.present.notfound");
+                return Receive(c, presents);
+            });
+            Route("ReceiveAllPresent", "presentbox/receiveall", c => Receive(c, c.User.List("present").OfType<JsonObject>()));
+            Route("GetReceiveHistoryList", "presentbox/histlist", c => new JsonObject { ["present"] = c.User.List("present_history").DeepClone() });
+
+            // Item box and accessories.
+            Route("ItemList", "itembox/list", c => new JsonObject { ["item"] = c.User.List("item").DeepClone() });
+            // One quest key item restores its param of quest key (up to max).
+            Route("ItemboxQuestkey", "itembox/questkey", c =>
+            {
+                JsonObject key = (JsonObject)P(c.User)["quest_key"];
+                int param = In(Item(c.User, c.Str("item_id"))?["param"]) ?? 0;
+                JsonObject item = UseItem(c.User, c.Str("item_id"), 1);
+                int before = In(key["curr"]) ?? 0;
+                key["curr"] = before + param;
+                return new JsonObject { ["quest_key"] = key.DeepClone(), ["quest_key_before"] = before, ["item"] = item };
+            });
+            Route("AccessoryList", "accessory/list", c => new JsonObject
+            {
+                ["accessory"] = c.User.List("accessory").DeepClone(),
+                ["max_skl_accessory_cnt"] = P(c.User)["max_skl_accessory_cnt"]?.DeepClone(), ["max_equ_accessory_cnt"] = P(c.User)["max_equ_accessory_cnt"]?.DeepClone(),
+            });
+            JsonObject Accessory(Call c) => c.User.List("accessory").OfType<JsonObject>().FirstOrDefault(a => a["accessory_uqid"]?.ToString() == c.Str("accessory_uqid"))
+                ?? throw new ApiError("errors.accessory.notfound");
+            List<JsonObject> Materials(Call c) => (c.Data["material_accessory_uqid"] as JsonArray ?? new JsonArray()).Select(u => u?.ToString())
+                .Select(u => c.User.List("accessory").OfType<JsonObject>().FirstOrDefault(a => a["accessory_uqid"]?.ToString() == u) ?? throw new ApiError("errors.accessory.notfound")).ToList();
+            JsonObject Check(Call c) { JsonObject acc = Accessory(c); Materials(c); return new JsonObject { ["accessory"] = acc.DeepClone(), ["copper_coin_before"] = P(c.User)["copper_coin"]?.DeepClone(), ["copper_coin_after"] = P(c.User)["copper_coin"]?.DeepClone() }; }
+            // Power-up and limit-over take the materials sent and raise level / limit_over by one.
+            JsonObject Raise(Call c, string field)
+            {
+                JsonObject acc = Accessory(c);
+                foreach (JsonObject m in Materials(c)) c.User.List("accessory").Remove(m);
+                int before = In(acc[field]) ?? 0;
+                acc[field] = before + 1;
+                JsonObject reply = Check(c);
+                reply[field + "_before"] = before;
+                reply[field + "_after"] = before + 1;
+                return reply;
+            }
+            Route("AccessoryPowerUpCheck", "accessory/powerupcheck", Check);
+            Route("AccessoryPowerup", "accessory/powerup", c => Raise(c, "level"));
+            Route("AccessoryLimitOverCheck", "accessory/limitovercheck", Check);
+            Route("AccessoryLimitOver", "accessory/limitover", c => Raise(c, "limit_over"));
+            Route("AccessoryProtect", "accessory/protect", c =>
+            {
+                JsonObject acc = Accessory(c);
+                acc["protect"] = c.Data.ContainsKey("protect") ? c.Bool("protect") : acc["protect"].IsTrue() == false;
+                return new JsonObject { ["accessory"] = acc.DeepClone() };
+            });
+            Route("AccessorySale", "accessory/sale", c =>
+            {
+                var uqids = (c.Data["accessory_uqid"] as JsonArray ?? new JsonArray { c.Str("accessory_uqid") }).Select(u => u?.ToString()).ToList();
+                var sold = c.User.List("accessory").OfType<JsonObject>().Where(a => uqids.Contains(a["accessory_uqid"]?.ToString())).ToList();
+                if (sold.Any(a => a["protect"].IsTrue())) throw new ApiError("errors.accessory.protected");
+                foreach (JsonObject a in sold) c.User.List("accessory").Remove(a);
+                JsonObject reply = Coins(c.User);
+                reply["accessory"] = c.User.List("accessory").DeepClone();
+                return reply;
+            });
+
+            // News box.
+            JsonObject News(Call c) => c.User.List("news").OfType<JsonObject>().FirstOrDefault(n => n["news_id"]?.ToString() == c.Str("news_id")) ?? throw new ApiError("errors.news.notfound");
+            JsonObject NewsList(Call c) => new JsonObject { ["news"] = c.User.List("news").DeepClone(), ["news_cnt"] = c.User.List("news").Count(n => n?["read"].IsTrue() == false) };
+            Route("GetNoticeList", "newsbox/list", NewsList);
+            Route("DetailNotice", "newsbox/detail", c => Copy(News(c)));
+            Route("ReadNotice", "newsbox/read", c => { News(c)["read"] = true; return NewsList(c); });
+            Route("ReadNoticeAll", "newsbox/readall", c => { foreach (JsonObject n in c.User.List("news").OfType<JsonObject>()) n["read"] = true; return NewsList(c); });
+            Route("DeleteNotice", "newsbox/delete", c => { c.User.List("news").Remove(News(c)); return NewsList(c); });
+            Route("DeleteNoticeAll", "newsbox/deleteall", c => { foreach (var n in c.User.List("news").OfType<JsonObject>().Where(n => n["read"].IsTrue()).ToList()) c.User.List("news").Remove(n); return NewsList(c); });
+        }
+
+        /// <summary>Another player as the follow lists show them.</summary>
+        JsonObject FollowEntry(User me, User other)
+        {
+            bool follows = me.List("follow").Any(f => (In(f) ?? 0) == other.Id), followed = other.List("follow").Any(f => (In(f) ?? 0) == me.Id);
+            JsonObject p = P(other);
+            JsonObject favorite = CharaOf(other, "chara_id", other.D["favorite_chara_id"]?.ToString()) ?? other.List("chara").FirstOrDefault() as JsonObject;
+            return new JsonObject
+            {
+                ["user_id"] = other.Id, ["user_uqid"] = p["user_uqid"]?.DeepClone(), ["user_name"] = p["user_name"]?.DeepClone(), ["user_profile"] = p["user_profile"]?.DeepClone(),
+                ["user_base"] = p["user_base"]?.DeepClone(), ["last_login_dt"] = p["last_login_dt"]?.DeepClone(), ["rank"] = p["rank"]?.DeepClone(),
+                ["favorite_chara"] = favorite?.DeepClone(), ["relation"] = follows && followed ? 3 : follows ? 1 : followed ? 2 : 0,
+                ["block"] = me.List("block").Any(b => (In(b) ?? 0) == other.Id), ["friend"] = follows && followed,
+            };
+        }
+
+        void AddFriendRoutes()
+        {
+            JsonObject Listed(Call c, IEnumerable<User> who) => new JsonObject
+            {
+                ["follow"] = new JsonArray(who.Select(u => (JsonNode)FollowEntry(c.User, u)).ToArray()),
+                ["curr_follow_cnt"] = c.User.List("follow").Count, ["max_follow_cnt"] = P(c.User)["max_follow_cnt"]?.DeepClone(),
+            };
+            IEnumerable<User> Ids(JsonArray ids) => ids.Select(i => users.FirstOrDefault(u => u.Id == (In(i) ?? 0))).Where(u => u != null);
+            User Target(Call c) { User u = Other(c.Long("user_id")); if (u == c.User) throw new ApiError("errors.follow.self"); return u; }
+            Route("Search", "friend/search", c => Listed(c, users.Where(u => u != c.User && P(u)["user_uqid"]?.ToString() == c.Str("user_uqid"))));
+            Route("Followlist", "friend/followlist", c => Listed(c, Ids(c.User.List("follow"))));
+            Route("Followerlist", "friend/followerlist", c => Listed(c, users.Where(u => u.List("follow").Any(f => (In(f) ?? 0) == c.User.Id))));
+            Route("Blocklist", "friend/blocklist", c => Listed(c, Ids(c.User.List("block"))));
+            Route("Follow", "friend/follow", c =>
+            {
+                User other = Target(c);
+                if (other.List("block").Any(b => (In(b) ?? 0) == c.User.Id)) throw new ApiError("errors.follow.blocked");
+                int max = In(P(c.User)["max_follow_cnt"]) ?? 0;
+                if (c.User.List("follow").Count >= max) throw new ApiError("errors.follow.limit");
+                if (!c.User.List("follow").Any(f => (In(f) ?? 0) == other.Id)) c.User.List("follow").Add(other.Id);
+                return Listed(c, new[] { other });
+            });
+            Route("Unfollow", "friend/unfollow", c =>
+            {
+                User other = Target(c);
+                foreach (var f in c.User.List("follow").Where(f => (In(f) ?? 0) == other.Id).ToList()) c.User.List("follow").Remove(f);
+                return Listed(c, new[] { other });
+            });
+            Route("Block", "friend/block", c =>
+            {
+                User other = Target(c);
+                if (!c.User.List("block").Any(b => (In(b) ?? 0) == other.Id)) c.User.List("block").Add(other.Id);
+                foreach (var f in c.User.List("follow").Where(f => (In(f) ?? 0) == other.Id).ToList()) c.User.List("follow").Remove(f);
+                return Listed(c, new[] { other });
+            });
+            Route("Unblock", "friend/unblock", c =>
+            {
+                User other = Target(c);
+                foreach (var b in c.User.List("block").Where(b => (In(b) ?? 0) == other.Id).ToList()) c.User.List("block").Remove(b);
+                return Listed(c, new[] { other });
+            });
+        }
+
+        void AddContentRoutes()
+        {
+            JsonObject Empty(params string[] lists) => new JsonObject(lists.Select(l => new KeyValuePair<string, JsonNode>(l, new JsonArray())));
+            void Listing(string name, string path, params string[] lists) => Route(name, path, c => Content(name, Empty(lists)));
+            // A call that hands out only what the seed's content["name"] lists under its reward_order keys.
+            void Action(string name, string path) => Route(name, path, c => Granted(c, Content(name, new JsonObject()), 1));
+
+            // Quests.
+            Route("QuestList", "quest/alllist", c => Content("QuestList", new JsonObject { ["main"] = new JsonObject(), ["event"] = new JsonObject() }));
+            Route("QuestHelper", "quest/helper", c => new JsonObject
+            {
+                ["helper_list"] = new JsonArray(users.Where(u => u != c.User && !c.User.List("block").Any(b => (In(b) ?? 0) == u.Id) && u.List("chara").Count > 0)
+                    .Select(u => { JsonObject e = FollowEntry(c.User, u); e["helper_token"] = u.Id + "-" + c.Now; e["helper_chara"] = e["favorite_chara"]?.DeepClone(); return (JsonNode)e; }).ToArray()),
+            });
+            Route("QuestStart", "quest/start", c =>
+            {
+                string questNo = "Q" + NextId(c.User, "quest_seq");
+                c.User.D["quest_playing"] = new JsonObject { ["quest_no"] = questNo, ["quest_id"] = c.Str("quest_id"), ["dificality"] = c.Long("dificality") };
+                JsonObject helper = users.FirstOrDefault(u => c.Str("helper_token").StartsWith(u.Id + "-")) is User h ? Copy(CharaOf(h, "chara_id", c.Str("helper_chara_id"))) : null;
+                if (helper != null) helper["rank"] = helper["chara_rank"]?.DeepClone();
+                return new JsonObject
+                {
+                    ["quest_no"] = questNo, ["rarity"] = 0, ["drop"] = new JsonArray(), ["helper_chara"] = helper,
+                    ["quest_key"] = P(c.User)["quest_key"]?.DeepClone(), ["exp_boost"] = P(c.User)["exp_boost"]?.DeepClone(),
+                };
+            });
+            // The result is recorded against the quest started (its quest_no); no reward or growth is computed.
+            Route("QuestResult", "quest/register", c =>
+            {
+                if (!(c.User.D["quest_playing"] is JsonObject playing) || playing["quest_no"]?.ToString() != c.Str("quest_no")) throw new ApiError("errors.quest.notplaying");
+                c.User.D.Remove("quest_playing");
+                JsonObject profile = P(c.User);
+                bool cleared = c.Str("result") == "clear" || c.Str("result") == "1" || c.Str("result") == "true";
+                var clears = c.User.List("quest_clear");
+                bool first = cleared && !clears.Any(q => q?.ToString() == playing["quest_id"]?.ToString());
+                if (first) clears.Add(playing["quest_id"]?.ToString());
+                JsonObject reply = Coins(c.User);
+                foreach (var kv in new Dictionary<string, JsonNode>
+                {
+                    ["first_clear"] = first, ["party"] = new JsonArray(), ["drop_reward"] = new JsonArray(), ["first_clear_reward"] = new JsonArray(), ["mission_reward"] = new JsonArray(),
+                    ["event_point_reward"] = new JsonArray(), ["chara_story_open"] = new JsonArray(), ["drop_copper_coin"] = 0, ["drop_copper_coin_buff"] = 0,
+                    ["rank_before"] = profile["rank"]?.DeepClone(), ["rank_after"] = profile["rank"]?.DeepClone(), ["exp"] = 0,
+                    ["exp_before"] = profile["exp"]?.DeepClone(), ["exp_after"] = profile["exp"]?.DeepClone(), ["exp_table"] = profile["exp_table"]?.DeepClone(),
+                    ["max_party_cnt_before"] = profile["max_party_cnt"]?.DeepClone(), ["max_party_cnt_after"] = profile["max_party_cnt"]?.DeepClone(),
+                    ["max_salvage_cnt_before"] = profile["max_salvage_cnt"]?.DeepClone(), ["max_salvage_cnt_after"] = profile["max_salvage_cnt"]?.DeepClone(),
+                    ["quest_key"] = profile["quest_key"]?.DeepClone(), ["exp_boost"] = profile["exp_boost"]?.DeepClone(), ["event_key"] = profile["event_key"]?.DeepClone(),
+                    ["curr_follow_cnt"] = c.User.List("follow").Count, ["max_follow_cnt"] = profile["max_follow_cnt"]?.DeepClone(), ["next_quest_id"] = profile["next_quest_id"]?.DeepClone(),
+                    ["clear_time"] = c.Data["clear_time"]?.DeepClone(), ["score"] = c.Data["score"]?.DeepClone(), ["max_combo"] = c.Data["max_combo"]?.DeepClone(),
+                }) reply[kv.Key] = kv.Value;
+                return reply;
+            });
+            Listing("QuestEventList", "quest/eventlist", "event");
+            Listing("QuestRanking", "quest/ranking", "ranking");
+            Route("QuestEventRewardList", "quest/eventrewardlist", c => Content("QuestEventRewardList", new JsonObject { ["event_id"] = c.Str("event_id"), ["total_event_point"] = 0, ["point"] = new JsonArray() }));
+            Route("QuestScenarioRead", "quest/scenarioread", c =>
+            {
+                if (!c.User.List("scenario_read").Any(s => s?.ToString() == c.Str("scenario_id"))) c.User.List("scenario_read").Add(c.Str("scenario_id"));
+                return new JsonObject { ["chapter_id"] = c.Str("chapter_id"), ["scenario_id"] = c.Str("scenario_id") };
+            });
+            Listing("CleardScenarioQuestList", "quest/progress", "main", "event");
+            // Where an item drops: content["DropList"][drop_id].
+            Route("DropList", "drop/list", c => Content("DropList", new JsonObject())[c.Str("drop_id")]?.DeepClone() as JsonObject ?? Empty("quest", "request"));
+
+            // Requests (expeditions).
+            Listing("RequestCheck", "request/check", "request", "slot");
+            Listing("RequestProposal", "request/proposal", "request");
+            Listing("RequestList", "request/list", "request", "slot");
+            foreach (var (name, path) in new[] { ("RequestStart", "request/start"), ("RequestPickup", "request/pickup"), ("RequestTimeReduction", "request/timereduction"), ("RequestAbort", "request/abort"), ("RequestSupport", "request/support") })
+                Action(name, path);
+
+            // Gacha.
+            Listing("GachaList", "gacha/list", "gacha_control");
+            Route("GachaBoxCheck", "gacha/boxcheck", c => Content("GachaBoxCheck", new JsonObject { ["gacha_control_id"] = c.Str("gacha_control_id"), ["item"] = new JsonArray(), ["rarity"] = new JsonArray() }));
+            Route("GachaBoxReset", "gacha/boxreset", c => Content("GachaBoxReset", new JsonObject { ["gacha_control_id"] = c.Str("gacha_control_id"), ["item"] = new JsonArray(), ["rarity"] = new JsonArray() }));
+            Route("GachaSpin", "gacha/spin", c =>
+            {
+                // The prizes are the seed's content["GachaSpin"] lists (none computed); a currency that is an item is reported back.
+                string currency = c.Str("currency");
+                int have = In(P(c.User)[currency]) ?? 0;
+                JsonObject reply = Granted(c, Content("GachaSpin", new JsonObject { ["gacha"] = new JsonArray(), ["bonus"] = new JsonArray(), ["reward_order"] = new JsonArray() }), 1);
+                reply["currency"] = currency;
+                reply["currency_before"] = have; reply["currency_after"] = have;
+                if (Item(c.User, currency) is JsonObject paid) reply["item"] = new JsonObject { ["item_id"] = currency, ["cnt_before"] = paid["cnt"]?.DeepClone(), ["cnt_after"] = paid["cnt"]?.DeepClone() };
+                foreach (string k in new[] { "max_skl_accessory_cnt", "max_skl_accessory_cnt_limit", "max_equ_accessory_cnt", "max_equ_accessory_cnt_limit" }) reply[k] = P(c.User)[k]?.DeepClone();
+                reply["curr_skl_accessory_cnt"] = c.User.List("accessory").Count(a => a?["type"]?.ToString() == "skl");
+                reply["curr_equ_accessory_cnt"] = c.User.List("accessory").Count(a => a?["type"]?.ToString() == "equ");
+                c.User.List("gacha_history").Add(new JsonObject { ["id"] = NextId(c.User, "gacha_seq"), ["regdt"] = c.Now, ["gacha_control_id"] = c.Str("gacha_control_id"), ["step_no"] = c.Long("step_no"), ["gacha_times"] = c.Long("times"), ["prize_list"] = new JsonArray() });
+                return reply;
+            });
+            Route("GachaHistory", "gacha/history", c => new JsonObject
+            {
+                ["total_count"] = c.User.List("gacha_history").Count,
+                ["gacha_history"] = new JsonArray(c.User.List("gacha_history").Reverse().Skip((int)Math.Max(0, c.Long("page") - 1) * 10).Take(10).Select(h => h.DeepClone()).ToArray()),
+            });
+
+            // Exchange, missions, achievements, shops.
+            Listing("ExchangerList", "exchange/list", "goods");
+            Action("ExchangerExecute", "exchange/execute");
+            Listing("DailyMissionList", "dailymission/list", "daily_mission");
+            Action("DailyMissionReceive", "dailymission/receive");
+            Action("DailyMissionReceiveAll", "dailymission/receiveall");
+            Listing("AchievementList", "achievement/list", "achievements");
+            Listing("EventAchievementList", "achievement/eventlist", "event_achievement_list");
+            Action("AchievementReceive", "achievement/receive");
+            Action("AchievementReceiveAll", "achievement/receiveall");
+            Listing("ShopList", "shop/list", "shop");
+            // The goods of content ShopList: price[currency] x num is paid, the goods' rewards x num are granted.
+            Route("ShopBuy", "shop/buy", c =>
+            {
+                JsonObject goods = (Content("ShopList", new JsonObject())["shop"] as JsonArray ?? new JsonArray()).OfType<JsonObject>()
+                    .FirstOrDefault(g => g["goods_id"]?.ToString() == c.Str("goods_id")) ?? throw new ApiError("errors.shop.notfound");
+                int num = (int)Math.Max(1, c.Long("num"));
+                string coin = c.Str("currency") switch { "G" => "gold_coin", "S" => "silver_coin", "C" => "copper_coin", _ => throw new ApiError("errors.shop.currency") };
+                long price = (Ln(goods["price"]?[c.Str("currency")]) ?? 0) * num, have = Ln(P(c.User)[coin]) ?? 0;
+                if (have < price) throw new ApiError("errors.shop.notenough");
+                JsonObject before = Coins(c.User);
+                P(c.User)[coin] = have - price;
+                JsonObject reply = Granted(c, goods, num);
+                foreach (var kv in before.Where(kv => kv.Key.EndsWith("_before")).ToList()) reply[kv.Key] = kv.Value?.DeepClone();
+                return reply;
+            });
+            Listing("GoldShopList", "goldshop/list", "goldshop");
+            foreach (var (name, path) in new[] { ("GoldShopContinueGame", "goldshop/continuegame"), ("GoldShopQuestKey", "goldshop/questkey"), ("GoldShopAddSklAccessoryBox", "goldshop/addsklaccessorybox"), ("GoldShopAddEquAccessoryBox", "goldshop/addequaccessorybox"), ("GoldShopExpBoost", "goldshop/expboost") })
+                Action(name, path);
+            // Billing answers unpaid: a sync finds no purchase to grant.
+            Route("PurchaseSync", "purchase/sync", c => { JsonObject reply = Coins(c.User); reply["purchased"] = new JsonArray(); return reply; });
+        }
+    }
+}

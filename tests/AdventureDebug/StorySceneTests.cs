@@ -1,0 +1,204 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class ScriptParserTests
+{
+	const string Script =
+		"; a comment line\n" +
+		"[MES name=\"Aoi\" text=\"hello<br><color:#FF0000>red</color>x<switch>y\" layer=1]\n" +
+		"[NOT_A_COMMAND a=1]\n" +
+		"[SELECT]\n" +
+		"[SELECTCASE label=\"yes\" text=\"Yes\"]\n" +
+		"[SELECTCASE label=\"no\" text=\"No\"]\n" +
+		"[/SELECT]\n" +
+		"*yes\n" +
+		"[SYS_WAIT time=3]\n" +
+		"*no\n" +
+		"[FADE_IN color=\"FF8000\" time=150]\n" +
+		"[MES text=\"bye\"]\n";
+
+	[Fact]
+	public void ScenarioScriptIsParsedIntoChainedCommandsAndLabels()
+	{
+		EngineHost.Reset();
+
+		clsParsedScript parsed = ScriptParser.ParseScript(Script);
+
+		// The unknown command is dropped; the rest are chained in order.
+		Assert.Equal(new[] { "MES", "SELECT" }, parsed.ScriptCommandActions.Select(a => a._sActionName));
+		Assert.Same(parsed.ScriptCommandActions[1], parsed.ScriptCommandActions[0]._cNextAction);
+		Assert.Null(parsed.ScriptCommandActions[1]._cNextAction);
+
+		var mes = (ScriptCommandMessageAction)parsed.ScriptCommandActions[0];
+		Assert.Equal("Aoi", mes._sArg_TalkName);
+		Assert.Equal(ScriptCommandConst.Talker.chara, mes._eArg_Talker);
+		Assert.Equal(2, mes._TextLineList.Count);
+		Assert.Equal(new[] { "red", "x", "y" }, mes._TextLineList[1]._BaseList.Select(s => s.Text));
+		Assert.Equal(3, mes._TextLineList[1]._BaseList[0].TextColor.m_EndIndex);
+		Assert.Equal(9, mes._animSwitchInfo[0].offset);
+
+		// Choice labels are upper-cased like the label lines they jump to.
+		var select = (ScriptCommandSELECTAction)parsed.ScriptCommandActions[1];
+		Assert.Equal(new[] { "YES", "NO" }, select._lSelect.Select(s => s._sSelectLabel));
+		Assert.Equal(new[] { "SYS_WAIT" }, parsed.LabelActions["YES"].Select(a => a._sActionName));
+		Assert.Equal(new[] { "FADE_IN", "MES" }, parsed.LabelActions["NO"].Select(a => a._sActionName));
+		var fade = (ScriptCommandFadeAction)parsed.LabelActions["NO"][0];
+		Assert.Equal("FF8000", fade._sArg_Color);
+		Assert.Equal(150, fade._iArg_Time);
+	}
+}
+
+/// <summary>
+/// Boots, opens a plain screen, then opens the story scene over it with a scenario, as the screens that play a story do.
+/// </summary>
+sealed class StoryScene : System.IDisposable
+{
+	readonly string root;
+	readonly UnityAction<Scene, LoadSceneMode> open = (scene, mode) => ScenePlaceholders.Open(scene);
+	public AdventureUI Ui;
+	public AdventureMessageWindowCtrl Window;
+
+	public StoryScene(string scenario)
+	{
+		EngineHost.Reset();
+		root = AdventureTestAssets.Write("m0001", scenario);
+		SceneManager.sceneLoaded += open;
+		SceneManager.LoadScene("SQ_Intro");
+		Assert.True(EngineHost.RunUntil(() => SA.m_SQManager != null && SA.m_SQManager.GetCurrentSQ() == SQManager.SQ.LOGO, 100));
+		SA.m_SQManager.LoadAsync(SQManager.SQ.EMPTY);
+		Assert.True(EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "Empty", 100));
+		text_mast_Proxy.mfLoadAsync();
+
+		SVO._AdventureScriptParsed = null;
+		SVO._AdventureIsReady = true;
+		SVO._AdventureScenarioID = "m0001";
+		SVO._AdventureCallCsRead = false;
+		SVO._AdventureSelectorReturnValue = 0;
+		SA.m_SQManager.LoadAsyncAdditive(SQManager.SQ.ADVENTURE, () =>
+		{
+			// As the scene is laid out: the UI's container sits in the scene's canvas.
+			Transform scene = SQ_AdventureCtrl.Instance.transform;
+			scene.Find("m_BaseContainer").SetParent(scene.Find("m_UIParent"), false);
+			SQ_AdventureCtrl.Instance.Run();
+		});
+
+		// The UI prefab is loaded on the next frame (the scene change has dropped Resources' cache by then).
+		Assert.True(EngineHost.RunUntil(() => SQ_AdventureCtrl.Instance != null && SQ_AdventureCtrl.Instance.m_Mode == SQ_AdventureCtrl.MODE.LOAD_INIT, 600));
+		AdventureTestAssets.FillArrays();
+		Assert.True(EngineHost.RunUntil(() => SQ_AdventureCtrl.Instance.m_Mode == SQ_AdventureCtrl.MODE.SCRIPT_LOOP, 600));
+		Ui = Object.FindObjectOfType<AdventureUI>();
+		Window = Ui.mfGetMessWindowCtrlP();
+	}
+
+	public string Line(int i)
+	{
+		return Window.m_Messages[i].GetComponent<UnityEngine.UI.Text>().text;
+	}
+
+	/// <summary>Runs frames until the message is written out.</summary>
+	public void WaitWritten()
+	{
+		Assert.True(EngineHost.RunUntil(() => Window.m_Messages[0].AnimationState == TextAlphaSendCtrl.STATE_END_LOOP, 600));
+		EngineHost.RunFrames(1);
+	}
+
+	public AdventureSelectNode[] Choices()
+	{
+		return Ui.m_AdvSelectCtrl.GetComponentsInChildren<AdventureSelectNode>(true);
+	}
+
+	/// <summary>The scene has ended, been unloaded, and the screen below is the active one again.</summary>
+	public void AssertClosed()
+	{
+		Assert.True(EngineHost.RunUntil(() => SQ_AdventureCtrl.Instance == null, 600));
+		Assert.False(SceneManager.GetSceneByName("SQ_Adventure").isLoaded);
+		Assert.Equal("Empty", SceneManager.GetActiveScene().name);
+	}
+
+	public void Dispose()
+	{
+		SceneManager.sceneLoaded -= open;
+		EngineHost.Reset();
+		EngineHost.Root = null;
+		System.IO.Directory.Delete(root, true);
+	}
+}
+
+public class StorySceneRunTests
+{
+	const string Scenario =
+		"[MES name=\"Aoi\" text=\"first\"]\n" +
+		"[MES text=\"second\"]\n" +
+		"[SELECT]\n" +
+		"[SELECTCASE label=\"a\" text=\"A\"]\n" +
+		"[SELECTCASE label=\"b\" text=\"B\"]\n" +
+		"[/SELECT]\n" +
+		"[MES text=\"after\"]\n" +
+		"*a\n" +
+		"[SET_RETURN_VALUE value=1]\n" +
+		"*b\n" +
+		"[SET_RETURN_VALUE value=2]\n";
+
+	static void Tap(ButtonCtrl button)
+	{
+		button.OnPointerClick(null);
+	}
+
+	[Fact]
+	public void ScenePagesOnTapBranchesOnTheChoiceAndUnloadsAtTheEnd()
+	{
+		using var story = new StoryScene(Scenario);
+		AdventureUI ui = story.Ui;
+
+		// The first message is written out, then a tap pages to the second.
+		story.WaitWritten();
+		Assert.Equal("Aoi", story.Window.m_TalkName.text);
+		Assert.Equal("first", story.Line(0));
+		Tap(ui.m_MessWindowTouch);
+		Assert.Equal("second", story.Line(0));
+		Assert.False(story.Window.m_TalkNameBase.activeSelf);
+
+		// A tap while the text is still being written shows it whole; the next tap brings the choice.
+		Tap(ui.m_MessWindowTouch);
+		EngineHost.RunFrames(2);
+		Tap(ui.m_MessWindowTouch);
+		AdventureSelectNode[] nodes = story.Choices();
+		Assert.Equal(new[] { "A", "B" }, System.Array.ConvertAll(nodes, n => n._txtName.text));
+
+		// Taps on the message window do nothing while the choice is up; choosing B runs label B, then the script goes on.
+		Tap(ui.m_MessWindowTouch);
+		nodes[1].OnPointerClick(null);
+		Assert.Equal("after", story.Line(0));
+
+		// The last tap ends the script; the scene reports the choice's value and is unloaded.
+		story.WaitWritten();
+		Tap(ui.m_MessWindowTouch);
+		story.AssertClosed();
+		Assert.Equal(2, SVO._AdventureSelectorReturnValue);
+	}
+
+	[Fact]
+	public void AutoPagesWithoutTapsAndSkipStopsAtTheChoiceThenRunsToTheEnd()
+	{
+		using var story = new StoryScene(Scenario);
+		AdventureUI ui = story.Ui;
+
+		// Auto: the next message comes after the auto wait, with no tap.
+		story.WaitWritten();
+		Tap(ui.m_BtnCtrlAutoMode);
+		Assert.True(EngineHost.RunUntil(() => story.Line(0) == "second", 600));
+		Tap(ui.m_BtnCtrlAutoMode);
+
+		// Skip: runs on to the choice and stops there; after the choice it runs to the end.
+		Tap(ui.m_BtnCtrlEventSkip);
+		AdventureSelectNode[] nodes = story.Choices();
+		Assert.Equal(2, nodes.Length);
+		nodes[0].OnPointerClick(null);
+		Tap(ui.m_BtnCtrlEventSkip);
+		story.AssertClosed();
+		Assert.Equal(1, SVO._AdventureSelectorReturnValue);
+	}
+}
