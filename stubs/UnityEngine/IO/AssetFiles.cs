@@ -4,6 +4,7 @@
 //   .prefab                    GameObject template (text format below); a Component type asks for that component of its root
 //   .png .jpg .jpeg            Texture2D (or Sprite covering the whole texture, pivot at the centre, when a Sprite is asked for)
 //   .ttf .otf                  Font;  .wav .mp3 .ogg  AudioClip (length from a WAV header)
+//   .json                      RuntimeAnimatorController when one is asked for (format in Rendering/AnimatorController.cs)
 //   .json .asset               a ScriptableObject filled by JsonUtility when one is asked for (an .asset file may name its
 //                              type in a top-level "$type" member, so an untyped load finds it), else a TextAsset
 //   anything else              TextAsset (text and bytes as they are: .txt .json .csv .bytes ...)
@@ -15,7 +16,8 @@
 //   member = value             sets a field (any access) or settable property of the component above. value is a JSON
 //                              value (30, 1.5, true, "text", [1,2], {"x":1,"y":2,"z":0}); a bare word is a string or enum
 //                              name; @path is a reference to the GameObject at path below the root (@ alone: the root),
-//                              or to its component of the member's type.
+//                              or to its component of the member's type; for a member of another asset type (e.g.
+//                              runtimeAnimatorController = @Animators/Window) it is that asset's path under Resources.
 // Example:
 //   APICallCtrlPrefab
 //     +APICallCtrl
@@ -62,6 +64,7 @@ namespace UnityEngine
             }
             else if (ext == ".ttf" || ext == ".otf") { if (want.IsAssignableFrom(typeof(Font))) o = new Font(name); }
             else if (ext == ".wav" || ext == ".mp3" || ext == ".ogg") { if (want.IsAssignableFrom(typeof(AudioClip))) o = new AudioClip(name, bytes); }
+            else if (ext == ".json" && want == typeof(RuntimeAnimatorController)) o = RuntimeAnimatorController.FromJson(name, Text(bytes));
             else if ((ext == ".json" || ext == ".asset") && ScriptableType(want, ext, bytes) is Type so)
             {
                 o = ScriptableObject.CreateInstance(so);
@@ -195,7 +198,9 @@ namespace UnityEngine
             if (f == null && p == null) throw Error(asset, lineNo, c.GetType().Name + " has no member " + member);
             Type mt = f?.FieldType ?? p.PropertyType;
             object v;
-            if (value.StartsWith("@"))
+            if (value.StartsWith("@") && typeof(Object).IsAssignableFrom(mt) && mt != typeof(Object) && mt != typeof(GameObject) && !typeof(Component).IsAssignableFrom(mt))
+                v = Resources.Load(value.Substring(1).Trim(), mt) ?? throw Error(asset, lineNo, "no " + mt.Name + " asset at " + value);
+            else if (value.StartsWith("@"))
             {
                 string path = value.Substring(1).Trim();
                 Transform tr = path == "" || path == "." ? root.transform : root.transform.Find(path);

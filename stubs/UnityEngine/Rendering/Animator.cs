@@ -1,7 +1,9 @@
-// Stand-in for the Unity engine: Animator and AnimatorStateInfo. No controller graph is evaluated (the controller
-// assets are absent): Play/CrossFade set the current state, whose normalized time moves with Time (one second per
-// loop, scaled by speed); parameters and triggers are held so a Get returns what a Set put.
+// Stand-in for the Unity engine: Animator and AnimatorStateInfo. With a runtimeAnimatorController (AnimatorController.cs)
+// its state graph runs as Time passes (scaled by speed); without one, Play/CrossFade set the current state, whose
+// normalized time moves with Time (one second per loop). Parameters and triggers are held so a Get returns what a Set put.
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text;
 
 namespace UnityEngine
@@ -11,6 +13,7 @@ namespace UnityEngine
     {
         internal int m_Full, m_Short, m_Tag;
         internal float m_Normalized, m_Length, m_Speed;
+        internal bool m_Loop;
         public int fullPathHash => m_Full;
         public int shortNameHash => m_Short;
         public int tagHash => m_Tag;
@@ -18,12 +21,12 @@ namespace UnityEngine
         public float length => m_Length;
         public float speed => m_Speed;
         public float speedMultiplier => 1f;
-        public bool loop => false;
+        public bool loop => m_Loop;
         public bool IsName(string name) { int h = Animator.StringToHash(name); return h == m_Full || h == m_Short; }
         public bool IsTag(string tag) => Animator.StringToHash(tag) == m_Tag;
     }
 
-    public class Animator : Behaviour
+    public partial class Animator : Behaviour
     {
         const float StateLength = 1f;
         readonly Dictionary<int, object> m_Params = new Dictionary<int, object>();
@@ -34,7 +37,7 @@ namespace UnityEngine
         public bool applyRootMotion { get; set; }
         public bool keepAnimatorControllerStateOnDisable { get; set; }
         public bool isInitialized => true;
-        public int layerCount => 1;
+        public int layerCount => Graph?.layers.Length ?? 1;
         public float speed { get { Advance(); return m_Speed; } set { Advance(); m_Speed = value; } }
 
         float Now => updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledTime : Time.time;
@@ -43,7 +46,8 @@ namespace UnityEngine
         void Advance()
         {
             float now = Now;
-            if (m_Last >= 0f && now > m_Last && isActiveAndEnabled) m_Progress += (now - m_Last) * m_Speed;
+            var g = Graph;
+            if (m_Last >= 0f && now > m_Last && isActiveAndEnabled) { if (g != null) Step(g, (now - m_Last) * m_Speed); else m_Progress += (now - m_Last) * m_Speed; }
             m_Last = now;
         }
 
@@ -63,11 +67,12 @@ namespace UnityEngine
         public void Play(string stateName, int layer, float normalizedTime)
         {
             Advance();
+            if (Graph is RuntimeAnimatorController.Graph g) { GoTo(g, StringToHash(stateName), layer, normalizedTime); return; }
             int full = StringToHash(stateName.Contains(".") ? stateName : "Base Layer." + stateName);
             int shortHash = StringToHash(stateName.Substring(stateName.LastIndexOf('.') + 1));
             Enter(full, shortHash, normalizedTime);
         }
-        public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity) { Advance(); Enter(stateNameHash, stateNameHash, normalizedTime); }
+        public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity) { Advance(); if (Graph is RuntimeAnimatorController.Graph g) GoTo(g, stateNameHash, layer, normalizedTime); else Enter(stateNameHash, stateNameHash, normalizedTime); }
         void Enter(int full, int shortHash, float normalizedTime)
         {
             bool same = full == m_Full;
@@ -84,41 +89,43 @@ namespace UnityEngine
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
             Advance();
+            if (Graph != null) return Info(layerIndex);
             if (m_Full == 0) return default;
             return new AnimatorStateInfo { m_Full = m_Full, m_Short = m_Short, m_Normalized = m_Progress / StateLength, m_Length = StateLength, m_Speed = m_Speed };
         }
         public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) => default;
         public bool IsInTransition(int layerIndex) => false;
-        public bool HasState(int layerIndex, int stateID) => stateID == m_Full || stateID == m_Short;
+        public bool HasState(int layerIndex, int stateID) => Graph is RuntimeAnimatorController.Graph g ? layerIndex >= 0 && layerIndex < g.layers.Length && g.layers[layerIndex].states.Any(s => s.full == stateID || s.shortHash == stateID) : stateID == m_Full || stateID == m_Short;
         public float GetLayerWeight(int layerIndex) => layerIndex == 0 ? 1f : 0f;
         public void SetLayerWeight(int layerIndex, float weight) { }
-        public string GetLayerName(int layerIndex) => layerIndex == 0 ? "Base Layer" : null;
-        public int GetLayerIndex(string layerName) => layerName == "Base Layer" ? 0 : -1;
+        public string GetLayerName(int layerIndex) => Graph is RuntimeAnimatorController.Graph g ? (layerIndex >= 0 && layerIndex < g.layers.Length ? g.layers[layerIndex].name : null) : layerIndex == 0 ? "Base Layer" : null;
+        public int GetLayerIndex(string layerName) => Graph is RuntimeAnimatorController.Graph g ? Array.FindIndex(g.layers, l => l.name == layerName) : layerName == "Base Layer" ? 0 : -1;
 
         /// <summary>Steps the current state by deltaTime seconds (scaled by speed), as a manual update does.</summary>
-        public void Update(float deltaTime) { Advance(); m_Progress += deltaTime * m_Speed; }
-        public void Rebind() { m_Full = m_Short = 0; m_Progress = 0f; m_Params.Clear(); }
+        public void Update(float deltaTime) { Advance(); if (Graph is RuntimeAnimatorController.Graph g) { if (deltaTime * m_Speed > 0f) Step(g, deltaTime * m_Speed); } else m_Progress += deltaTime * m_Speed; }
+        public void Rebind() { m_Full = m_Short = 0; m_Progress = 0f; m_Params.Clear(); m_Triggers.Clear(); m_States = null; }
         public double GetTime() { Advance(); return m_Progress; }
         public void SetTime(double time) { Advance(); m_Progress = (float)time; }
         public float playbackTime { get; set; } = -1f;
         public void StartPlayback() { }
         public void StopPlayback() { }
 
-        T Get<T>(int id) => m_Params.TryGetValue(id, out var v) && v is T t ? t : default;
-        public void SetTrigger(string name) => m_Params[StringToHash(name)] = true;
-        public void SetTrigger(int id) => m_Params[id] = true;
-        public void ResetTrigger(string name) => m_Params[StringToHash(name)] = false;
-        public void ResetTrigger(int id) => m_Params[id] = false;
-        public void SetBool(string name, bool value) => m_Params[StringToHash(name)] = value;
-        public void SetBool(int id, bool value) => m_Params[id] = value;
+        T Get<T>(int id) { Advance(); return m_Params.TryGetValue(id, out var v) && v is T t ? t : default; }
+        void Set(int id, object value) { Advance(); m_Params[id] = value; }
+        public void SetTrigger(string name) => SetTrigger(StringToHash(name));
+        public void SetTrigger(int id) { Set(id, true); m_Triggers.Add(id); }
+        public void ResetTrigger(string name) => Set(StringToHash(name), false);
+        public void ResetTrigger(int id) => Set(id, false);
+        public void SetBool(string name, bool value) => Set(StringToHash(name), value);
+        public void SetBool(int id, bool value) => Set(id, value);
         public bool GetBool(string name) => Get<bool>(StringToHash(name));
         public bool GetBool(int id) => Get<bool>(id);
-        public void SetInteger(string name, int value) => m_Params[StringToHash(name)] = value;
-        public void SetInteger(int id, int value) => m_Params[id] = value;
+        public void SetInteger(string name, int value) => Set(StringToHash(name), value);
+        public void SetInteger(int id, int value) => Set(id, value);
         public int GetInteger(string name) => Get<int>(StringToHash(name));
         public int GetInteger(int id) => Get<int>(id);
-        public void SetFloat(string name, float value) => m_Params[StringToHash(name)] = value;
-        public void SetFloat(int id, float value) => m_Params[id] = value;
+        public void SetFloat(string name, float value) => Set(StringToHash(name), value);
+        public void SetFloat(int id, float value) => Set(id, value);
         public void SetFloat(string name, float value, float dampTime, float deltaTime) => SetFloat(name, value);
         public float GetFloat(string name) => Get<float>(StringToHash(name));
         public float GetFloat(int id) => Get<float>(id);
