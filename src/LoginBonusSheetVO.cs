@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// </summary>
 public class LoginBonusSheetVO
 {
-	public string sheet_id { get; set; }
+	public string sheet_id { get; set; } = string.Empty;
 	public string progress { get; set; }
 	public List<loginBonusRewardItemVO> item_info_day1 { get; set; } = new List<loginBonusRewardItemVO>();
 	public List<loginBonusRewardItemVO> item_info_day2 { get; set; } = new List<loginBonusRewardItemVO>();

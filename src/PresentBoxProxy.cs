@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// The present box API (GetPresentList, ReceivePresent), and the readers of what an answer says the player got
+/// The present box API (GetPresentList, ReceivePresent, GetReceiveHistoryList), and the readers of what an answer says the player got
 /// (accessory_got, chara_got, item_got, chara_story_open), which bring SVO's lists up to date.
 /// </summary>
 public class PresentBoxProxy
@@ -12,6 +12,7 @@ public class PresentBoxProxy
 
 	public static BaseProxy m_GetPresentList = new BaseProxy();
 	public static BaseProxy m_ReceivePresent = new BaseProxy();
+	public static BaseProxy m_GetReceiveHistoryList = new BaseProxy();
 
 	/// <summary>
 	/// Fetches the gifts into a_PresentList (a page of a_limit gifts from a_offset; -1: all of them).
@@ -77,6 +78,28 @@ public class PresentBoxProxy
 			(response) =>
 			{
 				m_ReceivePresent.m_callback_task_finish = true;
+			});
+	}
+
+	/// <summary>
+	/// Fetches the gifts received into a_PresentList, each with the time it was received.
+	/// </summary>
+	public static void GetReceiveHistoryList_Call(PresentListVO a_PresentList)
+	{
+		m_GetReceiveHistoryList.Call("GetReceiveHistoryList", new Dictionary<string, object>(),
+			(response) =>
+			{
+				a_PresentList.presents.Clear();
+				foreach (Dictionary<string, object> present in DictionaryUtil.GetListDictionary(response, "present"))
+				{
+					a_PresentList.presents.Add(DeserializePresent(present));
+				}
+				a_PresentList.total_count = a_PresentList.presents.Count;
+				m_GetReceiveHistoryList.m_callback_task_finish = true;
+			},
+			(response) =>
+			{
+				m_GetReceiveHistoryList.m_callback_task_finish = true;
 			});
 	}
 

@@ -901,7 +901,7 @@ public class SQ_ArchiveCtrl : MonoBehaviour
                 SA.m_SQManager.LoadAsyncAdditive(SQManager.SQ.ADVENTURE, () =>
                 {
                     //読み込み終了したら再生
-                    SQ_AdventureCtrl.Instance.Run();
+                    SQ_AdventureCtrl.Instance.Run(false, true);
                 });
                 ModeChange(MODE.ADVENTURE_PART_WAIT);
                 break;

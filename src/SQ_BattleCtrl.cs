@@ -3574,7 +3574,7 @@ public class SQ_BattleCtrl : MonoBehaviour
 		m_BattleUI.UICanvasGroup.blocksRaycasts = false;
 
 		// This clears every layer and holds the game at 0 until a continue restores SYSTEM_PAUSE.
-		Instance.GameTimeScaleCtrl.SetAndAllClear (BattleTimeScaleCtrl.TIME_SCALE_LAYER.SYSTEM_PAUSE_FORCE, 0.0f, -1.0f, false);
+		Instance.GameTimeScaleCtrl.SetAndAllClear (BattleTimeScaleCtrl.TIME_SCALE_LAYER.SYSTEM_PAUSE, 0.0f, -1.0f, false);
 	
 		yield return m_WaitOneSeconds;
 		ModeChange(MODE.GOLD_SHOP_LIST_API_INIT);

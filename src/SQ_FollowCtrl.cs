@@ -21,8 +21,6 @@ public class SQ_FollowCtrl : MonoBehaviour
 		ERROR,
 	}
 
-	private static readonly string[] LIST_API = { "Followlist", "Followerlist", "Search" };
-
 	[SerializeField]
 	private FollowUICtrl m_FollowUICtrl;
 
@@ -32,7 +30,6 @@ public class SQ_FollowCtrl : MonoBehaviour
 	public FollowSortVO m_FollowSortVO = new FollowSortVO();
 
 	private MODE m_Mode;
-	private readonly BaseProxy m_ListProxy = new BaseProxy();
 	private FollowlistVO m_FollowlistVO = new FollowlistVO();
 	private List<FollowDataVO> m_ViewList = new List<FollowDataVO>();
 
@@ -110,76 +107,24 @@ public class SQ_FollowCtrl : MonoBehaviour
 		switch (m_Mode)
 		{
 		case MODE.LIST_API_INIT:
-			CallList(m_FollowUICtrl.viewType);
+			FollowProxy.List_Call(m_FollowUICtrl.viewType, m_FollowUICtrl.searchText, m_FollowlistVO);
 			ModeChange(MODE.LIST_API_LOOP);
 			break;
 		case MODE.LIST_API_LOOP:
-			if (!m_ListProxy.m_callback_task_finish)
+			if (!FollowProxy.m_List.m_callback_task_finish)
 			{
 				break;
 			}
-			if (m_ListProxy.GetStatusCode() == BaseProxy.STATUS_ERROR)
+			if (FollowProxy.m_List.GetStatusCode() == BaseProxy.STATUS_ERROR)
 			{
 				ModeChange(MODE.ERROR);
-				SA.m_APIErrorDialogCtrl.OpenErrorDialog(m_ListProxy.GetErrorCode(), (APIErrorDialogCtrl.ERROR_TYPE errorType) => ModeChange(MODE.INPUT_WAIT));
+				SA.m_APIErrorDialogCtrl.OpenErrorDialog(FollowProxy.m_List.GetErrorCode(), (APIErrorDialogCtrl.ERROR_TYPE errorType) => ModeChange(MODE.INPUT_WAIT));
 				break;
 			}
 			ShowList();
 			ModeChange(MODE.INPUT_WAIT);
 			break;
 		}
-	}
-
-	private void CallList(FollowUICtrl.FollowViewType a_ViewType)
-	{
-		Dictionary<string, object> arg = new Dictionary<string, object>();
-		if (a_ViewType == FollowUICtrl.FollowViewType.Search)
-		{
-			arg.Add("user_uqid", m_FollowUICtrl.searchText);
-		}
-		m_ListProxy.Call(LIST_API[(int)a_ViewType], arg,
-			(response) =>
-			{
-				List<FollowDataVO> list = new List<FollowDataVO>();
-				foreach (Dictionary<string, object> entry in DictionaryUtil.GetListDictionary(response, "follow"))
-				{
-					list.Add(DeserializeFollowData(entry));
-				}
-				if (a_ViewType == FollowUICtrl.FollowViewType.Search)
-				{
-					m_FollowlistVO.search_result_list = list;
-				}
-				else
-				{
-					m_FollowlistVO.follow_list = list;
-				}
-				m_FollowlistVO.curr_follow_cnt = DictionaryUtil.GetInt(response, "curr_follow_cnt");
-				m_FollowlistVO.max_follow_cnt = DictionaryUtil.GetInt(response, "max_follow_cnt");
-				SVO.user_data.curr_follow_cnt = m_FollowlistVO.curr_follow_cnt;
-				m_ListProxy.m_callback_task_finish = true;
-			},
-			(response) => { m_ListProxy.m_callback_task_finish = true; });
-	}
-
-	private static FollowDataVO DeserializeFollowData(Dictionary<string, object> a_Entry)
-	{
-		FollowDataVO vo = new FollowDataVO();
-		vo.user_id = DictionaryUtil.GetLong(a_Entry, "user_id");
-		vo.friend = DictionaryUtil.GetBool(a_Entry, "friend");
-		vo.user_name = DictionaryUtil.GetString(a_Entry, "user_name");
-		vo.user_profile = DictionaryUtil.GetString(a_Entry, "user_profile");
-		vo.user_base = DictionaryUtil.GetString(a_Entry, "user_base");
-		vo.last_login_dt = DictionaryUtil.GetLong(a_Entry, "last_login_dt");
-		vo.rank = DictionaryUtil.GetInt(a_Entry, "rank");
-		vo.relation = DictionaryUtil.GetInt(a_Entry, "relation");
-		vo.is_blacklisted_user = DictionaryUtil.GetBool(a_Entry, "block");
-		vo.follow_dt = DictionaryUtil.GetLong(a_Entry, "follow_dt");
-		Dictionary<string, object> chara = DictionaryUtil.GetDictionary(a_Entry, "favorite_chara");
-		if (chara != null)
-		{
-			vo.favorite_chara = CharaProxy.ListDeserialize_chara(chara, ExcelMasterUtil.mfIsLoadAllFinish());
-		}
-		return vo;
 	}
 
 	/// <summary>

@@ -29,6 +29,7 @@ public class SQ_IntroCtrl : MonoBehaviour
 	[SerializeField] private PhotonNetworkCtrl		m_PhotonNetworkCtrl;
 	[SerializeField] private TutorialManager		m_TutorialManager;
 	[SerializeField] private HadoopLogManager		m_HadoopLogManager;
+	[SerializeField] private MiniCharaManagerCtrl	m_MiniCharaManagerCtrl;
 
 	private void Start()
 	{
@@ -38,6 +39,7 @@ public class SQ_IntroCtrl : MonoBehaviour
 			m_SoundManagerCtrl, m_FontManager, m_ResidentResourceManager, m_HeaderCtrl, m_WebViewCtrl, m_ItemIconPoolManager,
 			m_ChangeViewLoadingCtrl, m_APILoadingCtrl, m_TipLoadingCtrl, m_CommonDialogCtrl, m_APIErrorDialogCtrl,
 			m_CommonMenuCtrl, m_AndroidBackKeyCtrl, m_PhotonNetworkCtrl, m_TutorialManager, m_HadoopLogManager,
+			m_MiniCharaManagerCtrl,
 		};
 		foreach (Component resident in residents)
 		{

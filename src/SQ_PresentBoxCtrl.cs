@@ -36,7 +36,6 @@ public class SQ_PresentBoxCtrl : MonoBehaviour
 	private List<long> m_ReceiveIds = new List<long>();
 	private List<RewardBase> m_ReceiveRewards = new List<RewardBase>();
 	private bool m_IsReceiveAll;
-	private BaseProxy m_GetReceiveHistoryList = new BaseProxy();
 
 	public MODE mode { get { return m_Mode; } }
 
@@ -113,11 +112,11 @@ public class SQ_PresentBoxCtrl : MonoBehaviour
 			ModeChange(MODE.INPUT_WAIT);
 			break;
 		case MODE.HISTORY_API_INIT:
-			GetReceiveHistoryList_Call(m_PresentBoxUICtrl.presentHistoryList);
+			PresentBoxProxy.GetReceiveHistoryList_Call(m_PresentBoxUICtrl.presentHistoryList);
 			ModeChange(MODE.HISTORY_API_LOOP);
 			break;
 		case MODE.HISTORY_API_LOOP:
-			if (!IsFinished(m_GetReceiveHistoryList))
+			if (!IsFinished(PresentBoxProxy.m_GetReceiveHistoryList))
 			{
 				break;
 			}
@@ -161,34 +160,6 @@ public class SQ_PresentBoxCtrl : MonoBehaviour
 			ModeChange(MODE.LIST_API_INIT);
 			break;
 		}
-	}
-
-	/// <summary>
-	/// Fetches the gifts received (GetReceiveHistoryList) into a_PresentList, each with the time it was received.
-	/// </summary>
-	private void GetReceiveHistoryList_Call(PresentListVO a_PresentList)
-	{
-		m_GetReceiveHistoryList.Call("GetReceiveHistoryList", new Dictionary<string, object>(),
-			(response) =>
-			{
-				a_PresentList.presents.Clear();
-				foreach (Dictionary<string, object> present in DictionaryUtil.GetListDictionary(response, "present"))
-				{
-					PresentVO vo = new PresentVO();
-					vo.present_id = DictionaryUtil.GetLong(present, "present_id");
-					vo.message = DictionaryUtil.GetString(present, "reason");
-					vo.expire_time = DictionaryUtil.GetLong(present, "expire_time");
-					vo.open_time = DictionaryUtil.GetLong(present, "receive_dt");
-					vo.present = ItemBoxProxy.DeserializeRewardList(new List<Dictionary<string, object>> { present }, false, false, true);
-					a_PresentList.presents.Add(vo);
-				}
-				a_PresentList.total_count = a_PresentList.presents.Count;
-				m_GetReceiveHistoryList.m_callback_task_finish = true;
-			},
-			(response) =>
-			{
-				m_GetReceiveHistoryList.m_callback_task_finish = true;
-			});
 	}
 
 	private void OnCloseResultDialog()

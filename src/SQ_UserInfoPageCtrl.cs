@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -37,7 +36,6 @@ public class SQ_UserInfoPageCtrl : MonoBehaviour
 	private bool m_IsMine;
 	private BaseProxy m_FollowCall;
 	private UserInfoPageDialog.FollowAction m_FollowAction;
-	private readonly BaseProxy m_FollowActionProxy = new BaseProxy();
 
 	public MODE mode { get { return m_Mode; } }
 
@@ -101,8 +99,7 @@ public class SQ_UserInfoPageCtrl : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Follow goes through FollowProxy; Unfollow, Block and Unblock are sent under their own API names with the
-	/// other player's id.
+	/// Follow, Unfollow, Block and Unblock go through FollowProxy with the other player's id.
 	/// </summary>
 	private void FollowActionRq(UserInfoPageDialog.FollowAction a_Action)
 	{
@@ -112,19 +109,25 @@ public class SQ_UserInfoPageCtrl : MonoBehaviour
 		}
 		SA.m_SoundManagerCtrl.PlayCommonSE(SoundManagerCtrl.COMMON_SE_DECIDE);
 		m_FollowAction = a_Action;
-		if (a_Action == UserInfoPageDialog.FollowAction.Follow)
+		long user_id = SVO.friend_data.user_id;
+		switch (a_Action)
 		{
-			FollowProxy.Follow(SVO.friend_data.user_id, FollowProxy.FollowBy.UserInfo);
+		case UserInfoPageDialog.FollowAction.Follow:
+			FollowProxy.Follow(user_id, FollowProxy.FollowBy.UserInfo);
 			m_FollowCall = FollowProxy.m_Follow;
-		}
-		else
-		{
-			Dictionary<string, object> arg = new Dictionary<string, object>();
-			arg.Add("user_id", SVO.friend_data.user_id);
-			m_FollowActionProxy.Call(a_Action.ToString(), arg,
-				(response) => { m_FollowActionProxy.m_callback_task_finish = true; },
-				(response) => { m_FollowActionProxy.m_callback_task_finish = true; });
-			m_FollowCall = m_FollowActionProxy;
+			break;
+		case UserInfoPageDialog.FollowAction.Unfollow:
+			FollowProxy.Unfollow(user_id);
+			m_FollowCall = FollowProxy.m_Unfollow;
+			break;
+		case UserInfoPageDialog.FollowAction.Block:
+			FollowProxy.Block(user_id);
+			m_FollowCall = FollowProxy.m_Block;
+			break;
+		default:
+			FollowProxy.Unblock(user_id);
+			m_FollowCall = FollowProxy.m_Unblock;
+			break;
 		}
 		ModeChange(MODE.FOLLOW_API_LOOP);
 	}

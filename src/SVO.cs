@@ -40,8 +40,8 @@ public static class SVO
 	public static CommonVO common_defines = new CommonVO();
 	public static UserDataVO user_data = new UserDataVO();
 	public static FriendDataVO friend_data = new FriendDataVO();
-	public static UserDataVO m_UserInfoPageData;
-	public static UserInfoViewData m_UserInfoViewData;
+	public static UserDataVO m_UserInfoPageData = new UserDataVO();
+	public static UserInfoViewData m_UserInfoViewData = new UserInfoViewData();
 	public static MemberRecordVO m_MemberRecord = new MemberRecordVO();
 	public static MypageDataVO mypageDataVo = new MypageDataVO();
 	public static CharaListVO chara_list = new CharaListVO();

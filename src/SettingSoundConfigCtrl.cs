@@ -6,23 +6,29 @@ using UnityEngine.UI;
 /// </summary>
 public class SettingSoundConfigCtrl : MonoBehaviour
 {
-	// Adx2Const.CATEGORY の順（BGM, SE, VOICE）
 	[SerializeField]
-	private Slider[] m_VolumeSliders;
+	private Slider m_BgmSlider;
+	[SerializeField]
+	private Slider m_SeSlider;
+	[SerializeField]
+	private Slider m_VoiceSlider;
 
 	public void Init()
 	{
-		for (int i = 0; i < m_VolumeSliders.Length; i++)
+		InitSlider(m_BgmSlider, Adx2Const.CATEGORY.BGM);
+		InitSlider(m_SeSlider, Adx2Const.CATEGORY.SE);
+		InitSlider(m_VoiceSlider, Adx2Const.CATEGORY.VOICE);
+	}
+
+	private void InitSlider(Slider a_Slider, Adx2Const.CATEGORY a_Category)
+	{
+		string key = OutGameConst.settingSoundPrefsKeys[(int)a_Category];
+		a_Slider.value = PlayerPrefs.GetFloat(key, 1f);
+		a_Slider.onValueChanged.AddListener((value) =>
 		{
-			Adx2Const.CATEGORY category = (Adx2Const.CATEGORY)i;
-			string key = OutGameConst.settingSoundPrefsKeys[i];
-			m_VolumeSliders[i].value = PlayerPrefs.GetFloat(key, 1f);
-			m_VolumeSliders[i].onValueChanged.AddListener((value) =>
-			{
-				SA.m_SoundManagerCtrl.SetMainVolume(category, value);
-				PlayerPrefs.SetFloat(key, value);
-				PlayerPrefs.Save();
-			});
-		}
+			SA.m_SoundManagerCtrl.SetMainVolume(a_Category, value);
+			PlayerPrefs.SetFloat(key, value);
+			PlayerPrefs.Save();
+		});
 	}
 }

@@ -416,6 +416,15 @@ namespace GameServer
             });
             Route("QuestStart", "quest/start", c =>
             {
+                // The act points the quest costs (content QuestList's cost of its difficulty) are spent.
+                long cost = (Content("QuestList", new JsonObject())["main"]?["part"] as JsonArray ?? new JsonArray()).SelectMany(p => p?["chapter"] as JsonArray ?? new JsonArray())
+                    .SelectMany(ch => ch?["quest"] as JsonArray ?? new JsonArray()).Where(q => q?["quest_id"]?.ToString() == c.Str("quest_id"))
+                    .SelectMany(q => q["dificality"] as JsonArray ?? new JsonArray()).Where(d => Ln(d?["dificality"]) == c.Long("dificality")).Select(d => Ln(d["cost"]) ?? 0).FirstOrDefault();
+                if (cost > 0 && P(c.User)["quest_key"] is JsonObject key)
+                {
+                    if ((Ln(key["curr"]) ?? 0) < cost) throw new ApiError("errors.quest.questkey");
+                    key["curr"] = (Ln(key["curr"]) ?? 0) - cost;
+                }
                 string questNo = "Q" + NextId(c.User, "quest_seq");
                 c.User.D["quest_playing"] = new JsonObject { ["quest_no"] = questNo, ["quest_id"] = c.Str("quest_id"), ["dificality"] = c.Long("dificality") };
                 JsonObject helper = users.FirstOrDefault(u => c.Str("helper_token").StartsWith(u.Id + "-")) is User h ? Copy(CharaOf(h, "chara_id", c.Str("helper_chara_id"))) : null;

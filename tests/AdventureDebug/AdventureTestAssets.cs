@@ -85,7 +85,7 @@ static class AdventureTestAssets
 				"  Scroll\n    +RectTransform\n    +ScrollRect\n      content = @BackLog/Scroll/Content\n    Content\n      +RectTransform\n" +
 				"SettingsWindow\n  +RectTransform\n" + In(2, Button("Close", "ButtonCtrl")) +
 				"Templates [inactive]\n" +
-				"  Emote\n    +RectTransform\n    +EmoteRenderImageCtrl\n      m_EmoteCtrl = @Templates/Emote/Ctrl\n" +
+				"  Emote\n    +RectTransform\n    +Animator\n      runtimeAnimatorController = @Animators/Window\n    +EmoteRenderImageCtrl\n      m_EmoteCtrl = @Templates/Emote/Ctrl\n" +
 				"      m_ImageRectTransform = @Templates/Emote/Image\n" +
 				"    Image\n      +RectTransform\n      +UnityEngine.UI.RawImage\n" +
 				"    Ctrl\n      +EmoteCtrl\n        m_EmotePlayer = @Templates/Emote/Ctrl/Player\n      Player\n        +EmotePlayer\n        +MeshRenderer\n" +
@@ -112,14 +112,21 @@ static class AdventureTestAssets
 			Directory.CreateDirectory(Path.GetDirectoryName(target));
 			File.Copy(file, target);
 		}
+		WriteStory(root, scenarioId, script);
+		EngineHost.Root = root;
+		return root;
+	}
+
+	/// <summary>Writes the story scene's UI prefab, a scenario script and an empty text table under an engine root's Resources.</summary>
+	public static void WriteStory(string root, string scenarioId, string script)
+	{
+		string res = Path.Combine(root, "Assets", "Resources");
 		Directory.CreateDirectory(Path.Combine(res, "adventure"));
 		Directory.CreateDirectory(Path.Combine(res, "adventure_script"));
 		Directory.CreateDirectory(Path.Combine(res, "master"));
 		File.WriteAllText(Path.Combine(res, "adventure", "AdventureUI.prefab"), Ui());
 		File.WriteAllText(Path.Combine(res, "adventure_script", scenarioId + ".txt"), script);
 		File.WriteAllText(Path.Combine(res, "master", "text_mast_VOs.json"), "{\"elements\":[]}");
-		EngineHost.Root = root;
-		return root;
 	}
 
 	/// <summary>

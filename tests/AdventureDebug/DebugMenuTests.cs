@@ -30,4 +30,23 @@ public class DebugMenuTests
 		DataServerHost.WaitFor(PresentBoxProxy.m_GetPresentList);
 		Assert.Empty(box.presents);
 	}
+
+	[Fact]
+	public void GetAllPresentStopsWithoutClaimingWhenTheListCallFails()
+	{
+		// No session is made: the server refuses the list call.
+		using var host = new DataServerHost();
+		PresentBoxProxy.m_GetPresentList.Reset();
+
+		var menu = new GameObject("GetAllPresentDebug").AddComponent<GetAllPresentDebugCtrl>();
+		menu.GetAllPresent();
+		EngineHost.RunFrame();
+		var modes = new System.Collections.Generic.HashSet<GetAllPresentDebugCtrl.MODE>();
+		Assert.True(EngineHost.RunUntil(() => { modes.Add(menu.m_Mode); return menu.m_Mode == GetAllPresentDebugCtrl.MODE.NONE; }, 3000));
+
+		// The claim step is never reached.
+		Assert.Equal(1, PresentBoxProxy.m_GetPresentList.GetStatusCode());
+		Assert.DoesNotContain(GetAllPresentDebugCtrl.MODE.GET_ALL_PRESENT_INIT, modes);
+		Assert.DoesNotContain(GetAllPresentDebugCtrl.MODE.GET_ALL_PRESENT_LOOP, modes);
+	}
 }

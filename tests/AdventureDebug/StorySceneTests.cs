@@ -61,10 +61,11 @@ sealed class StoryScene : System.IDisposable
 	public AdventureUI Ui;
 	public AdventureMessageWindowCtrl Window;
 
-	public StoryScene(string scenario)
+	public StoryScene(string scenario, System.Action<string> addAssets = null)
 	{
 		EngineHost.Reset();
 		root = AdventureTestAssets.Write("m0001", scenario);
+		addAssets?.Invoke(System.IO.Path.Combine(root, "Assets", "Resources"));
 		SceneManager.sceneLoaded += open;
 		SceneManager.LoadScene("SQ_Intro");
 		Assert.True(EngineHost.RunUntil(() => SA.m_SQManager != null && SA.m_SQManager.GetCurrentSQ() == SQManager.SQ.LOGO, 100));

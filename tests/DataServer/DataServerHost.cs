@@ -48,6 +48,7 @@ sealed class DataServerHost : IDisposable
 		residents.AddComponent<ChangeViewLoadingCtrl>();
 		residents.AddComponent<CommonDialogCtrl>();
 		residents.AddComponent<APIErrorDialogCtrl>();
+		residents.AddComponent<Adx2Manager>();
 		residents.AddComponent<SoundManagerCtrl>();
 		residents.AddComponent<HadoopLogManager>();
 		residents.AddComponent<AssetBundleManager>();

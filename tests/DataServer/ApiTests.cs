@@ -1,0 +1,111 @@
+using Xunit;
+
+/// <summary>
+/// An API call goes BaseProxy -> APIProxy -> APICallCtrl -> the server stand-in and back: the caller gets the payload,
+/// SVO takes the envelope; error statuses reach the paths the code gives them.
+/// </summary>
+public class ApiTests
+{
+	static void SignIn()
+	{
+		AuthProxy.m_CreateUUID.Reset();
+		AuthProxy.CreateUUID_Call();
+		DataServerHost.WaitFor(AuthProxy.m_CreateUUID);
+		Assert.Equal(BaseProxy.STATUS_SUCCESS, AuthProxy.m_CreateUUID.GetStatusCode());
+	}
+
+	[Fact]
+	public void CallReachesTheServerAndUpdatesSvoFromTheEnvelope()
+	{
+		using var host = new DataServerHost();
+		host.Server.MasterVersion = 7;
+		SignIn();
+		SVO.server_time = 0;
+		SVO.item_list = null;
+
+		ItemBoxProxy.m_List.Reset();
+		ItemBoxProxy.List();
+		DataServerHost.WaitFor(ItemBoxProxy.m_List);
+
+		Assert.Equal(BaseProxy.STATUS_SUCCESS, ItemBoxProxy.m_List.GetStatusCode());
+		Assert.NotNull(SVO.item_list);
+		Assert.True(SVO.server_time > 0);
+		Assert.True(SVO.isReadyTimeGapForSv);
+		Assert.Equal(7, SVO.masterVersion);
+		Assert.Equal(DataServerHost.FileList, SVO.fileListName);
+	}
+
+	[Fact]
+	public void MaintenanceGoesToTheErrorCallbackWithItsMessage()
+	{
+		using var host = new DataServerHost();
+		SignIn();
+		host.Server.Maintenance = "back at noon";
+
+		ItemBoxProxy.m_List.Reset();
+		ItemBoxProxy.List();
+		DataServerHost.WaitFor(ItemBoxProxy.m_List);
+
+		Assert.Equal(BaseProxy.API_ACCESS_RESULT_FAILURE, ItemBoxProxy.m_List.GetStatusCode());
+		Assert.Equal(APIErrorDialogCtrl.ERROR_CODE_MAINTENANCE, ItemBoxProxy.m_List.GetErrorCode());
+		Assert.Equal("back at noon", SVO.m_MaintenanceMessage);
+	}
+
+	[Fact]
+	public void AnOlderAppThanTheServerRequiresIsToldToUpdate()
+	{
+		using var host = new DataServerHost();
+		SignIn();
+		host.Server.RequiredAppVersion = "1.12.0";
+
+		// The answer that tells the required version still arrives; the calls after it are refused.
+		ItemBoxProxy.m_List.Reset();
+		ItemBoxProxy.List();
+		DataServerHost.WaitFor(ItemBoxProxy.m_List);
+		Assert.Equal(BaseProxy.STATUS_SUCCESS, ItemBoxProxy.m_List.GetStatusCode());
+		Assert.Equal("1.12.0", SVO.requiredAppVersion);
+
+		ItemBoxProxy.List();
+		DataServerHost.WaitFor(ItemBoxProxy.m_List);
+		Assert.Equal(BaseProxy.API_ACCESS_RESULT_FAILURE, ItemBoxProxy.m_List.GetStatusCode());
+		Assert.Equal(APIErrorDialogCtrl.ERROR_CODE_APP_UPDATE, ItemBoxProxy.m_List.GetErrorCode());
+	}
+
+	/// <summary>The common dialog as its prefab has it: the window graph, and a button in the given field.</summary>
+	static ButtonCtrl DialogButton(string field)
+	{
+		var dialog = SA.m_CommonDialogCtrl;
+		dialog.GetComponent<UnityEngine.Animator>().runtimeAnimatorController = UnityEngine.Resources.Load<UnityEngine.RuntimeAnimatorController>("Animators/Window");
+		var button = new UnityEngine.GameObject(field).AddComponent<ButtonCtrl>();
+		typeof(CommonDialogCtrl).GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(dialog, button);
+		return button;
+	}
+
+	[Fact]
+	public void ALostConnectionOpensTheRetryDialogWhoseButtonSendsTheSameTransactionAgain()
+	{
+		using var host = new DataServerHost();
+		SignIn();
+		ButtonCtrl retry = DialogButton("m_CenterButton");
+		// The app's own error table (shipped in Resources) has the row the retry dialog is chosen by.
+		string table = System.IO.Path.Combine(UnityEngine.Application.dataPath, "Resources", "Master", "internal_app_error_text.json");
+		System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(table));
+		System.IO.File.WriteAllText(table, "{\"elements\":[{\"id\":\"errors.server.connect\",\"text_ja\":\"no connection\",\"discrimination_code\":\"E1\"}]}");
+		internal_app_error_text_Proxy.mfLoadAsync();
+		host.Server.DropCalls = 1;
+
+		ItemBoxProxy.m_List.Reset();
+		ItemBoxProxy.List();
+		Assert.True(UnityEngine.EngineHost.RunUntil(() => SA.m_CommonDialogCtrl.IsOpen(), 3000));
+		Assert.False(ItemBoxProxy.m_List.m_callback_task_finish);
+		string transaction = SVO.transaction_id;
+
+		retry.OnPointerClick(null);
+		DataServerHost.WaitFor(ItemBoxProxy.m_List);
+		Assert.Equal(BaseProxy.STATUS_SUCCESS, ItemBoxProxy.m_List.GetStatusCode());
+		Assert.Equal(transaction, SVO.transaction_id);
+		Assert.False(SA.m_APIErrorDialogCtrl.IsRetried);
+		System.IO.File.Delete(table);
+		internal_app_error_text_Proxy.mfLoadAsync();
+	}
+}
