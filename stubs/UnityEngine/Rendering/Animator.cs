@@ -33,7 +33,8 @@ namespace UnityEngine
         int m_Full, m_Short;
         float m_Progress, m_Last = -1f, m_Speed = 1f;
 
-        public AnimatorUpdateMode updateMode { get; set; }
+        AnimatorUpdateMode m_UpdateMode;
+        public AnimatorUpdateMode updateMode { get { return m_UpdateMode; } set { Advance(); m_UpdateMode = value; m_Last = Now; } }
         public bool applyRootMotion { get; set; }
         public bool keepAnimatorControllerStateOnDisable { get; set; }
         public bool isInitialized => true;
