@@ -428,7 +428,7 @@ namespace GameServer
                 string questNo = "Q" + NextId(c.User, "quest_seq");
                 c.User.D["quest_playing"] = new JsonObject { ["quest_no"] = questNo, ["quest_id"] = c.Str("quest_id"), ["dificality"] = c.Long("dificality") };
                 JsonObject helper = users.FirstOrDefault(u => c.Str("helper_token").StartsWith(u.Id + "-")) is User h ? Copy(CharaOf(h, "chara_id", c.Str("helper_chara_id"))) : null;
-                if (helper != null) helper["rank"] = helper["chara_rank"]?.DeepClone();
+                if (helper?["chara_rank"] != null) helper["rank"] = helper["chara_rank"].DeepClone();
                 return new JsonObject
                 {
                     ["quest_no"] = questNo, ["rarity"] = 0, ["drop"] = new JsonArray(), ["helper_chara"] = helper,

@@ -62,7 +62,8 @@ public class BattleEnemyTests : IDisposable
 		Assert.Equal(3, target.Hits.Count);
 		entry.Update(1f);
 		Assert.Equal(3, target.Hits.Count);
-		Assert.Equal(2f / 5f + 3f / 5f, BattleDelayAttackEntry.GetDamageRate(3, 0) + 3 * BattleDelayAttackEntry.GetDamageRate(3, 1), 5);
+		// The immediate hit's two shares and the three delayed ones make up the whole attack.
+		Assert.Equal(1f, BattleDelayAttackEntry.GetDamageRate(3, 0) + 3 * BattleDelayAttackEntry.GetDamageRate(3, 1), 5);
 	}
 
 	[Fact]
