@@ -19,6 +19,8 @@ sealed class DataServerHost : IDisposable
 	public DataServerHost(string seedJson = null)
 	{
 		EngineHost.Reset();
+		// What an earlier test left in the game's statics (the player's data, loaded master tables) goes.
+		BootHelper.Forget();
 		// A fresh engine root holding the app's own Resources (the APICallCtrl prefab, the iap list).
 		root = Path.Combine(Path.GetTempPath(), "a2root-" + Path.GetRandomFileName());
 		CopyDir(Path.Combine(RepoRoot(), "Assets", "Resources"), Path.Combine(root, "Assets", "Resources"));

@@ -60,6 +60,8 @@ sealed class ShopCharacterKit : IDisposable
 		Environment.SetEnvironmentVariable("GAME_CDN_URL", null);
 		MemberProxy.LoadServerDefine();
 		SVO.session = string.Empty;
+		// The file list a data load of another test started with would ask for an asset update.
+		SVO.prevFileListName = string.Empty;
 		SVO.IsDummyProxy = false;
 		text_mast_Proxy.mfLoadAsync();
 		item_mast_Proxy.mfLoadAsync();
