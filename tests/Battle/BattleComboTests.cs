@@ -1,0 +1,121 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+using CHARACTER_TYPE = BattleCharacterBase.CHARACTER_TYPE;
+
+/// <summary>
+/// The combo count: each hit a player's side lands counts one (shown by BattleUIComboCount, kept as the quest's best),
+/// and a hit the player takes breaks it.
+/// </summary>
+public class BattleComboTests : System.IDisposable
+{
+	readonly BattleWorld m_World = new BattleWorld();
+
+	readonly QuestRegisterBattleVO m_Register = SVO.m_QuestRegisterBattleVO;
+
+	public void Dispose()
+	{
+		m_World.Dispose();
+		SVO.m_QuestRegisterBattleVO = m_Register;
+	}
+
+	static BattleEnemy Fighter(int atk, CHARACTER_TYPE type)
+	{
+		var vo = new enemy_mast_VO { enemy_id = "e001", hp_default = 10000, attack_default = atk };
+		vo.hp_growth_id = vo.attack_growth_id = vo.defense_growth_id = vo.armor_growth_id = vo.super_armor_growth_id = vo.tech_growth_id = vo.speed_growth_id = "-";
+		var enemy = new GameObject("e001").AddComponent<BattleEnemy>();
+		var buff = new BattleBuff();
+		var status = new BattleStatus();
+		status.Init(vo, 1, buff);
+		BattleWorld.Field(typeof(BattleEnemy), "m_Status").SetValue(enemy, status);
+		BattleWorld.Field(typeof(BattleEnemy), "m_Buff").SetValue(enemy, buff);
+		BattleWorld.Field(typeof(BattleEnemy), "m_EnemyMastVo").SetValue(enemy, vo);
+		BattleWorld.Field(typeof(BattleEnemy), "m_EnemyResistMastVo").SetValue(enemy, new enemy_resist_mast_VO());
+		BattleWorld.Field(typeof(BattleEnemy), "m_ExResist").SetValue(enemy, new Dictionary<string, int>());
+		enemy.CharacterType = type;
+		enemy.Hp = enemy.MaxHp;
+		return enemy;
+	}
+
+	static void Hit(BattleCharacterBase attacker)
+	{
+		var attack = new BattleAttackData(new attack_VO { id = 20001, power = 1f, buff = "null", region = (int)BattleDefine.REGION.ENEMY,
+			shape_type = (int)BattleDefine.ATTACK_SHAPE.CIRCLE, size_x = 2f, size_y = 2f, size_z = 2f, max_hit_num = 5, end_time = -1f }, 0, null);
+		new GameObject("Attack").AddComponent<BattleAttackCollider>().Reset(attacker, attacker, attack, null, 0, (t, r) => { });
+	}
+
+	/// <summary>The damage constants, masters and the battle UI's combo counter a hit goes through.</summary>
+	BattleUIComboCount Setup(out BattleMap map)
+	{
+		foreach (string rate in new[] { "PowerRate", "AtkRate", "PlayerDefRate", "EnemyDefRate", "DamageRate", "RevisionRate", "RandDamageRateMin", "RandDamageRateMax" })
+			m_World.Const(rate, 1f);
+		m_World.Const("CtrRate", 0.01f);
+		m_World.Const("CriticalDamageBaseRate", 0.5f);
+		m_World.Const("CriticalRoolNum", 1);
+		m_World.Const("MinDamage", 1);
+		m_World.Const("MaxLimitStartDamage", 100000);
+		m_World.Const("MaxDamage", 200000);
+		m_World.Const("HighAttack", 100);
+		m_World.Const("ComboTime", 3f);
+		m_World.Master("compatibility_mast_VOs", @"{ ""elements"": [] }");
+		compatibility_mast_Proxy.mfLoadAsync();
+		m_World.Master("game_const_mast_VOs", @"{ ""elements"": [ { ""id"": ""ADDITIVE_SPEED_CAP"", ""param"": ""100"" } ] }");
+		game_const_mast_Proxy.mfLoadAsync();
+		m_World.Master("text_mast_VOs", @"{ ""elements"": [] }");
+		text_mast_Proxy.mfLoadAsync();
+		m_World.Master("chara_mast_VOs", @"{ ""elements"": [] }");
+		chara_mast_Proxy.mfLoadAsync();
+		SVO.m_QuestRegisterBattleVO = new QuestRegisterBattleVO(null, null, null, 0, null, null, 0, 0, 0, 0f, 0f, 0, false, 0, null, null, null, new List<DropVO>());
+
+		map = new GameObject("Map").AddComponent<BattleMap>();
+		BattleWorld.Field(typeof(SQ_BattleCtrl), "m_Map").SetValue(m_World.Ctrl, map);
+		var ui = (BattleUI)ScenePlaceholders.Blank(new GameObject("BattleUI"), typeof(BattleUI), 3);
+		BattleWorld.Field(typeof(SQ_BattleCtrl), "m_BattleUI").SetValue(m_World.Ctrl, ui);
+		// The damage numbers BattleUI.Init makes for the battle.
+		var numbers = new List<BattleUIDamageNumber>();
+		for (int i = 0; i < 8; i++)
+		{
+			var number = (BattleUIDamageNumber)ScenePlaceholders.Blank(new GameObject("DamageNumber"), typeof(BattleUIDamageNumber), 3);
+			number.transform.SetParent(ui.transform, false);
+			number.Init();
+			number.gameObject.SetActive(false);
+			numbers.Add(number);
+		}
+		BattleWorld.Field(typeof(BattleUI), "m_DamageNumbers").SetValue(ui, numbers);
+		BattleUIComboCount combo = ui.Combo;
+		// The counter's two number slots (old count, new count) as the prefab holds them.
+		combo.m_ComboNums = new[] { new GameObject("Old").AddComponent<SpriteNumber>(), new GameObject("New").AddComponent<SpriteNumber>() };
+		combo.m_ScaleStepCombo = 2;
+
+		return combo;
+	}
+
+	[Fact]
+	public void HitsGrowTheComboAndATakenHitBreaksIt()
+	{
+		BattleUIComboCount combo = Setup(out BattleMap map);
+		BattleEnemy player = Fighter(100, CHARACTER_TYPE.PLAYER);
+		BattleEnemy enemy = Fighter(100, CHARACTER_TYPE.ENEMY);
+		enemy.transform.position = new Vector3(1f, 0f, 0f);
+		map.Enemies.Add(enemy);
+
+		Hit(player);
+		Hit(player);
+		Hit(player);
+		Assert.Equal(3, m_World.Ctrl.ComboNum);
+		Assert.Equal(1f, m_World.Ctrl.ComboTimeRate);
+		Assert.Equal(2, combo.m_ComboNums[0].Value);
+		Assert.Equal(3, combo.m_ComboNums[1].Value);
+		// One size step per two hits.
+		Assert.Equal(1.1f, combo.m_ComboScale.localScale.x, 3);
+		Assert.Equal(3, SVO.m_QuestRegisterBattleVO.m_MaxCombo);
+
+		// The enemy strikes back at the player: the combo breaks, the best stays.
+		map.Enemies.Remove(enemy);
+		map.Enemies.Add(player);
+		Hit(enemy);
+		Assert.Equal(0, m_World.Ctrl.ComboNum);
+		Assert.Equal(0f, m_World.Ctrl.ComboTimeRate);
+		Assert.Equal(3, SVO.m_QuestRegisterBattleVO.m_MaxCombo);
+	}
+}
