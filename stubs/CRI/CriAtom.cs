@@ -39,24 +39,22 @@ public static class CriAtomEx
 public class CriAtomExAcb : IDisposable
 {
 	public const float DefaultCueLength = 1f;
-	readonly Dictionary<string, CriAtomEx.CueInfo> cues;  // null when the file has no readable cue table
 
-	CriAtomExAcb(Dictionary<string, CriAtomEx.CueInfo> cues) { this.cues = cues; }
+	CriAtomExAcb() { }
 
 	public static CriAtomExAcb LoadAcbFile(CriFsBinder binder, string acbPath, string awbPath)
 	{
 		if (!File.Exists(acbPath)) { CriWareErrorHandler.Report("ACB file not found: " + acbPath); return null; }
-		return new CriAtomExAcb(null);
+		return new CriAtomExAcb();
 	}
 
 	public bool Exists(string cueName)
 	{
-		return cues == null ? !string.IsNullOrEmpty(cueName) : cues.ContainsKey(cueName);
+		return !string.IsNullOrEmpty(cueName);
 	}
 
 	public bool GetCueInfo(string cueName, out CriAtomEx.CueInfo info)
 	{
-		if (cues != null) return cues.TryGetValue(cueName, out info);
 		info = new CriAtomEx.CueInfo { id = -1, name = cueName, userData = "", length = (long)(DefaultCueLength * 1000) };
 		return !string.IsNullOrEmpty(cueName);
 	}
