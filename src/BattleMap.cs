@@ -224,6 +224,7 @@ public class BattleMap : MonoBehaviour
 			}
 		}
 		manager.EndPreLoad();
+		StartMap(NextMapParam);
 	}
 
 	/// <summary>ステージを消す（isAll で出ている敵も全て）</summary>
@@ -274,6 +275,14 @@ public class BattleMap : MonoBehaviour
 		{
 			param.WaveParams[i].SetEnableWave(prev, i);
 			prev = param.WaveParams[i];
+		}
+		foreach (BattleEnemyGroupAi groupAi in m_GroupAis.Values)
+		{
+			groupAi.TerritoryCtrl.OnStartMap();
+		}
+		for (int i = 0; i < Enemies.Count; ++i)
+		{
+			Enemies[i].OnStartMap();
 		}
 		if (BattleUI.Instance != null)
 		{

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public static class CharacterBaseInitArgExtension
 {
-	public static void Set(this CharacterBaseInitArg arg,
+	public static void Set(this ref CharacterBaseInitArg arg,
 		BattleCharacterBase.CHARACTER_TYPE type,
 		BattleDefine.REGION region,
 		ushort unitId,

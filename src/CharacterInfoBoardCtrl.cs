@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// キャラクター情報画面の右の板. 情報とギフトの表示を切り替え、ギフトの板は初めて使う時に読み込む.
+/// キャラクター情報画面の右の板. 情報とギフト（とストーリー一覧の下地）の表示を切り替え、ギフトの板は初めて使う時に読み込む.
 /// </summary>
 public class CharacterInfoBoardCtrl : BaseUI
 {
@@ -9,6 +9,7 @@ public class CharacterInfoBoardCtrl : BaseUI
 	{
 		Info,
 		Gift,
+		Story,
 	}
 
 	private const string GIFT_BOARD_PREFAB = "CharacterInfo/CharacterGiftBoardPrefab";

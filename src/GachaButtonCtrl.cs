@@ -81,7 +81,7 @@ public class GachaButtonCtrl : MonoBehaviour
 	}
 
 	/// <summary>通貨の所持数（チケットは数を持たないので 0）</summary>
-	private static long GetOwnCount(CurrencyType a_CurrencyType)
+	public static long GetOwnCount(CurrencyType a_CurrencyType)
 	{
 		switch (a_CurrencyType)
 		{

@@ -28,6 +28,29 @@ public class ItemBoxProxy
 			});
 	}
 
+	public static BaseProxy m_Questkey = new BaseProxy();
+
+	/// <summary>Uses one act point item: SVO.user_data's quest_key becomes the answer's, questkeyResult the item's counts.</summary>
+	public static BaseProxy Questkey(string a_item_id)
+	{
+		m_Questkey.Call("ItemboxQuestkey", new Dictionary<string, object> { { "item_id", a_item_id } },
+			(response) =>
+			{
+				SVO.user_data.quest_key = MemberProxy.DeserializeMandateVO(DictionaryUtil.GetDictionary(response, "quest_key"));
+				SVO.user_data.quest_key.AddRecoverPushNotification("ID_ACTION_RECOVER");
+				Dictionary<string, object> item = DictionaryUtil.GetDictionary(response, "item");
+				SVO.user_data.questkeyResult = new ItemResultVO { itemId = DictionaryUtil.GetString(item, "item_id"),
+					cntBefore = DictionaryUtil.GetInt(item, "cnt_before"), cntAfter = DictionaryUtil.GetInt(item, "cnt_after") };
+				SVO.item_list.GetItemVoFromId(SVO.user_data.questkeyResult.itemId)?.SetCount(SVO.user_data.questkeyResult.cntAfter);
+				m_Questkey.m_callback_task_finish = true;
+			},
+			(response) =>
+			{
+				m_Questkey.m_callback_task_finish = true;
+			});
+		return m_Questkey;
+	}
+
 	/// <summary>The answer's item list becomes SVO.item_list (no list: unchanged).</summary>
 	public static void ListDeserialize(Dictionary<string, object> a_response)
 	{

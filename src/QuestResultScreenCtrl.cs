@@ -5,8 +5,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The quest result screen: frame 0 shows the battle records, the clear rank and the party's experience gauges;
-/// frame 1 shows the missions (first clear and each sub mission), the copper coin bonus and the drops, as icons
-/// or, for many drops, as a scrolling list. SQ_QuestResultCtrl runs its steps in order.
+/// frame 1 shows the missions (first clear and each sub mission), the copper coin dropped (its bonus counted up onto
+/// it) and the drops, as icons or, for many drops, as a scrolling list. SQ_QuestResultCtrl runs its steps in order.
 /// </summary>
 public class QuestResultScreenCtrl : MonoBehaviour
 {
@@ -39,7 +39,8 @@ public class QuestResultScreenCtrl : MonoBehaviour
 	private Action<DropItemCtrl> m_OnLongPressDropItemList;
 	private bool m_IsEvaluationFinish;
 	private readonly HashSet<int> m_OpenedSubMissions = new HashSet<int>();
-	private int m_CopperCoinBonus;
+	private long m_CopperCoin;
+	private long m_CopperCoinBonus;
 
 	public bool m_IsCharaExpGaugeAllFinished
 	{
@@ -91,14 +92,10 @@ public class QuestResultScreenCtrl : MonoBehaviour
 			m_MissionDetailCtrl.Init(a_QuestVO, battle.m_MissionClear);
 		}
 
-		m_CopperCoinBonus = 0;
-		foreach (RewardBase reward in SVO.m_QuestRegisterResponseVO.drop_reward)
-		{
-			if (reward.m_RewardType == RewardType.COPPER_COIN && reward.m_RewardCount.HasValue)
-			{
-				m_CopperCoinBonus += reward.m_RewardCount.Value;
-			}
-		}
+		// The copper coin the battle dropped, then its bonus (drop_copper_coin_buff) counted up onto it.
+		m_CopperCoin = SVO.m_QuestRegisterResponseVO.drop_copper_coin;
+		m_CopperCoinBonus = SVO.m_QuestRegisterResponseVO.drop_copper_coin_buff;
+		AddCopperCoinBonus(0f);
 		if (m_RewardItemListMask != null)
 		{
 			m_RewardItemListMask.gameObject.SetActive(false);
@@ -166,7 +163,7 @@ public class QuestResultScreenCtrl : MonoBehaviour
 
 	public bool HasExpBonus()
 	{
-		foreach (QuestResultCharacterInfoCtrl ctrl in m_CharacterInfoCtrls)
+		foreach (QuestResultCharacterInfoCtrl ctrl in ActiveCharacters())
 		{
 			if (ctrl != null && ctrl.m_LoadComplete && ctrl.gameObject.activeInHierarchy && ctrl.HasBonus()) return true;
 		}
@@ -207,7 +204,7 @@ public class QuestResultScreenCtrl : MonoBehaviour
 
 	public void AddCopperCoinBonus(float a_Ratio)
 	{
-		if (m_CopperCoinText != null) m_CopperCoinText.text = LerpUtil.Lerp(a_Ratio, 0, m_CopperCoinBonus).ToString();
+		if (m_CopperCoinText != null) m_CopperCoinText.text = LerpUtil.Lerp(a_Ratio, m_CopperCoin, m_CopperCoin + m_CopperCoinBonus).ToString();
 	}
 
 	/// <summary>

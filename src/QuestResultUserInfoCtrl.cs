@@ -22,7 +22,11 @@ public class QuestResultUserInfoCtrl : MonoBehaviour
 		QuestRegisterResponseVO response = SVO.m_QuestRegisterResponseVO;
 		m_ExpBefore = response.exp_before;
 		if (m_RankText != null) m_RankText.text = response.rank_before.ToString();
-		if (m_ExpGaugeCtrl != null) m_ExpGaugeCtrl.SetExp(response.exp_before, response.exp_after, response.exp_table);
+		if (m_ExpGaugeCtrl == null) return;
+		// As a character's panel: the gauge starts at the experience before, its text shows what was gained.
+		m_ExpGaugeCtrl.SetExp(response.exp_before, response.exp_after, response.exp_table);
+		m_ExpGaugeCtrl.Init(OutGameUtility.GetExpFromValue(response.exp_table, response.exp_before));
+		m_ExpGaugeCtrl.UpdateUITextBefore();
 	}
 
 	public void Run()

@@ -156,7 +156,7 @@ public static class ResourceUtil
 			}
 			if (callback != null)
 			{
-				callback(prefab);
+				callback(prefab != null ? Object.Instantiate(prefab) : null);
 			}
 		});
 	}
@@ -233,12 +233,12 @@ public static class ResourceUtil
 
 	public static void LoadRequestTypeImageInList(string request_type_id, Action<Texture2D> callback)
 	{
-		LoadAsset<Texture2D>(DIR_REQUEST_TYPE, request_type_id + "_list", callback);
+		LoadAsset<Texture2D>(DIR_REQUEST_TYPE + "/list", request_type_id, callback);
 	}
 
 	public static void LoadRequestTypeImageInSlot(string request_type_id, Action<Texture2D> callback)
 	{
-		LoadAsset<Texture2D>(DIR_REQUEST_TYPE, request_type_id + "_slot", callback);
+		LoadAsset<Texture2D>(DIR_REQUEST_TYPE + "/slot", request_type_id, callback);
 	}
 
 	public static void LoadTutorialImage(string name, Action<Sprite> callback)

@@ -278,7 +278,7 @@ namespace GameServer
 
             // Item box and accessories.
             Route("ItemList", "itembox/list", c => new JsonObject { ["item"] = c.User.List("item").DeepClone() });
-            // One quest key item restores its param of quest key (up to max).
+            // One quest key item adds its param to the quest key (act points).
             Route("ItemboxQuestkey", "itembox/questkey", c =>
             {
                 JsonObject key = (JsonObject)P(c.User)["quest_key"];
@@ -435,7 +435,8 @@ namespace GameServer
                     ["quest_key"] = P(c.User)["quest_key"]?.DeepClone(), ["exp_boost"] = P(c.User)["exp_boost"]?.DeepClone(),
                 };
             });
-            // The result is recorded against the quest started (its quest_no); no reward or growth is computed.
+            // The result is recorded against the quest started (its quest_no); no reward or growth is computed: the seed's
+            // content["QuestResult"] (rewards handed out under its reward_order, rank, growth) is answered as it is.
             Route("QuestResult", "quest/register", c =>
             {
                 if (!(c.User.D["quest_playing"] is JsonObject playing) || playing["quest_no"]?.ToString() != c.Str("quest_no")) throw new ApiError("errors.quest.notplaying");
@@ -445,7 +446,7 @@ namespace GameServer
                 var clears = c.User.List("quest_clear");
                 bool first = cleared && !clears.Any(q => q?.ToString() == playing["quest_id"]?.ToString());
                 if (first) clears.Add(playing["quest_id"]?.ToString());
-                JsonObject reply = Coins(c.User);
+                JsonObject reply = Granted(c, Content("QuestResult", new JsonObject()), 1);
                 foreach (var kv in new Dictionary<string, JsonNode>
                 {
                     ["first_clear"] = first, ["party"] = new JsonArray(), ["drop_reward"] = new JsonArray(), ["first_clear_reward"] = new JsonArray(), ["mission_reward"] = new JsonArray(),
@@ -457,7 +458,7 @@ namespace GameServer
                     ["quest_key"] = profile["quest_key"]?.DeepClone(), ["exp_boost"] = profile["exp_boost"]?.DeepClone(), ["event_key"] = profile["event_key"]?.DeepClone(),
                     ["curr_follow_cnt"] = c.User.List("follow").Count, ["max_follow_cnt"] = profile["max_follow_cnt"]?.DeepClone(), ["next_quest_id"] = profile["next_quest_id"]?.DeepClone(),
                     ["clear_time"] = c.Data["clear_time"]?.DeepClone(), ["score"] = c.Data["score"]?.DeepClone(), ["max_combo"] = c.Data["max_combo"]?.DeepClone(),
-                }) reply[kv.Key] = kv.Value;
+                }) if (!reply.ContainsKey(kv.Key)) reply[kv.Key] = kv.Value;
                 return reply;
             });
             Listing("QuestEventList", "quest/eventlist", "event");
@@ -532,7 +533,23 @@ namespace GameServer
             });
             Listing("GoldShopList", "goldshop/list", "goldshop");
             foreach (var (name, path) in new[] { ("GoldShopContinueGame", "goldshop/continuegame"), ("GoldShopQuestKey", "goldshop/questkey"), ("GoldShopAddSklAccessoryBox", "goldshop/addsklaccessorybox"), ("GoldShopAddEquAccessoryBox", "goldshop/addequaccessorybox"), ("GoldShopExpBoost", "goldshop/expboost") })
-                Action(name, path);
+                // The content GoldShopList entry of the path's category (none: free): its gold_coin (G) or silver_coin (S) is paid; a boost or
+                // key adds its apply_num.
+                Route(name, path, c =>
+                {
+                    string category = path.Substring("goldshop/".Length), coin = c.Str("currency") == "G" ? "gold_coin" : "silver_coin";
+                    JsonObject goods = (Content("GoldShopList", new JsonObject())["goldshop"] as JsonArray ?? new JsonArray()).OfType<JsonObject>()
+                        .FirstOrDefault(g => g["category"]?.ToString() == category) ?? new JsonObject();
+                    long price = Ln(goods[coin]) ?? 0, have = Ln(P(c.User)[coin]) ?? 0;
+                    if (have < price) throw new ApiError("errors.goldshop.notenough");
+                    JsonObject before = Coins(c.User);
+                    P(c.User)[coin] = have - price;
+                    JsonObject reply = Granted(c, Content(name, new JsonObject()), 1);
+                    foreach (var kv in before.Where(kv => kv.Key.EndsWith("_before")).ToList()) reply[kv.Key] = kv.Value?.DeepClone();
+                    string mandate = category == "expboost" ? "exp_boost" : category == "questkey" ? "quest_key" : null;
+                    if (mandate != null && P(c.User)[mandate] is JsonObject m) { m["curr"] = (In(m["curr"]) ?? 0) + (In(goods["apply_num"]) ?? 0); reply[mandate] = m.DeepClone(); }
+                    return reply;
+                });
             // Billing answers unpaid: a sync finds no purchase to grant.
             Route("PurchaseSync", "purchase/sync", c => { JsonObject reply = Coins(c.User); reply["purchased"] = new JsonArray(); return reply; });
         }

@@ -53,6 +53,59 @@ sealed class BattleWorld : IDisposable
 		typeof(SQ_BattleCtrl).GetProperty("GameConst" + name).SetValue(Ctrl, value);
 	}
 
+	/// <summary>
+	/// The map (set as the battle's, with its field and the scene's shader manager) and the masters the Init of an enemy
+	/// and a gimmick reads: both in enemy_mast (level 1, no growth), the enemy's AI rows (JSON objects), group AI 1, the
+	/// motion tables a test wrote (else empty); the enemy's image and the gimmick's prefab in the enemy manager as its
+	/// LoadOne/LoadOneGimmick leave them.
+	/// </summary>
+	public BattleMap EnemyMap(string enemyId, string gimmickId, params string[] aiRows)
+	{
+		const string row = @"{{ ""enemy_id"": ""{0}"", ""hp_default"": 1000, ""attack_default"": 100, ""hp_growth_id"": ""-"", ""attack_growth_id"": ""-"",
+			""defense_growth_id"": ""-"", ""armor_growth_id"": ""-"", ""super_armor_growth_id"": ""-"", ""tech_growth_id"": ""-"", ""speed_growth_id"": ""-"" }}";
+		Master("enemy_mast_VOs", "{ \"elements\": [ " + string.Format(row, enemyId) + ", " + string.Format(row, gimmickId) + " ] }");
+		Master("enemy_ai_VOs", "{ \"elements\": [ " + string.Join(", ", aiRows) + " ] }");
+		Master("enemy_resist_mast_VOs", @"{ ""elements"": [ { ""enemy_id"": ""common"" } ] }");
+		Master("enemy_group_ai_VOs", @"{ ""elements"": [ { ""id"": 1, ""attack_cool_time"": 1, ""attacker_num"": 1 } ] }");
+		Master("game_const_mast_VOs", @"{ ""elements"": [ { ""id"": ""ADDITIVE_SPEED_CAP"", ""param"": ""100"" } ] }");
+		foreach (string name in new[] { "enemy_mast", "enemy_ai", "enemy_resist_mast", "enemy_group_ai", "game_const_mast", "motion", "chain", "move", "attack", "effect", "color", "rot", "se", "voice_group", "battle_buff_mast", "text_mast" })
+		{
+			if (!File.Exists(Path.Combine(m_Root, "Assets", "Resources", "master", name + "_VOs.json")))
+				Master(name + "_VOs", @"{ ""elements"": [] }");
+			typeof(SQ_BattleCtrl).Assembly.GetType(name + "_Proxy").GetMethod("mfLoadAsync").Invoke(null, null);
+		}
+		var manager = new BattleEnemyManager();
+		manager.Init();
+		manager.StartPreLoad();
+		var image = new GameObject(enemyId).AddComponent<BattleEnemyImageParam>();
+		((System.Collections.Generic.Dictionary<string, BattleEnemyImageParam>)Field(typeof(BattleEnemyManager), "m_EnemyPrefabMap").GetValue(manager)).Add(enemyId, image);
+		((BattleCacheManager)Field(typeof(BattleEnemyManager), "m_GimmickPrefabMap").GetValue(manager)).Add(gimmickId, BattleDefine.CACHE_FLAG.STAGE, new GameObject(gimmickId).AddComponent<BattleGimmick>());
+		Field(typeof(SQ_BattleCtrl), "m_EnemyManager").SetValue(Ctrl, manager);
+		Field(typeof(SQ_BattleCtrl), "m_ShaderManager").SetValue(Ctrl, new GameObject("Shaders").AddComponent<BattleShaderManager>());
+		var map = new GameObject("Map").AddComponent<BattleMap>();
+		typeof(BattleMap).GetProperty("FieldParam").SetValue(map, new GameObject("Field").AddComponent<BattleFieldParam>());
+		Field(typeof(SQ_BattleCtrl), "m_Map").SetValue(Ctrl, map);
+		return map;
+	}
+
+	/// <summary>The battle UI (blank, set as the battle's) with the damage numbers its Init makes.</summary>
+	public BattleUI DamageUi()
+	{
+		var ui = (BattleUI)ScenePlaceholders.Blank(new GameObject("BattleUI"), typeof(BattleUI), 3);
+		Field(typeof(SQ_BattleCtrl), "m_BattleUI").SetValue(Ctrl, ui);
+		var numbers = new System.Collections.Generic.List<BattleUIDamageNumber>();
+		for (int i = 0; i < 4; i++)
+		{
+			var number = (BattleUIDamageNumber)ScenePlaceholders.Blank(new GameObject("DamageNumber"), typeof(BattleUIDamageNumber), 3);
+			number.transform.SetParent(ui.transform, false);
+			number.Init();
+			number.gameObject.SetActive(false);
+			numbers.Add(number);
+		}
+		Field(typeof(BattleUI), "m_DamageNumbers").SetValue(ui, numbers);
+		return ui;
+	}
+
 	public static FieldInfo Field(Type type, string name)
 	{
 		for (; type != null; type = type.BaseType)

@@ -18,6 +18,8 @@
 //                              name; @path is a reference to the GameObject at path below the root (@ alone: the root),
 //                              or to its component of the member's type; for a member of another asset type (e.g.
 //                              runtimeAnimatorController = @Animators/Window) it is that asset's path under Resources.
+//                              An array or List<> member takes a list of such references: m_Particles = [@A, @B/C];
+//                              a member of a [Serializable] class field is set through it: m_Hp.m_Gauge = @Gauge
 // Example:
 //   APICallCtrlPrefab
 //     +APICallCtrl
@@ -185,27 +187,37 @@ namespace UnityEngine
 
         static FormatException Error(string asset, int line, string what) => new FormatException($"Prefab '{asset}' line {line}: {what}");
 
-        static void SetMember(Component c, string member, string value, GameObject root, string asset, int lineNo)
+        static void SetMember(object c, string member, string value, GameObject root, string asset, int lineNo)
         {
             const BindingFlags all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+            int dot = member.IndexOf('.');
+            string name = dot < 0 ? member : member.Substring(0, dot);
             FieldInfo f = null; PropertyInfo p = null;
             for (Type t = c.GetType(); t != null && f == null && p == null; t = t.BaseType)
             {
-                f = t.GetField(member, all);
-                p = f == null ? t.GetProperty(member, all) : null;
+                f = t.GetField(name, all);
+                p = f == null && dot < 0 ? t.GetProperty(member, all) : null;
                 if (p != null && !p.CanWrite) p = null;
             }
-            if (f == null && p == null) throw Error(asset, lineNo, c.GetType().Name + " has no member " + member);
-            Type mt = f?.FieldType ?? p.PropertyType;
-            object v;
-            if (value.StartsWith("@") && typeof(Object).IsAssignableFrom(mt) && mt != typeof(Object) && mt != typeof(GameObject) && !typeof(Component).IsAssignableFrom(mt))
-                v = Resources.Load(value.Substring(1).Trim(), mt) ?? throw Error(asset, lineNo, "no " + mt.Name + " asset at " + value);
-            else if (value.StartsWith("@"))
+            if (f == null && p == null) throw Error(asset, lineNo, c.GetType().Name + " has no member " + name);
+            if (dot >= 0)
             {
-                string path = value.Substring(1).Trim();
-                Transform tr = path == "" || path == "." ? root.transform : root.transform.Find(path);
-                if ((object)tr == null) throw Error(asset, lineNo, "no object at " + value);
-                v = mt == typeof(GameObject) ? tr.gameObject : typeof(Component).IsAssignableFrom(mt) ? tr.GetComponent(mt) : (object)tr.gameObject;
+                // A member of a [Serializable] class field: the field gets its object as Unity's serializer gives it.
+                object inner = f.GetValue(c) ?? Activator.CreateInstance(f.FieldType, true);
+                SetMember(inner, member.Substring(dot + 1), value, root, asset, lineNo);
+                f.SetValue(c, inner);
+                return;
+            }
+            Type mt = f?.FieldType ?? p.PropertyType;
+            Type et = mt.IsArray ? mt.GetElementType() : mt.IsGenericType && mt.GetGenericTypeDefinition() == typeof(List<>) ? mt.GetGenericArguments()[0] : null;
+            object v;
+            if (value.StartsWith("@")) v = Ref(mt, value, root, asset, lineNo);
+            else if (et != null && value.StartsWith("[") && value.Contains('@'))
+            {
+                string[] items = value.Trim('[', ']').Split(',');
+                var list = (System.Collections.IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(et));
+                foreach (string item in items) list.Add(Ref(et, item.Trim(), root, asset, lineNo));
+                if (mt.IsArray) { var a = Array.CreateInstance(et, list.Count); list.CopyTo(a, 0); v = a; } else v = list;
             }
             else
             {
@@ -217,6 +229,17 @@ namespace UnityEngine
                         throw Error(asset, lineNo, "value " + value + " does not fit " + mt.Name);
             }
             if (f != null) f.SetValue(c, v); else p.SetValue(c, v);
+        }
+
+        // One @ reference for a member (or element) of type mt.
+        static object Ref(Type mt, string value, GameObject root, string asset, int lineNo)
+        {
+            string path = value.Substring(1).Trim();
+            if (typeof(Object).IsAssignableFrom(mt) && mt != typeof(Object) && mt != typeof(GameObject) && !typeof(Component).IsAssignableFrom(mt))
+                return Resources.Load(path, mt) ?? throw Error(asset, lineNo, "no " + mt.Name + " asset at " + value);
+            Transform tr = path == "" || path == "." ? root.transform : root.transform.Find(path);
+            if ((object)tr == null) throw Error(asset, lineNo, "no object at " + value);
+            return mt == typeof(GameObject) ? tr.gameObject : typeof(Component).IsAssignableFrom(mt) ? tr.GetComponent(mt) : (object)tr.gameObject;
         }
     }
 }
