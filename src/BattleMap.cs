@@ -16,6 +16,9 @@ public class BattleMap : MonoBehaviour
 	private List<BattleGimmick> m_ElementPillars = new List<BattleGimmick>();
 	private Dictionary<BattleEnemy, float> m_BossHpBackup = new Dictionary<BattleEnemy, float>();
 	private bool m_FieldDisp = true;
+	// The scene's enemy template (its body and attack colliders), as SQ_BattleCtrl holds the player's.
+	[SerializeField]
+	private BattleEnemy m_EnemyPrefab = null;
 
 	public List<BattleEnemy> Enemies { get; private set; }
 	public List<BattleGimmick> Gimmicks { get; private set; }
@@ -381,7 +384,8 @@ public class BattleMap : MonoBehaviour
 				m_GroupAis.Add(param.m_GroupAiId, groupAi);
 			}
 		}
-		BattleEnemy enemy = new GameObject(param.m_EnemyId).AddComponent<BattleEnemy>();
+		BattleEnemy enemy = m_EnemyPrefab != null ? Instantiate(m_EnemyPrefab) : new GameObject().AddComponent<BattleEnemy>();
+		enemy.name = param.m_EnemyId;
 		enemy.transform.SetParent(transform, false);
 		BattleBuff buff = new BattleBuff();
 		string aiId = string.IsNullOrEmpty(param.m_AiId) ? param.m_EnemyId : param.m_AiId;

@@ -234,6 +234,25 @@ public class SQ_CharacterInfo_Gift : SQ_CharacterInfo_Base
 				m_CharacterInfo_Common.mode = CharacterInfo_Common.MODE.CHARACTER_GIFT_GIFTING_API_LOOP;
 				break;
 
+			//通信　アフターケア　更新
+			case CharacterInfo_Common.MODE.CHARA_BURNISH_API_INIT:
+				SA.m_APILoadingCtrl.OpenRq();
+				m_CharacterInfo_Common.recoverMode = CharacterInfo_Common.MODE.CHARA_BURNISH_API_INIT;
+				CharaProxy.Burnish();
+				m_CharacterInfo_Common.mode = CharacterInfo_Common.MODE.CHARA_BURNISH_API_LOOP;
+				break;
+			case CharacterInfo_Common.MODE.CHARA_BURNISH_API_LOOP:
+				if(!CharaProxy.m_Burnish.m_callback_task_finish) {
+					break;
+				}
+				SA.m_APILoadingCtrl.CloseRq();
+				if(CharaProxy.m_Burnish.GetStatusCode() == ServerCommunicationDefine.STATUS.ERROR) {
+					m_CharacterInfo_Common.HandleError(CharaProxy.m_Burnish.GetErrorCode());
+					break;
+				}
+				m_CharacterInfo_Common.mode = CharacterInfo_Common.MODE.CHARACTER_GIFT_BURNISH_MESSAGE_CLOSE_INIT;
+				break;
+
 			//ギフティング演出
 			//ギフティング演出開始
 			case CharacterInfo_Common.MODE.CHARACTER_GIFT_RENDITION_OPEN_INIT:

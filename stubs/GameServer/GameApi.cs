@@ -186,7 +186,8 @@ namespace GameServer
             {
                 JsonObject chara = Chara(c);
                 JsonObject item = UseItem(c.User, c.Str("item_id"), 1);
-                return new JsonObject { ["chara_after_gift"] = new JsonObject { ["chara"] = TrustUnchanged(chara) }, ["item"] = item, ["return_gift"] = new JsonArray(), ["reward_order"] = new JsonArray(), ["chara_story_open"] = new JsonArray(), ["success_degree"] = string.Empty, ["chara_after_care"] = new JsonObject() };
+                return new JsonObject { ["chara_after_gift"] = new JsonObject { ["chara"] = TrustUnchanged(chara) }, ["item"] = item, ["return_gift"] = new JsonArray(), ["reward_order"] = new JsonArray(), ["chara_story_open"] = new JsonArray(), ["success_degree"] = string.Empty,
+                    ["chara_after_care"] = Content("Gifting", new JsonObject())["chara_after_care"]?.DeepClone() ?? new JsonObject() };
             });
             Route("CharaReviseCheck", "chara/revisecheck", c =>
             {

@@ -65,10 +65,25 @@ public class BattleRunTests
   Anim
 ";
 
+	// The scene's enemy template (the map's).
+	const string EnemyTemplate = @"Enemy
+  +BattleEnemy
+    m_BodyCollider = @Body
+    m_AttackCollider = @Attack
+  Body
+    +CapsuleCollider
+      radius = 0.5
+  Attack
+    +BattleAttackCollider
+";
+
 	static string Resource(string path) => Path.Combine(EngineHost.Root, "Assets", "Resources", path);
 
-	/// <summary>The quest's and its fighters' masters and bundles; every other table the battle reads is there, empty.</summary>
-	static void Content()
+	/// <summary>
+	/// The quest's and its fighters' masters and bundles; every other table the battle reads is there, empty. An attacking
+	/// Slime, after its appearance, presses its attack, which chains like Kiri's to a motion hitting what is round it.
+	/// </summary>
+	static void Content(bool slimeAttacks = false)
 	{
 		QuestWorld.CharaMasters();
 		QuestStartTests.QuestMasters();
@@ -80,15 +95,28 @@ public class BattleRunTests
 			""attack_growth_id"": ""-"", ""defense_growth_id"": ""-"", ""armor_growth_id"": ""-"", ""super_armor_growth_id"": ""-"", ""tech_growth_id"": ""-"",
 			""speed_growth_id"": ""-"", ""luck_growth_id"": ""-"" } ] }");
 		QuestWorld.Master("accessory_mast_VOs", @"{ ""elements"": [ { ""accessory_id"": ""a001"", ""accessory_name"": ""Blade"", ""battle_icon_id"": ""a001"" } ] }");
-		// Kiri's moves: waiting, the attack button chains to attack 20015, whose motion hits what is round her.
-		QuestWorld.Master("motion_VOs", $@"{{ ""elements"": [ {{ ""chara_id"": ""c001"", ""id"": {(int)BattleDefine.CHARA_MODE.WAIT}, ""end_time"": -1, ""chain_id"": 1 }},
-			{{ ""chara_id"": ""c001"", ""id"": 20015, ""end_time"": -1, ""attack_id"": 1 }} ] }}");
-		QuestWorld.Master("chain_VOs", $@"{{ ""elements"": [ {{ ""chara_id"": ""c001"", ""id"": 1, ""end_time"": -1,
-			""next_condition_type_1"": {(int)BattleDefine.CONDITION.ON_ATTACK}, ""next_motion_id_1"": 20015 }} ] }}");
-		QuestWorld.Master("attack_VOs", $@"{{ ""elements"": [ {{ ""chara_id"": ""c001"", ""id"": 1, ""end_time"": -1, ""power"": 1, ""buff"": ""null"",
-			""region"": {(int)BattleDefine.REGION.ENEMY}, ""shape_type"": {(int)BattleDefine.ATTACK_SHAPE.CIRCLE}, ""size_x"": 3, ""size_y"": 3, ""size_z"": 3, ""max_hit_num"": 1,
-			""damage_motion"": {(int)BattleDefine.CHARA_MODE.DAMAGE_START} }} ] }}");
-		QuestWorld.Master("enemy_ai_VOs", $@"{{ ""elements"": [ {{ ""enemy_id"": ""e001"", ""ai"": {(int)BattleDefine.ENEMY_AI.APPEAR_WAIT}, ""end_time"": -1 }} ] }}");
+		// A fighter's motions, chains and attacks: waiting, the attack button chains to attack 20015, whose motion hits the
+		// given side round it.
+		string[] Moves(string id, BattleDefine.REGION region) => new[] {
+			$@"{{ ""chara_id"": ""{id}"", ""id"": {(int)BattleDefine.CHARA_MODE.WAIT}, ""end_time"": -1, ""chain_id"": 1 }},
+				{{ ""chara_id"": ""{id}"", ""id"": 20015, ""end_time"": -1, ""attack_id"": 1 }}",
+			$@"{{ ""chara_id"": ""{id}"", ""id"": 1, ""end_time"": -1, ""next_condition_type_1"": {(int)BattleDefine.CONDITION.ON_ATTACK}, ""next_motion_id_1"": 20015 }}",
+			$@"{{ ""chara_id"": ""{id}"", ""id"": 1, ""end_time"": -1, ""power"": 1, ""buff"": ""null"", ""region"": {(int)region},
+				""shape_type"": {(int)BattleDefine.ATTACK_SHAPE.CIRCLE}, ""size_x"": 3, ""size_y"": 3, ""size_z"": 3, ""max_hit_num"": 1,
+				""damage_motion"": {(int)BattleDefine.CHARA_MODE.DAMAGE_START} }}" };
+		string[] rows = Moves("c001", BattleDefine.REGION.ENEMY), slime = Moves("e001", BattleDefine.REGION.PLAYER);
+		// Kiri, beaten, flies and then lies still.
+		rows[0] += $@", {{ ""chara_id"": ""c001"", ""id"": {(int)BattleDefine.CHARA_MODE.DEAD_FLY_LAST}, ""end_time"": -1, ""chain_id"": 2 }}";
+		rows[1] += $@", {{ ""chara_id"": ""c001"", ""id"": 2, ""end_time"": -1, ""next_condition_type_1"": {(int)BattleDefine.CONDITION.AUTO},
+			""next_motion_id_1"": {(int)BattleDefine.CHARA_MODE.DEAD_END_LAST} }}";
+		string[] tables = { "motion_VOs", "chain_VOs", "attack_VOs" };
+		for (int i = 0; i < tables.Length; i++)
+			QuestWorld.Master(tables[i], @"{ ""elements"": [ " + rows[i] + (slimeAttacks ? ", " + slime[i] : "") + " ] }");
+		QuestWorld.Master("enemy_ai_VOs", slimeAttacks
+			? $@"{{ ""elements"": [ {{ ""enemy_id"": ""e001"", ""ai"": {(int)BattleDefine.ENEMY_AI.APPEAR_WAIT}, ""end_time"": 0.1,
+				""cond_1"": {(int)BattleDefine.ENEMY_AI_CONDITION.TIME_END}, ""next_ai_1"": {(int)BattleDefine.ENEMY_AI.ATTACK_START}, ""weight_1"": 1 }},
+				{{ ""enemy_id"": ""e001"", ""ai"": {(int)BattleDefine.ENEMY_AI.ATTACK_START}, ""end_time"": -1, ""move"": {(int)BattleDefine.ENEMY_MOVE.ATTACK} }} ] }}"
+			: $@"{{ ""elements"": [ {{ ""enemy_id"": ""e001"", ""ai"": {(int)BattleDefine.ENEMY_AI.APPEAR_WAIT}, ""end_time"": -1 }} ] }}");
 		QuestWorld.Master("enemy_resist_mast_VOs", @"{ ""elements"": [ { ""enemy_id"": ""e001"" } ] }");
 		// The motion names' table starts with its key row.
 		QuestWorld.Master("motion_anim_mast_VOs", @"{ ""elements"": [ { ""chara_id"": ""key"", ""move"": ""move"" } ] }");
@@ -98,6 +126,7 @@ public class BattleRunTests
 		QuestWorld.Prefab("chara_cutin/c001", "c001\n  +BattleCharacterCutInParam\n");
 		File.WriteAllBytes(Resource("chara_cutin/c001_image.png"), new byte[0]);
 		QuestWorld.Prefab("scene/Player", PlayerTemplate);
+		QuestWorld.Prefab("scene/Enemy", EnemyTemplate);
 		// The battle's common effects (blank).
 		foreach (string effect in new[] { "RoundCall", "Focus_line", "SpineGuard", "CriticalHit", "GrabGuide", "Drop" })
 			QuestWorld.Prefab("battle_effect/" + effect, effect + "\n  +SkeletonAnimation\n  +BattleEffectBase\n");
@@ -110,38 +139,47 @@ public class BattleRunTests
 		}
 	}
 
+	/// <summary>The quest page's sortie (the quest picked from QuestList's list, the default party) up to the battle's loop.</summary>
+	static SQ_BattleCtrl Sortie(QuestWorld world)
+	{
+		MemberProxy.GetUserData();
+		QuestWorld.Wait(MemberProxy.m_GetUserData);
+		QuestProxy.List();
+		QuestWorld.Wait(QuestProxy.m_List);
+		CharaProxy.List();
+		QuestWorld.Wait(CharaProxy.m_List);
+		PartyProxy.List(null);
+		QuestWorld.Wait(PartyProxy.m_List);
+		SVO.battle_quest = SVO.main_quests[0].quests[0].quest[1][0];
+		SVO.battle_party = SVO.party_list.default_party;
+		SVO.battle_helper = null;
+		SVO.battle_coop_party = null;
+		world.OnScreen = ctrl =>
+		{
+			if (!(ctrl is SQ_BattleCtrl)) return;
+			// The scene's background canvas and fighters' templates.
+			((SQ_BattleCtrl)ctrl).BgCanvasGameObject.AddComponent<Canvas>();
+			var player = BattleWorld.Field(typeof(SQ_BattleCtrl), "m_PlayerPrefab");
+			UnityEngine.Object.DestroyImmediate(((BattlePlayer)player.GetValue(ctrl)).gameObject);
+			player.SetValue(ctrl, Resources.Load<BattlePlayer>("scene/Player"));
+			var enemy = BattleWorld.Field(typeof(BattleMap), "m_EnemyPrefab");
+			UnityEngine.Object.DestroyImmediate(((BattleEnemy)enemy.GetValue(((SQ_BattleCtrl)ctrl).Map)).gameObject);
+			enemy.SetValue(((SQ_BattleCtrl)ctrl).Map, Resources.Load<BattleEnemy>("scene/Enemy"));
+		};
+		SA.m_SQManager.LoadAsync(SQManager.SQ.BATTLE);
+		SQ_BattleCtrl battle = null;
+		Assert.True(QuestWorld.Until(() => (battle = UnityEngine.Object.FindObjectOfType<SQ_BattleCtrl>()) != null));
+		Assert.True(QuestWorld.Until(() => battle.m_Mode == SQ_BattleCtrl.MODE.BATTLE_LOOP));
+		return battle;
+	}
+
 	[Fact]
 	public void TheQuestsMapPartyAndEnemyLoadTheWaveComesInAndBeatingItClearsTheBattle()
 	{
 		using (QuestWorld world = new QuestWorld(QuestStartTests.Seed))
 		{
 			Content();
-			// The quest page's sortie: the quest picked from QuestList's list, the default party.
-			MemberProxy.GetUserData();
-			QuestWorld.Wait(MemberProxy.m_GetUserData);
-			QuestProxy.List();
-			QuestWorld.Wait(QuestProxy.m_List);
-			CharaProxy.List();
-			QuestWorld.Wait(CharaProxy.m_List);
-			PartyProxy.List(null);
-			QuestWorld.Wait(PartyProxy.m_List);
-			SVO.battle_quest = SVO.main_quests[0].quests[0].quest[1][0];
-			SVO.battle_party = SVO.party_list.default_party;
-			SVO.battle_helper = null;
-			SVO.battle_coop_party = null;
-			world.OnScreen = ctrl =>
-			{
-				if (!(ctrl is SQ_BattleCtrl)) return;
-				// The scene's background canvas and fighter template.
-				((SQ_BattleCtrl)ctrl).BgCanvasGameObject.AddComponent<Canvas>();
-				var player = BattleWorld.Field(typeof(SQ_BattleCtrl), "m_PlayerPrefab");
-				UnityEngine.Object.DestroyImmediate(((BattlePlayer)player.GetValue(ctrl)).gameObject);
-				player.SetValue(ctrl, Resources.Load<BattlePlayer>("scene/Player"));
-			};
-			SA.m_SQManager.LoadAsync(SQManager.SQ.BATTLE);
-			SQ_BattleCtrl battle = null;
-			Assert.True(QuestWorld.Until(() => (battle = UnityEngine.Object.FindObjectOfType<SQ_BattleCtrl>()) != null));
-			Assert.True(QuestWorld.Until(() => battle.m_Mode == SQ_BattleCtrl.MODE.BATTLE_LOOP));
+			SQ_BattleCtrl battle = Sortie(world);
 
 			// The stage of the quest's map file, Kiri from the party at its start, the wave's Slime at its place.
 			Assert.Equal(1, battle.Map.AllMapNum);
@@ -161,6 +199,34 @@ public class BattleRunTests
 			Assert.True(QuestWorld.Until(() => slime.IsDead));
 			Assert.True(QuestWorld.Until(() => battle.m_Mode == SQ_BattleCtrl.MODE.CLEAR));
 			// The clear screen, its wipe, and on to the quest's result.
+			Assert.True(QuestWorld.Until(() => SA.m_SQManager.GetCurrentSQ() == SQManager.SQ.QUEST_RESULT));
+		}
+	}
+
+	[Fact]
+	public void TheSlimesAttackBeatsThePartyTheContinueIsRefusedAndTheBattleFails()
+	{
+		// The quest allows three continues.
+		using (QuestWorld world = new QuestWorld(QuestStartTests.Seed.Replace("\"cost\": 5,", "\"cost\": 5, \"continue_cnt\": 3,")))
+		{
+			Content(slimeAttacks: true);
+			SQ_BattleCtrl battle = Sortie(world);
+
+			// The Slime, its appearance over, attacks: Kiri, the party's only one, falls; the continue prices are read and
+			// the continue offer opens.
+			Assert.True(QuestWorld.Until(() => battle.Player.IsDead));
+			Assert.True(QuestWorld.Until(() => battle.m_Mode == SQ_BattleCtrl.MODE.GAME_OVER_LOOP));
+			var gameOver = (BattleUIGameOver)BattleWorld.Field(typeof(SQ_BattleCtrl), "m_GameOver").GetValue(battle);
+			Assert.True(gameOver.gameObject.activeSelf);
+
+			// The player retires instead and confirms: the mission fails; its banner closed, the battle ends as failed.
+			QuestWorld.Tap(gameOver.m_GameOverReturnButton);
+			Assert.True(QuestWorld.Until(() => SA.m_CommonDialogCtrl.IsOpen()));
+			// The confirmation's yes (its middle button; no and retry beside it).
+			QuestWorld.Tap(SA.m_CommonDialogCtrl.transform.Find("m_CenterButton").GetComponent<ButtonCtrl>());
+			Assert.True(QuestWorld.Until(() => battle.m_Mode == SQ_BattleCtrl.MODE.GAME_OVER_FAILED_INPUT_WAIT));
+			Assert.Equal("failure", SVO.m_QuestRegisterBattleVO.m_QuestResult);
+			QuestWorld.Tap(gameOver.m_GameOverFailedClose);
 			Assert.True(QuestWorld.Until(() => SA.m_SQManager.GetCurrentSQ() == SQManager.SQ.QUEST_RESULT));
 		}
 	}
