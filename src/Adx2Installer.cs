@@ -142,7 +142,7 @@ public class Adx2Installer : MonoBehaviour
 				m_IsRetry = false;
 				if (a_OnError != null)
 				{
-					a_OnError(error.IndexOf("timeout", StringComparison.OrdinalIgnoreCase) >= 0 || error.IndexOf("timed out", StringComparison.OrdinalIgnoreCase) >= 0 ? "errors.timeout" : error);
+					a_OnError(error.IndexOf("timeout", StringComparison.OrdinalIgnoreCase) >= 0 || error.IndexOf("timed out", StringComparison.OrdinalIgnoreCase) >= 0 ? APIErrorDialogCtrl.ERROR_CODE_TIMEOUT : error);
 				}
 			}
 			while (!m_IsRetry)

@@ -226,8 +226,8 @@ public class BattleAttackCollider : MonoBehaviour {
         else if(m_AttackData.Shape.ShapeType <= BattleDefine.ATTACK_SHAPE.ELEMENT_MATCH_NON && m_AttackData.Shape.ShapeType >= BattleDefine.ATTACK_SHAPE.ELEMENT_MATCH_SHIN) {
             //属性選択したキャラを殴る
             ResetHitList();
-            // The shape's offset from PLAYER_FIRE, taken as an absolute value, is used as the
-            // Element index for the shapes from PLAYER_STONE to PLAYER_FIRE.
+            // The shape's offset from ELEMENT_MATCH_NON, taken as an absolute value, is used as the
+            // Element index for the shapes from ELEMENT_MATCH_SHIN to ELEMENT_MATCH_NON.
             int tempShapetype = (int)m_AttackData.Shape.ShapeType - (int)BattleDefine.ATTACK_SHAPE.ELEMENT_MATCH_NON;
             Element tempElement = (Element)Mathf.Abs(tempShapetype);
             HitElementMacthChara(SQ_BattleCtrl.Instance.Player, tempElement, m_AttackData.Buffs);

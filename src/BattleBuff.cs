@@ -193,7 +193,7 @@ public class BattleBuff
 			// 属性一致
 			if (charVo != null)
 			{
-				// condition_type 1..9 maps to elements starting at Element.FIRE: type 1 is FIRE,
+				// condition_type 1..9 maps to elements starting at Element.JIN: type 1 is JIN,
 				// type 2 the next element; the enum order must stay in step with this.
 				return charVo.element == buffVo.condition_type-1 + Element.JIN; // エレメント+1絶対守ってね
 			}

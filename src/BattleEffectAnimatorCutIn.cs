@@ -16,10 +16,4 @@ public class BattleEffectAnimatorCutIn : BattleEffectCutIn
 			OnFadeInStart(this);
 		}
 	}
-
-	/// <summary>アニメーションイベントから呼ぶ</summary>
-	public void OnAnimEnd()
-	{
-		SetEnd();
-	}
 }

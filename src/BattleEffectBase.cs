@@ -12,6 +12,7 @@ public class BattleEffectBase : MonoBehaviour
 	protected string m_LoopAnimeName = "loop";
 
 	protected float m_CurrentDestroyTime;
+	private float m_AnimeSpeed = 1f;
 	protected SkeletonAnimation m_SkeletonAnim;
 	protected BattleCharacterBase m_BattleParent;
 	protected bool m_DestroyWithParent;
@@ -51,6 +52,7 @@ public class BattleEffectBase : MonoBehaviour
 	{
 		Init(onComplete);
 		TimeScale = timeScale;
+		m_AnimeSpeed = animeSpeed;
 		m_BattleParent = battleParent;
 		m_DestroyWithParent = destroyWithParent;
 		m_DestroyWithParentAttack = destroyWithParentAttack;
@@ -175,7 +177,7 @@ public class BattleEffectBase : MonoBehaviour
 		float delta = UseNoScaleTime ? Time.unscaledDeltaTime : Time.deltaTime * TimeScale;
 		if (m_SkeletonAnim != null)
 		{
-			m_SkeletonAnim.timeScale = UseNoScaleTime ? 1f : TimeScale;
+			m_SkeletonAnim.timeScale = (UseNoScaleTime ? 1f : TimeScale) * m_AnimeSpeed;
 		}
 		m_CurrentDestroyTime += delta;
 		if (DestroyTime > 0f && m_CurrentDestroyTime >= DestroyTime)

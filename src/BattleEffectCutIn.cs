@@ -15,16 +15,10 @@ public class BattleEffectCutIn : BattleEffectBase
 	[SerializeField]
 	protected float m_ShowTime = 1.5f;
 
-	/// <summary>停止中は入力を受けない時間</summary>
-	public float StopInvalidTime { get; private set; }
-	public string FormChangeName { get; private set; }
-
 	public virtual void Show(SkeletonAnimation facePrefab, Sprite faceSprite, Vector2 facePos, string formChangeName, float stopInvalidTime, bool isLeft, bool isVib, Action<BattleEffectBase> onComplete)
 	{
 		Init(null, 1f, 1f, 0f, Vector3.zero, Vector3.zero, isLeft ? -1 : 1, BattleDefine.EFFECT_TURN_TYPE.NON, Vector3.one, Color.white, null, false, false, onComplete);
 		UseNoScaleTime = true;
-		StopInvalidTime = stopInvalidTime;
-		FormChangeName = formChangeName;
 		if (m_SkeletonAnim == null)
 		{
 			DestroyTime = m_ShowTime;

@@ -7,8 +7,6 @@ public class BattleEventObjectShader
 {
 	private Renderer[] m_Renderers = new Renderer[0];
 
-	public BattleDefine.SHADER_TYPE ShaderType { get; private set; }
-
 	public void Init(SkeletonAnimation anim, SkeletonAnimation effectAnim)
 	{
 		m_Renderers = System.Array.FindAll(new Renderer[] { anim != null ? anim.GetComponent<Renderer>() : null, effectAnim != null ? effectAnim.GetComponent<Renderer>() : null }, x => x != null);
@@ -26,7 +24,6 @@ public class BattleEventObjectShader
 
 	public void SetShader(BattleDefine.SHADER_TYPE type)
 	{
-		ShaderType = type;
 		for (int i = 0; i < m_Renderers.Length; ++i)
 		{
 			if (m_Renderers[i] != null && m_Renderers[i].material != null && SQ_BattleCtrl.Instance != null && SQ_BattleCtrl.Instance.ShaderManager != null)

@@ -2486,7 +2486,7 @@ public class BattlePlayer : BattleCharacterBase
 
     public void OnConditionChangeFunc(BattleDefine.CONDITION cond, int motionId)
     {
-        // Skill conditions map in order to slots starting at ON_SKILL_0 and use one charge each.
+        // Skill conditions map in order to slots starting at ON_SKILL1 and use one charge each.
         if (BattleDefine.CONDITION.ON_SKILL1 <= cond && cond <= BattleDefine.CONDITION.ON_SKILL8)
         {
             m_CurrentSkillIndex = (int)cond - (int)BattleDefine.CONDITION.ON_SKILL1;

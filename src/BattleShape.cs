@@ -39,7 +39,7 @@ public class BattleShape
 		SizeZ = depth;
 	}
 
-	/// <summary>横位置と大きさで指定（奥行きは幅と同じ、高さは height）</summary>
+	/// <summary>横位置と大きさで指定（円の半径は X・Z とも width、高さと奥行きは height）</summary>
 	public BattleShape(BattleDefine.ATTACK_SHAPE shapeType, float offsetX, float width, float height)
 		: this(shapeType, offsetX, 0f, 0f, width, height, height)
 	{

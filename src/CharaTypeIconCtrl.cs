@@ -15,11 +15,8 @@ public class CharaTypeIconCtrl : MonoBehaviour
 	[SerializeField]
 	private Sprite[] m_TypeSprites = new Sprite[0];
 
-	public CharacterType characterType { get; private set; }
-
 	public void Init(CharaVO a_CharaVO)
 	{
-		characterType = a_CharaVO.m_CharacterType;
 		int index = a_CharaVO.m_CharacterTypeIndex;
 		if (m_Image != null && m_TypeSprites != null && index >= 0 && index < m_TypeSprites.Length)
 		{

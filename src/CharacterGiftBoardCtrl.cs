@@ -7,8 +7,6 @@ using UnityEngine;
 /// </summary>
 public class CharacterGiftBoardCtrl : MonoBehaviour
 {
-	private const string GIFT_ITEM_TYPE = "gft";
-
 	[SerializeField]
 	private Transform m_IconParent;
 
@@ -32,7 +30,7 @@ public class CharacterGiftBoardCtrl : MonoBehaviour
 	/// <summary>贈り物アイテムのアイコンを作る</summary>
 	public void MakeGiftingItems()
 	{
-		List<item_mast_VO> masts = item_mast_Proxy.GetItemsByItemType(GIFT_ITEM_TYPE);
+		List<item_mast_VO> masts = item_mast_Proxy.GetItemsByItemType(OutGameConst.item_type_gift);
 		for (int i = 0; i < masts.Count; i++)
 		{
 			var icon = PrefabHolder.InstantiatePrefabTo<cCharacterGiftIconCtrl>(m_IconPrefab, m_IconParent);

@@ -19,11 +19,8 @@ public class CharacterGiftingDialogCtrl : MonoBehaviour
 	[SerializeField]
 	private ButtonCtrl m_NoButtonCtrl;
 
-	public string itemId { get; private set; }
-
 	public void Init(string a_ItemId, string a_Message, Action a_YesCallback, Action a_NoCallback, Sprite a_ItemSprite)
 	{
-		itemId = a_ItemId;
 		m_MessageText.text = a_Message;
 		if (m_ItemImage != null && a_ItemSprite != null) m_ItemImage.sprite = a_ItemSprite;
 		m_YesButtonCtrl.SetOnPointerClickCallback(a_YesCallback);

@@ -20,14 +20,10 @@ public class CharacterInfoBoardCtrl : BaseUI
 	[SerializeField]
 	private Transform m_BoardParent;
 
-	private StatusType m_StatusType = StatusType.Info;
-
 	public CharacterGiftBoardCtrl characterGiftBoardCtrl { get; private set; }
 
 	/// <summary>板を読み込み中</summary>
 	public bool IsLoadCtrl { get; private set; }
-
-	public StatusType statusType { get { return m_StatusType; } }
 
 	/// <summary>板を読み込む（ギフトのみ）</summary>
 	public void LoadAsyncCtrl(StatusType a_StatusType)
@@ -45,7 +41,6 @@ public class CharacterInfoBoardCtrl : BaseUI
 	/// <summary>表示する板を切り替える</summary>
 	public void ChangeInformation(StatusType a_StatusType)
 	{
-		m_StatusType = a_StatusType;
 		if (m_InfoObject != null) m_InfoObject.SetActive(a_StatusType == StatusType.Info);
 		if (characterGiftBoardCtrl != null) characterGiftBoardCtrl.gameObject.SetActive(a_StatusType == StatusType.Gift);
 	}

@@ -22,10 +22,6 @@ public class CharacterInfoUnderLeftObjects : BaseUI
 	[SerializeField]
 	private GameObject m_InfoOnlyObject;
 
-	private DisplayType m_DisplayType = DisplayType.Info;
-
-	public DisplayType displayType { get { return m_DisplayType; } }
-
 	/// <summary>表示中のキャラの情報を入れる</summary>
 	public void MakeCharacterInformation()
 	{
@@ -35,7 +31,6 @@ public class CharacterInfoUnderLeftObjects : BaseUI
 
 	public void ChangeInformation(DisplayType a_DisplayType)
 	{
-		m_DisplayType = a_DisplayType;
 		if (m_InfoOnlyObject != null) m_InfoOnlyObject.SetActive(a_DisplayType == DisplayType.Info);
 	}
 }

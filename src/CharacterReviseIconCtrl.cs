@@ -14,14 +14,8 @@ public class CharacterReviseIconCtrl : MonoBehaviour
 	[SerializeField]
 	private GameObject m_ReleaseObject;
 
-	public SoulSheetVO.SoulRelease soulRelease { get; private set; }
-
-	public int sheetId { get; private set; }
-
-	public void Make(int a_SheetId, SoulSheetVO.SoulRelease a_SoulRelease)
+	public void Make(SoulSheetVO.SoulRelease a_SoulRelease)
 	{
-		sheetId = a_SheetId;
-		soulRelease = a_SoulRelease;
 		if (m_ReleaseObject != null) m_ReleaseObject.SetActive(a_SoulRelease.release);
 	}
 

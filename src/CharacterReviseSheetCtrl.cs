@@ -55,7 +55,7 @@ public class CharacterReviseSheetCtrl : MonoBehaviour
 	{
 		for (int i = 0; i < m_Icons.Count && i < a_SoulSheetVO.soul_release.Count; i++)
 		{
-			m_Icons[i].Make(a_SoulSheetVO.sheet_id, a_SoulSheetVO.soul_release[i]);
+			m_Icons[i].Make(a_SoulSheetVO.soul_release[i]);
 		}
 	}
 

@@ -186,14 +186,14 @@ public static class DictionaryUtil
 	}
 	
 	/// <summary>
-	/// The value as a bool, or defaultValue when the key is missing or its value is null.
+	/// The value as a bool, or defaultValue when the key is missing.
 	/// </summary>
 	public static bool GetBool( Dictionary<string, object> dic, string key, bool defaultValue )
 	{
-		if( dic.ContainsKey( key ) == false || dic[ key ] == null )
+		if( dic.ContainsKey( key ) == false )
 			return defaultValue;
 		
-		return Convert.ToBoolean( Convert.ToString( dic[ key ] ) );
+		return GetBool( dic, key );
 	}
 	
 	public static int GetInt( Dictionary<string, object> dic, string key )

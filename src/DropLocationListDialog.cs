@@ -25,8 +25,6 @@ public class DropLocationListDialog : BaseUI
 	/// <summary>表示中のドロップID（未取得は空）</summary>
 	public string DropID { get { return m_DropLocationVO == null ? string.Empty : m_DropLocationVO.drop_id; } }
 
-	public DropLocationVO dropLocationVO { get { return m_DropLocationVO; } }
-
 	public void Init(Action a_OnQuestButtonClick, Action a_OnRequestButtonClick)
 	{
 		m_QuestButtonCtrl.SetOnPointerClickCallback(a_OnQuestButtonClick);

@@ -12,11 +12,8 @@ public class ElementIconCtrl : MonoBehaviour
 	[SerializeField]
 	private Sprite[] m_ElementSprites = new Sprite[(int)Element.COUNT];
 
-	public Element element { get; private set; }
-
 	public void Init(Element a_Element)
 	{
-		element = a_Element;
 		int index = (int)a_Element;
 		bool visible = a_Element != Element.NON && m_ElementSprites != null && index < m_ElementSprites.Length;
 		if (m_Image == null)

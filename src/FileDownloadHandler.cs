@@ -9,8 +9,6 @@ using UnityEngine.Networking;
 /// </summary>
 public class FileDownloadHandler : DownloadHandlerScript
 {
-	public const string ERROR_NOT_ENOUGH_FREE_SIZE = "errors.notenough.free.size";
-
 	private string m_SavePath;
 	private FileStream m_Stream;
 	private int m_ContentLength;
@@ -38,7 +36,7 @@ public class FileDownloadHandler : DownloadHandlerScript
 		catch (IOException)
 		{
 			// A write that cannot go on (the disk is full) stops the download.
-			m_ErrorCode = ERROR_NOT_ENOUGH_FREE_SIZE;
+			m_ErrorCode = APIErrorDialogCtrl.ERROR_CODE_NOT_ENOUGHT_FREE_SIZE;
 			Close();
 			return false;
 		}

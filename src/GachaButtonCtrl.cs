@@ -23,7 +23,6 @@ public class GachaButtonCtrl : MonoBehaviour
 	[SerializeField]
 	private Vector3 m_ThreeButtonsScale = new Vector3(0.8f, 0.8f, 1f);
 
-	private GachaGroupVO m_GachaGroupVO;
 	private GachaButtonStruct m_ButtonStruct;
 	private Action<GachaButtonStruct, bool> m_Callback;
 
@@ -34,7 +33,6 @@ public class GachaButtonCtrl : MonoBehaviour
 
 	public void Init(GachaGroupVO a_GachaGroupVO, GachaButtonStruct a_ButtonStruct)
 	{
-		m_GachaGroupVO = a_GachaGroupVO;
 		m_ButtonStruct = a_ButtonStruct;
 		m_ButtonCtrl.SetOnPointerClickCallback(OnClick);
 		UpdateButtonDisplay();

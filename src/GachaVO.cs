@@ -12,7 +12,6 @@ public class GachaVO
 		gacha_control_id = a_gacha_control_id;
 		step_no = DictionaryUtil.GetInt(a_gacha, "step_no");
 		step_type = DictionaryUtil.GetString(a_gacha, "step_type");
-		step_type_value = DictionaryUtil.GetInt(a_gacha, "step_type_value");
 		step_disp = DictionaryUtil.GetInt(a_gacha, "step_disp") != 0;
 		count_one = DictionaryUtil.GetInt(a_gacha, "count_one");
 		count_n = DictionaryUtil.GetInt(a_gacha, "count_n");
@@ -35,7 +34,6 @@ public class GachaVO
 	public string gacha_control_id { get; private set; }
 	public int step_no { get; private set; }
 	public string step_type { get; private set; }
-	public int step_type_value { get; private set; }
 	public bool step_disp { get; private set; }
 	public int count_one { get; private set; }
 	public int count_n { get; private set; }

@@ -185,7 +185,7 @@ public class HeaderCtrl : BaseUI
 		}
 		if (m_CopperCoinText != null)
 		{
-			m_CopperCoinText.text = ((int)Math.Min(SVO.user_data.copper_coin, int.MaxValue)).ToStringNumberDigit(OutGameConst.CopperStringLength);
+			m_CopperCoinText.text = SVO.user_data.copper_coin.ToStringNumberDigit(OutGameConst.CopperStringLength);
 		}
 	}
 

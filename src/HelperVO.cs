@@ -44,7 +44,7 @@ public class HelperVO
 
 	private TimeSpan SinceLastLogin
 	{
-		get { return TimeUtil.GetNowUnixDateTime() - TimeUtil.UnixTimeToDateTime(last_login_dt).AddHours(TimeUtil.JST); }
+		get { return TimeUtil.GetNowUnixDateTime() - TimeUtil.ConvertUnixtimeToLocalDateTime(last_login_dt); }
 	}
 
 	/// <summary>Whole days since the helper last played.</summary>

@@ -40,7 +40,7 @@ public class ItemBoxProxy
 				SVO.user_data.quest_key.AddRecoverPushNotification("ID_ACTION_RECOVER");
 				Dictionary<string, object> item = DictionaryUtil.GetDictionary(response, "item");
 				SVO.user_data.questkeyResult = new ItemResultVO { itemId = DictionaryUtil.GetString(item, "item_id"),
-					cntBefore = DictionaryUtil.GetInt(item, "cnt_before"), cntAfter = DictionaryUtil.GetInt(item, "cnt_after") };
+					cntAfter = DictionaryUtil.GetInt(item, "cnt_after") };
 				SVO.item_list.GetItemVoFromId(SVO.user_data.questkeyResult.itemId)?.SetCount(SVO.user_data.questkeyResult.cntAfter);
 				m_Questkey.m_callback_task_finish = true;
 			},

@@ -4,6 +4,5 @@
 public class ItemResultVO
 {
 	public string itemId { get; set; }
-	public int cntBefore { get; set; }
 	public int cntAfter { get; set; }
 }

@@ -6,12 +6,6 @@ using System.Collections.Generic;
 /// </summary>
 public class ItemVO
 {
-	public ItemVO()
-	{
-		item_id = string.Empty;
-		item_type = string.Empty;
-	}
-
 	/// <summary>An item of the master with none owned yet.</summary>
 	public ItemVO(item_mast_VO a_item_mast_VO)
 	{

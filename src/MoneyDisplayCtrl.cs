@@ -16,12 +16,9 @@ public class MoneyDisplayCtrl : MonoBehaviour
 	[SerializeField]
 	private Sprite[] m_CurrencySprites;
 
-	public GachaButtonType gachaButtonType { get; private set; }
-
 	/// <summary>a_CurrencyIcon があればそれを、無ければ種類のアイコンを出す</summary>
 	public void Init(GachaButtonType a_GachaButtonType, string a_MoneyText, Sprite a_CurrencyIcon = null)
 	{
-		gachaButtonType = a_GachaButtonType;
 		m_MoneyText.text = a_MoneyText;
 		if (m_CurrencyImage == null) return;
 		if (a_CurrencyIcon != null)

@@ -1,8 +1,9 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// マイページのお知らせティッカー。StartScroll で文字を右から左へ流し、流し終えたらまた右から流す。Pause の間は止まる
+/// マイページのお知らせティッカー。StartScroll でお知らせを右から左へ流し、流し終えたら次のお知らせをまた右から流す。Pause の間は止まる
 /// </summary>
 public class MyPageTickerCtrl : BaseUI
 {
@@ -18,6 +19,7 @@ public class MyPageTickerCtrl : BaseUI
 
 	private bool m_IsStartScroll;
 	private bool m_IsPause;
+	private int m_MessageIndex;
 
 	public void StartScroll()
 	{
@@ -52,8 +54,14 @@ public class MyPageTickerCtrl : BaseUI
 		}
 	}
 
+	// 次のお知らせ（SVO.mypageDataVo.marqueeDatas を順に）を右端に置く
 	private void ResetPosition()
 	{
+		List<MarqueeData> datas = SVO.mypageDataVo.marqueeDatas;
+		if (datas.Count != 0)
+		{
+			m_Text.text = datas[m_MessageIndex++ % datas.Count].message;
+		}
 		m_TextTransform.anchoredPosition = new Vector2(m_MaskTransform.rect.width * 0.5f, m_TextTransform.anchoredPosition.y);
 	}
 }

@@ -252,12 +252,19 @@ public static class OutGameUtility
 
 	#region ログイン
 	/// <summary>
-	/// 今日（サーバーの日付）まだログインボーナスを受け取っていないか
+	/// 今日（サーバーの日付）まだログインボーナスを受け取っていないか。マイページの判定と同じく、
+	/// SQ_LoginBonusCtrl が保存した "DailyLogin" と比べ、04:00 から翌日とする
 	/// </summary>
 	public static bool IsNeedDailyLoginAPI()
 	{
-		DateTime lastLogin = TimeUtil.UnixTimeToDateTime(SVO.user_data.last_login_time).AddHours(TimeUtil.JST);
-		return lastLogin.Date != TimeUtil.GetNowUnixDateTime().Date;
+		string str_datetime = PlayerPrefs.GetString("DailyLogin");
+		if (string.IsNullOrEmpty(str_datetime))
+		{
+			return true;
+		}
+		TimeSpan ts = new TimeSpan(+8 - 4, 0, 0);
+		DateTime lastDatetime = DateTime.FromBinary(Convert.ToInt64(str_datetime));
+		return (TimeUtil.UnixTimeToDateTime(SVO.server_time) + ts).Date > (lastDatetime + ts).Date;
 	}
 
 	/// <summary>

@@ -43,6 +43,6 @@ public class PartyListVO
 	{
 		List<PartyVO> parties = SVO.party_list.party;
 		int index = parties.FindIndex(x => x.party_no == a_PartyVO.party_no) + a_step;
-		return index >= 0 && index < parties.Count && a_step != 0 ? parties[index] : null;
+		return index >= 0 && index < parties.Count ? parties[index] : null;
 	}
 }

@@ -1,9 +1,10 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// The answer to QuestResult: records before and after, the rewards (drops, first clear, missions, event points), the
-/// player's rank and EXP, what recovers over time, the party's growth, the stories opened and the item the quest used
-/// (item: {item_id, cnt_after}).
+/// The answer to QuestResult: the rewards (drops, first clear, missions, event points), the player's rank and EXP, what
+/// recovers over time, the party's growth, the stories opened and the item the quest used (item: {item_id, cnt_after}).
+/// Nothing reads the records (clear time, combo, score), exp, max_party_cnt, max_salvage_cnt, chara_burnish and
+/// challenge_ticket_before: they are passed but not kept.
 /// </summary>
 public class QuestRegisterResponseVO
 {
@@ -50,12 +51,6 @@ public class QuestRegisterResponseVO
 	                               int a_challenge_ticket_after,
 	                               Dictionary<string, object> a_item)
 	{
-		fastest_clear_time_before = a_fastest_clear_time_before;
-		fastest_clear_time_after = a_fastest_clear_time_after;
-		highest_max_combo_before = a_highest_max_combo_before;
-		highest_max_combo_after = a_highest_max_combo_after;
-		highest_score_before = a_highest_score_before;
-		highest_score_after = a_highest_score_after;
 		helper_can_follow = a_helper_can_follow;
 		reward_order = a_reward_order;
 		drop_reward = a_drop_reward;
@@ -67,14 +62,9 @@ public class QuestRegisterResponseVO
 		event_point_reward = a_event_point_reward;
 		rank_before = a_rank_before;
 		rank_after = a_rank_after;
-		exp = a_exp;
 		exp_before = a_exp_before;
 		exp_after = a_exp_after;
 		exp_table = a_exp_table;
-		max_party_cnt_before = a_max_party_cnt_before;
-		max_party_cnt_after = a_max_party_cnt_after;
-		max_salvage_cnt_before = a_max_salvage_cnt_before;
-		max_salvage_cnt_after = a_max_salvage_cnt_after;
 		event_point_before = a_event_point_before;
 		event_point_after = a_event_point_after;
 		general_event_point = a_general_event_point;
@@ -85,22 +75,14 @@ public class QuestRegisterResponseVO
 		exp_boost = a_exp_boost;
 		quest_key = a_quest_key;
 		event_key = a_event_key;
-		chara_burnish = a_chara_burnish;
 		next_quest_id = a_next_quest_id;
 		party = a_party;
 		chara_story_open = a_chara_story_open;
-		challenge_ticket_before = a_challenge_ticket_before;
 		challenge_ticket_after = a_challenge_ticket_after;
 		consume_item_id = a_item != null ? DictionaryUtil.GetString(a_item, "item_id") : string.Empty;
 		consume_item_after_cnt = a_item != null ? DictionaryUtil.GetInt(a_item, "cnt_after") : 0;
 	}
 
-	public long fastest_clear_time_before { get; private set; }
-	public long fastest_clear_time_after { get; private set; }
-	public int highest_max_combo_before { get; private set; }
-	public int highest_max_combo_after { get; private set; }
-	public long highest_score_before { get; private set; }
-	public long highest_score_after { get; private set; }
 	public bool helper_can_follow { get; private set; }
 	public List<string> reward_order { get; private set; }
 	public List<RewardBase> drop_reward { get; private set; }
@@ -112,14 +94,9 @@ public class QuestRegisterResponseVO
 	public List<RewardBase> event_point_reward { get; private set; }
 	public int rank_before { get; private set; }
 	public int rank_after { get; private set; }
-	public long exp { get; private set; }
 	public long exp_before { get; private set; }
 	public long exp_after { get; private set; }
 	public List<long> exp_table { get; private set; }
-	public int max_party_cnt_before { get; private set; }
-	public int max_party_cnt_after { get; private set; }
-	public int max_salvage_cnt_before { get; private set; }
-	public int max_salvage_cnt_after { get; private set; }
 	public int event_point_before { get; private set; }
 	public int event_point_after { get; private set; }
 	public int general_event_point { get; private set; }
@@ -130,11 +107,9 @@ public class QuestRegisterResponseVO
 	public MandateVO exp_boost { get; private set; }
 	public MandateVO quest_key { get; private set; }
 	public MandateVO event_key { get; private set; }
-	public MandateVO chara_burnish { get; private set; }
 	public string next_quest_id { get; private set; }
 	public List<CharaGrowthPatternResponseVO> party { get; private set; }
 	public List<Dictionary<string, object>> chara_story_open { get; private set; }
-	public int challenge_ticket_before { get; private set; }
 	public int challenge_ticket_after { get; private set; }
 	public string consume_item_id { get; private set; }
 	public int consume_item_after_cnt { get; private set; }

@@ -18,7 +18,6 @@ public static class ResourceUtil
 	private const string DIR_BATTLE_ENEMY = "battle_enemy";
 	private const string DIR_BATTLE_GIMMICK = "battle_gimmick";
 	private const string DIR_BATTLE_EXTRA_UI = "battle_extra_ui";
-	private const string DIR_NAVMESH = "battle_field";
 	private const string DIR_ADVENTURE = "adventure";
 	private const string DIR_ADVENTURE_SCRIPT = "adventure_script";
 	private const string DIR_BG = "bg";
@@ -156,7 +155,8 @@ public static class ResourceUtil
 			}
 			if (callback != null)
 			{
-				callback(prefab != null ? Object.Instantiate(prefab) : null);
+				// The manager (when there is one) lends it, and takes it back at Return/ReturnAll.
+				callback(prefab == null ? null : MiniCharaManagerCtrl.Instance != null ? MiniCharaManagerCtrl.Instance.Request(chara_id) : Object.Instantiate(prefab));
 			}
 		});
 	}
@@ -288,7 +288,7 @@ public static class ResourceUtil
 
 	// ---- battle field ----
 
-	/// <summary>Makes the battle field's navigation scene loadable and hands its name on.</summary>
+	/// <summary>Hands the battle field's navigation scene name on (the caller loads the scene by it).</summary>
 	public static void LoadNavMeshScene(string name, Action<string> callback)
 	{
 		callback(name);

@@ -639,7 +639,7 @@ public class SQ_AdventureCtrl : BaseScriptController
 	/// This also resets the load flags. The entry mode depends on whether a parsed script is
 	/// already cached.
 	/// </summary>
-	public void Run(bool tIsCinemaCloseStart = false, bool tIsStopFinishLoaded = false, bool tIsStartFadeOut = false)
+	public void Run(bool tIsCinemaCloseStart, bool tIsStopFinishLoaded = false, bool tIsStartFadeOut = false)
 	{
 		m_tIsCinemaCloseStart	= tIsCinemaCloseStart;
 		m_tIsStopFinishLoaded	= tIsStopFinishLoaded;

@@ -13,7 +13,6 @@ public class SQ_CharacterInfo_Base : MonoBehaviour
 	protected CharacterInfo_Common m_CharacterInfo_Common;
 
 	protected HeaderCtrl m_HeaderCtrl;
-	protected CharacterInfoBGCtrl m_characterInfoBgCtrl;
 	protected CharacterInfoLayerCtrl m_CharacterInfoLayerCtrl;
 	protected CharacterInfoDialogParent m_characterInfoDialogParent;
 	protected CharacterViewMessageCtrl m_CharacterViewMessageCtrl;
@@ -36,7 +35,6 @@ public class SQ_CharacterInfo_Base : MonoBehaviour
 		CharacterViewMessageCtrl messageCtrl, CharacterInfoBoardCtrl boardCtrl, CharacterInfoUnderLeftObjects underLeftObjects)
 	{
 		m_HeaderCtrl = headerCtrl;
-		m_characterInfoBgCtrl = bgCtrl;
 		m_CharacterInfoLayerCtrl = layerCtrl;
 		m_characterInfoDialogParent = dialogParent;
 		m_CharacterViewMessageCtrl = messageCtrl;

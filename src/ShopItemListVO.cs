@@ -46,7 +46,7 @@ public class ShopItemListVO
             goods_id = DictionaryUtil.GetString(item, "goods_id");
             new BaseDebug().Log(string.Format("goods_id[{0}]",goods_id));
             // Happybox goods go only into the HAPPYBOX list, and all other goods only into the
-            // ITEM list. Goods of the other kind are skipped before any parsing.
+            // NORMAL list. Goods of the other kind are skipped before any parsing.
             if(OutGameUtility.isHappyboxByItemId(goods_id))
             {
                 if(type!=ShopItemType.HAPPYBOX){

@@ -37,9 +37,6 @@ public class Shop_ExchangeItemListCtrl : BaseUI
 	/// <summary>開閉の動きが終わって止まっているか</summary>
 	public bool isAnimationCompleted { get { return !IsAnimate(); } }
 
-	/// <summary>表示中の交換品</summary>
-	public List<Shop_ExchangerItem> items { get { return m_Items; } }
-
 	public void SetActive(bool a_IsActive)
 	{
 		gameObject.SetActive(a_IsActive);

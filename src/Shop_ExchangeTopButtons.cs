@@ -22,8 +22,6 @@ public class Shop_ExchangeTopButtons : BaseUI
 	[SerializeField]
 	private Sprite[] m_DisplayTypeSprites;
 
-	public ExchangerType currentType { get; private set; }
-
 	/// <summary>開閉の動きが終わって止まっているか</summary>
 	public bool isAnimationCompleted { get { return !IsAnimate(); } }
 
@@ -43,7 +41,6 @@ public class Shop_ExchangeTopButtons : BaseUI
 	/// <summary>選んだカテゴリのボタンだけを選択中にする</summary>
 	public void ChangeDisplayExchangeType(ExchangerType a_Type)
 	{
-		currentType = a_Type;
 		for (int i = 0; i < m_TypeButtons.Length; i++)
 		{
 			m_TypeButtons[i].SetInteractiveExceptColor((ExchangerType)i != a_Type);

@@ -22,14 +22,11 @@ public class Shop_ExchangerItem : MonoBehaviour
 	[SerializeField]
 	private ButtonCtrl m_ButtonCtrl;
 
-	public ExchangerVO exchangerVO { get; private set; }
-
 	public ButtonCtrl buttonCtrl { get { return m_ButtonCtrl; } }
 
 	/// <summary>交換品を表示する. a_IsNew で新着、a_IsDisable で交換できない表示</summary>
 	public void SetInformation(ExchangerVO a_ExchangerVO, bool a_IsNew, bool a_IsDisable)
 	{
-		exchangerVO = a_ExchangerVO;
 		if (m_NameText != null) m_NameText.text = GetGoodsName(a_ExchangerVO);
 		if (m_StockText != null) m_StockText.text = (a_ExchangerVO.stock_num_per_term - a_ExchangerVO.term_times).ToString();
 		if (m_NewObject != null) m_NewObject.SetActive(a_IsNew);
@@ -38,7 +35,6 @@ public class Shop_ExchangerItem : MonoBehaviour
 
 	public void Reset()
 	{
-		exchangerVO = null;
 		if (m_NameText != null) m_NameText.text = string.Empty;
 		if (m_StockText != null) m_StockText.text = string.Empty;
 		if (m_NewObject != null) m_NewObject.SetActive(false);

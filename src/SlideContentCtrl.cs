@@ -64,11 +64,11 @@ public class SlideContentCtrl : MonoBehaviour
 	}
 
 	/// <summary>
-	/// 1行が動く時間
+	/// 動き出してからの時間を呼ぶ側の時計で強制的に設定する（呼ばれない間は自分で進める）
 	/// </summary>
 	public void SetTime(float a_Time)
 	{
-		m_Time = a_Time;
+		m_ElapsedTime = a_Time;
 	}
 
 	/// <summary>

@@ -26,7 +26,6 @@ public class TweenMove : MonoBehaviour
 
 	public int GroupId { get { return m_GroupId; } }
 	public Data[] Datas { get { return m_Datas; } }
-	public bool IsPlaying { get { return m_Index >= 0; } }
 
 	public void Play(Action onComplete)
 	{
@@ -54,7 +53,7 @@ public class TweenMove : MonoBehaviour
 
 	void Update()
 	{
-		while (m_Index >= 0)
+		if (m_Index >= 0)
 		{
 			Data data = m_Datas[m_Index];
 			m_Time += Time.deltaTime;
@@ -65,7 +64,6 @@ public class TweenMove : MonoBehaviour
 				return;
 			}
 			Next();
-			return;
 		}
 	}
 }

@@ -14,7 +14,7 @@ namespace BattleDefine
         }
 
         /// <summary>
-        /// The range is half-open, so THROWN2 itself does not count as thrown.
+        /// The range is half-open, so THROWN_END itself does not count as thrown.
         /// </summary>
         public static bool IsThrown( this CHARA_MODE me )
         {
@@ -23,15 +23,15 @@ namespace BattleDefine
 
         public static bool IsSuijinDance( this CHARA_MODE me )
         {
-            // SUIJIN_DANCE3 is the lower bound, so the dance modes must stay declared from 3 down
-            // to 1.
+            // SUIJINGIRI_DANCE is the lower bound, so the dance modes must stay declared from 1 up
+            // to 3.
             return ( CHARA_MODE.SUIJINGIRI_DANCE <= me && me <= CHARA_MODE.SUIJINGIRI_DANCE3 );
         }
 
         public static bool IsAttack( this CHARA_MODE me )
         {
             // There are four half-open ranges; the end value of each range is excluded, so
-            // SP_SKILL itself and AIR_ATTACK_THROW are not attacks.
+            // SKILL_END itself and FINISH are not attacks.
             return ( ( CHARA_MODE.COMMON_ATTACK_START <= me && me < CHARA_MODE.SKILL_START ) ||
                      ( CHARA_MODE.SKILL_START <= me && me < CHARA_MODE.SKILL_END ) ||
                      ( CHARA_MODE.SUPER_SKILL <= me && me < CHARA_MODE.SUPER_SKILL_END ) ||
@@ -45,7 +45,7 @@ namespace BattleDefine
 
         public static bool IsBlowDamage(this CHARA_MODE me)
         {
-            // Besides the BLOW range, only the two side blows count; other blow-like modes outside
+            // Besides the SIDE_BLOW range, only the two side blows count; other blow-like modes outside
             // the range return false.
             return ( ( CHARA_MODE.SIDE_BLOW <= me && me < CHARA_MODE.SIDE_BLOW_END ) ||
                      me == CHARA_MODE.CIRCLE_SIDE_BLOW ||

@@ -16,7 +16,6 @@ namespace CriMana
 		string moviePath;
 		CriStandInClock clock;
 		Status prepared = Status.Stop;
-		internal float volume = 1f;
 
 		public Status status
 		{
@@ -64,14 +63,8 @@ namespace CriMana
 			if (clock != null) clock.Pause(sw);
 		}
 
-		public bool IsPaused()
-		{
-			return clock != null && clock.Paused;
-		}
-
 		public void SetVolume(float volume)
 		{
-			this.volume = volume;
 		}
 
 		public void Dispose()

@@ -1,67 +1,21 @@
-// Stand-in for the CRIWARE Unity plug-in's common part (CriWareInitializer, CriWareErrorHandler, the
-// CriFs file binder): nothing is initialised on a device; paths that are not rooted are read under
+// Stand-in for the CRIWARE Unity plug-in's common part (CriWareErrorHandler, the CriFs file binder):
+// nothing is initialised on a device; paths that are not rooted are read under
 // Application.streamingAssetsPath as the plug-in does; CriStandInClock is the stand-in time that ADX2
 // cues and Mana movies run in (Time.unscaledTime, as sound and movies ignore Time.timeScale).
 using System;
 using System.IO;
 using UnityEngine;
 
-public class CriFsBinder : IDisposable
+public class CriFsBinder
 {
-	public void Dispose()
-	{
-	}
 }
 
-public class CriWareInitializer : MonoBehaviour
+public static class CriWareErrorHandler
 {
-	[Serializable]
-	public class AtomConfig
-	{
-		public string acfFileName = "";
-	}
-
-	public AtomConfig atomConfig = new AtomConfig();
-	public bool dontInitializeOnAwake;
-	public bool dontDestroyOnLoad;
-	static bool initialized;
-
-	void Awake()
-	{
-		if (!dontInitializeOnAwake) Initialize();
-	}
-
-	public void Initialize()
-	{
-		if (initialized) return;
-		initialized = true;
-		if (!string.IsNullOrEmpty(atomConfig.acfFileName)) CriAtomEx.RegisterAcf(null, CriWareStandIn.StreamingPath(atomConfig.acfFileName));
-		if (dontDestroyOnLoad) DontDestroyOnLoad(gameObject);
-	}
-
-	public static bool IsInitialized()
-	{
-		return initialized;
-	}
-}
-
-public class CriWareErrorHandler : MonoBehaviour
-{
-	public delegate void Callback(string message);
-	public static Callback callback;
-	public bool enableDebugPrintOnTerminal;
-	public bool dontDestroyOnLoad = true;
-
-	void Awake()
-	{
-		if (dontDestroyOnLoad) DontDestroyOnLoad(gameObject);
-	}
-
-	// An error of the stand-in (a missing acb, acf or movie file) goes to the callback, else to the log.
+	// An error of the stand-in (a missing acb, acf or movie file) goes to the log.
 	internal static void Report(string message)
 	{
-		if (callback != null) callback(message);
-		else Debug.LogError("[CRIWARE] " + message);
+		Debug.LogError("[CRIWARE] " + message);
 	}
 }
 

@@ -1,4 +1,4 @@
-// Stand-in for the game's API server: the rest of APIProxy's table. Lists the server alone decides (quests, gacha,
+// Stand-in for the game's API server: the rest of APIProxy's table that the game calls. Lists the server alone decides (quests, gacha,
 // shop, missions, ...) come from the seed's "content" object under the API's name, else an empty list of the shape the
 // callers read; calls that change the player's holdings change the in-memory state and answer from it. No game rules
 // (drop rates, growth, battle outcome) are computed: such answers keep before == after.
@@ -83,6 +83,12 @@ namespace GameServer
             return reply;
         }
 
+        /// <summary>Puts the coins' _before values of an earlier Coins into reply.</summary>
+        static void CoinsBefore(JsonObject reply, JsonObject before)
+        {
+            foreach (var kv in before) if (kv.Key.EndsWith("_before")) reply[kv.Key] = kv.Value?.DeepClone();
+        }
+
         /// <summary>Grants (times times) the reward lists that source names in its reward_order; the reply carries them and the coins.</summary>
         JsonObject Granted(Call c, JsonObject source, int times)
         {
@@ -98,7 +104,7 @@ namespace GameServer
                     Grant(c.User, reward, c.Now);
                 }
             foreach (var kv in Coins(c.User)) if (kv.Key.EndsWith("_after")) reply[kv.Key] = kv.Value?.DeepClone();
-            foreach (var kv in before) if (kv.Key.EndsWith("_before")) reply[kv.Key] = kv.Value?.DeepClone();
+            CoinsBefore(reply, before);
             reply["reward_order"] = order.DeepClone();
             return reply;
         }
@@ -260,7 +266,7 @@ namespace GameServer
                     got.Add(present.DeepClone());
                 }
                 JsonObject reply = Coins(c.User);
-                foreach (string coin in new[] { "gold_coin", "silver_coin", "copper_coin" }) reply[coin + "_before"] = before[coin + "_before"]?.DeepClone();
+                CoinsBefore(reply, before);
                 reply["received"] = got;
                 reply["reward_order"] = new JsonArray("received");
                 reply["present_cnt"] = c.User.List("present").Count;
@@ -274,10 +280,9 @@ namespace GameServer
                 if (presents.Count == 0) throw new ApiError("errors.present.notfound");
                 return Receive(c, presents);
             });
-            Route("ReceiveAllPresent", "presentbox/receiveall", c => Receive(c, c.User.List("present").OfType<JsonObject>()));
             Route("GetReceiveHistoryList", "presentbox/histlist", c => new JsonObject { ["present"] = c.User.List("present_history").DeepClone() });
 
-            // Item box and accessories.
+            // Item box.
             Route("ItemList", "itembox/list", c => new JsonObject { ["item"] = c.User.List("item").DeepClone() });
             // One quest key item adds its param to the quest key (act points).
             Route("ItemboxQuestkey", "itembox/questkey", c =>
@@ -289,72 +294,20 @@ namespace GameServer
                 key["curr"] = before + param;
                 return new JsonObject { ["quest_key"] = key.DeepClone(), ["quest_key_before"] = before, ["item"] = item };
             });
-            Route("AccessoryList", "accessory/list", c => new JsonObject
-            {
-                ["accessory"] = c.User.List("accessory").DeepClone(),
-                ["max_skl_accessory_cnt"] = P(c.User)["max_skl_accessory_cnt"]?.DeepClone(), ["max_equ_accessory_cnt"] = P(c.User)["max_equ_accessory_cnt"]?.DeepClone(),
-            });
-            JsonObject Accessory(Call c) => c.User.List("accessory").OfType<JsonObject>().FirstOrDefault(a => a["accessory_uqid"]?.ToString() == c.Str("accessory_uqid"))
-                ?? throw new ApiError("errors.accessory.notfound");
-            List<JsonObject> Materials(Call c) => (c.Data["material_accessory_uqid"] as JsonArray ?? new JsonArray()).Select(u => u?.ToString())
-                .Select(u => c.User.List("accessory").OfType<JsonObject>().FirstOrDefault(a => a["accessory_uqid"]?.ToString() == u) ?? throw new ApiError("errors.accessory.notfound")).ToList();
-            JsonObject Check(Call c) { JsonObject acc = Accessory(c); Materials(c); return new JsonObject { ["accessory"] = acc.DeepClone(), ["copper_coin_before"] = P(c.User)["copper_coin"]?.DeepClone(), ["copper_coin_after"] = P(c.User)["copper_coin"]?.DeepClone() }; }
-            // Power-up and limit-over take the materials sent and raise level / limit_over by one.
-            JsonObject Raise(Call c, string field)
-            {
-                JsonObject acc = Accessory(c);
-                foreach (JsonObject m in Materials(c)) c.User.List("accessory").Remove(m);
-                int before = In(acc[field]) ?? 0;
-                acc[field] = before + 1;
-                JsonObject reply = Check(c);
-                reply[field + "_before"] = before;
-                reply[field + "_after"] = before + 1;
-                return reply;
-            }
-            Route("AccessoryPowerUpCheck", "accessory/powerupcheck", Check);
-            Route("AccessoryPowerup", "accessory/powerup", c => Raise(c, "level"));
-            Route("AccessoryLimitOverCheck", "accessory/limitovercheck", Check);
-            Route("AccessoryLimitOver", "accessory/limitover", c => Raise(c, "limit_over"));
-            Route("AccessoryProtect", "accessory/protect", c =>
-            {
-                JsonObject acc = Accessory(c);
-                acc["protect"] = c.Data.ContainsKey("protect") ? c.Bool("protect") : acc["protect"].IsTrue() == false;
-                return new JsonObject { ["accessory"] = acc.DeepClone() };
-            });
-            Route("AccessorySale", "accessory/sale", c =>
-            {
-                var uqids = (c.Data["accessory_uqid"] as JsonArray ?? new JsonArray { c.Str("accessory_uqid") }).Select(u => u?.ToString()).ToList();
-                var sold = c.User.List("accessory").OfType<JsonObject>().Where(a => uqids.Contains(a["accessory_uqid"]?.ToString())).ToList();
-                if (sold.Any(a => a["protect"].IsTrue())) throw new ApiError("errors.accessory.protected");
-                foreach (JsonObject a in sold) c.User.List("accessory").Remove(a);
-                JsonObject reply = Coins(c.User);
-                reply["accessory"] = c.User.List("accessory").DeepClone();
-                return reply;
-            });
-
-            // News box.
-            JsonObject News(Call c) => c.User.List("news").OfType<JsonObject>().FirstOrDefault(n => n["news_id"]?.ToString() == c.Str("news_id")) ?? throw new ApiError("errors.news.notfound");
-            JsonObject NewsList(Call c) => new JsonObject { ["news"] = c.User.List("news").DeepClone(), ["news_cnt"] = c.User.List("news").Count(n => n?["read"].IsTrue() == false) };
-            Route("GetNoticeList", "newsbox/list", NewsList);
-            Route("DetailNotice", "newsbox/detail", c => Copy(News(c)));
-            Route("ReadNotice", "newsbox/read", c => { News(c)["read"] = true; return NewsList(c); });
-            Route("ReadNoticeAll", "newsbox/readall", c => { foreach (JsonObject n in c.User.List("news").OfType<JsonObject>()) n["read"] = true; return NewsList(c); });
-            Route("DeleteNotice", "newsbox/delete", c => { c.User.List("news").Remove(News(c)); return NewsList(c); });
-            Route("DeleteNoticeAll", "newsbox/deleteall", c => { foreach (var n in c.User.List("news").OfType<JsonObject>().Where(n => n["read"].IsTrue()).ToList()) c.User.List("news").Remove(n); return NewsList(c); });
         }
 
         /// <summary>Another player as the follow lists show them.</summary>
         JsonObject FollowEntry(User me, User other)
         {
-            bool follows = me.List("follow").Any(f => (In(f) ?? 0) == other.Id), followed = other.List("follow").Any(f => (In(f) ?? 0) == me.Id);
+            int relation = Relation(me, other);
             JsonObject p = P(other);
-            JsonObject favorite = CharaOf(other, "chara_id", other.D["favorite_chara_id"]?.ToString()) ?? other.List("chara").FirstOrDefault() as JsonObject;
+            JsonObject favorite = Favorite(other);
             return new JsonObject
             {
                 ["user_id"] = other.Id, ["user_uqid"] = p["user_uqid"]?.DeepClone(), ["user_name"] = p["user_name"]?.DeepClone(), ["user_profile"] = p["user_profile"]?.DeepClone(),
                 ["user_base"] = p["user_base"]?.DeepClone(), ["last_login_dt"] = p["last_login_dt"]?.DeepClone(), ["rank"] = p["rank"]?.DeepClone(),
-                ["favorite_chara"] = favorite?.DeepClone(), ["relation"] = follows && followed ? 3 : follows ? 1 : followed ? 2 : 0,
-                ["block"] = me.List("block").Any(b => (In(b) ?? 0) == other.Id), ["friend"] = follows && followed,
+                ["favorite_chara"] = favorite?.DeepClone(), ["relation"] = relation,
+                ["block"] = Holds(me, "block", other.Id), ["friend"] = relation == 3,
             };
         }
 
@@ -369,34 +322,33 @@ namespace GameServer
             User Target(Call c) { User u = Other(c.Long("user_id")); if (u == c.User) throw new ApiError("errors.follow.self"); return u; }
             Route("Search", "friend/search", c => Listed(c, users.Where(u => u != c.User && P(u)["user_uqid"]?.ToString() == c.Str("user_uqid"))));
             Route("Followlist", "friend/followlist", c => Listed(c, Ids(c.User.List("follow"))));
-            Route("Followerlist", "friend/followerlist", c => Listed(c, users.Where(u => u.List("follow").Any(f => (In(f) ?? 0) == c.User.Id))));
-            Route("Blocklist", "friend/blocklist", c => Listed(c, Ids(c.User.List("block"))));
+            Route("Followerlist", "friend/followerlist", c => Listed(c, users.Where(u => Holds(u, "follow", c.User.Id))));
             Route("Follow", "friend/follow", c =>
             {
                 User other = Target(c);
-                if (other.List("block").Any(b => (In(b) ?? 0) == c.User.Id)) throw new ApiError("errors.follow.blocked");
+                if (Holds(other, "block", c.User.Id)) throw new ApiError("errors.follow.blocked");
                 int max = In(P(c.User)["max_follow_cnt"]) ?? 0;
                 if (c.User.List("follow").Count >= max) throw new ApiError("errors.follow.limit");
-                if (!c.User.List("follow").Any(f => (In(f) ?? 0) == other.Id)) c.User.List("follow").Add(other.Id);
+                if (!Holds(c.User, "follow", other.Id)) c.User.List("follow").Add(other.Id);
                 return Listed(c, new[] { other });
             });
             Route("Unfollow", "friend/unfollow", c =>
             {
                 User other = Target(c);
-                foreach (var f in c.User.List("follow").Where(f => (In(f) ?? 0) == other.Id).ToList()) c.User.List("follow").Remove(f);
+                Unlist(c.User, "follow", other.Id);
                 return Listed(c, new[] { other });
             });
             Route("Block", "friend/block", c =>
             {
                 User other = Target(c);
-                if (!c.User.List("block").Any(b => (In(b) ?? 0) == other.Id)) c.User.List("block").Add(other.Id);
-                foreach (var f in c.User.List("follow").Where(f => (In(f) ?? 0) == other.Id).ToList()) c.User.List("follow").Remove(f);
+                if (!Holds(c.User, "block", other.Id)) c.User.List("block").Add(other.Id);
+                Unlist(c.User, "follow", other.Id);
                 return Listed(c, new[] { other });
             });
             Route("Unblock", "friend/unblock", c =>
             {
                 User other = Target(c);
-                foreach (var b in c.User.List("block").Where(b => (In(b) ?? 0) == other.Id).ToList()) c.User.List("block").Remove(b);
+                Unlist(c.User, "block", other.Id);
                 return Listed(c, new[] { other });
             });
         }
@@ -412,7 +364,7 @@ namespace GameServer
             Route("QuestList", "quest/alllist", c => Content("QuestList", new JsonObject { ["main"] = new JsonObject(), ["event"] = new JsonObject() }));
             Route("QuestHelper", "quest/helper", c => new JsonObject
             {
-                ["helper_list"] = new JsonArray(users.Where(u => u != c.User && !c.User.List("block").Any(b => (In(b) ?? 0) == u.Id) && u.List("chara").Count > 0)
+                ["helper_list"] = new JsonArray(users.Where(u => u != c.User && !Holds(c.User, "block", u.Id) && u.List("chara").Count > 0)
                     .Select(u => { JsonObject e = FollowEntry(c.User, u); e["helper_token"] = u.Id + "-" + c.Now; e["helper_chara"] = e["favorite_chara"]?.DeepClone(); return (JsonNode)e; }).ToArray()),
             });
             Route("QuestStart", "quest/start", c =>
@@ -462,8 +414,6 @@ namespace GameServer
                 }) if (!reply.ContainsKey(kv.Key)) reply[kv.Key] = kv.Value;
                 return reply;
             });
-            Listing("QuestEventList", "quest/eventlist", "event");
-            Listing("QuestRanking", "quest/ranking", "ranking");
             Route("QuestEventRewardList", "quest/eventrewardlist", c => Content("QuestEventRewardList", new JsonObject { ["event_id"] = c.Str("event_id"), ["total_event_point"] = 0, ["point"] = new JsonArray() }));
             Route("QuestScenarioRead", "quest/scenarioread", c =>
             {
@@ -478,13 +428,13 @@ namespace GameServer
             Listing("RequestCheck", "request/check", "request", "slot");
             Listing("RequestProposal", "request/proposal", "request");
             Listing("RequestList", "request/list", "request", "slot");
-            foreach (var (name, path) in new[] { ("RequestStart", "request/start"), ("RequestPickup", "request/pickup"), ("RequestTimeReduction", "request/timereduction"), ("RequestAbort", "request/abort"), ("RequestSupport", "request/support") })
+            foreach (var (name, path) in new[] { ("RequestStart", "request/start"), ("RequestPickup", "request/pickup"), ("RequestTimeReduction", "request/timereduction"), ("RequestAbort", "request/abort") })
                 Action(name, path);
 
             // Gacha.
             Listing("GachaList", "gacha/list", "gacha_control");
-            Route("GachaBoxCheck", "gacha/boxcheck", c => Content("GachaBoxCheck", new JsonObject { ["gacha_control_id"] = c.Str("gacha_control_id"), ["item"] = new JsonArray(), ["rarity"] = new JsonArray() }));
-            Route("GachaBoxReset", "gacha/boxreset", c => Content("GachaBoxReset", new JsonObject { ["gacha_control_id"] = c.Str("gacha_control_id"), ["item"] = new JsonArray(), ["rarity"] = new JsonArray() }));
+            foreach (var (name, path) in new[] { ("GachaBoxCheck", "gacha/boxcheck"), ("GachaBoxReset", "gacha/boxreset") })
+                Route(name, path, c => Content(name, new JsonObject { ["gacha_control_id"] = c.Str("gacha_control_id"), ["item"] = new JsonArray(), ["rarity"] = new JsonArray() }));
             Route("GachaSpin", "gacha/spin", c =>
             {
                 // The prizes are the seed's content["GachaSpin"] lists (none computed); a currency that is an item is reported back.
@@ -495,8 +445,8 @@ namespace GameServer
                 reply["currency_before"] = have; reply["currency_after"] = have;
                 if (Item(c.User, currency) is JsonObject paid) reply["item"] = new JsonObject { ["item_id"] = currency, ["cnt_before"] = paid["cnt"]?.DeepClone(), ["cnt_after"] = paid["cnt"]?.DeepClone() };
                 foreach (string k in new[] { "max_skl_accessory_cnt", "max_skl_accessory_cnt_limit", "max_equ_accessory_cnt", "max_equ_accessory_cnt_limit" }) reply[k] = P(c.User)[k]?.DeepClone();
-                reply["curr_skl_accessory_cnt"] = c.User.List("accessory").Count(a => a?["type"]?.ToString() == "skl");
-                reply["curr_equ_accessory_cnt"] = c.User.List("accessory").Count(a => a?["type"]?.ToString() == "equ");
+                reply["curr_skl_accessory_cnt"] = Accessories(c.User, "skl");
+                reply["curr_equ_accessory_cnt"] = Accessories(c.User, "equ");
                 c.User.List("gacha_history").Add(new JsonObject { ["id"] = NextId(c.User, "gacha_seq"), ["regdt"] = c.Now, ["gacha_control_id"] = c.Str("gacha_control_id"), ["step_no"] = c.Long("step_no"), ["gacha_times"] = c.Long("times"), ["prize_list"] = new JsonArray() });
                 return reply;
             });
@@ -529,13 +479,13 @@ namespace GameServer
                 JsonObject before = Coins(c.User);
                 P(c.User)[coin] = have - price;
                 JsonObject reply = Granted(c, goods, num);
-                foreach (var kv in before.Where(kv => kv.Key.EndsWith("_before")).ToList()) reply[kv.Key] = kv.Value?.DeepClone();
+                CoinsBefore(reply, before);
                 return reply;
             });
             Listing("GoldShopList", "goldshop/list", "goldshop");
-            foreach (var (name, path) in new[] { ("GoldShopContinueGame", "goldshop/continuegame"), ("GoldShopQuestKey", "goldshop/questkey"), ("GoldShopAddSklAccessoryBox", "goldshop/addsklaccessorybox"), ("GoldShopAddEquAccessoryBox", "goldshop/addequaccessorybox"), ("GoldShopExpBoost", "goldshop/expboost") })
-                // The content GoldShopList entry of the path's category (none: free): its gold_coin (G) or silver_coin (S) is paid; a boost or
-                // key adds its apply_num.
+            foreach (var (name, path) in new[] { ("GoldShopContinueGame", "goldshop/continuegame"), ("GoldShopExpBoost", "goldshop/expboost") })
+                // The content GoldShopList entry of the path's category (none: free): its gold_coin (G) or silver_coin (S) is paid; a boost
+                // adds its apply_num.
                 Route(name, path, c =>
                 {
                     string category = path.Substring("goldshop/".Length), coin = c.Str("currency") == "G" ? "gold_coin" : "silver_coin";
@@ -546,8 +496,8 @@ namespace GameServer
                     JsonObject before = Coins(c.User);
                     P(c.User)[coin] = have - price;
                     JsonObject reply = Granted(c, Content(name, new JsonObject()), 1);
-                    foreach (var kv in before.Where(kv => kv.Key.EndsWith("_before")).ToList()) reply[kv.Key] = kv.Value?.DeepClone();
-                    string mandate = category == "expboost" ? "exp_boost" : category == "questkey" ? "quest_key" : null;
+                    CoinsBefore(reply, before);
+                    string mandate = category == "expboost" ? "exp_boost" : null;
                     if (mandate != null && P(c.User)[mandate] is JsonObject m) { m["curr"] = (In(m["curr"]) ?? 0) + (In(goods["apply_num"]) ?? 0); reply[mandate] = m.DeepClone(); }
                     return reply;
                 });

@@ -49,21 +49,43 @@ namespace GameServer
         static JsonObject CharaOf(User user, string key, string id) =>
             user.List("chara").OfType<JsonObject>().FirstOrDefault(c => c[key]?.ToString() == id);
 
+        /// <summary>The player's favourite chara, else the first one held.</summary>
+        static JsonObject Favorite(User user) => CharaOf(user, "chara_id", user.D["favorite_chara_id"]?.ToString()) ?? user.List("chara").FirstOrDefault() as JsonObject;
+
+        /// <summary>Whether the player's follow or block list holds that user id.</summary>
+        static bool Holds(User user, string key, int id) => user.List(key).Any(f => (In(f) ?? 0) == id);
+
+        static void Unlist(User user, string key, int id)
+        {
+            foreach (var f in user.List(key).Where(f => (In(f) ?? 0) == id).ToList()) user.List(key).Remove(f);
+        }
+
+        /// <summary>1: me following other, 2: other following me, 3: both, 0: neither.</summary>
+        static int Relation(User me, User other)
+        {
+            bool follows = Holds(me, "follow", other.Id), followed = Holds(other, "follow", me.Id);
+            return follows && followed ? 3 : follows ? 1 : followed ? 2 : 0;
+        }
+
+        static int UnreadNews(User user) => user.List("news").Count(n => n?["read"].IsTrue() == false);
+
+        static int Accessories(User user, string type) => user.List("accessory").Count(a => a?["type"]?.ToString() == type);
+
         /// <summary>The player's profile as GetUserData and GetFriendData send it: stored fields plus the counts of the lists.</summary>
         JsonObject Profile(User user)
         {
             JsonObject reply = Copy(P(user));
             reply["curr_chara_cnt"] = user.List("chara").Count;
-            reply["curr_skl_accessory_cnt"] = user.List("accessory").Count(a => a?["type"]?.ToString() == "skl");
-            reply["curr_equ_accessory_cnt"] = user.List("accessory").Count(a => a?["type"]?.ToString() == "equ");
+            reply["curr_skl_accessory_cnt"] = Accessories(user, "skl");
+            reply["curr_equ_accessory_cnt"] = Accessories(user, "equ");
             reply["curr_accessory_cnt"] = user.List("accessory").Count;
             reply["max_accessory_cnt"] = (In(P(user)["max_skl_accessory_cnt"]) ?? 0) + (In(P(user)["max_equ_accessory_cnt"]) ?? 0);
             reply["curr_follow_cnt"] = user.List("follow").Count;
-            reply["curr_follower_cnt"] = users.Count(u => u.List("follow").Any(f => (In(f) ?? 0) == user.Id));
+            reply["curr_follower_cnt"] = users.Count(u => Holds(u, "follow", user.Id));
             reply["present_cnt"] = user.List("present").Count;
-            reply["news_cnt"] = user.List("news").Count(n => n?["read"].IsTrue() == false);
+            reply["news_cnt"] = UnreadNews(user);
             reply["item"] = user.List("item").DeepClone();
-            JsonObject favorite = CharaOf(user, "chara_id", user.D["favorite_chara_id"]?.ToString()) ?? user.List("chara").FirstOrDefault() as JsonObject;
+            JsonObject favorite = Favorite(user);
             if (favorite != null) reply["favorite_chara"] = favorite.DeepClone();
             return reply;
         }
@@ -142,9 +164,8 @@ namespace GameServer
             {
                 User other = Other(c.Long("user_id"));
                 JsonObject reply = Profile(other);
-                bool follows = c.User.List("follow").Any(f => (In(f) ?? 0) == other.Id), followed = other.List("follow").Any(f => (In(f) ?? 0) == c.User.Id);
-                reply["relation"] = follows && followed ? 3 : follows ? 1 : followed ? 2 : 0;
-                reply["block"] = c.User.List("block").Any(b => (In(b) ?? 0) == other.Id);
+                reply["relation"] = Relation(c.User, other);
+                reply["block"] = Holds(c.User, "block", other.Id);
                 return reply;
             });
             Route("Record", "member/record", c =>
@@ -155,8 +176,8 @@ namespace GameServer
                 reply["chara_cnt"] = user.List("chara").Count;
                 reply["chara_total_level"] = user.List("chara").Sum(ch => In(ch?["level"]) ?? 0);
                 reply["chara_total_trust_level"] = user.List("chara").Sum(ch => In(ch?["trust_level"]) ?? 0);
-                reply["skill_total_num"] = user.List("accessory").Count(a => a?["type"]?.ToString() == "skl");
-                reply["equip_total_num"] = user.List("accessory").Count(a => a?["type"]?.ToString() == "equ");
+                reply["skill_total_num"] = Accessories(user, "skl");
+                reply["equip_total_num"] = Accessories(user, "equ");
                 return reply;
             });
             Route("SetName", "member/setname", c =>
@@ -182,11 +203,8 @@ namespace GameServer
                 ["reward_order"] = new JsonArray("tutorial"),
                 ["tutorial"] = ToPresentBox(c.User, (JsonArray)FromSeed("tutorial_skip_reward", new JsonArray()), "tutorial", c.Now),
             });
-            Route("SNSLink", "member/snslink", c =>
-            {
-                c.User.Obj("sns_link")[c.Long("sns_type").ToString()] = true;
-                return new JsonObject();
-            });
+            // The client does not read the reply, and nothing else reads a link: nothing is kept.
+            Route("SNSLink", "member/snslink", c => new JsonObject());
             // Once a game day (UTC+8): the next day of the seed's login_bonus_sheet goes to the present box. Again the same day: {}.
             Route("DailyLogin", "member/dailylogin", c =>
             {
@@ -195,14 +213,8 @@ namespace GameServer
                 profile["last_login_dt"] = c.Now;
                 int days = (In(c.User.D["login_days"]) ?? 0) + 1;
                 c.User.D["login_days"] = days;
-                var reply = new JsonObject
-                {
-                    ["chara_got"] = new JsonArray(), ["accessory_got"] = new JsonArray(), ["item_got"] = new JsonArray(),
-                    ["gold_coin_before"] = profile["gold_coin"]?.DeepClone(), ["gold_coin_after"] = profile["gold_coin"]?.DeepClone(),
-                    ["silver_coin_before"] = profile["silver_coin"]?.DeepClone(), ["silver_coin_after"] = profile["silver_coin"]?.DeepClone(),
-                    ["copper_coin_before"] = profile["copper_coin"]?.DeepClone(), ["copper_coin_after"] = profile["copper_coin"]?.DeepClone(),
-                    ["reward_order"] = new JsonArray(),
-                };
+                JsonObject reply = Coins(c.User);
+                foreach (string got in new[] { "chara_got", "accessory_got", "item_got" }) reply[got] = new JsonArray();
                 if (Seed["login_bonus_sheet"] is JsonObject sheet)
                 {
                     string progress = "day" + ((days - 1) % 7 + 1);
@@ -222,7 +234,7 @@ namespace GameServer
                     .Where(e => !read.Contains(e?["opening_scenario_id"]?.ToString())).Select(e => e.DeepClone()).ToArray());
                 return new JsonObject
                 {
-                    ["news_cnt"] = c.User.List("news").Count(n => n?["read"].IsTrue() == false),
+                    ["news_cnt"] = UnreadNews(c.User),
                     ["present_cnt"] = c.User.List("present").Count,
                     ["achievement_not_receive_cnt"] = c.User.List("achievement").Count(a => a?["status"]?.ToString() == "attained"),
                     ["daily_mission_attained_cnt"] = c.User.List("daily_mission").Count(a => a?["status"]?.ToString() == "attained"),

@@ -1,4 +1,4 @@
-// Stand-in for the game's API server and asset CDN: answers the endpoints of APIProxy's table on loopback from
+// Stand-in for the game's API server and asset CDN: answers the endpoints of APIProxy's table that the game calls, on loopback, from
 // in-memory player state, in the envelope APIProxy and BaseProxy read (status, time, asset_version, app_version,
 // digest, data), and serves plain static files under /cdn/ from a folder. Server-side content the client cannot
 // send (login bonus sheets, banners, quest/gacha/shop lists, a new player's first holdings) comes from a seed file.
@@ -39,7 +39,6 @@ namespace GameServer
             public long Now;
             public string Str(string key) => Data[key] is JsonValue v ? v.ToString() : string.Empty;
             public long Long(string key) => Data[key] is JsonValue v && long.TryParse(v.ToString(), out long l) ? l : 0;
-            public bool Bool(string key) => Data[key].IsTrue();
         }
 
         public class User
@@ -53,7 +52,6 @@ namespace GameServer
             /// <summary>Sessions this player had before the current one (signed in again, here or on another device).</summary>
             public readonly HashSet<string> OldSessions = new HashSet<string>();
             public JsonArray List(string key) => D[key] as JsonArray ?? (JsonArray)(D[key] = new JsonArray());
-            public JsonObject Obj(string key) => D[key] as JsonObject ?? (JsonObject)(D[key] = new JsonObject());
         }
 
         static readonly JsonSerializerOptions JsonOptions = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
@@ -140,7 +138,7 @@ namespace GameServer
                 string body;
                 using (var reader = new StreamReader(ctx.Request.InputStream, Encoding.UTF8)) body = reader.ReadToEnd();
                 string reply;
-                lock (gate) reply = Answer(path, ParseRequest(body, ctx.Request.ContentType));
+                lock (gate) reply = Answer(path, ParseRequest(body));
                 byte[] bytes = Encoding.UTF8.GetBytes(reply);
                 ctx.Response.StatusCode = reply.Length == 0 || routes.ContainsKey(path) ? 200 : 404;
                 ctx.Response.ContentType = "application/json; charset=utf-8";
@@ -172,19 +170,10 @@ namespace GameServer
             ctx.Response.Close();
         }
 
-        /// <summary>The JSON object APIProxy builds: a raw JSON body, or a form whose field holds it.</summary>
-        static JsonObject ParseRequest(string body, string contentType)
+        /// <summary>The JSON object APIProxy builds (APICallCtrl posts it as the raw body).</summary>
+        static JsonObject ParseRequest(string body)
         {
-            string text = body.TrimStart();
-            if (!text.StartsWith("{"))
-            {
-                if (contentType != null && contentType.StartsWith("multipart/form-data"))
-                    text = body.Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l.StartsWith("{")) ?? "{}";
-                else
-                    text = body.Split('&').Select(p => p.Split('=', 2)).Where(p => p.Length == 2)
-                        .Select(p => Uri.UnescapeDataString(p[1].Replace('+', ' '))).FirstOrDefault(v => v.TrimStart().StartsWith("{")) ?? "{}";
-            }
-            try { return JsonNode.Parse(text) as JsonObject ?? new JsonObject(); }
+            try { return JsonNode.Parse(body) as JsonObject ?? new JsonObject(); }
             catch (Exception) { return new JsonObject(); }
         }
 

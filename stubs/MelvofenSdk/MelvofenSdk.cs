@@ -38,7 +38,6 @@ namespace JalbeBex
 
 		private int m_Uid;
 		private string m_Sid;
-		private bool m_MessageOn = true;
 
 		public void CsSignIn()
 		{
@@ -71,9 +70,9 @@ namespace JalbeBex
 
 		public void CsBugReport(string serverId, string nickname, string buildCode) { }
 
+		// No push service here: the switch goes nowhere.
 		public void CsFirebaseMessageSwitch(bool on)
 		{
-			m_MessageOn = on;
 		}
 
 		private static IEnumerator Later(Action deliver)

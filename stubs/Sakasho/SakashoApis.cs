@@ -13,8 +13,6 @@ namespace SakashoAPI
 		internal static int PlayerId;
 		internal static string Token;
 		internal static string Passphrase;
-		internal static string CdrfToken;
-		internal static int BirthYear, BirthMonth;
 		internal static readonly Dictionary<string, JsonElement> Data = new Dictionary<string, JsonElement>();
 		internal static readonly List<Dictionary<string, object>> Payments = new List<Dictionary<string, object>>();
 
@@ -102,8 +100,7 @@ namespace SakashoAPI
 
 	public class SakashoProductCriteria
 	{
-		private readonly int m_Type;
-		public SakashoProductCriteria(int type) { m_Type = type; }
+		public SakashoProductCriteria(int type) { }
 	}
 
 	public static class SakashoPayment
@@ -145,8 +142,6 @@ namespace SakashoAPI
 	{
 		public static SakashoAPICallContext SetBirthday(int year, int month, SakashoSuccessCallback ok, SakashoErrorCallback ng)
 		{
-			SakashoPlayer.BirthYear = year;
-			SakashoPlayer.BirthMonth = month;
 			return SakashoPump.Ok(ok, new Dictionary<string, object>());
 		}
 	}
@@ -197,7 +192,7 @@ namespace SakashoAPI
 		{
 			if (!SakashoPlayer.Created) return SakashoPump.Fail(ng, SakashoErrors.NoPlayer, SakashoErrors.Unauthorized);
 			var body = new Dictionary<string, object> { { "player", SakashoPlayer.Sections(sections) } };
-			if (withToken) body["cdrf_token"] = SakashoPlayer.CdrfToken = SakashoPlayer.NewToken();
+			if (withToken) body["cdrf_token"] = SakashoPlayer.NewToken();
 			return SakashoPump.Ok(ok, body);
 		}
 

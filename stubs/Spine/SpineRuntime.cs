@@ -1,6 +1,6 @@
 // Stand-in for the Spine runtime (spine-csharp, namespace Spine): skeleton data read from Spine's JSON
 // export (bones, skins, events, animation names and lengths), the setup-pose skeleton, and an
-// AnimationState whose tracks run in stand-in time and raise Start, Event, Complete and End.
+// AnimationState whose tracks run in stand-in time and raise Event and Complete.
 // Nothing is drawn and no timeline moves a bone. src/Spine (AttachmentType, BlendMode, TextureLoader,
 // TextureWrap, Timeline) joins this namespace.
 using System;
@@ -219,8 +219,6 @@ namespace Spine
 
 	public class TrackEntry
 	{
-		internal TrackEntry next;
-		internal float delay;
 		internal bool started;
 		public Animation Animation { get; internal set; }
 		public bool Loop { get; set; }
@@ -228,7 +226,6 @@ namespace Spine
 		public float endTime;
 	}
 
-	public delegate void StartEndDelegate(AnimationState state, int trackIndex);
 	public delegate void EventDelegate(AnimationState state, int trackIndex, Event e);
 	public delegate void CompleteDelegate(AnimationState state, int trackIndex, int loopCount);
 
@@ -239,7 +236,6 @@ namespace Spine
 		readonly List<TrackEntry> tracks = new List<TrackEntry>();
 
 		public AnimationStateData Data { get; private set; }
-		public event StartEndDelegate Start, End;
 		public event EventDelegate Event;
 		public event CompleteDelegate Complete;
 
@@ -257,32 +253,13 @@ namespace Spine
 			return entry;
 		}
 
-		public TrackEntry AddAnimation(int trackIndex, string animationName, bool loop, float delay)
-		{
-			TrackEntry entry = NewEntry(animationName, loop), last = GetCurrent(trackIndex);
-			if (last == null) { entry.delay = Math.Max(0, delay); SetCurrent(trackIndex, entry); return entry; }
-			while (last.next != null) last = last.next;
-			entry.delay = delay <= 0 ? last.endTime + delay : delay;
-			last.next = entry;
-			return entry;
-		}
-
-		public void ClearTracks()
-		{
-			for (int i = 0; i < tracks.Count; i++) ClearTrack(i);
-		}
-
 		public void ClearTrack(int trackIndex)
 		{
-			TrackEntry current = GetCurrent(trackIndex);
-			if (current == null) return;
-			tracks[trackIndex] = null;
-			if (End != null) End(this, trackIndex);
+			if (GetCurrent(trackIndex) != null) tracks[trackIndex] = null;
 		}
 
 		// Moves every track on by delta seconds: raises the events keyed since the last update, Complete
-		// at each end of the animation (each loop), then starts the queued entry once its delay has
-		// passed, or ends a non-looping entry that has run its length.
+		// at each end of the animation (each loop), then ends a non-looping entry that has run its length.
 		public void Update(float delta)
 		{
 			for (int i = 0; i < tracks.Count; i++)
@@ -298,13 +275,7 @@ namespace Spine
 						if (Crosses(last, time, k.Key, end, current.Loop, first) && tracks[i] == current) Event(this, i, k.Value);
 				bool complete = current.Loop ? end > 0 && (int)(time / end) > (int)(last / end) : time >= end && (last < end || first);
 				if (complete && Complete != null) Complete(this, i, end > 0 ? (int)(time / end) : 1);
-				if (tracks[i] != current) continue;
-				TrackEntry next = current.next;
-				if (next != null)
-				{
-					if (time - next.delay >= 0) { next.Time = time - next.delay; SetCurrent(i, next); }
-				}
-				else if (!current.Loop && time >= end && !complete) ClearTrack(i);
+				if (tracks[i] == current && !current.Loop && time >= end && !complete) ClearTrack(i);
 			}
 		}
 
@@ -328,9 +299,7 @@ namespace Spine
 		void SetCurrent(int index, TrackEntry entry)
 		{
 			while (tracks.Count <= index) tracks.Add(null);
-			if (tracks[index] != null && End != null) End(this, index);
 			tracks[index] = entry;
-			if (Start != null) Start(this, index);
 		}
 	}
 }

@@ -83,7 +83,7 @@ sealed class StoryScene : System.IDisposable
 			// As the scene is laid out: the UI's container sits in the scene's canvas.
 			Transform scene = SQ_AdventureCtrl.Instance.transform;
 			scene.Find("m_BaseContainer").SetParent(scene.Find("m_UIParent"), false);
-			SQ_AdventureCtrl.Instance.Run();
+			SQ_AdventureCtrl.Instance.Run(false);
 		});
 
 		// The UI prefab is loaded on the next frame (the scene change has dropped Resources' cache by then).
@@ -143,11 +143,6 @@ public class StorySceneRunTests
 		"*b\n" +
 		"[SET_RETURN_VALUE value=2]\n";
 
-	static void Tap(ButtonCtrl button)
-	{
-		button.OnPointerClick(null);
-	}
-
 	[Fact]
 	public void ScenePagesOnTapBranchesOnTheChoiceAndUnloadsAtTheEnd()
 	{
@@ -158,25 +153,25 @@ public class StorySceneRunTests
 		story.WaitWritten();
 		Assert.Equal("Aoi", story.Window.m_TalkName.text);
 		Assert.Equal("first", story.Line(0));
-		Tap(ui.m_MessWindowTouch);
+		QuestWorld.Tap(ui.m_MessWindowTouch);
 		Assert.Equal("second", story.Line(0));
 		Assert.False(story.Window.m_TalkNameBase.activeSelf);
 
 		// A tap while the text is still being written shows it whole; the next tap brings the choice.
-		Tap(ui.m_MessWindowTouch);
+		QuestWorld.Tap(ui.m_MessWindowTouch);
 		EngineHost.RunFrames(2);
-		Tap(ui.m_MessWindowTouch);
+		QuestWorld.Tap(ui.m_MessWindowTouch);
 		AdventureSelectNode[] nodes = story.Choices();
 		Assert.Equal(new[] { "A", "B" }, System.Array.ConvertAll(nodes, n => n._txtName.text));
 
 		// Taps on the message window do nothing while the choice is up; choosing B runs label B, then the script goes on.
-		Tap(ui.m_MessWindowTouch);
+		QuestWorld.Tap(ui.m_MessWindowTouch);
 		nodes[1].OnPointerClick(null);
 		Assert.Equal("after", story.Line(0));
 
 		// The last tap ends the script; the scene reports the choice's value and is unloaded.
 		story.WaitWritten();
-		Tap(ui.m_MessWindowTouch);
+		QuestWorld.Tap(ui.m_MessWindowTouch);
 		story.AssertClosed();
 		Assert.Equal(2, SVO._AdventureSelectorReturnValue);
 	}
@@ -189,16 +184,16 @@ public class StorySceneRunTests
 
 		// Auto: the next message comes after the auto wait, with no tap.
 		story.WaitWritten();
-		Tap(ui.m_BtnCtrlAutoMode);
+		QuestWorld.Tap(ui.m_BtnCtrlAutoMode);
 		Assert.True(EngineHost.RunUntil(() => story.Line(0) == "second", 600));
-		Tap(ui.m_BtnCtrlAutoMode);
+		QuestWorld.Tap(ui.m_BtnCtrlAutoMode);
 
 		// Skip: runs on to the choice and stops there; after the choice it runs to the end.
-		Tap(ui.m_BtnCtrlEventSkip);
+		QuestWorld.Tap(ui.m_BtnCtrlEventSkip);
 		AdventureSelectNode[] nodes = story.Choices();
 		Assert.Equal(2, nodes.Length);
 		nodes[0].OnPointerClick(null);
-		Tap(ui.m_BtnCtrlEventSkip);
+		QuestWorld.Tap(ui.m_BtnCtrlEventSkip);
 		story.AssertClosed();
 		Assert.Equal(1, SVO._AdventureSelectorReturnValue);
 	}

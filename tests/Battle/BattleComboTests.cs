@@ -19,24 +19,6 @@ public class BattleComboTests : System.IDisposable
 		SVO.m_QuestRegisterBattleVO = m_Register;
 	}
 
-	static BattleEnemy Fighter(int atk, CHARACTER_TYPE type)
-	{
-		var vo = new enemy_mast_VO { enemy_id = "e001", hp_default = 10000, attack_default = atk };
-		vo.hp_growth_id = vo.attack_growth_id = vo.defense_growth_id = vo.armor_growth_id = vo.super_armor_growth_id = vo.tech_growth_id = vo.speed_growth_id = "-";
-		var enemy = new GameObject("e001").AddComponent<BattleEnemy>();
-		var buff = new BattleBuff();
-		var status = new BattleStatus();
-		status.Init(vo, 1, buff);
-		BattleWorld.Field(typeof(BattleEnemy), "m_Status").SetValue(enemy, status);
-		BattleWorld.Field(typeof(BattleEnemy), "m_Buff").SetValue(enemy, buff);
-		BattleWorld.Field(typeof(BattleEnemy), "m_EnemyMastVo").SetValue(enemy, vo);
-		BattleWorld.Field(typeof(BattleEnemy), "m_EnemyResistMastVo").SetValue(enemy, new enemy_resist_mast_VO());
-		BattleWorld.Field(typeof(BattleEnemy), "m_ExResist").SetValue(enemy, new Dictionary<string, int>());
-		enemy.CharacterType = type;
-		enemy.Hp = enemy.MaxHp;
-		return enemy;
-	}
-
 	static void Hit(BattleCharacterBase attacker)
 	{
 		var attack = new BattleAttackData(new attack_VO { id = 20001, power = 1f, buff = "null", region = (int)BattleDefine.REGION.ENEMY,
@@ -47,15 +29,7 @@ public class BattleComboTests : System.IDisposable
 	/// <summary>The damage constants, masters and the battle UI's combo counter a hit goes through.</summary>
 	BattleUIComboCount Setup(out BattleMap map)
 	{
-		foreach (string rate in new[] { "PowerRate", "AtkRate", "PlayerDefRate", "EnemyDefRate", "DamageRate", "RevisionRate", "RandDamageRateMin", "RandDamageRateMax" })
-			m_World.Const(rate, 1f);
-		m_World.Const("CtrRate", 0.01f);
-		m_World.Const("CriticalDamageBaseRate", 0.5f);
-		m_World.Const("CriticalRoolNum", 1);
-		m_World.Const("MinDamage", 1);
-		m_World.Const("MaxLimitStartDamage", 100000);
-		m_World.Const("MaxDamage", 200000);
-		m_World.Const("HighAttack", 100);
+		m_World.NeutralDamage();
 		m_World.Const("ComboTime", 3f);
 		m_World.Master("compatibility_mast_VOs", @"{ ""elements"": [] }");
 		compatibility_mast_Proxy.mfLoadAsync();
@@ -69,20 +43,7 @@ public class BattleComboTests : System.IDisposable
 
 		map = new GameObject("Map").AddComponent<BattleMap>();
 		BattleWorld.Field(typeof(SQ_BattleCtrl), "m_Map").SetValue(m_World.Ctrl, map);
-		var ui = (BattleUI)ScenePlaceholders.Blank(new GameObject("BattleUI"), typeof(BattleUI), 3);
-		BattleWorld.Field(typeof(SQ_BattleCtrl), "m_BattleUI").SetValue(m_World.Ctrl, ui);
-		// The damage numbers BattleUI.Init makes for the battle.
-		var numbers = new List<BattleUIDamageNumber>();
-		for (int i = 0; i < 8; i++)
-		{
-			var number = (BattleUIDamageNumber)ScenePlaceholders.Blank(new GameObject("DamageNumber"), typeof(BattleUIDamageNumber), 3);
-			number.transform.SetParent(ui.transform, false);
-			number.Init();
-			number.gameObject.SetActive(false);
-			numbers.Add(number);
-		}
-		BattleWorld.Field(typeof(BattleUI), "m_DamageNumbers").SetValue(ui, numbers);
-		BattleUIComboCount combo = ui.Combo;
+		BattleUIComboCount combo = m_World.DamageUi().Combo;
 		// The counter's two number slots (old count, new count) as the prefab holds them.
 		combo.m_ComboNums = new[] { new GameObject("Old").AddComponent<SpriteNumber>(), new GameObject("New").AddComponent<SpriteNumber>() };
 		combo.m_ScaleStepCombo = 2;
@@ -94,8 +55,8 @@ public class BattleComboTests : System.IDisposable
 	public void HitsGrowTheComboAndATakenHitBreaksIt()
 	{
 		BattleUIComboCount combo = Setup(out BattleMap map);
-		BattleEnemy player = Fighter(100, CHARACTER_TYPE.PLAYER);
-		BattleEnemy enemy = Fighter(100, CHARACTER_TYPE.ENEMY);
+		BattleEnemy player = BattleWorld.Fighter(100, type: CHARACTER_TYPE.PLAYER);
+		BattleEnemy enemy = BattleWorld.Fighter(100);
 		enemy.transform.position = new Vector3(1f, 0f, 0f);
 		map.Enemies.Add(enemy);
 

@@ -13,16 +13,7 @@ public class BattleDamageTests : System.IDisposable
 
 	public BattleDamageTests()
 	{
-		// The constants at their neutral values, the random spread closed, one critical roll.
-		foreach (string rate in new[] { "PowerRate", "AtkRate", "PlayerDefRate", "EnemyDefRate", "DamageRate", "RevisionRate", "RandDamageRateMin", "RandDamageRateMax" })
-			m_World.Const(rate, 1f);
-		m_World.Const("CtrRate", 0.01f);
-		m_World.Const("CriticalDamageBaseRate", 0.5f);
-		m_World.Const("CriticalRoolNum", 1);
-		m_World.Const("MinDamage", 1);
-		m_World.Const("MaxLimitStartDamage", 100000);
-		m_World.Const("MaxDamage", 200000);
-		m_World.Const("HighAttack", 100);
+		m_World.NeutralDamage();
 		m_World.Master("compatibility_mast_VOs", @"{ ""elements"": [
 			{ ""attack_element"": ""fire"", ""target_race"": ""beast"", ""bonus"": 0.5 },
 			{ ""attack_element"": ""fire"", ""target_race"": ""dragon"", ""bonus"": -0.5 } ] }");
@@ -32,26 +23,6 @@ public class BattleDamageTests : System.IDisposable
 	}
 
 	public void Dispose() => m_World.Dispose();
-
-	/// <summary>A fighter with the master's stats (level 1, no growth table), as BattleEnemy.Init sets one up.</summary>
-	static BattleEnemy Fighter(int atk, int def, int armor = 0, string races = null, enemy_resist_mast_VO resist = null)
-	{
-		var vo = new enemy_mast_VO { enemy_id = "e001", races = races, hp_default = 10000, attack_default = atk, defense_default = def, armor_default = armor };
-		vo.hp_growth_id = vo.attack_growth_id = vo.defense_growth_id = vo.armor_growth_id = vo.super_armor_growth_id = vo.tech_growth_id = vo.speed_growth_id = "-";
-		var enemy = new GameObject("e001").AddComponent<BattleEnemy>();
-		var buff = new BattleBuff();
-		var status = new BattleStatus();
-		status.Init(vo, 1, buff);
-		BattleWorld.Field(typeof(BattleEnemy), "m_Status").SetValue(enemy, status);
-		BattleWorld.Field(typeof(BattleEnemy), "m_Buff").SetValue(enemy, buff);
-		BattleWorld.Field(typeof(BattleEnemy), "m_EnemyMastVo").SetValue(enemy, vo);
-		BattleWorld.Field(typeof(BattleEnemy), "m_EnemyResistMastVo").SetValue(enemy, resist ?? new enemy_resist_mast_VO());
-		BattleWorld.Field(typeof(BattleEnemy), "m_ExResist").SetValue(enemy, new Dictionary<string, int>());
-		BattleWorld.Field(typeof(BattleEnemy), "m_Races").SetValue(enemy, races?.Split(','));
-		enemy.CharacterType = BattleCharacterBase.CHARACTER_TYPE.ENEMY;
-		enemy.Hp = enemy.MaxHp;
-		return enemy;
-	}
 
 	static BattleAttackData Attack(string elements = null, string characteristic = null)
 	{
@@ -65,21 +36,10 @@ public class BattleDamageTests : System.IDisposable
 		text_mast_Proxy.mfLoadAsync();
 		var map = new GameObject("Map").AddComponent<BattleMap>();
 		BattleWorld.Field(typeof(SQ_BattleCtrl), "m_Map").SetValue(m_World.Ctrl, map);
-		var ui = (BattleUI)ScenePlaceholders.Blank(new GameObject("BattleUI"), typeof(BattleUI), 3);
-		// The damage numbers BattleUI.Init makes for the battle (the rest of Init wants the party).
-		var numbers = new List<BattleUIDamageNumber>();
-		for (int i = 0; i < 4; i++)
-		{
-			var number = (BattleUIDamageNumber)ScenePlaceholders.Blank(new GameObject("DamageNumber"), typeof(BattleUIDamageNumber), 3);
-			number.transform.SetParent(ui.transform, false);
-			number.Init();
-			number.gameObject.SetActive(false);
-			numbers.Add(number);
-		}
-		BattleWorld.Field(typeof(BattleUI), "m_DamageNumbers").SetValue(ui, numbers);
+		var numbers = (List<BattleUIDamageNumber>)BattleWorld.Field(typeof(BattleUI), "m_DamageNumbers").GetValue(m_World.DamageUi());
 
-		BattleEnemy attacker = Fighter(100, 0);
-		BattleEnemy near = Fighter(0, 0), far = Fighter(0, 0);
+		BattleEnemy attacker = BattleWorld.Fighter(100, 0);
+		BattleEnemy near = BattleWorld.Fighter(0, 0), far = BattleWorld.Fighter(0, 0);
 		near.transform.position = new Vector3(1f, 0f, 0f);
 		far.transform.position = new Vector3(6f, 0f, 0f);
 		map.Enemies.Add(near);
@@ -110,46 +70,46 @@ public class BattleDamageTests : System.IDisposable
 	[Fact]
 	public void CompatibilityResistCriticalAndBuffsShapeTheDamage()
 	{
-		BattleEnemy attacker = Fighter(100, 0);
+		BattleEnemy attacker = BattleWorld.Fighter(100, 0);
 
 		// Atk 100 at power 1 on no defense: 100.
-		Assert.Equal(100f, BattleDamageUtili.Damage(attacker, Attack(), null, Fighter(0, 0), 1f).m_Damage);
+		Assert.Equal(100f, BattleDamageUtili.Damage(attacker, Attack(), null, BattleWorld.Fighter(0, 0), 1f).m_Damage);
 
 		// Fire on a beast is a weakness (+0.5), on a dragon a resist (-0.5); on a beast-dragon they cancel.
-		var weak = BattleDamageUtili.Damage(attacker, Attack("fire"), null, Fighter(0, 0, races: "beast"), 1f);
+		var weak = BattleDamageUtili.Damage(attacker, Attack("fire"), null, BattleWorld.Fighter(0, 0, races: "beast"), 1f);
 		Assert.Equal(150f, weak.m_Damage);
 		Assert.True(weak.m_IsWeakness);
-		var resisted = BattleDamageUtili.Damage(attacker, Attack("fire"), null, Fighter(0, 0, races: "dragon"), 1f);
+		var resisted = BattleDamageUtili.Damage(attacker, Attack("fire"), null, BattleWorld.Fighter(0, 0, races: "dragon"), 1f);
 		Assert.Equal(50f, resisted.m_Damage);
 		Assert.True(resisted.m_IsResist);
-		Assert.Equal(100f, BattleDamageUtili.Damage(attacker, Attack("fire"), null, Fighter(0, 0, races: "beast,dragon"), 1f).m_Damage);
+		Assert.Equal(100f, BattleDamageUtili.Damage(attacker, Attack("fire"), null, BattleWorld.Fighter(0, 0, races: "beast,dragon"), 1f).m_Damage);
 
 		// Resists of the attack's kinds average: bow 20 and high attack 40 take 30% off.
 		var resist = new enemy_resist_mast_VO { bow_attack_resist = 20, high_attack_resist = 40 };
-		BattleEnemy high = Fighter(0, 0, resist: resist);
+		BattleEnemy high = BattleWorld.Fighter(0, 0, resist: resist);
 		Assert.Equal(80f, BattleDamageUtili.Damage(attacker, Attack(characteristic: "BOW_ATTACK"), null, high, 1f).m_Damage);
 		high.transform.position = new Vector3(0f, 100f, 0f);
 		Assert.Equal(70f, BattleDamageUtili.Damage(attacker, Attack(characteristic: "BOW_ATTACK"), null, high, 1f).m_Damage);
 
 		// An enemy's defense is taken off; a critical hit (forced by the buff, rate 50%) ignores it and adds its rate.
-		BattleEnemy armored = Fighter(0, 20);
+		BattleEnemy armored = BattleWorld.Fighter(0, 20);
 		Assert.Equal(80f, BattleDamageUtili.Damage(attacker, Attack(), null, armored, 1f).m_Damage);
 		attacker.Buff.AttachBuffFromID(BUFF_ID.CRITICAL, 50f);
 		var critical = BattleDamageUtili.Damage(attacker, Attack(), null, armored, 1f);
 		Assert.True(critical.m_IsCritical);
 		Assert.Equal(150f, critical.m_Damage);
 		// A critical resist of 50 keeps half the defense and cuts the critical rate by half.
-		Assert.Equal(115f, BattleDamageUtili.Damage(attacker, Attack(), null, Fighter(0, 20, resist: new enemy_resist_mast_VO { critical_resist = 50 }), 1f).m_Damage);
+		Assert.Equal(115f, BattleDamageUtili.Damage(attacker, Attack(), null, BattleWorld.Fighter(0, 20, resist: new enemy_resist_mast_VO { critical_resist = 50 }), 1f).m_Damage);
 		attacker.Buff.DetachBuff(BUFF_ID.CRITICAL);
 
 		// Armor above a plain hit's damage flattens it to 1.
-		var flattened = BattleDamageUtili.Damage(attacker, Attack(), null, Fighter(0, 0, armor: 500), 1f);
+		var flattened = BattleDamageUtili.Damage(attacker, Attack(), null, BattleWorld.Fighter(0, 0, armor: 500), 1f);
 		Assert.True(flattened.m_IsArmor);
 		Assert.Equal(1f, flattened.m_Damage);
 
 		// The attacker's damage rate buff (percent) and the target's taken-rate buff multiply.
 		attacker.Buff.AttachBuffFromID(BUFF_ID.DAMAGE_RATE, 300f);
-		BattleEnemy target = Fighter(0, 0);
+		BattleEnemy target = BattleWorld.Fighter(0, 0);
 		target.Buff.AttachBuffFromID(BUFF_ID.DAMAGE_TAKEN_RATE, 50f);
 		Assert.Equal(150f, BattleDamageUtili.Damage(attacker, Attack(), null, target, 1f).m_Damage);
 

@@ -13,86 +13,6 @@ public class BattleEndTests
 	const string Seed = @"{ ""content"": { ""GoldShopList"": { ""goldshop"": [
 		{ ""category"": ""continuegame"", ""gold_coin"": 5, ""silver_coin"": 300, ""apply_num"": 1 } ] } } }";
 
-	// The game-over window: its texts and buttons, its window animator (open, close, failed) and the failed banner's.
-	const string GameOverPrefab = @"BattleUIGameOVer
-  +RectTransform
-  +BattleUIGameOver
-    m_DialogCaption = @T1
-    m_GameOverTitle = @T2
-    m_Description = @T3
-    m_GoldBoxNum = @T4
-    m_BronzeBoxNum = @T5
-    m_GoldCoinNum = @T6
-    m_SilverCoinNum = @T7
-    m_ReturnButtonText = @T8
-    m_ContinueSilverButtonText = @T9
-    m_DisableContinueSilverButtonText = @T10
-    m_ContinueGoldButtonText = @T11
-    m_GameOverReturnButton = @Return
-    m_GameOverContinueSilver = @Silver
-    m_GameOverContinueGold = @Gold
-    m_GameOverFailedClose = @Close
-    m_GameOverFailedCloseScreen = @Screen
-    m_GameOverWindowAnim = @Window
-    m_GameOverFailedAnim = @Failed
-    m_GrayOutSilverButton = @GrayOut
-  T1
-    +UnityEngine.UI.Text
-  T2
-    +UnityEngine.UI.Text
-  T3
-    +UnityEngine.UI.Text
-  T4
-    +UnityEngine.UI.Text
-  T5
-    +UnityEngine.UI.Text
-  T6
-    +UnityEngine.UI.Text
-  T7
-    +UnityEngine.UI.Text
-  T8
-    +UnityEngine.UI.Text
-  T9
-    +UnityEngine.UI.Text
-  T10
-    +UnityEngine.UI.Text
-  T11
-    +UnityEngine.UI.Text
-  Return
-    +UnityEngine.UI.Image
-    +ButtonCtrl
-  Silver
-    +UnityEngine.UI.Image
-    +ButtonCtrl
-  Gold
-    +UnityEngine.UI.Image
-    +ButtonCtrl
-  Close
-    +UnityEngine.UI.Image
-    +ButtonCtrl
-  Screen
-    +UnityEngine.UI.Image
-    +SimpleButtonCtrl
-  Window
-    +Animator
-      runtimeAnimatorController = @Animators/GameOver
-  Failed
-    +Animator
-      runtimeAnimatorController = @Animators/Failed
-      updateMode = UnscaledTime
-  GrayOut
-";
-
-	// The window's controller: it opens, and closes either way (a close or the failed close) back to its closed loop.
-	const string GameOverAnimator = @"{ ""layers"": [{ ""name"": ""Base Layer"", ""defaultState"": ""CloseLoop"",
-		""states"": [ { ""name"": ""CloseLoop"", ""length"": 1, ""loop"": true }, { ""name"": ""Open"", ""length"": 0.3 },
-			{ ""name"": ""OpenLoop"", ""length"": 1, ""loop"": true }, { ""name"": ""Close"", ""length"": 0.3 } ],
-		""transitions"": [ { ""from"": ""CloseLoop"", ""to"": ""Open"", ""conditions"": [{ ""parameter"": ""Open"" }] },
-			{ ""from"": ""Open"", ""to"": ""OpenLoop"", ""exitTime"": 1 },
-			{ ""from"": ""OpenLoop"", ""to"": ""Close"", ""conditions"": [{ ""parameter"": ""Close"" }] },
-			{ ""from"": ""OpenLoop"", ""to"": ""Close"", ""conditions"": [{ ""parameter"": ""Failed"" }] },
-			{ ""from"": ""Close"", ""to"": ""CloseLoop"", ""exitTime"": 1 } ] }] }";
-
 	sealed class Battle : IDisposable
 	{
 		public readonly QuestWorld World = new QuestWorld(Seed);
@@ -102,8 +22,6 @@ public class BattleEndTests
 
 		public Battle()
 		{
-			QuestWorld.Prefab("battle/BattleUIGameOVer", GameOverPrefab);
-			System.IO.File.WriteAllText(System.IO.Path.Combine(EngineHost.Root, "Assets", "Resources", "Animators", "GameOver.json"), GameOverAnimator);
 			SVO.battle_quest = new QuestVO { continue_cnt = 3 };
 			typeof(QuestVO).GetProperty("m_battle_quest_rarity_VO").SetValue(SVO.battle_quest, new battle_quest_rarity_mast_VO { map_num = 1 });
 			SVO.battle_coop_party = null;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -70,20 +69,14 @@ public class BattleEnemyTests : IDisposable
 	public void TerritoriesAreReservedTakenAndFreed()
 	{
 		// The battle with a map of four gimmicks, three of them marking territories.
-		var go = new GameObject("SQ_Battle");
-		go.SetActive(false);
-		var ctrl = go.AddComponent<SQ_BattleCtrl>();
-		var bg = new GameObject("BgCanvas");
-		bg.AddComponent<Canvas>();
-		Set(ctrl, "m_BgCanvas", bg);
+		using var world = new BattleWorld();
 		var map = new GameObject("Map").AddComponent<BattleMap>();
-		Set(ctrl, "m_Map", map);
-		ctrl.Run();
+		QuestWorld.Set(world.Ctrl, "m_Map", map);
 		foreach (var (x, suffix) in new[] { (0f, "_a"), (5f, ""), (10f, "_b"), (20f, "_c") })
 		{
 			var gimmick = new GameObject("Gimmick").AddComponent<BattleGimmick>();
 			gimmick.transform.position = new Vector3(x, 0f, 0f);
-			Set(gimmick, "m_TerritorySuffix", suffix);
+			QuestWorld.Set(gimmick, "m_TerritorySuffix", suffix);
 			map.Gimmicks.Add(gimmick);
 		}
 		var territories = new BattleTerritoryCtrl();
@@ -107,13 +100,5 @@ public class BattleEnemyTests : IDisposable
 		Assert.Equal(firstId, territories.OnFinishedMoveToTerritory(1));
 		Assert.Equal(-1, territories.GetMoveToTerritoryId(1));
 		Assert.Equal(new Vector3(0f, 0.15f, 0f), territories.RequestNewTerritory(3, -1));
-	}
-
-	static void Set(object target, string field, object value)
-	{
-		Type t = target.GetType();
-		FieldInfo f = null;
-		for (; f == null && t != null; t = t.BaseType) f = t.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic);
-		f.SetValue(target, value);
 	}
 }

@@ -14,15 +14,7 @@ public class BattleGimmickTests : System.IDisposable
 	[Fact]
 	public void APlayersGimmickFiresAtTheEnemyBesideIt()
 	{
-		foreach (string rate in new[] { "PowerRate", "AtkRate", "PlayerDefRate", "EnemyDefRate", "DamageRate", "RevisionRate", "RandDamageRateMin", "RandDamageRateMax" })
-			m_World.Const(rate, 1f);
-		m_World.Const("CtrRate", 0.01f);
-		m_World.Const("CriticalDamageBaseRate", 0.5f);
-		m_World.Const("CriticalRoolNum", 1);
-		m_World.Const("HighAttack", 100);
-		m_World.Const("MinDamage", 1);
-		m_World.Const("MaxLimitStartDamage", 100000);
-		m_World.Const("MaxDamage", 200000);
+		m_World.NeutralDamage();
 		// The gimmick's waiting motion carries attack 1 from its 0.2 second on: a circle round it hitting one enemy.
 		int wait = (int)BattleDefine.CHARA_MODE.WAIT;
 		m_World.Master("motion_VOs", $@"{{ ""elements"": [ {{ ""chara_id"": ""g001"", ""id"": {wait}, ""end_time"": 0.2 }},

@@ -53,6 +53,41 @@ sealed class BattleWorld : IDisposable
 		typeof(SQ_BattleCtrl).GetProperty("GameConst" + name).SetValue(Ctrl, value);
 	}
 
+	/// <summary>The damage constants at their neutral values: the random spread closed, one critical roll.</summary>
+	public void NeutralDamage()
+	{
+		foreach (string rate in new[] { "PowerRate", "AtkRate", "PlayerDefRate", "EnemyDefRate", "DamageRate", "RevisionRate", "RandDamageRateMin", "RandDamageRateMax" })
+			Const(rate, 1f);
+		Const("CtrRate", 0.01f);
+		Const("CriticalDamageBaseRate", 0.5f);
+		Const("CriticalRoolNum", 1);
+		Const("MinDamage", 1);
+		Const("MaxLimitStartDamage", 100000);
+		Const("MaxDamage", 200000);
+		Const("HighAttack", 100);
+	}
+
+	/// <summary>A fighter with the master's stats (level 1, no growth table), as BattleEnemy.Init sets one up.</summary>
+	public static BattleEnemy Fighter(int atk, int def = 0, int armor = 0, string races = null, enemy_resist_mast_VO resist = null,
+		BattleCharacterBase.CHARACTER_TYPE type = BattleCharacterBase.CHARACTER_TYPE.ENEMY)
+	{
+		var vo = new enemy_mast_VO { enemy_id = "e001", races = races, hp_default = 10000, attack_default = atk, defense_default = def, armor_default = armor };
+		vo.hp_growth_id = vo.attack_growth_id = vo.defense_growth_id = vo.armor_growth_id = vo.super_armor_growth_id = vo.tech_growth_id = vo.speed_growth_id = "-";
+		var enemy = new GameObject("e001").AddComponent<BattleEnemy>();
+		var buff = new BattleBuff();
+		var status = new BattleStatus();
+		status.Init(vo, 1, buff);
+		Field(typeof(BattleEnemy), "m_Status").SetValue(enemy, status);
+		Field(typeof(BattleEnemy), "m_Buff").SetValue(enemy, buff);
+		Field(typeof(BattleEnemy), "m_EnemyMastVo").SetValue(enemy, vo);
+		Field(typeof(BattleEnemy), "m_EnemyResistMastVo").SetValue(enemy, resist ?? new enemy_resist_mast_VO());
+		Field(typeof(BattleEnemy), "m_ExResist").SetValue(enemy, new System.Collections.Generic.Dictionary<string, int>());
+		Field(typeof(BattleEnemy), "m_Races").SetValue(enemy, races?.Split(','));
+		enemy.CharacterType = type;
+		enemy.Hp = enemy.MaxHp;
+		return enemy;
+	}
+
 	/// <summary>
 	/// The map (set as the battle's, with its field and the scene's shader manager) and the masters the Init of an enemy
 	/// and a gimmick reads: both in enemy_mast (level 1, no growth), the enemy's AI rows (JSON objects), group AI 1, the

@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -67,7 +66,7 @@ public class CoopTests : IDisposable
 	{
 		var lobby = new GameObject("Lobby").AddComponent<CoopLobbyCtrl>();
 		InputField input = new GameObject("Input").AddComponent<InputField>();
-		Set(lobby, "m_InputField", input);
+		QuestWorld.Set(lobby, "m_InputField", input);
 		Assert.Equal("KendamaRoom0", lobby.m_RoomName);
 		input.text = "Room7";
 		Assert.Equal("Room7", lobby.m_RoomName);
@@ -75,9 +74,9 @@ public class CoopTests : IDisposable
 		var room = new GameObject("Room").AddComponent<CoopRoomCtrl>();
 		room.m_StartBattleButton = new GameObject("Start").AddComponent<ButtonCtrl>();
 		room.m_ReadyButton = new GameObject("Ready").AddComponent<ButtonCtrl>();
-		Set(room, "m_RoomNameText", new GameObject("RoomName").AddComponent<Text>());
+		QuestWorld.Set(room, "m_RoomNameText", new GameObject("RoomName").AddComponent<Text>());
 		room.SetRoomName(lobby.m_RoomName);
-		Assert.Equal("Room7", ((Text)Get(room, "m_RoomNameText")).text);
+		Assert.Equal("Room7", QuestWorld.Get<Text>(room, "m_RoomNameText").text);
 
 		room.Init(true);
 		Assert.True(room.m_StartBattleButton.gameObject.activeSelf);
@@ -85,15 +84,5 @@ public class CoopTests : IDisposable
 		room.Init(false);
 		Assert.False(room.m_StartBattleButton.gameObject.activeSelf);
 		Assert.True(room.m_ReadyButton.gameObject.activeSelf);
-	}
-
-	static void Set(object target, string field, object value)
-	{
-		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
-	}
-
-	static object Get(object target, string field)
-	{
-		return target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
 	}
 }

@@ -21,15 +21,15 @@ public class SQManagerTests : System.IDisposable
 		BootHelper.Reach("SQ_Setting");
 		Assert.Equal(SQManager.SQ.SETTING, SA.m_SQManager.GetCurrentSQ());
 
-		// Logged in today: My Page opens.
-		SVO.user_data.last_login_time = TimeUtil.GetNowUnixTimeStamp();
+		// Logged in today (the day's login as the login bonus screen keeps it): My Page opens.
+		PlayerPrefs.SetString("DailyLogin", TimeUtil.UnixTimeToDateTime(SVO.server_time).ToBinary().ToString());
 		SA.m_SQManager.LoadAsync(SQManager.SQ.MY_PAGE);
 		BootHelper.Reach("SQ_MyPage");
 		SA.m_SQManager.LoadPreAsync();
 		BootHelper.Reach("SQ_Setting");
 
 		// Last login yesterday: the login bonus opens instead; back from it goes to My Page, with no second redirect.
-		SVO.user_data.last_login_time = TimeUtil.GetNowUnixTimeStamp() - 24L * 60 * 60 * 1000;
+		PlayerPrefs.SetString("DailyLogin", TimeUtil.UnixTimeToDateTime(SVO.server_time).AddDays(-1).ToBinary().ToString());
 		SA.m_SQManager.LoadAsync(SQManager.SQ.MY_PAGE);
 		BootHelper.Reach("SQ_LoginBonus");
 		Assert.Equal(SQManager.SQ.LOGIN_BONUS, SA.m_SQManager.GetCurrentSQ());

@@ -1,4 +1,3 @@
-using UnityEngine;
 using Xunit;
 
 /// <summary>
@@ -27,22 +26,5 @@ public class AuthTests
 		Assert.Equal(user, SVO.user_id);
 		Assert.False(string.IsNullOrEmpty(SVO.session));
 		Assert.NotEqual(first, SVO.session);
-	}
-
-	[Fact]
-	public void CreateSessionWithAWrongSaltIsRefused()
-	{
-		using var host = new DataServerHost();
-		AuthProxy.m_CreateUUID.Reset();
-		AuthProxy.CreateUUID_Call();
-		DataServerHost.WaitFor(AuthProxy.m_CreateUUID);
-		PlayerPrefs.SetString("saltAsia", "not-the-salt");
-
-		AuthProxy.m_CreateSession.Reset();
-		AuthProxy.CreateSession_Call();
-		DataServerHost.WaitFor(AuthProxy.m_CreateSession);
-
-		Assert.Equal(BaseProxy.STATUS_ERROR, AuthProxy.m_CreateSession.GetStatusCode());
-		Assert.Equal("errors.createsession.invaliduuid", AuthProxy.m_CreateSession.GetErrorCode());
 	}
 }

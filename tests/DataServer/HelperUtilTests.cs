@@ -17,13 +17,7 @@ public class HelperUtilTests
 
 		SA.m_ThreadManager.Run(() => workThread = Thread.CurrentThread.ManagedThreadId, () => finishThread = Thread.CurrentThread.ManagedThreadId);
 
-		var clock = System.Diagnostics.Stopwatch.StartNew();
-		while (finishThread == 0 && clock.ElapsedMilliseconds < 5000)
-		{
-			Thread.Sleep(1);
-			EngineHost.RunFrame();
-		}
-		Assert.NotEqual(0, finishThread);
+		Assert.True(QuestWorld.Until(() => finishThread != 0));
 		Assert.NotEqual(mainThread, workThread);
 		Assert.Equal(mainThread, finishThread);
 	}

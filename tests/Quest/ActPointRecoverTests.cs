@@ -28,7 +28,6 @@ public class ActPointRecoverTests
 		QuestStartTests.QuestMasters();
 		QuestWorld.Master("item_mast_VOs", @"{ ""elements"": [ { ""item_id"": ""i001"", ""item_type"": ""que"", ""icon_type"": ""con"", ""name"": ""Key"", ""description"": ""+10"" } ] }");
 		item_mast_Proxy.mfLoadAsync();
-		QuestWorld.Prefab("CommonUI/CommonBGPrefab", "CommonBGPrefab\n  +RectTransform\n");
 		QuestWorld.Prefab("ui/QuestInfo/QuestInfoDialogPrefab", "QuestInfoDialogPrefab\n  +RectTransform\n  +Animator\n  +QuestInfoDialogCtrl\n");
 		MemberProxy.GetUserData();
 		QuestWorld.Wait(MemberProxy.m_GetUserData);

@@ -61,7 +61,6 @@ public class QuestPageListTests
 		battle_quest_dificality_mast_Proxy.mfLoadAsync();
 		battle_quest_mast_Proxy.mfLoadAsync();
 		battle_chapter_mast_Proxy.mfLoadAsync();
-		QuestWorld.Prefab("CommonUI/CommonBGPrefab", "CommonBGPrefab\n  +RectTransform\n");
 		QuestWorld.Prefab("ui/QuestInfo/QuestInfoDialogPrefab", "QuestInfoDialogPrefab\n  +RectTransform\n  +Animator\n  +QuestInfoDialogCtrl\n");
 		MemberProxy.GetUserData();
 		QuestWorld.Wait(MemberProxy.m_GetUserData);

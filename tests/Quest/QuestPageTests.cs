@@ -20,7 +20,6 @@ public class QuestPageTests
 		using (QuestWorld world = new QuestWorld(Seed))
 		{
 			QuestWorld.CharaMasters();
-			QuestWorld.Prefab("CommonUI/CommonBGPrefab", "CommonBGPrefab\n  +RectTransform\n");
 			QuestWorld.Prefab("ui/QuestInfo/QuestInfoDialogPrefab", "QuestInfoDialogPrefab\n  +RectTransform\n  +Animator\n  +QuestInfoDialogCtrl\n");
 			MemberProxy.GetUserData();
 			QuestWorld.Wait(MemberProxy.m_GetUserData);

@@ -35,7 +35,6 @@ public class QuestResultRewardTests
 		QuestWorld.Master("item_mast_VOs", @"{ ""elements"": [ { ""item_id"": ""i001"", ""item_type"": ""mat"", ""name"": ""Ore"", ""rarity"": 10 },
 			{ ""item_id"": ""i002"", ""item_type"": ""mat"", ""name"": ""Gem"", ""rarity"": 30 } ] }");
 		item_mast_Proxy.mfLoadAsync();
-		QuestWorld.Prefab("CommonUI/CommonBGPrefab", "CommonBGPrefab\n  +RectTransform\n");
 		QuestWorld.Prefab("itembox/ItemBoxDialogPrefab", "ItemBoxDialogPrefab\n  +RectTransform\n  +Animator\n    runtimeAnimatorController = @Animators/Window\n  +ItemBoxDialog\n");
 		QuestWorld.Prefab("CommonUI/CharaLevelUpDialogPrefab", "CharaLevelUpDialogPrefab\n  +RectTransform\n  +Animator\n    runtimeAnimatorController = @Animators/Window\n"
 			+ "  +CharaLevelUpDialogCtrl\n    m_DecisionButton = @OK\n    m_LevelBeforeText = @Before\n    m_LevelAfterText = @After\n"

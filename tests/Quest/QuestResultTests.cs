@@ -19,7 +19,6 @@ public class QuestResultTests
 		{
 			QuestWorld.CharaMasters();
 			QuestStartTests.QuestMasters();
-			QuestWorld.Prefab("CommonUI/CommonBGPrefab", "CommonBGPrefab\n  +RectTransform\n");
 			QuestWorld.Prefab("itembox/ItemBoxDialogPrefab", "ItemBoxDialogPrefab\n  +RectTransform\n  +Animator\n    runtimeAnimatorController = @Animators/Window\n  +ItemBoxDialog\n");
 			MemberProxy.GetUserData();
 			QuestWorld.Wait(MemberProxy.m_GetUserData);

@@ -1,4 +1,3 @@
-using System;
 using Xunit;
 
 /// <summary>
@@ -51,25 +50,6 @@ public class QuestStartTests
 		battle_buff_mast_Proxy.mfLoadAsync();
 	}
 
-	/// <summary>Gives a list's scroll a row (a template holding the row's controller).</summary>
-	static void Rows<T>(UnityEngine.Component list) where T : UnityEngine.Component
-	{
-		UnityEngine.GameObject row = Row<T>();
-		QuestWorld.Set(QuestWorld.Get<InfiniteScroll>(list, "m_InfiniteScroll"), "m_ItemBase", row.GetComponent<UnityEngine.RectTransform>());
-	}
-
-	static UnityEngine.GameObject Row<T>(Action<T> prefabs = null) where T : UnityEngine.Component
-	{
-		UnityEngine.GameObject row = QuestWorld.Template<T>(typeof(T).Name);
-		prefabs?.Invoke(row.GetComponent<T>());
-		row.AddComponent<UnityEngine.RectTransform>();
-		// Arrays of references a prefab would hold (Deepen fills empty ones).
-		foreach (var f in typeof(T).GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
-			if (f.FieldType.IsArray && f.GetValue(row.GetComponent<T>()) == null) f.SetValue(row.GetComponent<T>(), Array.CreateInstance(f.FieldType.GetElementType(), typeof(UnityEngine.Sprite) == f.FieldType.GetElementType() ? 4 : 0));
-		QuestWorld.Deepen(row, 4);
-		return row;
-	}
-
 	static SQ_QuestPageCtrl.MODE Mode(SQ_QuestPageCtrl page)
 	{
 		return QuestWorld.Get<SQ_QuestPageCtrl.MODE>(page, "m_Mode");
@@ -82,40 +62,11 @@ public class QuestStartTests
 		{
 			QuestWorld.CharaMasters();
 			QuestMasters();
-			QuestWorld.Prefab("CommonUI/CommonBGPrefab", "CommonBGPrefab\n  +RectTransform\n");
 			QuestWorld.Prefab("ui/QuestInfo/QuestInfoDialogPrefab", "QuestInfoDialogPrefab\n  +RectTransform\n  +Animator\n  +QuestInfoDialogCtrl\n");
 			MemberProxy.GetUserData();
 			QuestWorld.Wait(MemberProxy.m_GetUserData);
 
-			world.OnScreen = ctrl =>
-			{
-				if (!(ctrl is SQ_QuestPageCtrl)) return;
-				// The lists' rows.
-				Rows<QuestChapterCtrl>(QuestWorld.Get<QuestChapterListCtrl>(ctrl, "m_QuestChapterListCtrl"));
-				Rows<QuestLineCtrl>(QuestWorld.Get<QuestListCtrl>(ctrl, "m_QuestListCtrl"));
-				Rows<QuestPartCtrl>(QuestWorld.Get<QuestPartListCtrl>(ctrl, "m_QuestPartListCtrl"));
-				QuestWorld.Set(QuestWorld.Get<QuestHelperListCtrl>(ctrl, "m_QuestHelperListCtrl"), "m_HelperPrefab", Row<QuestHelperCtrl>(row => QuestWorld.Set(row, "m_ElementIconPrefab", Row<ElementIconCtrl>())));
-				// Three passes: each fills the components the one before made.
-				for (int i = 0; i < 3; i++) QuestWorld.Deepen(ctrl.gameObject, 4);
-				// The party slots' icons.
-				foreach (QuestPartyCharaCtrl slot in ctrl.GetComponentsInChildren<QuestPartyCharaCtrl>(true))
-				{
-					QuestWorld.Set(slot, "m_ElementIconPrefab", Row<ElementIconCtrl>());
-					QuestWorld.Set(slot, "m_CharaTypePrefab", Row<CharaTypeIconCtrl>());
-					QuestWorld.Set(slot, "m_LevelInfo", new UnityEngine.GameObject("LevelInfo").transform);
-				}
-				// The lists slide in and out through a frame graph.
-				foreach (UnityEngine.MonoBehaviour list in ctrl.GetComponentsInChildren<UnityEngine.MonoBehaviour>(true))
-					if (list is QuestBaseListCtrl || list is QuestChapterListCtrl || list is QuestListCtrl || list is QuestPartyGroupCtrl)
-					{
-						UnityEngine.Animator animator = list.GetComponent<UnityEngine.Animator>() ?? list.gameObject.AddComponent<UnityEngine.Animator>();
-						animator.runtimeAnimatorController = UnityEngine.Resources.Load<UnityEngine.RuntimeAnimatorController>("Animators/Frame");
-						QuestWorld.Set(list, "m_Animator", animator);
-					}
-				// A scroll view's content, which the lists fill.
-				foreach (UnityEngine.UI.ScrollRect scroll in ctrl.GetComponentsInChildren<UnityEngine.UI.ScrollRect>(true))
-					if (scroll.content == null) scroll.content = new UnityEngine.GameObject("Content", typeof(UnityEngine.RectTransform)).GetComponent<UnityEngine.RectTransform>();
-			};
+			world.OnScreen = QuestWorld.QuestPage;
 			SQ_QuestPageCtrl page = world.Load<SQ_QuestPageCtrl>(SQManager.SQ.QUEST_PAGE);
 			Assert.True(QuestWorld.Until(() => Mode(page) == SQ_QuestPageCtrl.MODE.CLICK_LOOP), Mode(page).ToString());
 

@@ -25,9 +25,7 @@ public class CharacterPagesTests
 	/// <summary>Runs frames while real time passes (server calls answer in between) until cond holds.</summary>
 	static void RunUntil(Func<bool> cond, Func<object> state = null)
 	{
-		var clock = System.Diagnostics.Stopwatch.StartNew();
-		while (!EngineHost.RunUntil(cond, 1) && clock.Elapsed.TotalSeconds < 20) System.Threading.Thread.Sleep(2);
-		Assert.True(cond(), state?.Invoke()?.ToString());
+		Assert.True(QuestWorld.Until(cond), state?.Invoke()?.ToString());
 	}
 
 	/// <summary>The screen opened for the character (Normal entry) and run to its input wait on the top page.</summary>

@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;
@@ -19,22 +18,10 @@ public class GachaScreenTests
 			""bonus"":[{""reward_type"":""copper_coin"",""copper_coin"":100,""present"":false}],""reward_order"":[""gacha""]},
 		""GachaBoxCheck"":{""gacha_control_id"":""b1"",""item"":[{""reward_type"":""item"",""item_info"":""I:i_gem:1"",""include_cnt"":5,""remain_cnt"":3}],""rarity"":[]}}}";
 
-	static T Field<T>(object target, string name)
-	{
-		return (T)target.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(target);
-	}
-
-	static void SetField(object target, string name, object value)
-	{
-		target.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
-	}
-
 	/// <summary>Runs frames while real time passes (server calls answer in between) until cond holds.</summary>
 	static void RunUntil(Func<bool> cond, Func<object> state)
 	{
-		var clock = System.Diagnostics.Stopwatch.StartNew();
-		while (!EngineHost.RunUntil(cond, 1) && clock.Elapsed.TotalSeconds < 20) System.Threading.Thread.Sleep(2);
-		Assert.True(cond(), state()?.ToString());
+		Assert.True(QuestWorld.Until(cond), state()?.ToString());
 	}
 
 	/// <summary>A template object holding the components, their references given blank objects.</summary>
@@ -51,21 +38,21 @@ public class GachaScreenTests
 		QuestWorld.Deepen(ctrl.gameObject, 1);
 		if (ctrl is SQ_GachaCtrl)
 		{
-			GachaContent content = Field<GachaContent>(ctrl, "m_GachaContent");
-			var grids = Field<Transform[]>(content, "m_GachaButtonGrids");
+			GachaContent content = QuestWorld.Get<GachaContent>(ctrl, "m_GachaContent");
+			var grids = QuestWorld.Get<Transform[]>(content, "m_GachaButtonGrids");
 			for (int i = 0; i < grids.Length; i++) (grids[i] = new GameObject("Grid" + i, typeof(RectTransform)).transform).SetParent(content.transform, false);
 			grids[7].gameObject.AddComponent<GachaTicketThreeButtonParent>();
 			GameObject button = Template("GachaButton", typeof(GachaButtonCtrl));
 			button.SetActive(false);
-			SetField(content, "m_GachaButtonPrefab", button);
+			QuestWorld.Set(content, "m_GachaButtonPrefab", button);
 			// The banner row.
-			InfiniteScroll scroll = Field<InfiniteScroll>(Field<GachaBannerHorizontalScroller>(ctrl, "m_GachaBannerScroller"), "m_InfiniteScroll");
-			SetField(scroll, "m_ItemBase", (RectTransform)Template("Banner", typeof(GachaScrollImage)).transform);
+			InfiniteScroll scroll = QuestWorld.Get<InfiniteScroll>(QuestWorld.Get<GachaBannerHorizontalScroller>(ctrl, "m_GachaBannerScroller"), "m_InfiniteScroll");
+			QuestWorld.Set(scroll, "m_ItemBase", (RectTransform)Template("Banner", typeof(GachaScrollImage)).transform);
 		}
 		else if (ctrl is SQ_GachaRenditionCtrl)
 		{
-			SetField(ctrl, "m_ResultItemIconPrefab", Template("ItemIcon", typeof(GachaRenditionResultIconViewCtrl), typeof(GachaRenditionResultItemIconCtrl)));
-			SetField(ctrl, "m_ResultCharaIconPrefab", Template("CharaIcon", typeof(GachaRenditionResultIconViewCtrl), typeof(GachaRenditionResultCharaIconCtrl)));
+			QuestWorld.Set(ctrl, "m_ResultItemIconPrefab", Template("ItemIcon", typeof(GachaRenditionResultIconViewCtrl), typeof(GachaRenditionResultItemIconCtrl)));
+			QuestWorld.Set(ctrl, "m_ResultCharaIconPrefab", Template("CharaIcon", typeof(GachaRenditionResultIconViewCtrl), typeof(GachaRenditionResultCharaIconCtrl)));
 		}
 	}
 
@@ -107,17 +94,17 @@ public class GachaScreenTests
 				SQ_GachaCtrl gacha = Open(kit, out open);
 				Assert.Equal(new[] { "g1", "b1" }, SVO.m_GachaList.ConvertAll(g => g.gacha_control_id));
 				// The first gacha's silver single draw: 30 of the 100 held.
-				GachaContent content = Field<GachaContent>(gacha, "m_GachaContent");
+				GachaContent content = QuestWorld.Get<GachaContent>(gacha, "m_GachaContent");
 				Assert.Equal("g1", content.GachaGroupVO.gacha_control_id);
 				GachaButtonCtrl button = Assert.Single(content.GetComponentsInChildren<GachaButtonCtrl>());
 				Assert.True(button.canGachaSpin);
-				Field<ButtonCtrl>(button, "m_ButtonCtrl").OnPointerClick(null);
+				QuestWorld.Get<ButtonCtrl>(button, "m_ButtonCtrl").OnPointerClick(null);
 
 				Assert.Equal(SQ_GachaCtrl.MODE.CONFIRM_LOOP, gacha.m_Mode);
-				GachaConfirmDialogCtrl confirm = Field<GachaConfirmDialogCtrl>(gacha, "m_GachaConfirmDialogCtrl");
-				Assert.Equal("100", Field<UnityEngine.UI.Text>(Field<MoneyDisplayCtrl>(confirm, "m_BeforeMoneyDisplay"), "m_MoneyText").text);
-				Assert.Equal("70", Field<UnityEngine.UI.Text>(Field<MoneyDisplayCtrl>(confirm, "m_AfterMoneyDisplay"), "m_MoneyText").text);
-				((ButtonCtrl)typeof(StandardDialogCtrl).GetField("m_DecisionButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(confirm)).OnPointerClick(null);
+				GachaConfirmDialogCtrl confirm = QuestWorld.Get<GachaConfirmDialogCtrl>(gacha, "m_GachaConfirmDialogCtrl");
+				Assert.Equal("100", QuestWorld.Get<UnityEngine.UI.Text>(QuestWorld.Get<MoneyDisplayCtrl>(confirm, "m_BeforeMoneyDisplay"), "m_MoneyText").text);
+				Assert.Equal("70", QuestWorld.Get<UnityEngine.UI.Text>(QuestWorld.Get<MoneyDisplayCtrl>(confirm, "m_AfterMoneyDisplay"), "m_MoneyText").text);
+				QuestWorld.Get<ButtonCtrl>(confirm, "m_DecisionButton").OnPointerClick(null);
 
 				// The server's prizes on the rendition screen: the item drawn, then the copper coin bonus.
 				SQ_GachaRenditionCtrl rendition = null;
@@ -127,7 +114,7 @@ public class GachaScreenTests
 				Assert.Equal(2, rendition.GetComponentsInChildren<GachaRenditionResultItemIconCtrl>().Length);
 				Assert.All(rendition.GetComponentsInChildren<GachaRenditionResultIconViewCtrl>(), v => Assert.True(v.IsFadeIn()));
 
-				Field<ButtonCtrl>(rendition, "m_ReturnButton").OnPointerClick(null);
+				QuestWorld.Get<ButtonCtrl>(rendition, "m_ReturnButton").OnPointerClick(null);
 				RunUntil(() => SA.m_SQManager.GetCurrentSQ() == SQManager.SQ.GACHA && UnityEngine.Object.FindObjectOfType<SQ_GachaCtrl>()?.m_Mode == SQ_GachaCtrl.MODE.INPUT_WAIT_LOOP,
 					() => SA.m_SQManager.GetCurrentSQ());
 			}
@@ -146,10 +133,10 @@ public class GachaScreenTests
 				// My Page's banner of the box gacha.
 				SVO.m_JumpInfoToScene = new System.Collections.Generic.Dictionary<string, object> { { "gacha_control_id", "b1" } };
 				SQ_GachaCtrl gacha = Open(kit, out open);
-				GachaContent content = Field<GachaContent>(gacha, "m_GachaContent");
+				GachaContent content = QuestWorld.Get<GachaContent>(gacha, "m_GachaContent");
 				Assert.Equal("b1", content.GachaGroupVO.gacha_control_id);
 				Assert.Equal(3, Assert.Single(content.GetComponentsInChildren<GachaButtonCtrl>()).buttonStruct.boxRemainCount);
-				ButtonCtrl reset = Field<ButtonCtrl>(gacha, "m_BoxResetButton");
+				ButtonCtrl reset = QuestWorld.Get<ButtonCtrl>(gacha, "m_BoxResetButton");
 				Assert.True(reset.gameObject.activeSelf);
 
 				// After the reset the server's box is full again.

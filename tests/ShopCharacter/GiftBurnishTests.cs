@@ -18,9 +18,7 @@ public class GiftBurnishTests
 
 	static void RunUntil(Func<bool> cond, Func<object> state = null)
 	{
-		var clock = System.Diagnostics.Stopwatch.StartNew();
-		while (!UnityEngine.EngineHost.RunUntil(cond, 1) && clock.Elapsed.TotalSeconds < 20) System.Threading.Thread.Sleep(2);
-		Assert.True(cond(), state?.Invoke()?.ToString());
+		Assert.True(QuestWorld.Until(cond), state?.Invoke()?.ToString());
 	}
 
 	[Fact]

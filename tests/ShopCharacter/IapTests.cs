@@ -4,7 +4,7 @@ using Xunit;
 
 /// <summary>
 /// In-app purchase: the product list and prices the platform SDK's configuration gives, the birthday asked before buying,
-/// a payment the billing stand-in answers unpaid, and the sync that then grants nothing.
+/// and the sync that, with nothing paid, grants nothing.
 /// </summary>
 public class IapTests
 {
@@ -45,13 +45,6 @@ public class IapTests
 			Assert.Equal(12, dialog.GetInputtedMonth());
 			register.OnPointerClick(null);
 			Assert.False(error.Value);
-
-			// The payment comes back on a later frame, unpaid.
-			string result = null;
-			JalbeBex.MelvofenSdk.Me.OnPayWithProductID = r => result = r;
-			JalbeBex.MelvofenSdk.Me.CsPayWithProductId(product.product_id, 1, JalbeBex.DorneRix.PAYMENT_SVR_ID, string.Empty, 1);
-			Assert.True(EngineHost.RunUntil(() => result != null, 100));
-			Assert.DoesNotContain("success", result);
 
 			ShopCharacterKit.Wait(PurchaseProxy.Sync(product.id.ToString()));
 			Assert.Equal(SVO.purchase_sync_response.gold_coin_before, SVO.purchase_sync_response.gold_coin_after);

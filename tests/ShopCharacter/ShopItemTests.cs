@@ -30,7 +30,6 @@ public class ShopItemTests
 		{
 			QuestWorld.CharaMasters();
 			QuestStartTests.QuestMasters();
-			QuestWorld.Prefab("CommonUI/CommonBGPrefab", "CommonBGPrefab\n  +RectTransform\n");
 			QuestWorld.Prefab("ui/QuestInfo/QuestInfoDialogPrefab", "QuestInfoDialogPrefab\n  +RectTransform\n  +Animator\n  +QuestInfoDialogCtrl\n");
 			MemberProxy.GetUserData();
 			QuestWorld.Wait(MemberProxy.m_GetUserData);

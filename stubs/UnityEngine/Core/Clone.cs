@@ -26,12 +26,7 @@ namespace UnityEngine
                 Object copy = (Object)Blank(original.GetType());
                 copy.m_Name = original.m_Name + "(Clone)";
                 CopyFields(original, copy, map, 0);
-                if (copy is ScriptableObject so)
-                {
-                    EngineHost.s_ScriptableObjects.Add(so);
-                    EngineHost.CallMessage(so, "Awake");
-                    EngineHost.CallMessage(so, "OnEnable");
-                }
+                if (copy is ScriptableObject so) EngineHost.Register(so);
                 return copy;
             }
 

@@ -36,48 +36,6 @@ namespace UnityEngine
 
     public sealed class WaitForFixedUpdate : YieldInstruction { }
 
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public virtual void Reset() { }
-    }
-
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        float m_WaitUntil = -1f;
-        public float waitTime { get; set; }
-        public WaitForSecondsRealtime(float time) { waitTime = time; }
-
-        public override bool keepWaiting
-        {
-            get
-            {
-                if (m_WaitUntil < 0f) m_WaitUntil = Time.realtimeSinceStartup + waitTime;
-                if (Time.realtimeSinceStartup < m_WaitUntil) return true;
-                m_WaitUntil = -1f;
-                return false;
-            }
-        }
-
-        public override void Reset() { m_WaitUntil = -1f; }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-        public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting { get { return !m_Predicate(); } }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-        public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting { get { return m_Predicate(); } }
-    }
-
     public class AsyncOperation : YieldInstruction
     {
         internal bool m_IsDone;
@@ -87,15 +45,7 @@ namespace UnityEngine
         public AsyncOperation() { }
 
         public bool isDone { get { return m_IsDone; } }
-        public float progress { get { return m_IsDone ? 1f : m_Progress; } }
-        public int priority { get; set; }
         public bool allowSceneActivation { get; set; } = true;
-
-        public event Action<AsyncOperation> completed
-        {
-            add { if (m_IsDone) value(this); else m_Completed += value; }
-            remove { m_Completed -= value; }
-        }
 
         internal void SetDone()
         {

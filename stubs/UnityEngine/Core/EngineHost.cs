@@ -109,18 +109,6 @@ namespace UnityEngine
             Resetting?.Invoke();
         }
 
-        /// <summary>Sends OnApplicationPause(paused) to every active MonoBehaviour, as when the app goes to/returns from background.</summary>
-        public static void SendApplicationPause(bool paused) { SendToAll("OnApplicationPause", paused); SendToAll("OnApplicationFocus", !paused); }
-
-        /// <summary>Sends OnApplicationQuit to every active MonoBehaviour.</summary>
-        public static void SendApplicationQuit() { SendToAll("OnApplicationQuit", null); }
-
-        static void SendToAll(string message, object arg)
-        {
-            foreach (var go in s_GameObjects.ToArray())
-                if (!go.m_Destroyed && go.activeInHierarchy) go.Deliver(message, arg);
-        }
-
         // ---------------- hooks for other stand-in parts ----------------
 
         /// <summary>Calls step once a frame (before Update) until it returns true.</summary>
@@ -130,15 +118,6 @@ namespace UnityEngine
         internal static void CompleteNextFrame(AsyncOperation op) { s_NextFrame.Add(new KeyValuePair<AsyncOperation, int>(op, Time.frameCount)); }
 
         internal static void CompleteNow(AsyncOperation op) { op?.SetDone(); }
-
-        /// <summary>Turns a fresh root object (and what is later parented under it) into an asset: out of every scene, no messages.</summary>
-        internal static void MakeTemplate(GameObject go)
-        {
-            if ((object)go.m_Transform.m_Parent != null) go.m_Transform.SetParent(null, true);
-            go.m_Scene?.roots.Remove(go.m_Transform);
-            go.m_Scene = null;
-            MarkAsset(go);
-        }
 
         static void MarkAsset(GameObject go)
         {
@@ -155,6 +134,13 @@ namespace UnityEngine
             s_GameObjects.Add(go);
             go.m_Scene = SceneManager.Active;
             go.m_Scene.roots.Add(go.m_Transform);
+        }
+
+        internal static void Register(ScriptableObject so)
+        {
+            s_ScriptableObjects.Add(so);
+            CallMessage(so, "Awake");
+            CallMessage(so, "OnEnable");
         }
 
         // Puts a freshly copied hierarchy under parent (or at the root of the active scene) and registers its objects.

@@ -50,9 +50,6 @@ namespace UnityEngine
         public Scene scene { get { return new Scene(Root().m_Scene); } }
         public bool activeSelf { get { return m_ActiveSelf; } }
 
-        [Obsolete("GameObject.active is obsolete. Use GameObject.SetActive(), GameObject.activeSelf or GameObject.activeInHierarchy.")]
-        public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
-
         public bool activeInHierarchy
         {
             get
@@ -95,24 +92,6 @@ namespace UnityEngine
             return default;
         }
 
-        public Component GetComponent(string type)
-        {
-            foreach (var c in m_Components)
-                if (!c.m_Destroyed)
-                    for (Type t = c.GetType(); t != null; t = t.BaseType)
-                        if (t.Name == type || t.FullName == type) return c;
-            return null;
-        }
-
-        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null && !(component is Object o && o == null); }
-
-        public Component[] GetComponents(Type type)
-        {
-            var list = new List<Component>();
-            foreach (var c in m_Components) if (!c.m_Destroyed && type.IsInstanceOfType(c)) list.Add(c);
-            return list.ToArray();
-        }
-
         public T[] GetComponents<T>() { var list = new List<T>(); GetComponents(list); return list.ToArray(); }
 
         public void GetComponents<T>(List<T> results)
@@ -133,32 +112,14 @@ namespace UnityEngine
             }
         }
 
-        public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
-        public Component GetComponentInChildren(Type type, bool includeInactive) { var a = GetComponentsInChildren(type, includeInactive); return a.Length > 0 ? a[0] : null; }
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
         public T GetComponentInChildren<T>(bool includeInactive) { var l = new List<T>(); Collect(l, includeInactive, true); return l.Count > 0 ? l[0] : default; }
 
-        public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive)
-        {
-            var l = new List<Component>(); Collect(l, includeInactive, false);
-            return l.FindAll(type.IsInstanceOfType).ToArray();
-        }
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { var l = new List<T>(); Collect(l, includeInactive, false); return l.ToArray(); }
-        public void GetComponentsInChildren<T>(List<T> results) { GetComponentsInChildren(false, results); }
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); Collect(results, includeInactive, false); }
 
-        public Component GetComponentInParent(Type type) { var a = GetComponentsInParent(type, false); return a.Length > 0 ? a[0] : null; }
         public T GetComponentInParent<T>() { return GetComponentInParent<T>(false); }
         public T GetComponentInParent<T>(bool includeInactive) { var a = GetComponentsInParent<T>(includeInactive); return a.Length > 0 ? a[0] : default; }
-
-        public Component[] GetComponentsInParent(Type type, bool includeInactive = false)
-        {
-            var l = new List<Component>();
-            foreach (var c in GetComponentsInParent<Component>(includeInactive)) if (type.IsInstanceOfType(c)) l.Add(c);
-            return l.ToArray();
-        }
 
         public T[] GetComponentsInParent<T>() { return GetComponentsInParent<T>(false); }
         public T[] GetComponentsInParent<T>(bool includeInactive)
@@ -172,42 +133,13 @@ namespace UnityEngine
             return l.ToArray();
         }
 
-        public void GetComponentsInParent<T>(bool includeInactive, List<T> results) { results.Clear(); results.AddRange(GetComponentsInParent<T>(includeInactive)); }
-
         // ---- messages ----
-        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             if (!Deliver(methodName, value) && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
-
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            bool any = false;
-            for (Transform t = m_Transform; (object)t != null; t = t.m_Parent) any |= t.m_GameObject.Deliver(methodName, value);
-            if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
-
-        public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-        {
-            if (!Broadcast(methodName, parameter) && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-        }
-
-        bool Broadcast(string methodName, object parameter)
-        {
-            if (!activeInHierarchy) return false;
-            bool any = Deliver(methodName, parameter);
-            foreach (var child in m_Transform.m_Children.ToArray()) any |= child.m_GameObject.Broadcast(methodName, parameter);
-            return any;
         }
 
         // Calls methodName (0 or 1 parameter) on every component of this object; true if some component had it.
@@ -244,20 +176,6 @@ namespace UnityEngine
                 return go;
             }
             return null;
-        }
-
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            foreach (var go in EngineHost.s_GameObjects)
-                if (!go.m_Destroyed && go.m_Tag == tag && go.activeInHierarchy) return go;
-            return null;
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return EngineHost.s_GameObjects.FindAll(go => !go.m_Destroyed && go.m_Tag == tag && go.activeInHierarchy).ToArray();
         }
 
         public static GameObject CreatePrimitive(PrimitiveType type)

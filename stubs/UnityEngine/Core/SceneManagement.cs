@@ -8,17 +8,6 @@ namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode { Single = 0, Additive = 1 }
 
-    public enum LocalPhysicsMode { None = 0, Physics2D = 1, Physics3D = 2 }
-
-    public enum UnloadSceneOptions { None = 0, UnloadAllEmbeddedSceneObjects = 1 }
-
-    public struct LoadSceneParameters
-    {
-        public LoadSceneMode loadSceneMode { get; set; }
-        public LocalPhysicsMode localPhysicsMode { get; set; }
-        public LoadSceneParameters(LoadSceneMode mode) { loadSceneMode = mode; localPhysicsMode = LocalPhysicsMode.None; }
-    }
-
     public struct Scene
     {
         internal readonly EngineHost.SceneData m_Data;
@@ -26,24 +15,7 @@ namespace UnityEngine.SceneManagement
 
         public int handle { get { return m_Data?.handle ?? 0; } }
         public string name { get { return m_Data?.name; } set { if (m_Data != null) m_Data.name = value; } }
-        public string path { get { return m_Data?.path ?? ""; } }
-        public int buildIndex { get { return m_Data?.buildIndex ?? -1; } }
         public bool isLoaded { get { return m_Data != null && m_Data.loaded; } }
-        public bool isDirty { get { return false; } }
-        public int rootCount { get { return m_Data?.roots.Count ?? 0; } }
-        public bool IsValid() { return m_Data != null; }
-
-        public GameObject[] GetRootGameObjects()
-        {
-            var l = new List<GameObject>(); GetRootGameObjects(l); return l.ToArray();
-        }
-
-        public void GetRootGameObjects(List<GameObject> rootGameObjects)
-        {
-            rootGameObjects.Clear();
-            if (m_Data == null || !m_Data.loaded) return;
-            foreach (var t in m_Data.roots) rootGameObjects.Add(t.gameObject);
-        }
 
         public static bool operator ==(Scene lhs, Scene rhs) { return lhs.m_Data == rhs.m_Data; }
         public static bool operator !=(Scene lhs, Scene rhs) { return lhs.m_Data != rhs.m_Data; }
@@ -98,23 +70,10 @@ namespace UnityEngine.SceneManagement
         }
 
         public static int sceneCount { get { _ = Active; return s_Loaded.Count; } }
-        public static int sceneCountInBuildSettings { get { return EngineHost.SceneNames.Count; } }
 
         public static Scene GetActiveScene() { return new Scene(Active); }
 
-        public static bool SetActiveScene(Scene scene)
-        {
-            if (scene.m_Data == null || !scene.m_Data.loaded || !s_Loaded.Contains(scene.m_Data)) return false;
-            var old = Active;
-            s_Active = scene.m_Data;
-            if (old != s_Active) activeSceneChanged?.Invoke(new Scene(old), scene);
-            return true;
-        }
-
-        public static Scene GetSceneAt(int index) { _ = Active; return new Scene(s_Loaded[index]); }
         public static Scene GetSceneByName(string name) { _ = Active; return new Scene(s_Loaded.Find(s => s.name == name || s.path == name)); }
-        public static Scene GetSceneByPath(string scenePath) { _ = Active; return new Scene(s_Loaded.Find(s => s.path == scenePath)); }
-        public static Scene GetSceneByBuildIndex(int buildIndex) { _ = Active; return new Scene(s_Loaded.Find(s => s.buildIndex == buildIndex && buildIndex >= 0)); }
 
         public static Scene CreateScene(string sceneName)
         {
@@ -127,13 +86,6 @@ namespace UnityEngine.SceneManagement
         {
             if (go == null || scene.m_Data == null || (object)go.transform.parent != null) throw new ArgumentException("gameObject must be a root GameObject in a valid scene.");
             MoveToScene(go, scene.m_Data);
-        }
-
-        static string NameOf(int sceneBuildIndex)
-        {
-            if (sceneBuildIndex >= 0 && sceneBuildIndex < EngineHost.SceneNames.Count) return EngineHost.SceneNames[sceneBuildIndex];
-            Debug.LogError("Cannot load scene: Invalid scene with build index " + sceneBuildIndex);
-            return null;
         }
 
         static AsyncOperation Queue(string sceneName, LoadSceneMode mode)
@@ -151,38 +103,13 @@ namespace UnityEngine.SceneManagement
 
         public static void LoadScene(string sceneName) { Queue(sceneName, LoadSceneMode.Single); }
         public static void LoadScene(string sceneName, LoadSceneMode mode) { Queue(sceneName, mode); }
-        public static void LoadScene(int sceneBuildIndex) { Queue(NameOf(sceneBuildIndex), LoadSceneMode.Single); }
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) { Queue(NameOf(sceneBuildIndex), mode); }
-        public static Scene LoadScene(string sceneName, LoadSceneParameters parameters) { Queue(sceneName, parameters.loadSceneMode); return default; }
 
-        public static AsyncOperation LoadSceneAsync(string sceneName) { return Queue(sceneName, LoadSceneMode.Single); }
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return Queue(sceneName, mode); }
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return Queue(NameOf(sceneBuildIndex), LoadSceneMode.Single); }
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode) { return Queue(NameOf(sceneBuildIndex), mode); }
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneParameters parameters) { return Queue(sceneName, parameters.loadSceneMode); }
 
         static EngineHost.SceneData Find(string nameOrPath) { _ = Active; return s_Loaded.Find(s => s.name == nameOrPath || s.path == nameOrPath); }
 
-        public static AsyncOperation UnloadSceneAsync(string sceneName) { return QueueUnload(Find(sceneName)); }
-        public static AsyncOperation UnloadSceneAsync(int sceneBuildIndex) { return QueueUnload(GetSceneByBuildIndex(sceneBuildIndex).m_Data); }
-        public static AsyncOperation UnloadSceneAsync(Scene scene) { return QueueUnload(scene.m_Data); }
-        public static AsyncOperation UnloadSceneAsync(Scene scene, UnloadSceneOptions options) { return QueueUnload(scene.m_Data); }
-
-        static AsyncOperation QueueUnload(EngineHost.SceneData s)
-        {
-            if (s == null || !s.loaded || !s_Loaded.Contains(s)) throw new ArgumentException("Scene to unload is invalid");
-            if (s_Loaded.Count == 1) { Debug.LogWarning("Unloading the last loaded scene " + s.name + ", this is not supported."); return null; }
-            var op = new AsyncOperation();
-            s_Pending.Add((s, LoadSceneMode.Additive, op, true));
-            return op;
-        }
-
         [Obsolete("Use SceneManager.UnloadSceneAsync. This function is not safe to use during triggers and under other circumstances. See Scripting reference for more details.")]
         public static bool UnloadScene(string sceneName) { return UnloadNow(Find(sceneName)); }
-        [Obsolete("Use SceneManager.UnloadSceneAsync. This function is not safe to use during triggers and under other circumstances. See Scripting reference for more details.")]
-        public static bool UnloadScene(int sceneBuildIndex) { return UnloadNow(GetSceneByBuildIndex(sceneBuildIndex).m_Data); }
-        [Obsolete("Use SceneManager.UnloadSceneAsync. This function is not safe to use during triggers and under other circumstances. See Scripting reference for more details.")]
-        public static bool UnloadScene(Scene scene) { return UnloadNow(scene.m_Data); }
 
         static bool UnloadNow(EngineHost.SceneData s)
         {

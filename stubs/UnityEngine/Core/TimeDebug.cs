@@ -12,23 +12,14 @@ namespace UnityEngine
         internal static bool s_InFixed;
 
         public static float time { get { return s_InFixed ? s_FixedTime : s_Time; } }
-        public static double timeAsDouble { get { return time; } }
         public static float deltaTime { get { return s_InFixed ? s_FixedDeltaTime : s_DeltaTime; } }
         public static float unscaledTime { get { return s_InFixed ? s_FixedUnscaledTime : s_UnscaledTime; } }
         public static float unscaledDeltaTime { get { return s_UnscaledDeltaTime; } }
-        public static float fixedTime { get { return s_FixedTime; } }
-        public static float fixedUnscaledTime { get { return s_FixedUnscaledTime; } }
-        public static float fixedUnscaledDeltaTime { get { return s_TimeScale > 0f ? s_FixedDeltaTime / s_TimeScale : s_FixedDeltaTime; } }
         public static float fixedDeltaTime { get { return s_FixedDeltaTime; } set { s_FixedDeltaTime = Math.Max(value, 0.0001f); } }
         public static float maximumDeltaTime { get { return s_MaximumDeltaTime; } set { s_MaximumDeltaTime = Math.Max(value, s_FixedDeltaTime); } }
-        public static float maximumParticleDeltaTime { get; set; } = 0.03f;
         public static float smoothDeltaTime { get { return s_SmoothDeltaTime; } }
-        public static float timeSinceLevelLoad { get { return s_Time - s_LevelLoadTime; } }
-        public static bool inFixedTimeStep { get { return s_InFixed; } }
         public static int frameCount { get { return s_FrameCount; } }
-        public static int renderedFrameCount { get { return s_FrameCount; } }
         public static float realtimeSinceStartup { get { return (float)s_Realtime; } }
-        public static double realtimeSinceStartupAsDouble { get { return s_Realtime; } }
         public static int captureFramerate { get; set; }
 
         public static float timeScale
@@ -68,9 +59,6 @@ namespace UnityEngine
         /// <summary>Raised for every message (condition, stack trace, type); Application.logMessageReceived can listen here.</summary>
         internal static event Action<string, string, LogType> Logged;
 
-        public static bool isDebugBuild { get { return true; } }
-        public static bool developerConsoleVisible { get; set; }
-
         internal static void Write(LogType type, object message, string stackTrace = "")
         {
             string text = message == null ? "Null" : message.ToString();
@@ -80,26 +68,12 @@ namespace UnityEngine
         }
 
         public static void Log(object message) { Write(LogType.Log, message); }
-        public static void Log(object message, Object context) { Write(LogType.Log, message); }
         public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args)); }
-        public static void LogFormat(Object context, string format, params object[] args) { Write(LogType.Log, string.Format(format, args)); }
         public static void LogWarning(object message) { Write(LogType.Warning, message); }
-        public static void LogWarning(object message, Object context) { Write(LogType.Warning, message); }
         public static void LogWarningFormat(string format, params object[] args) { Write(LogType.Warning, string.Format(format, args)); }
-        public static void LogWarningFormat(Object context, string format, params object[] args) { Write(LogType.Warning, string.Format(format, args)); }
         public static void LogError(object message) { Write(LogType.Error, message); }
-        public static void LogError(object message, Object context) { Write(LogType.Error, message); }
         public static void LogErrorFormat(string format, params object[] args) { Write(LogType.Error, string.Format(format, args)); }
-        public static void LogErrorFormat(Object context, string format, params object[] args) { Write(LogType.Error, string.Format(format, args)); }
         public static void LogException(Exception exception) { Write(LogType.Exception, exception.GetType().FullName + ": " + exception.Message, exception.StackTrace); }
-        public static void LogException(Exception exception, Object context) { LogException(exception); }
-        public static void LogAssertion(object message) { Write(LogType.Assert, message); }
-
-        public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed"); }
-        public static void Assert(bool condition, object message) { if (!condition) Write(LogType.Assert, message); }
-        public static void Assert(bool condition, string message) { if (!condition) Write(LogType.Assert, message); }
-        public static void Assert(bool condition, object message, Object context) { if (!condition) Write(LogType.Assert, message); }
-        public static void AssertFormat(bool condition, string format, params object[] args) { if (!condition) Write(LogType.Assert, string.Format(format, args)); }
 
         // Nothing is drawn: there is no renderer.
         public static void DrawLine(Vector3 start, Vector3 end) { }
@@ -110,7 +84,5 @@ namespace UnityEngine
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration, bool depthTest) { }
-        public static void Break() { }
-        public static void ClearDeveloperConsole() { }
     }
 }

@@ -39,10 +39,6 @@ namespace UnityEngine
 
         public Vector3 lossyScale { get { return (object)m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale); } }
 
-        public Vector3 right { get { return rotation * Vector3.right; } set { rotation = Quaternion.FromToRotation(Vector3.right, value); } }
-        public Vector3 up { get { return rotation * Vector3.up; } set { rotation = Quaternion.FromToRotation(Vector3.up, value); } }
-        public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
-
         public Matrix4x4 localToWorldMatrix
         {
             get
@@ -51,10 +47,6 @@ namespace UnityEngine
                 return (object)m_Parent == null ? m : m_Parent.localToWorldMatrix * m;
             }
         }
-
-        public Matrix4x4 worldToLocalMatrix { get { return localToWorldMatrix.inverse; } }
-
-        public void SetPositionAndRotation(Vector3 position, Quaternion rotation) { this.position = position; this.rotation = rotation; }
 
         // ---- points and directions ----
         public Vector3 TransformPoint(Vector3 position)
@@ -71,10 +63,7 @@ namespace UnityEngine
             return Vector3.Scale(Inv(m_LocalScale), Quaternion.Inverse(m_LocalRotation) * (p - LocalPos));
         }
 
-        public Vector3 InverseTransformPoint(float x, float y, float z) { return InverseTransformPoint(new Vector3(x, y, z)); }
-
         public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
-        public Vector3 InverseTransformDirection(Vector3 direction) { return Quaternion.Inverse(rotation) * direction; }
 
         public Vector3 TransformVector(Vector3 vector)
         {
@@ -84,22 +73,11 @@ namespace UnityEngine
 
         public Vector3 TransformVector(float x, float y, float z) { return TransformVector(new Vector3(x, y, z)); }
 
-        public Vector3 InverseTransformVector(Vector3 vector)
-        {
-            Vector3 v = (object)m_Parent == null ? vector : m_Parent.InverseTransformVector(vector);
-            return Vector3.Scale(Inv(m_LocalScale), Quaternion.Inverse(m_LocalRotation) * v);
-        }
-
         static Vector3 Inv(Vector3 s) { return new Vector3(s.x == 0f ? 0f : 1f / s.x, s.y == 0f ? 0f : 1f / s.y, s.z == 0f ? 0f : 1f / s.z); }
 
         // ---- movement ----
         public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
         public void Translate(Vector3 translation, Space relativeTo) { position += relativeTo == Space.World ? translation : TransformDirection(translation); }
-        public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
-        public void Translate(float x, float y, float z, Space relativeTo) { Translate(new Vector3(x, y, z), relativeTo); }
-        public void Translate(Vector3 translation, Transform relativeTo) { position += (object)relativeTo == null ? translation : relativeTo.TransformDirection(translation); }
-
-        public void Rotate(Vector3 eulers) { Rotate(eulers, Space.Self); }
 
         public void Rotate(Vector3 eulers, Space relativeTo)
         {
@@ -109,30 +87,12 @@ namespace UnityEngine
         }
 
         public void Rotate(float xAngle, float yAngle, float zAngle) { Rotate(new Vector3(xAngle, yAngle, zAngle), Space.Self); }
-        public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo) { Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo); }
         public void Rotate(Vector3 axis, float angle) { Rotate(axis, angle, Space.Self); }
 
         public void Rotate(Vector3 axis, float angle, Space relativeTo)
         {
             if (relativeTo == Space.Self) localRotation = m_LocalRotation * Quaternion.AngleAxis(angle, axis);
             else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
-        }
-
-        public void RotateAround(Vector3 point, Vector3 axis, float angle)
-        {
-            Quaternion q = Quaternion.AngleAxis(angle, axis);
-            position = point + q * (position - point);
-            rotation = q * rotation;
-        }
-
-        public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
-        public void LookAt(Transform target, Vector3 worldUp) { LookAt(target.position, worldUp); }
-        public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
-
-        public void LookAt(Vector3 worldPosition, Vector3 worldUp)
-        {
-            Vector3 d = worldPosition - position;
-            if (d.sqrMagnitude > 0f) rotation = Quaternion.LookRotation(d, worldUp);
         }
 
         // ---- hierarchy ----
@@ -181,14 +141,6 @@ namespace UnityEngine
 
         List<Transform> Siblings() { return (object)m_Parent != null ? m_Parent.m_Children : EngineHost.RootList(m_GameObject); }
 
-        public void DetachChildren() { foreach (var c in m_Children.ToArray()) c.SetParent(null, true); }
-
-        public bool IsChildOf(Transform parent)
-        {
-            for (Transform t = this; (object)t != null; t = t.m_Parent) if (t == parent) return true;
-            return false;
-        }
-
         public Transform Find(string n)
         {
             Transform t = this;
@@ -203,9 +155,6 @@ namespace UnityEngine
             return t;
         }
 
-        [Obsolete("FindChild has been deprecated. Use Find instead (UnityUpgradable) -> Find([mscorlib] System.String)", false)]
-        public Transform FindChild(string n) { return Find(n); }
-
         public IEnumerator GetEnumerator()
         {
             for (int i = 0; i < m_Children.Count; i++) yield return m_Children[i];
@@ -214,14 +163,8 @@ namespace UnityEngine
 
     public sealed class RectTransform : Transform
     {
-        public enum Edge { Left = 0, Right = 1, Top = 2, Bottom = 3 }
-        public enum Axis { Horizontal = 0, Vertical = 1 }
-
         Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f), m_AnchorMax = new Vector2(0.5f, 0.5f);
         Vector2 m_AnchoredPosition, m_SizeDelta = new Vector2(100f, 100f), m_Pivot = new Vector2(0.5f, 0.5f);
-
-        public delegate void ReapplyDrivenProperties(RectTransform driven);
-        public static event ReapplyDrivenProperties reapplyDrivenProperties;
 
         // Local position follows the anchors and the parent's rect, as in Unity.
         internal override Vector3 LocalPos
@@ -255,12 +198,6 @@ namespace UnityEngine
         public Vector2 sizeDelta { get { return m_SizeDelta; } set { m_SizeDelta = value; Changed(); } }
         public Vector2 pivot { get { return m_Pivot; } set { m_Pivot = value; Changed(); } }
 
-        public Vector3 anchoredPosition3D
-        {
-            get { return new Vector3(m_AnchoredPosition.x, m_AnchoredPosition.y, m_LocalPosition.z); }
-            set { m_AnchoredPosition = new Vector2(value.x, value.y); m_LocalPosition.z = value.z; hasChanged = true; }
-        }
-
         public Vector2 offsetMin
         {
             get { return m_AnchoredPosition - Vector2.Scale(m_SizeDelta, m_Pivot); }
@@ -291,29 +228,6 @@ namespace UnityEngine
             if ((object)m_GameObject != null) EngineHost.BroadcastEngineMessage(m_GameObject, "OnRectTransformDimensionsChange", false);
         }
 
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            int i = (int)axis;
-            Rect pr = ParentRect();
-            Vector2 sd = m_SizeDelta;
-            sd[i] = size - (i == 0 ? pr.width : pr.height) * (m_AnchorMax[i] - m_AnchorMin[i]);
-            sizeDelta = sd;
-        }
-
-        public void SetInsetAndSizeFromParentEdge(Edge edge, float inset, float size)
-        {
-            int axis = edge == Edge.Top || edge == Edge.Bottom ? 1 : 0;
-            bool end = edge == Edge.Top || edge == Edge.Right;
-            Vector2 amin = m_AnchorMin, amax = m_AnchorMax;
-            amin[axis] = end ? 1f : 0f; amax[axis] = amin[axis];
-            m_AnchorMin = amin; m_AnchorMax = amax;
-            Vector2 sd = m_SizeDelta; sd[axis] = size; m_SizeDelta = sd;
-            Vector2 ap = m_AnchoredPosition;
-            ap[axis] = end ? -inset - size * (1f - m_Pivot[axis]) : inset + size * m_Pivot[axis];
-            m_AnchoredPosition = ap;
-            Changed();
-        }
-
         public void GetLocalCorners(Vector3[] fourCornersArray)
         {
             if (fourCornersArray == null || fourCornersArray.Length < 4) { Debug.LogError("Calling GetLocalCorners with an array that is null or has less than 4 elements."); return; }
@@ -330,8 +244,6 @@ namespace UnityEngine
             if (fourCornersArray == null || fourCornersArray.Length < 4) return;
             for (int i = 0; i < 4; i++) fourCornersArray[i] = TransformPoint(fourCornersArray[i]);
         }
-
-        public void ForceUpdateRectTransforms() { }
 
         internal void CopyRectFrom(RectTransform o)
         {

@@ -2,11 +2,9 @@
 using System;
 using System.Globalization;
 using System.Net.NetworkInformation;
-using System.Runtime.InteropServices;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
     public enum SystemLanguage { Chinese = 6, English = 10, French = 14, German = 15, Japanese = 22, Korean = 23, Spanish = 34, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42 }
 
@@ -15,23 +13,9 @@ namespace UnityEngine
         public static string dataPath => EngineHost.UnderRoot("Assets", false);
         public static string streamingAssetsPath => EngineHost.UnderRoot("Assets/StreamingAssets", false);
         public static string persistentDataPath => EngineHost.UnderRoot(".persistent", true);
-        public static string temporaryCachePath => EngineHost.UnderRoot(".cache", true);
 
-        public static RuntimePlatform platform =>
-            RuntimeInformation.IsOSPlatform(OSPlatform.Windows) ? RuntimePlatform.WindowsPlayer :
-            RuntimeInformation.IsOSPlatform(OSPlatform.OSX) ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer;
-        public static bool isEditor => false;
-        public static bool isMobilePlatform => false;
-        public static bool isPlaying => true;
-        public static bool isFocused => true;
         public static string version => "1.0";
-        public static string unityVersion => "2019.4.0f1";
-        public static string identifier => "com.example.game";
-        public static string bundleIdentifier => identifier;
-        public static string productName => "Game";
-        public static string companyName => "DefaultCompany";
         public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
 
         public static NetworkReachability internetReachability =>
             NetworkInterface.GetIsNetworkAvailable() ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;

@@ -20,12 +20,6 @@ namespace UnityEngine
         public AssetBundle assetBundle => bundle;
     }
 
-    public class AssetBundleRequest : ResourceRequest
-    {
-        internal Object[] all = Array.Empty<Object>();
-        public Object[] allAssets => all;
-    }
-
     public class AssetBundle : Object
     {
         static readonly List<AssetBundle> loadedBundles = new List<AssetBundle>();
@@ -37,10 +31,6 @@ namespace UnityEngine
         AssetBundle() { }
         static AssetBundle() { EngineHost.Resetting += () => UnloadAllAssetBundles(false); }
 
-        public bool isStreamedSceneAssetBundle => false;
-
-        public static AssetBundle LoadFromFile(string path) => LoadFromFile(path, 0, 0);
-        public static AssetBundle LoadFromFile(string path, uint crc) => LoadFromFile(path, crc, 0);
         public static AssetBundle LoadFromFile(string path, uint crc, ulong offset)
         {
             if (!File.Exists(path)) { Debug.LogError("Unable to open archive file: " + path); return null; }
@@ -48,14 +38,8 @@ namespace UnityEngine
             return Open(offset == 0 ? b : b.Skip((int)offset).ToArray(), Path.GetFileName(path), path);
         }
 
-        public static AssetBundle LoadFromMemory(byte[] binary) => LoadFromMemory(binary, 0);
-        public static AssetBundle LoadFromMemory(byte[] binary, uint crc) => Open(binary, "", "memory");
-
         public static AssetBundleCreateRequest LoadFromFileAsync(string path) => LoadFromFileAsync(path, 0, 0);
-        public static AssetBundleCreateRequest LoadFromFileAsync(string path, uint crc) => LoadFromFileAsync(path, crc, 0);
         public static AssetBundleCreateRequest LoadFromFileAsync(string path, uint crc, ulong offset) => Created(LoadFromFile(path, crc, offset));
-        public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary) => Created(LoadFromMemory(binary));
-        public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary, uint crc) => Created(LoadFromMemory(binary, crc));
 
         static AssetBundleCreateRequest Created(AssetBundle b)
         {
@@ -93,15 +77,10 @@ namespace UnityEngine
             return b;
         }
 
-        public static IEnumerable<AssetBundle> GetAllLoadedAssetBundles() => loadedBundles.ToArray();
-
         public static void UnloadAllAssetBundles(bool unloadAllObjects)
         {
             foreach (var b in loadedBundles.ToArray()) b.Unload(unloadAllObjects);
         }
-
-        public string[] GetAllAssetNames() => entries.Keys.Select(k => k.ToLowerInvariant()).OrderBy(k => k, StringComparer.Ordinal).ToArray();
-        public bool Contains(string name) => Match(name).Any();
 
         IEnumerable<string> Match(string name)
         {
@@ -123,7 +102,6 @@ namespace UnityEngine
 
         void CheckLoaded() { if (!loaded) throw new InvalidOperationException("This AssetBundle has been unloaded."); }
 
-        public Object LoadAsset(string name) => LoadAsset(name, typeof(Object));
         public T LoadAsset<T>(string name) where T : Object => LoadAsset(name, typeof(T)) as T;
         public Object LoadAsset(string name, Type type)
         {
@@ -131,31 +109,6 @@ namespace UnityEngine
             if (type == null) throw new NullReferenceException("The input type cannot be null.");
             CheckLoaded();
             return Match(name).Select(e => Asset(e, type)).FirstOrDefault(o => o != null);
-        }
-
-        public Object[] LoadAllAssets() => LoadAllAssets(typeof(Object));
-        public T[] LoadAllAssets<T>() where T : Object => LoadAllAssets(typeof(T)).Cast<T>().ToArray();
-        public Object[] LoadAllAssets(Type type)
-        {
-            CheckLoaded();
-            return entries.Keys.OrderBy(k => k, StringComparer.Ordinal).Select(e => Asset(e, type)).Where(o => o != null).ToArray();
-        }
-
-        public Object[] LoadAssetWithSubAssets(string name) => LoadAssetWithSubAssets(name, typeof(Object));
-        public Object[] LoadAssetWithSubAssets(string name, Type type) { var o = LoadAsset(name, type); return o != null ? new[] { o } : new Object[0]; }
-
-        public AssetBundleRequest LoadAssetAsync(string name) => LoadAssetAsync(name, typeof(Object));
-        public AssetBundleRequest LoadAssetAsync<T>(string name) => LoadAssetAsync(name, typeof(T));
-        public AssetBundleRequest LoadAssetAsync(string name, Type type) => Requested(LoadAsset(name, type) is Object o && o != null ? new[] { o } : new Object[0]);
-        public AssetBundleRequest LoadAllAssetsAsync() => LoadAllAssetsAsync(typeof(Object));
-        public AssetBundleRequest LoadAllAssetsAsync<T>() => LoadAllAssetsAsync(typeof(T));
-        public AssetBundleRequest LoadAllAssetsAsync(Type type) => Requested(LoadAllAssets(type));
-
-        static AssetBundleRequest Requested(Object[] found)
-        {
-            var r = new AssetBundleRequest { all = found, loaded = found.FirstOrDefault() };
-            EngineHost.CompleteNextFrame(r);
-            return r;
         }
 
         /// <summary>Frees the bundle; with unloadAllLoadedObjects the assets made from it are destroyed too.</summary>

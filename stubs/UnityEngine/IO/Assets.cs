@@ -11,22 +11,15 @@ namespace UnityEngine
         public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text ?? ""); }
         internal TextAsset(string name, byte[] bytes) { this.name = name; data = bytes ?? Array.Empty<byte>(); }
         public string text => new UTF8Encoding(false).GetString(data).TrimStart('\uFEFF');
-        public byte[] bytes => (byte[])data.Clone();
-        public long dataSize => data.Length;
         public override string ToString() => text;
     }
 
     public sealed class Font : Object
     {
-        /// <summary>Raised when a font's glyph texture is rebuilt; the stand-in renders nothing, so only InvokeTextureRebuilt raises it.</summary>
+        /// <summary>Raised when a font's glyph texture is rebuilt; the stand-in renders nothing, so it is never raised.</summary>
         public static event Action<Font> textureRebuilt;
         public Font() { }
         public Font(string name) { this.name = name; }
-        public Material material { get; set; }
-        public bool dynamic => true;
-        public int fontSize { get; internal set; }
-        public static Font CreateDynamicFontFromOSFont(string fontname, int size) => new Font(fontname) { fontSize = size };
-        internal static void InvokeTextureRebuilt(Font font) => textureRebuilt?.Invoke(font);
     }
 
     public sealed class AudioClip : Object
@@ -35,7 +28,6 @@ namespace UnityEngine
         public int samples { get; private set; }
         public int channels { get; private set; } = 1;
         public int frequency { get; private set; } = 44100;
-        public bool LoadAudioData() => true;
 
         /// <summary>Length comes from a RIFF/WAVE header when there is one; other formats give 0.</summary>
         internal AudioClip(string name, byte[] b)

@@ -6,8 +6,6 @@ using System.Text.Json.Nodes;
 
 namespace UnityEngine
 {
-    public class PlayerPrefsException : System.Exception { public PlayerPrefsException(string error) : base(error) { } }
-
     public static class PlayerPrefs
     {
         // key -> int, float or string (a key holds one type at a time, as in Unity)
@@ -44,7 +42,6 @@ namespace UnityEngine
         public static int GetInt(string key, int defaultValue = 0) => Get(key, defaultValue);
         public static float GetFloat(string key, float defaultValue = 0f) => Get(key, defaultValue);
         public static string GetString(string key, string defaultValue = "") => Get(key, defaultValue);
-        public static bool HasKey(string key) => Values.ContainsKey(key);
         public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
         public static void DeleteAll() { Values.Clear(); Save(); }
 

@@ -6,12 +6,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public class ResourceRequest : AsyncOperation
-    {
-        internal Object loaded;
-        public Object asset => loaded;
-    }
-
     public static class Resources
     {
         static readonly Dictionary<(string, Type), Object> cache = new Dictionary<(string, Type), Object>();
@@ -39,21 +33,6 @@ namespace UnityEngine
                 if (o != null) return cache[key] = o;
             }
             return null;
-        }
-
-        public static ResourceRequest LoadAsync(string path) => LoadAsync(path, typeof(Object));
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object => LoadAsync(path, typeof(T));
-        public static ResourceRequest LoadAsync(string path, Type type)
-        {
-            var r = new ResourceRequest();
-            r.loaded = Load(path, type);
-            EngineHost.CompleteNextFrame(r);
-            return r;
-        }
-
-        public static void UnloadAsset(Object assetToUnload)
-        {
-            foreach (var k in cache.Where(kv => ReferenceEquals(kv.Value, assetToUnload)).Select(kv => kv.Key).ToList()) cache.Remove(k);
         }
 
         /// <summary>Drops the load cache (assets still referenced stay usable); completes on the next frame.</summary>

@@ -10,7 +10,6 @@ using System.Linq;
 using System.Net.Http;
 using System.Net.Sockets;
 using System.Security.Authentication;
-using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -23,7 +22,7 @@ namespace UnityEngine.Networking
 
     public class UnityWebRequest : IDisposable
     {
-        public const string kHttpVerbGET = "GET", kHttpVerbHEAD = "HEAD", kHttpVerbPOST = "POST", kHttpVerbPUT = "PUT", kHttpVerbCREATE = "CREATE", kHttpVerbDELETE = "DELETE";
+        public const string kHttpVerbGET = "GET", kHttpVerbHEAD = "HEAD", kHttpVerbPOST = "POST";
 
         static readonly HttpClient client = new HttpClient(new SocketsHttpHandler { AllowAutoRedirect = true, MaxAutomaticRedirections = 32, UseCookies = false })
         { Timeout = Timeout.InfiniteTimeSpan };
@@ -44,19 +43,14 @@ namespace UnityEngine.Networking
         bool started, aborted, headersApplied;
 
         public UnityWebRequest() { }
-        public UnityWebRequest(string url) { this.url = url; }
-        public UnityWebRequest(Uri uri) { this.uri = uri; }
         public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
         public UnityWebRequest(string url, string method, DownloadHandler downloadHandler, UploadHandler uploadHandler)
         { this.url = url; this.method = method; this.downloadHandler = downloadHandler; this.uploadHandler = uploadHandler; }
 
         public string url { get; set; }
-        public Uri uri { get => new Uri(url); set => url = value.AbsoluteUri; }
         public string method { get; set; } = kHttpVerbGET;
         public int timeout { get; set; }
-        public int redirectLimit { get; set; } = 32;
         public bool chunkedTransfer { get; set; }
-        public bool useHttpContinue { get; set; } = true;
         public bool disposeDownloadHandlerOnDispose { get; set; } = true;
         public bool disposeUploadHandlerOnDispose { get; set; } = true;
         public DownloadHandler downloadHandler { get; set; }
@@ -66,34 +60,11 @@ namespace UnityEngine.Networking
         public string error { get; private set; }
         public bool isNetworkError { get; private set; }
         public bool isHttpError => responseCode >= 400;
-        public bool isModifiable => !started;
         public ulong downloadedBytes { get; private set; }
         public ulong uploadedBytes { get; private set; }
         public float uploadProgress { get; private set; }
-        public float downloadProgress => isDone ? 1f : contentLength > 0 ? Math.Min(1f, (float)downloadedBytes / contentLength.Value) : 0f;
 
         public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerBuffer(), null);
-        public static UnityWebRequest Head(string uri) => new UnityWebRequest(uri, kHttpVerbHEAD);
-        public static UnityWebRequest Delete(string uri) => new UnityWebRequest(uri, kHttpVerbDELETE);
-        public static UnityWebRequest Put(string uri, byte[] bodyData) => new UnityWebRequest(uri, kHttpVerbPUT, new DownloadHandlerBuffer(), new UploadHandlerRaw(bodyData));
-        public static UnityWebRequest Put(string uri, string bodyData) => Put(uri, Encoding.UTF8.GetBytes(bodyData));
-
-        /// <summary>The string is sent URL-escaped as a form body, as Unity does.</summary>
-        public static UnityWebRequest Post(string uri, string postData) =>
-            new UnityWebRequest(uri, kHttpVerbPOST, new DownloadHandlerBuffer(), Upload(Encoding.UTF8.GetBytes(WWW.EscapeURL(postData ?? "")), "application/x-www-form-urlencoded"));
-        public static UnityWebRequest Post(string uri, WWWForm formData) =>
-            new UnityWebRequest(uri, kHttpVerbPOST, new DownloadHandlerBuffer(), formData == null ? null : Upload(formData.data, formData.headers["Content-Type"]));
-        public static UnityWebRequest Post(string uri, Dictionary<string, string> formFields)
-        {
-            var form = new WWWForm();
-            foreach (var kv in formFields) form.AddField(kv.Key, kv.Value);
-            return Post(uri, form);
-        }
-
-        static UploadHandler Upload(byte[] data, string type) => data.Length == 0 ? null : new UploadHandlerRaw(data) { contentType = type };
-
-        public static string EscapeURL(string s) => WWW.EscapeURL(s);
-        public static string UnEscapeURL(string s) => WWW.UnEscapeURL(s);
 
         public void SetRequestHeader(string name, string value)
         {
@@ -101,9 +72,6 @@ namespace UnityEngine.Networking
             if (started) throw new InvalidOperationException("UnityWebRequest has already been sent and its request headers cannot be altered");
             requestHeaders[name] = value;
         }
-        public string GetRequestHeader(string name) => requestHeaders.TryGetValue(name, out var v) ? v : null;
-        public string GetResponseHeader(string name) => responseHeaders != null && responseHeaders.TryGetValue(name, out var v) ? v : null;
-        public Dictionary<string, string> GetResponseHeaders() => responseHeaders == null ? null : new Dictionary<string, string>(responseHeaders);
 
         [Obsolete("Use SendWebRequest")]
         public AsyncOperation Send() => SendWebRequest();
@@ -243,7 +211,6 @@ namespace UnityEngine.Networking
             if (!started || isDone) return;
             aborted = true;
             cancel?.Cancel();
-            (downloadHandler as DownloadHandlerFile)?.Aborted();
             error = "Request aborted";
             isNetworkError = true;
             Finish();

@@ -29,11 +29,6 @@ namespace UnityEngine
             return s.s3;
         }
 
-        public static void InitState(int seed) => s = Seeded(seed);
-        [Obsolete("Deprecated. Use InitState() function or Random.state property instead.")]
-        public static int seed { get => (int)s.s0; set => InitState(value); }
-        public static State state { get => s; set => s = value; }
-
         /// <summary>A float in [0, 1], both ends included.</summary>
         public static float value => (Next() & 0x7FFFFFu) / (float)0x7FFFFFu;
         public static float Range(float min, float max) => min + (max - min) * value;
@@ -43,8 +38,5 @@ namespace UnityEngine
             if (min < max) return (int)(min + (long)(Next() % (ulong)((long)max - min)));
             return (int)(min - (long)(Next() % (ulong)((long)min - max)));
         }
-        public static Vector2 insideUnitCircle { get { float a = Range(0f, 2f * Mathf.PI), r = (float)Math.Sqrt(value); return new Vector2(r * (float)Math.Cos(a), r * (float)Math.Sin(a)); } }
-        public static Vector3 onUnitSphere { get { float z = Range(-1f, 1f), a = Range(0f, 2f * Mathf.PI), r = (float)Math.Sqrt(1f - z * z); return new Vector3(r * (float)Math.Cos(a), r * (float)Math.Sin(a), z); } }
-        public static Vector3 insideUnitSphere => onUnitSphere * (float)Math.Pow(value, 1.0 / 3.0);
     }
 }

@@ -1,9 +1,7 @@
 // Stand-in for the Unity engine: Animator and AnimatorStateInfo. With a runtimeAnimatorController (AnimatorController.cs)
-// its state graph runs as Time passes (scaled by speed); without one, Play/CrossFade set the current state, whose
-// normalized time moves with Time (one second per loop). Parameters and triggers are held so a Get returns what a Set put.
-using System;
+// its state graph runs as Time passes (scaled by speed); without one, Play sets the current state, whose
+// normalized time moves with Time (one second per loop). Parameters and triggers are held for the graph's conditions.
 using System.Collections.Generic;
-using System.Linq;
 using System.Text;
 
 namespace UnityEngine
@@ -15,15 +13,8 @@ namespace UnityEngine
         internal float m_Normalized, m_Length, m_Speed;
         internal bool m_Loop;
         public int fullPathHash => m_Full;
-        public int shortNameHash => m_Short;
-        public int tagHash => m_Tag;
         public float normalizedTime => m_Normalized;
-        public float length => m_Length;
-        public float speed => m_Speed;
-        public float speedMultiplier => 1f;
-        public bool loop => m_Loop;
         public bool IsName(string name) { int h = Animator.StringToHash(name); return h == m_Full || h == m_Short; }
-        public bool IsTag(string tag) => Animator.StringToHash(tag) == m_Tag;
     }
 
     public partial class Animator : Behaviour
@@ -35,10 +26,7 @@ namespace UnityEngine
 
         AnimatorUpdateMode m_UpdateMode;
         public AnimatorUpdateMode updateMode { get { return m_UpdateMode; } set { Advance(); m_UpdateMode = value; m_Last = Now; } }
-        public bool applyRootMotion { get; set; }
         public bool keepAnimatorControllerStateOnDisable { get; set; }
-        public bool isInitialized => true;
-        public int layerCount => Graph?.layers.Length ?? 1;
         public float speed { get { Advance(); return m_Speed; } set { Advance(); m_Speed = value; } }
 
         float Now => updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledTime : Time.time;
@@ -64,7 +52,6 @@ namespace UnityEngine
         }
 
         public void Play(string stateName) => Play(stateName, -1, float.NegativeInfinity);
-        public void Play(string stateName, int layer) => Play(stateName, layer, float.NegativeInfinity);
         public void Play(string stateName, int layer, float normalizedTime)
         {
             Advance();
@@ -81,11 +68,6 @@ namespace UnityEngine
             if (!float.IsNegativeInfinity(normalizedTime)) m_Progress = normalizedTime * StateLength;
             else if (!same) m_Progress = 0f;
         }
-        public void PlayInFixedTime(string stateName, int layer = -1, float fixedTime = float.NegativeInfinity) => Play(stateName, layer, float.IsNegativeInfinity(fixedTime) ? fixedTime : fixedTime / StateLength);
-        public void CrossFade(string stateName, float normalizedTransitionDuration) => Play(stateName, -1, 0f);
-        public void CrossFade(string stateName, float normalizedTransitionDuration, int layer) => Play(stateName, layer, 0f);
-        public void CrossFade(string stateName, float normalizedTransitionDuration, int layer, float normalizedTimeOffset) => Play(stateName, layer, normalizedTimeOffset);
-        public void CrossFadeInFixedTime(string stateName, float fixedTransitionDuration) => Play(stateName, -1, 0f);
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
@@ -94,41 +76,16 @@ namespace UnityEngine
             if (m_Full == 0) return default;
             return new AnimatorStateInfo { m_Full = m_Full, m_Short = m_Short, m_Normalized = m_Progress / StateLength, m_Length = StateLength, m_Speed = m_Speed };
         }
-        public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) => default;
         public bool IsInTransition(int layerIndex) => false;
-        public bool HasState(int layerIndex, int stateID) => Graph is RuntimeAnimatorController.Graph g ? layerIndex >= 0 && layerIndex < g.layers.Length && g.layers[layerIndex].states.Any(s => s.full == stateID || s.shortHash == stateID) : stateID == m_Full || stateID == m_Short;
-        public float GetLayerWeight(int layerIndex) => layerIndex == 0 ? 1f : 0f;
-        public void SetLayerWeight(int layerIndex, float weight) { }
-        public string GetLayerName(int layerIndex) => Graph is RuntimeAnimatorController.Graph g ? (layerIndex >= 0 && layerIndex < g.layers.Length ? g.layers[layerIndex].name : null) : layerIndex == 0 ? "Base Layer" : null;
-        public int GetLayerIndex(string layerName) => Graph is RuntimeAnimatorController.Graph g ? Array.FindIndex(g.layers, l => l.name == layerName) : layerName == "Base Layer" ? 0 : -1;
 
-        /// <summary>Steps the current state by deltaTime seconds (scaled by speed), as a manual update does.</summary>
-        public void Update(float deltaTime) { Advance(); if (Graph is RuntimeAnimatorController.Graph g) { if (deltaTime * m_Speed > 0f) Step(g, deltaTime * m_Speed); } else m_Progress += deltaTime * m_Speed; }
-        public void Rebind() { m_Full = m_Short = 0; m_Progress = 0f; m_Params.Clear(); m_Triggers.Clear(); m_States = null; }
         public double GetTime() { Advance(); return m_Progress; }
         public void SetTime(double time) { Advance(); m_Progress = (float)time; }
-        public float playbackTime { get; set; } = -1f;
-        public void StartPlayback() { }
-        public void StopPlayback() { }
 
-        T Get<T>(int id) { Advance(); return m_Params.TryGetValue(id, out var v) && v is T t ? t : default; }
         void Set(int id, object value) { Advance(); m_Params[id] = value; }
         public void SetTrigger(string name) => SetTrigger(StringToHash(name));
         public void SetTrigger(int id) { Set(id, true); m_Triggers.Add(id); }
         public void ResetTrigger(string name) => Set(StringToHash(name), false);
-        public void ResetTrigger(int id) => Set(id, false);
         public void SetBool(string name, bool value) => Set(StringToHash(name), value);
-        public void SetBool(int id, bool value) => Set(id, value);
-        public bool GetBool(string name) => Get<bool>(StringToHash(name));
-        public bool GetBool(int id) => Get<bool>(id);
         public void SetInteger(string name, int value) => Set(StringToHash(name), value);
-        public void SetInteger(int id, int value) => Set(id, value);
-        public int GetInteger(string name) => Get<int>(StringToHash(name));
-        public int GetInteger(int id) => Get<int>(id);
-        public void SetFloat(string name, float value) => Set(StringToHash(name), value);
-        public void SetFloat(int id, float value) => Set(id, value);
-        public void SetFloat(string name, float value, float dampTime, float deltaTime) => SetFloat(name, value);
-        public float GetFloat(string name) => Get<float>(StringToHash(name));
-        public float GetFloat(int id) => Get<float>(id);
     }
 }

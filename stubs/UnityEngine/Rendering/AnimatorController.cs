@@ -70,7 +70,7 @@ namespace UnityEngine
 
         public RuntimeAnimatorController runtimeAnimatorController { get => m_Controller; set { m_Controller = value; m_States = null; } }
 
-        // The running graph (null without a controller); a new controller, Rebind or a disable starts it in its default states.
+        // The running graph (null without a controller); a new controller or a disable starts it in its default states.
         RuntimeAnimatorController.Graph Graph
         {
             get

@@ -22,19 +22,13 @@ namespace UnityEngine
         public bool orthographic { get; set; }
         public float orthographicSize { get; set; } = 5f;
         public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
-        public float depth { get; set; }
         public int cullingMask { get; set; } = -1;
-        public int eventMask { get; set; } = -1;
         public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
         public Color backgroundColor { get; set; } = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0f);
         public RenderTexture targetTexture { get; set; }
-        public bool allowHDR { get; set; } = true;
-        public bool allowMSAA { get; set; } = true;
         public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
         float? m_Aspect;
         public float aspect { get => m_Aspect ?? (pixelHeight > 0 ? (float)pixelWidth / pixelHeight : 1f); set => m_Aspect = value; }
-        public void ResetAspect() => m_Aspect = null;
         int TargetWidth => targetTexture != null ? targetTexture.width : Screen.width;
         int TargetHeight => targetTexture != null ? targetTexture.height : Screen.height;
         public Rect pixelRect
@@ -55,9 +49,6 @@ namespace UnityEngine
                 return null;
             }
         }
-        public static Camera current => null;
-        public static Camera[] allCameras => Array.FindAll(FindObjectsOfType<Camera>(), c => c.enabled);
-        public static int allCamerasCount => allCameras.Length;
 
 
         // Half extents of the view at distance 1 (perspective) or in world units (orthographic).
@@ -89,9 +80,5 @@ namespace UnityEngine
             return new Ray(near, orthographic ? transform.rotation * Vector3.forward : near - transform.position);
         }
         public Ray ScreenPointToRay(Vector3 position) => ViewportPointToRay(ScreenToViewportPoint(position));
-
-        public void Render() { }
-        public void ResetProjectionMatrix() { }
-        public void ResetWorldToCameraMatrix() { }
     }
 }

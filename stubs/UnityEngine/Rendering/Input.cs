@@ -4,20 +4,11 @@ using System;
 namespace UnityEngine
 {
     public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
-    public enum TouchType { Direct = 0, Indirect = 1, Stylus = 2 }
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 rawPosition { get; set; }
-        public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
-        public float pressure { get; set; }
-        public float radius { get; set; }
-        public TouchType type { get; set; }
     }
 
     public enum KeyCode
@@ -39,32 +30,12 @@ namespace UnityEngine
     {
         static readonly Touch[] s_Touches = new Touch[0];
         public static bool multiTouchEnabled { get; set; } = true;
-        public static bool touchSupported => true;
-        public static bool mousePresent => false;
         public static int touchCount => s_Touches.Length;
-        public static Touch[] touches => (Touch[])s_Touches.Clone();
         public static Touch GetTouch(int index) => index >= 0 && index < s_Touches.Length ? s_Touches[index] : throw new ArgumentException("Index out of bounds.");
         public static Vector3 mousePosition => Vector3.zero;
-        public static Vector2 mouseScrollDelta => Vector2.zero;
-        public static Vector3 acceleration => Vector3.zero;
-        public static bool anyKey => false;
-        public static bool anyKeyDown => false;
-        public static string inputString => "";
-        public static bool GetMouseButton(int button) => false;
-        public static bool GetMouseButtonDown(int button) => false;
-        public static bool GetMouseButtonUp(int button) => false;
         public static bool GetKey(KeyCode key) => false;
-        public static bool GetKey(string name) => false;
         public static bool GetKeyDown(KeyCode key) => false;
-        public static bool GetKeyDown(string name) => false;
-        public static bool GetKeyUp(KeyCode key) => false;
-        public static bool GetKeyUp(string name) => false;
-        public static bool GetButton(string buttonName) => false;
-        public static bool GetButtonDown(string buttonName) => false;
-        public static bool GetButtonUp(string buttonName) => false;
         public static float GetAxis(string axisName) => 0f;
-        public static float GetAxisRaw(string axisName) => 0f;
         public static string[] GetJoystickNames() => new string[0];
-        public static void ResetInputAxes() { }
     }
 }

@@ -6,15 +6,6 @@ namespace UnityEngine.AI
 {
     public enum ObstacleAvoidanceType { NoObstacleAvoidance = 0, LowQualityObstacleAvoidance = 1, MedQualityObstacleAvoidance = 2, GoodQualityObstacleAvoidance = 3, HighQualityObstacleAvoidance = 4 }
 
-    public struct NavMeshHit
-    {
-        public Vector3 position { get; set; }
-        public Vector3 normal { get; set; }
-        public float distance { get; set; }
-        public int mask { get; set; }
-        public bool hit { get; set; }
-    }
-
     public static class NavMesh
     {
         public const int AllAreas = -1;
@@ -32,11 +23,6 @@ namespace UnityEngine.AI
                 return -1;
             }
         }
-        public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
-        {
-            hit = new NavMeshHit { position = sourcePosition, normal = Vector3.up, distance = 0f, mask = 1, hit = true };
-            return true;
-        }
     }
 
     public sealed class NavMeshAgent : Behaviour
@@ -46,13 +32,8 @@ namespace UnityEngine.AI
         float m_Last;
 
         public float speed { get; set; } = 3.5f;
-        public float angularSpeed { get; set; } = 120f;
-        public float acceleration { get; set; } = 8f;
         public float stoppingDistance { get; set; }
         public float radius { get; set; } = 0.5f;
-        public float height { get; set; } = 2f;
-        public float baseOffset { get; set; }
-        public bool autoBraking { get; set; } = true;
         public bool updatePosition { get; set; } = true;
         public bool updateRotation { get; set; } = true;
         public bool isStopped { get; set; }
@@ -76,19 +57,7 @@ namespace UnityEngine.AI
         }
 
         public Vector3 nextPosition { get { Advance(); return m_Pos; } set { Advance(); m_Pos = value; } }
-        public Vector3 destination { get { Advance(); return m_HasPath ? m_Dest : m_Pos; } set => SetDestination(value); }
         public bool SetDestination(Vector3 target) { Advance(); m_Dest = target; m_HasPath = true; return true; }
-        public bool hasPath { get { Advance(); return m_HasPath; } }
-        public bool pathPending => false;
-        public float remainingDistance { get { Advance(); return m_HasPath ? Vector3.Distance(m_Pos, m_Dest) : 0f; } }
-        public Vector3 steeringTarget { get { Advance(); return m_HasPath ? m_Dest : m_Pos; } }
-        public Vector3 velocity
-        {
-            get { Advance(); return m_HasPath && !isStopped && Vector3.Distance(m_Pos, m_Dest) > stoppingDistance ? (m_Dest - m_Pos).normalized * speed : Vector3.zero; }
-            set { }
-        }
-        public void ResetPath() { Advance(); m_HasPath = false; }
         public bool Warp(Vector3 newPosition) { Advance(); m_Pos = newPosition; m_HasPath = false; transform.position = newPosition; return true; }
-        public void Move(Vector3 offset) { Advance(); m_Pos += offset; if (updatePosition) transform.position = m_Pos; }
     }
 }

@@ -11,7 +11,6 @@ namespace UnityEngine
     {
         public struct Burst
         {
-            public Burst(float _time, short _count) : this(_time, _count, _count) { }
             public Burst(float _time, short _minCount, short _maxCount) { time = _time; minCount = _minCount; maxCount = _maxCount; cycleCount = 1; repeatInterval = 0.01f; }
             public float time { get; set; }
             public short minCount { get; set; }
@@ -20,24 +19,10 @@ namespace UnityEngine
             public float repeatInterval { get; set; }
         }
 
-        public struct MainModule
-        {
-            readonly ParticleSystem m_Owner;
-            internal MainModule(ParticleSystem owner) { m_Owner = owner; }
-            public float duration { get => m_Owner.m_Duration; set => m_Owner.m_Duration = value; }
-            public bool loop { get => m_Owner.m_Loop; set => m_Owner.m_Loop = value; }
-            public bool playOnAwake { get => m_Owner.m_PlayOnAwake; set => m_Owner.m_PlayOnAwake = value; }
-            public float simulationSpeed { get => m_Owner.playbackSpeed; set => m_Owner.playbackSpeed = value; }
-            public float gravityModifierMultiplier { get => m_Owner.gravityModifier; set => m_Owner.gravityModifier = value; }
-            public int maxParticles { get => m_Owner.m_MaxParticles; set => m_Owner.m_MaxParticles = value; }
-        }
-
         public struct EmissionModule
         {
             readonly ParticleSystem m_Owner;
             internal EmissionModule(ParticleSystem owner) { m_Owner = owner; }
-            public bool enabled { get => m_Owner.m_EmissionEnabled; set => m_Owner.m_EmissionEnabled = value; }
-            public int burstCount { get => m_Owner.m_Bursts.Count; set { var l = m_Owner.m_Bursts; while (l.Count > value) l.RemoveAt(l.Count - 1); while (l.Count < value) l.Add(new Burst(0f, 30)); } }
             public int GetBursts(Burst[] bursts)
             {
                 int n = Math.Min(bursts.Length, m_Owner.m_Bursts.Count);
@@ -46,24 +31,17 @@ namespace UnityEngine
             }
             public void SetBursts(Burst[] bursts) => SetBursts(bursts, bursts.Length);
             public void SetBursts(Burst[] bursts, int size) { m_Owner.m_Bursts.Clear(); for (int i = 0; i < size; i++) m_Owner.m_Bursts.Add(bursts[i]); }
-            public void SetBurst(int index, Burst burst) => m_Owner.m_Bursts[index] = burst;
-            public Burst GetBurst(int index) => m_Owner.m_Bursts[index];
         }
 
         float m_Duration = 5f;
-        bool m_Loop = true, m_PlayOnAwake = true, m_EmissionEnabled = true;
-        int m_MaxParticles = 1000;
+        bool m_Loop = true;
         readonly List<Burst> m_Bursts = new List<Burst>();
         bool m_Playing, m_Paused;
         float m_Time, m_Last;
 
-        public MainModule main => new MainModule(this);
         public EmissionModule emission => new EmissionModule(this);
-        public float duration => m_Duration;
-        public bool loop { get => m_Loop; set => m_Loop = value; }
         public float playbackSpeed { get; set; } = 1f;
         public float gravityModifier { get; set; }
-        public int particleCount => 0;
 
         // Moves the play time on by the stand-in time passed since the last look; a non-looping system stops at its end.
         void Advance()
@@ -76,13 +54,6 @@ namespace UnityEngine
             }
             m_Last = now;
         }
-        public float time { get { Advance(); return m_Time; } set { Advance(); m_Time = value; } }
-        public bool isPlaying { get { Advance(); return m_Playing && !m_Paused; } }
-        public bool isPaused { get { Advance(); return m_Playing && m_Paused; } }
-        public bool isStopped { get { Advance(); return !m_Playing; } }
-        public bool isEmitting => isPlaying && m_EmissionEnabled;
-        public bool IsAlive() => isPlaying;
-        public bool IsAlive(bool withChildren) => isPlaying;
 
         IEnumerable<ParticleSystem> Systems(bool withChildren) => withChildren ? GetComponentsInChildren<ParticleSystem>() : new[] { this };
         public void Play() => Play(true);
@@ -90,12 +61,5 @@ namespace UnityEngine
         public void Stop() => Stop(true);
         public void Stop(bool withChildren) => Stop(withChildren, ParticleSystemStopBehavior.StopEmitting);
         public void Stop(bool withChildren, ParticleSystemStopBehavior stopBehavior) { foreach (var p in Systems(withChildren)) { p.Advance(); p.m_Playing = false; p.m_Paused = false; p.m_Time = 0f; } }
-        public void Pause() => Pause(true);
-        public void Pause(bool withChildren) { foreach (var p in Systems(withChildren)) { p.Advance(); if (p.m_Playing) p.m_Paused = true; } }
-        public void Clear() => Clear(true);
-        public void Clear(bool withChildren) { }
-        public void Simulate(float t) => Simulate(t, true, true);
-        public void Simulate(float t, bool withChildren, bool restart) { foreach (var p in Systems(withChildren)) { p.Advance(); if (restart) p.m_Time = 0f; p.m_Time += t; p.m_Playing = true; p.m_Paused = true; } }
-        public void Emit(int count) { }
     }
 }

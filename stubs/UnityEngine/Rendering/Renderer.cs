@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Renderer components, Mesh and MeshFilter (values held, nothing drawn).
+// Stand-in for the Unity engine: Renderer components and MeshFilter (values held, nothing drawn).
 
 namespace UnityEngine
 {
@@ -7,12 +7,8 @@ namespace UnityEngine
         Material[] m_Materials = new Material[0];
         bool m_Instanced;
         readonly PropertyStore m_Block = new PropertyStore();
-        public bool enabled { get; set; } = true;
-        public bool isVisible => enabled && gameObject != null && gameObject.activeInHierarchy;
         public int sortingOrder { get; set; }
-        public int sortingLayerID { get; set; }
         public string sortingLayerName { get; set; } = "Default";
-        public bool receiveShadows { get; set; } = true;
 
         public Material sharedMaterial { get => m_Materials.Length > 0 ? m_Materials[0] : null; set { if (m_Materials.Length == 0) m_Materials = new Material[1]; m_Materials[0] = value; m_Instanced = false; } }
         public Material[] sharedMaterials { get => (Material[])m_Materials.Clone(); set { m_Materials = value != null ? (Material[])value.Clone() : new Material[0]; m_Instanced = false; } }
@@ -23,7 +19,6 @@ namespace UnityEngine
             get { Instance(); return m_Materials[0]; }
             set => sharedMaterial = value;
         }
-        public Material[] materials { get { Instance(); return (Material[])m_Materials.Clone(); } set => sharedMaterials = value; }
         void Instance()
         {
             if (m_Materials.Length == 0) m_Materials = new[] { new Material(Shader.Find("Standard")) { name = "Default-Material" } };
@@ -33,22 +28,10 @@ namespace UnityEngine
             m_Instanced = true;
         }
 
-        public bool HasPropertyBlock() => !m_Block.IsEmpty;
-        public void SetPropertyBlock(MaterialPropertyBlock properties) { if (properties == null) m_Block.Clear(); else m_Block.CopyFrom(properties.m_Props); }
         public void GetPropertyBlock(MaterialPropertyBlock dest) => dest.m_Props.CopyFrom(m_Block);
     }
 
     public class MeshRenderer : Renderer { }
 
-    public sealed class Mesh : Object
-    {
-        public Mesh() { name = ""; }
-    }
-
-    public sealed class MeshFilter : Component
-    {
-        Mesh m_Mesh;
-        public Mesh sharedMesh { get => m_Mesh; set => m_Mesh = value; }
-        public Mesh mesh { get => m_Mesh ??= new Mesh(); set => m_Mesh = value; }
-    }
+    public sealed class MeshFilter : Component { }
 }

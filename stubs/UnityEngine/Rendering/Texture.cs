@@ -6,7 +6,6 @@ using System.IO.Compression;
 
 namespace UnityEngine
 {
-    public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
     public enum TextureWrapMode { Repeat = 0, Clamp = 1, Mirror = 2, MirrorOnce = 3 }
     public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, DXT1 = 10, DXT5 = 12, RGBA4444 = 13, BGRA32 = 14, ETC_RGB4 = 34, ETC2_RGBA8 = 47 }
     public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, ARGBHalf = 2, Shadowmap = 3, RGB565 = 4, ARGB4444 = 5, ARGB1555 = 6, Default = 7, DefaultHDR = 9 }
@@ -16,11 +15,7 @@ namespace UnityEngine
         internal int m_Width, m_Height;
         public virtual int width { get => m_Width; set => m_Width = value; }
         public virtual int height { get => m_Height; set => m_Height = value; }
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
         public TextureWrapMode wrapMode { get; set; } = TextureWrapMode.Repeat;
-        public int anisoLevel { get; set; } = 1;
-        public float mipMapBias { get; set; }
-        public Vector2 texelSize => new Vector2(1f / width, 1f / height);
     }
 
     public sealed class Texture2D : Texture
@@ -28,8 +23,6 @@ namespace UnityEngine
         Color[] m_Pixels;
         byte[] m_Encoded; // the PNG bytes LoadImage read, until the pixels change
         public TextureFormat format { get; private set; }
-        public int mipmapCount { get; private set; } = 1;
-        public bool isReadable => true;
 
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) : this(width, height, textureFormat, mipChain, false) { }
@@ -43,53 +36,15 @@ namespace UnityEngine
         public override int width { get => m_Width; set => throw new Exception("not implemented"); }
         public override int height { get => m_Height; set => throw new Exception("not implemented"); }
 
-        static Texture2D s_White, s_Black;
+        static Texture2D s_White;
         public static Texture2D whiteTexture => s_White != null ? s_White : s_White = Filled(Color.white);
-        public static Texture2D blackTexture => s_Black != null ? s_Black : s_Black = Filled(Color.black);
         static Texture2D Filled(Color c) { var t = new Texture2D(4, 4); Array.Fill(t.m_Pixels, c); return t; }
 
-        public Color GetPixel(int x, int y)
-        {
-            if (m_Width == 0 || m_Height == 0) return default;
-            x = Wrap(x, m_Width); y = Wrap(y, m_Height);
-            return m_Pixels[y * m_Width + x];
-        }
-        int Wrap(int v, int n) => wrapMode == TextureWrapMode.Clamp ? Mathf.Clamp(v, 0, n - 1) : ((v % n) + n) % n;
-        public void SetPixel(int x, int y, Color color)
-        {
-            if (x < 0 || y < 0 || x >= m_Width || y >= m_Height) return;
-            m_Pixels[y * m_Width + x] = color; m_Encoded = null;
-        }
-        public Color[] GetPixels() => (Color[])m_Pixels.Clone();
-        public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
-        {
-            var r = new Color[blockWidth * blockHeight];
-            for (int j = 0; j < blockHeight; j++) Array.Copy(m_Pixels, (y + j) * m_Width + x, r, j * blockWidth, blockWidth);
-            return r;
-        }
-        public void SetPixels(Color[] colors)
-        {
-            if (colors.Length < m_Pixels.Length) throw new ArgumentException("Texture2D.SetPixels: size of data to be filled was larger than the size of data specified");
-            Array.Copy(colors, m_Pixels, m_Pixels.Length); m_Encoded = null;
-        }
-        public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
-        {
-            for (int j = 0; j < blockHeight; j++) Array.Copy(colors, j * blockWidth, m_Pixels, (y + j) * m_Width + x, blockWidth);
-            m_Encoded = null;
-        }
-        public Color32[] GetPixels32() => Array.ConvertAll(m_Pixels, c => (Color32)c);
-        public void SetPixels32(Color32[] colors) => SetPixels(Array.ConvertAll(colors, c => (Color)c));
-        public void Apply() { }
-        public void Apply(bool updateMipmaps) { }
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
         public bool Resize(int width, int height)
         {
             m_Width = width; m_Height = height; m_Pixels = new Color[width * height]; m_Encoded = null;
             return true;
         }
-        public bool Resize(int width, int height, TextureFormat format, bool hasMipMap) { this.format = format; return Resize(width, height); }
-        public void ReadPixels(Rect source, int destX, int destY) { }
-        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) { }
 
         /// <summary>Takes a PNG or JPEG file: the size comes from its header and the bytes are kept; the pixels are not decoded.</summary>
         public bool LoadImage(byte[] data) => LoadImage(data, false);
@@ -186,20 +141,9 @@ namespace UnityEngine
 
     public sealed class RenderTexture : Texture
     {
-        bool m_Created;
-        public RenderTexture(int width, int height, int depth) : this(width, height, depth, RenderTextureFormat.Default) { }
         public RenderTexture(int width, int height, int depth, RenderTextureFormat format) { m_Width = width; m_Height = height; this.depth = depth; this.format = format; name = ""; }
         public int depth { get; set; }
         public RenderTextureFormat format { get; set; }
-        public int antiAliasing { get; set; } = 1;
-        public bool useMipMap { get; set; }
-        public static RenderTexture active { get; set; }
-        public bool Create() => m_Created = true;
-        public bool IsCreated() => m_Created;
-        public void Release() => m_Created = false;
-        public void DiscardContents() { }
-        public static RenderTexture GetTemporary(int width, int height, int depthBuffer = 0, RenderTextureFormat format = RenderTextureFormat.Default) => new RenderTexture(width, height, depthBuffer, format);
-        public static void ReleaseTemporary(RenderTexture temp) { if (temp != null) temp.Release(); }
     }
 
     public enum SpriteMeshType { FullRect = 0, Tight = 1 }
@@ -209,18 +153,11 @@ namespace UnityEngine
         Sprite() { }
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Rect textureRect => rect;
-        public Vector2 textureRectOffset => Vector2.zero;
         /// <summary>Pivot in pixels from the rect's bottom-left corner.</summary>
         public Vector2 pivot { get; private set; }
         public float pixelsPerUnit { get; private set; }
         public Vector4 border { get; private set; }
-        public bool packed => false;
-        public Texture2D associatedAlphaSplitTexture => null;
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => Create(texture, rect, pivot, 100f, 0, SpriteMeshType.Tight, Vector4.zero);
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) => Create(texture, rect, pivot, pixelsPerUnit, 0, SpriteMeshType.Tight, Vector4.zero);
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude) => Create(texture, rect, pivot, pixelsPerUnit, extrude, SpriteMeshType.Tight, Vector4.zero);
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude, SpriteMeshType meshType) => Create(texture, rect, pivot, pixelsPerUnit, extrude, meshType, Vector4.zero);
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude, SpriteMeshType meshType, Vector4 border)
         {
             if (texture == null) return null;

@@ -18,20 +18,6 @@ namespace UnityEngine
         public int sortingOrder { get; set; }
         public string sortingLayerName { get; set; } = "Default";
         public bool overrideSorting { get; set; }
-        public float scaleFactor { get; set; } = 1f;
-        public bool isRootCanvas { get { return transform.parent == null || transform.parent.GetComponentInParent<Canvas>() == null; } }
-        public Canvas rootCanvas
-        {
-            get
-            {
-                var c = this;
-                while (!c.isRootCanvas) c = c.transform.parent.GetComponentInParent<Canvas>();
-                return c;
-            }
-        }
-
-        /// <summary>Rebuilds the meshes of UI graphics marked dirty.</summary>
-        public static void ForceUpdateCanvases() { SendWillRenderCanvases(); }
 
         // The host calls this once a frame, after LateUpdate, as the engine does before rendering.
         internal static void SendWillRenderCanvases()
@@ -64,10 +50,7 @@ namespace UnityEngine
     {
         internal readonly List<UIVertex> vertices = new List<UIVertex>();
         Color m_Color = Color.white;
-        public void SetColor(Color color) { m_Color = color; }
-        public Color GetColor() { return m_Color; }
         public void SetAlpha(float alpha) { m_Color.a = alpha; }
-        public float GetAlpha() { return m_Color.a; }
         public void Clear() { vertices.Clear(); }
     }
 }

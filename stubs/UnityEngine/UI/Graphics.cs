@@ -13,7 +13,6 @@ namespace UnityEngine
         public Vector4 tangent;
         public Color32 color;
         public Vector4 uv0;
-        public Vector4 uv1;
         public static UIVertex simpleVert = new UIVertex { normal = new Vector3(0f, 0f, -1f), tangent = new Vector4(1f, 0f, 0f, -1f), color = new Color32(255, 255, 255, 255) };
     }
 }
@@ -26,7 +25,6 @@ namespace UnityEngine.UI
         readonly List<UIVertex> m_Verts = new List<UIVertex>();
         readonly List<int> m_Indices = new List<int>();
         public int currentVertCount { get { return m_Verts.Count; } }
-        public int currentIndexCount { get { return m_Indices.Count; } }
         public void Clear() { m_Verts.Clear(); m_Indices.Clear(); }
         public void Dispose() { Clear(); }
         public void PopulateUIVertex(ref UIVertex vertex, int i) { vertex = m_Verts[i]; }
@@ -37,13 +35,6 @@ namespace UnityEngine.UI
             var v = UIVertex.simpleVert; v.position = position; v.color = color; v.uv0 = uv0; m_Verts.Add(v);
         }
         public void AddTriangle(int idx0, int idx1, int idx2) { m_Indices.Add(idx0); m_Indices.Add(idx1); m_Indices.Add(idx2); }
-        public void AddUIVertexQuad(UIVertex[] verts)
-        {
-            int start = m_Verts.Count;
-            for (int i = 0; i < 4; i++) m_Verts.Add(verts[i]);
-            AddTriangle(start, start + 1, start + 2);
-            AddTriangle(start + 2, start + 3, start);
-        }
         /// <summary>One vertex per index: the triangle list.</summary>
         public void GetUIVertexStream(List<UIVertex> stream)
         {
@@ -69,7 +60,6 @@ namespace UnityEngine.UI
         public virtual Material material { get { return m_Material; } set { if (m_Material != value) { m_Material = value; SetMaterialDirty(); } } }
         public virtual Texture mainTexture { get { return material != null ? material.mainTexture : null; } }
         public RectTransform rectTransform { get { return transform as RectTransform; } }
-        public Canvas canvas { get { return GetComponentInParent<Canvas>(); } }
         public CanvasRenderer canvasRenderer
         {
             get
@@ -123,27 +113,16 @@ namespace UnityEngine.UI
             foreach (var g in dirty) if (g != null && g.IsActive()) g.RebuildMesh();
         }
 
-        public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha)
-        {
-            var c = canvasRenderer.GetColor();
-            canvasRenderer.SetColor(useAlpha ? targetColor : new Color(targetColor.r, targetColor.g, targetColor.b, c.a));
-        }
-        public virtual void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { canvasRenderer.SetAlpha(alpha); }
         public virtual void SetNativeSize() { }
     }
 
-    public abstract class MaskableGraphic : Graphic
-    {
-        [SerializeField] bool m_Maskable = true;
-        public bool maskable { get { return m_Maskable; } set { m_Maskable = value; } }
-    }
+    public abstract class MaskableGraphic : Graphic { }
 
     public class RawImage : MaskableGraphic
     {
         [SerializeField] Texture m_Texture;
         [SerializeField] Rect m_UVRect = new Rect(0f, 0f, 1f, 1f);
         public Texture texture { get { return m_Texture; } set { if (m_Texture != value) { m_Texture = value; SetVerticesDirty(); SetMaterialDirty(); } } }
-        public Rect uvRect { get { return m_UVRect; } set { m_UVRect = value; SetVerticesDirty(); } }
         public override Texture mainTexture { get { return m_Texture != null ? m_Texture : base.mainTexture; } }
         protected override void OnPopulateMesh(VertexHelper vh)
         {
@@ -164,18 +143,13 @@ namespace UnityEngine.UI
         [SerializeField] Sprite m_Sprite;
         Sprite m_OverrideSprite;
         [SerializeField] Type m_Type;
-        [SerializeField] bool m_PreserveAspect;
         [SerializeField] FillMethod m_FillMethod = FillMethod.Radial360;
         [SerializeField] float m_FillAmount = 1f;
         [SerializeField] int m_FillOrigin;
 
         public Sprite sprite { get { return m_Sprite; } set { if (m_Sprite != value) { m_Sprite = value; SetAllDirty(); } } }
         public Sprite overrideSprite { get { return m_OverrideSprite != null ? m_OverrideSprite : m_Sprite; } set { if (m_OverrideSprite != value) { m_OverrideSprite = value; SetAllDirty(); } } }
-        public Type type { get { return m_Type; } set { if (m_Type != value) { m_Type = value; SetVerticesDirty(); } } }
-        public bool preserveAspect { get { return m_PreserveAspect; } set { m_PreserveAspect = value; SetVerticesDirty(); } }
-        public FillMethod fillMethod { get { return m_FillMethod; } set { m_FillMethod = value; SetVerticesDirty(); } }
         public float fillAmount { get { return m_FillAmount; } set { var v = Mathf.Clamp01(value); if (m_FillAmount != v) { m_FillAmount = v; SetVerticesDirty(); } } }
-        public int fillOrigin { get { return m_FillOrigin; } set { m_FillOrigin = value; SetVerticesDirty(); } }
         public override Texture mainTexture { get { return overrideSprite != null ? overrideSprite.texture : base.mainTexture; } }
 
         public override void SetNativeSize()

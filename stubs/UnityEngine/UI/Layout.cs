@@ -16,22 +16,15 @@ namespace UnityEngine.UI
         [SerializeField] RectTransform m_Content, m_Viewport;
         [SerializeField] bool m_Horizontal = true, m_Vertical = true, m_Inertia = true;
         [SerializeField] MovementType m_MovementType = MovementType.Elastic;
-        [SerializeField] float m_Elasticity = 0.1f, m_DecelerationRate = 0.135f, m_ScrollSensitivity = 1f;
+        [SerializeField] float m_DecelerationRate = 0.135f, m_ScrollSensitivity = 1f;
         [SerializeField] ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
         Vector2 m_Velocity, m_PointerStart, m_ContentStart, m_PrevPosition;
         bool m_Dragging;
 
         public RectTransform content { get { return m_Content; } set { m_Content = value; } }
         public RectTransform viewport { get { return m_Viewport; } set { m_Viewport = value; } }
-        public bool horizontal { get { return m_Horizontal; } set { m_Horizontal = value; } }
-        public bool vertical { get { return m_Vertical; } set { m_Vertical = value; } }
         public MovementType movementType { get { return m_MovementType; } set { m_MovementType = value; } }
-        public float elasticity { get { return m_Elasticity; } set { m_Elasticity = value; } }
-        public bool inertia { get { return m_Inertia; } set { m_Inertia = value; } }
-        public float decelerationRate { get { return m_DecelerationRate; } set { m_DecelerationRate = value; } }
-        public float scrollSensitivity { get { return m_ScrollSensitivity; } set { m_ScrollSensitivity = value; } }
         public Vector2 velocity { get { return m_Velocity; } set { m_Velocity = value; } }
-        public ScrollRectEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
         protected RectTransform viewRect { get { return m_Viewport != null ? m_Viewport : (RectTransform)transform; } }
 
         // Content and view corners in the view's space (content a direct child of the view, unrotated, unscaled).
@@ -147,35 +140,14 @@ namespace UnityEngine.UI
     [RequireComponent(typeof(RectTransform))]
     public class LayoutElement : UIBehaviour
     {
-        [SerializeField] bool m_IgnoreLayout;
-        [SerializeField] float m_MinWidth = -1f, m_MinHeight = -1f, m_PreferredWidth = -1f, m_PreferredHeight = -1f, m_FlexibleWidth = -1f, m_FlexibleHeight = -1f;
-        public virtual bool ignoreLayout { get { return m_IgnoreLayout; } set { m_IgnoreLayout = value; } }
-        public virtual float minWidth { get { return m_MinWidth; } set { m_MinWidth = value; } }
+        [SerializeField] float m_MinHeight = -1f;
         public virtual float minHeight { get { return m_MinHeight; } set { m_MinHeight = value; } }
-        public virtual float preferredWidth { get { return m_PreferredWidth; } set { m_PreferredWidth = value; } }
-        public virtual float preferredHeight { get { return m_PreferredHeight; } set { m_PreferredHeight = value; } }
-        public virtual float flexibleWidth { get { return m_FlexibleWidth; } set { m_FlexibleWidth = value; } }
-        public virtual float flexibleHeight { get { return m_FlexibleHeight; } set { m_FlexibleHeight = value; } }
     }
 
     [RequireComponent(typeof(RectTransform))]
-    public abstract class LayoutGroup : UIBehaviour
-    {
-        [SerializeField] protected TextAnchor m_ChildAlignment = TextAnchor.UpperLeft;
-        public TextAnchor childAlignment { get { return m_ChildAlignment; } set { m_ChildAlignment = value; } }
-    }
+    public abstract class LayoutGroup : UIBehaviour { }
 
-    public class GridLayoutGroup : LayoutGroup
-    {
-        public enum Constraint { Flexible, FixedColumnCount, FixedRowCount }
-        [SerializeField] protected Vector2 m_CellSize = new Vector2(100f, 100f), m_Spacing;
-        [SerializeField] protected Constraint m_Constraint;
-        [SerializeField] protected int m_ConstraintCount = 2;
-        public Vector2 cellSize { get { return m_CellSize; } set { m_CellSize = value; } }
-        public Vector2 spacing { get { return m_Spacing; } set { m_Spacing = value; } }
-        public Constraint constraint { get { return m_Constraint; } set { m_Constraint = value; } }
-        public int constraintCount { get { return m_ConstraintCount; } set { m_ConstraintCount = Math.Max(1, value); } }
-    }
+    public class GridLayoutGroup : LayoutGroup { }
 
     [RequireComponent(typeof(RectTransform))]
     public class RectMask2D : UIBehaviour { }

@@ -13,8 +13,6 @@ namespace UnityEngine.UI
         protected bool isPointerDown { get; private set; }
         protected bool hasSelection { get; private set; }
 
-        public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
-        public Graphic targetGraphic { get { return m_TargetGraphic; } set { m_TargetGraphic = value; } }
         public Image image { get { return m_TargetGraphic as Image; } set { m_TargetGraphic = value; } }
 
         protected override void Awake() { base.Awake(); if (m_TargetGraphic == null) m_TargetGraphic = GetComponent<Graphic>(); }
@@ -74,7 +72,6 @@ namespace UnityEngine.UI
         public Graphic graphic;
 
         public bool isOn { get { return m_IsOn; } set { Set(value, true); } }
-        public void SetIsOnWithoutNotify(bool value) { Set(value, false); }
         void Set(bool value, bool notify)
         {
             if (m_IsOn == value) return;
@@ -96,16 +93,7 @@ namespace UnityEngine.UI
         [SerializeField] SliderEvent m_OnValueChanged = new SliderEvent();
 
         public SliderEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
-        public float minValue { get { return m_MinValue; } set { m_MinValue = value; Set(m_Value, true); } }
-        public float maxValue { get { return m_MaxValue; } set { m_MaxValue = value; Set(m_Value, true); } }
-        public bool wholeNumbers { get { return m_WholeNumbers; } set { m_WholeNumbers = value; Set(m_Value, true); } }
         public virtual float value { get { return m_WholeNumbers ? Mathf.Round(m_Value) : m_Value; } set { Set(value, true); } }
-        public float normalizedValue
-        {
-            get { return Mathf.Approximately(m_MinValue, m_MaxValue) ? 0f : Mathf.InverseLerp(m_MinValue, m_MaxValue, value); }
-            set { this.value = Mathf.Lerp(m_MinValue, m_MaxValue, value); }
-        }
-        public virtual void SetValueWithoutNotify(float input) { Set(input, false); }
 
         protected virtual void Set(float input, bool sendCallback)
         {
@@ -120,19 +108,15 @@ namespace UnityEngine.UI
     public class Scrollbar : Selectable
     {
         [Serializable] public class ScrollEvent : UnityEvent<float> { }
-        [SerializeField] float m_Value, m_Size = 0.2f;
+        [SerializeField] float m_Value;
         [SerializeField] int m_NumberOfSteps;
         [SerializeField] ScrollEvent m_OnValueChanged = new ScrollEvent();
 
-        public ScrollEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
-        public float size { get { return m_Size; } set { m_Size = Mathf.Clamp01(value); } }
-        public int numberOfSteps { get { return m_NumberOfSteps; } set { m_NumberOfSteps = value; Set(m_Value, true); } }
         public float value
         {
             get { float v = m_Value; if (m_NumberOfSteps > 1) v = Mathf.Round(v * (m_NumberOfSteps - 1)) / (m_NumberOfSteps - 1); return v; }
             set { Set(value, true); }
         }
-        public virtual void SetValueWithoutNotify(float input) { Set(input, false); }
         void Set(float input, bool sendCallback)
         {
             float old = value;
@@ -150,17 +134,10 @@ namespace UnityEngine.UI
         [SerializeField] protected Graphic m_Placeholder;
         [SerializeField] protected string m_Text = string.Empty;
         [SerializeField] int m_CharacterLimit;
-        [SerializeField] bool m_ReadOnly;
         [SerializeField] SubmitEvent m_OnEndEdit = new SubmitEvent();
         [SerializeField] OnChangeEvent m_OnValueChanged = new OnChangeEvent();
         bool m_AllowInput;
 
-        public Text textComponent { get { return m_TextComponent; } set { m_TextComponent = value; UpdateLabel(); } }
-        public Graphic placeholder { get { return m_Placeholder; } set { m_Placeholder = value; UpdateLabel(); } }
-        public int characterLimit { get { return m_CharacterLimit; } set { m_CharacterLimit = Math.Max(0, value); text = m_Text; } }
-        public bool readOnly { get { return m_ReadOnly; } set { m_ReadOnly = value; } }
-        public SubmitEvent onEndEdit { get { return m_OnEndEdit; } set { m_OnEndEdit = value; } }
-        public OnChangeEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
         public bool isFocused { get { return m_AllowInput; } }
 
         public string text
@@ -168,7 +145,6 @@ namespace UnityEngine.UI
             get { return m_Text; }
             set { SetText(value, true); }
         }
-        public void SetTextWithoutNotify(string input) { SetText(input, false); }
         void SetText(string value, bool sendCallback)
         {
             var v = value ?? string.Empty;
