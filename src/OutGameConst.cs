@@ -81,7 +81,7 @@ public static class OutGameConst
 	// パーティの数
 	public const int MAX_PARTY_COUNT = 10;
 	// 新規ユーザーに見せるシナリオ
-	public static readonly string[] firstUserScenarioIds = { "first_user_scenario_1" };
+	public static readonly string[] firstUserScenarioIds = { "first_user_scenario_1", "first_user_scenario_2", "first_user_scenario_3", "first_user_scenario_4" };
 	// 新規ユーザーのキャラ
 	public static readonly string[] defaultCharaIdList = { "default_chara_1" };
 	#endregion

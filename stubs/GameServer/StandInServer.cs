@@ -1,10 +1,13 @@
 // Stand-in for the game's API server and asset CDN: answers the endpoints of APIProxy's table that the game calls, on loopback, from
 // in-memory player state, in the envelope APIProxy and BaseProxy read (status, time, asset_version, app_version,
-// digest, data), and serves plain static files under /cdn/ from a folder. Server-side content the client cannot
-// send (login bonus sheets, banners, quest/gacha/shop lists, a new player's first holdings) comes from a seed file.
+// digest, data), and serves plain static files under /cdn/ from a folder; a zip or bundle that the folder holds as a
+// folder of its files is packed into a zip when asked for. Server-side content the client cannot send (login bonus
+// sheets, banners, quest/gacha/shop lists, a new player's first holdings) comes from a seed: a JSON file, or a folder
+// with one file per key (seed/banners.json is the key "banners"; a subfolder is an object of its files).
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -85,7 +88,7 @@ namespace GameServer
         {
             CdnDir = Path.GetFullPath(string.IsNullOrEmpty(cdnDir) ? "." : cdnDir);
             Port = port;
-            Seed = !string.IsNullOrEmpty(seedPath) && File.Exists(seedPath) ? JsonNode.Parse(File.ReadAllText(seedPath)) as JsonObject : new JsonObject();
+            Seed = ReadSeed(seedPath) as JsonObject ?? new JsonObject();
             FileList = Directory.Exists(CdnDir) ? Directory.GetDirectories(CdnDir).Select(Path.GetFileName).OrderBy(n => n, StringComparer.Ordinal).LastOrDefault() ?? string.Empty : string.Empty;
             AddRoutes();
             foreach (JsonObject u in (Seed["users"] as JsonArray ?? new JsonArray()).OfType<JsonObject>()) Merge(NewUser().D, u);
@@ -153,21 +156,44 @@ namespace GameServer
             }
         }
 
+        static JsonNode ReadSeed(string path)
+        {
+            if (Directory.Exists(path))
+            {
+                var seed = new JsonObject();
+                foreach (string dir in Directory.GetDirectories(path)) seed[Path.GetFileName(dir)] = ReadSeed(dir);
+                foreach (string file in Directory.GetFiles(path, "*.json")) seed[Path.GetFileNameWithoutExtension(file)] = ReadSeed(file);
+                return seed;
+            }
+            return !string.IsNullOrEmpty(path) && File.Exists(path) ? JsonNode.Parse(File.ReadAllText(path)) : null;
+        }
+
         void ServeFile(HttpListenerContext ctx, string relative)
         {
             string file = Path.GetFullPath(Path.Combine(CdnDir, relative));
             bool inside = file.StartsWith(CdnDir.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar);
-            if (!inside || !File.Exists(file))
+            string folder = Path.ChangeExtension(file, null);
+            if (!inside || !File.Exists(file) && !Directory.Exists(folder))
             {
                 ctx.Response.StatusCode = 404;
                 ctx.Response.Close();
                 return;
             }
-            byte[] bytes = File.ReadAllBytes(file);
+            byte[] bytes = File.Exists(file) ? File.ReadAllBytes(file) : Pack(folder);
             ctx.Response.ContentType = "application/octet-stream";
             ctx.Response.ContentLength64 = bytes.Length;
             ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
             ctx.Response.Close();
+        }
+
+        /// <summary>A folder's files as a zip, each under its path inside the folder.</summary>
+        static byte[] Pack(string folder)
+        {
+            using var stream = new MemoryStream();
+            using (var zip = new ZipArchive(stream, ZipArchiveMode.Create))
+                foreach (string f in Directory.GetFiles(folder, "*", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal))
+                    using (Stream entry = zip.CreateEntry(Path.GetRelativePath(folder, f).Replace('\\', '/')).Open(), source = File.OpenRead(f)) source.CopyTo(entry);
+            return stream.ToArray();
         }
 
         /// <summary>The JSON object APIProxy builds (APICallCtrl posts it as the raw body).</summary>
