@@ -127,6 +127,27 @@ namespace UnityEngine
             foreach (var ch in go.m_Transform.m_Children) MarkAsset(ch.m_GameObject);
         }
 
+        // ---------------- the user's input ----------------
+
+        /// <summary>The root objects of the loaded scenes, then of DontDestroyOnLoad, in hierarchy order.</summary>
+        public static List<GameObject> RootObjects()
+        {
+            var list = new List<GameObject>();
+            foreach (var s in SceneManager.Loaded) foreach (var t in s.roots) list.Add(t.m_GameObject);
+            foreach (var t in SceneManager.DontDestroyScene.roots) list.Add(t.m_GameObject);
+            return list;
+        }
+
+        /// <summary>Holds the key down from the next frame on (Input.GetKey; GetKeyDown on that frame).</summary>
+        public static void PressKey(KeyCode key) { Input.Press(key); }
+
+        /// <summary>Lets the key go: from the next frame on it is up.</summary>
+        public static void ReleaseKey(KeyCode key) { Input.Release(key); }
+
+        /// <summary>Types the text into the field as its keyboard would, then ends its edit (onValueChanged, onEndEdit); false if
+        /// the field takes no input.</summary>
+        public static bool TypeText(UI.InputField field, string text) { return field.Type(text); }
+
         // ---------------- objects and components ----------------
 
         internal static void Register(GameObject go)

@@ -69,6 +69,8 @@ namespace UnityEngine.SceneManagement
             scene.roots.Add(go.m_Transform);
         }
 
+        internal static List<EngineHost.SceneData> Loaded { get { _ = Active; return s_Loaded; } }
+
         public static int sceneCount { get { _ = Active; return s_Loaded.Count; } }
 
         public static Scene GetActiveScene() { return new Scene(Active); }

@@ -63,7 +63,7 @@ namespace UnityEngine
         {
             string text = message == null ? "Null" : message.ToString();
             if (type == LogType.Log) Console.Out.WriteLine(text);
-            else Console.Error.WriteLine((type == LogType.Warning ? "Warning: " : type == LogType.Exception ? "" : "Error: ") + text);
+            else Console.Error.WriteLine(type == LogType.Exception ? text + "\n" + stackTrace : (type == LogType.Warning ? "Warning: " : "Error: ") + text);
             Logged?.Invoke(text, stackTrace ?? "", type);
         }
 

@@ -15,6 +15,7 @@ namespace UnityEngine
         public int fullPathHash => m_Full;
         public float normalizedTime => m_Normalized;
         public bool IsName(string name) { int h = Animator.StringToHash(name); return h == m_Full || h == m_Short; }
+        public bool IsTag(string tag) => Animator.StringToHash(tag) == m_Tag;
     }
 
     public partial class Animator : Behaviour

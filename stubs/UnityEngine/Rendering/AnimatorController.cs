@@ -2,7 +2,7 @@
 // (JsonUtility rules; Resources.Load<RuntimeAnimatorController>("Animators/Window") reads Assets/Resources/Animators/Window.json):
 //   {"parameters":[{"name":"Id","type":"Int","value":5}],                    <- optional defaults (Int, Float, Bool)
 //    "layers":[{"name":"Base Layer","defaultState":"CloseLoop",               <- defaultState: else the first state
-//      "states":[{"name":"CloseLoop","length":1,"loop":true},{"name":"Open","length":0.3}],   <- length in seconds
+//      "states":[{"name":"CloseLoop","length":1,"loop":true,"tag":"Hidden"},{"name":"Open","length":0.3}],   <- length in seconds
 //      "transitions":[{"from":"CloseLoop","to":"Open","conditions":[{"parameter":"Open"}]},
 //                     {"from":"Open","to":"OpenLoop","exitTime":1},
 //                     {"from":"Any State","to":"CloseLoop","canTransitionToSelf":false,"conditions":[{"parameter":"ForceClose"}]}]}]}

@@ -1,5 +1,7 @@
-// Stand-in for the Unity engine: Input (no device: no touches, no keys, mouse at the origin), Touch, KeyCode.
+// Stand-in for the Unity engine: Input (no device: no touches, mouse at the origin; keys as the host holds them,
+// EngineHost.PressKey/ReleaseKey), Touch, KeyCode.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -33,8 +35,12 @@ namespace UnityEngine
         public static int touchCount => s_Touches.Length;
         public static Touch GetTouch(int index) => index >= 0 && index < s_Touches.Length ? s_Touches[index] : throw new ArgumentException("Index out of bounds.");
         public static Vector3 mousePosition => Vector3.zero;
-        public static bool GetKey(KeyCode key) => false;
-        public static bool GetKeyDown(KeyCode key) => false;
+        // Keys the host holds: key -> the first frame on which it is down.
+        static readonly Dictionary<KeyCode, int> s_Keys = new Dictionary<KeyCode, int>();
+        internal static void Press(KeyCode key) { if (!s_Keys.ContainsKey(key)) s_Keys[key] = Time.frameCount + 1; }
+        internal static void Release(KeyCode key) { s_Keys.Remove(key); }
+        public static bool GetKey(KeyCode key) => s_Keys.TryGetValue(key, out int from) && from <= Time.frameCount;
+        public static bool GetKeyDown(KeyCode key) => s_Keys.TryGetValue(key, out int from) && from == Time.frameCount;
         public static float GetAxis(string axisName) => 0f;
         public static string[] GetJoystickNames() => new string[0];
     }

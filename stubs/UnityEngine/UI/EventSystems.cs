@@ -1,4 +1,5 @@
 // Stand-in for the Unity engine: UnityEngine.EventSystems (event data, handler interfaces, ExecuteEvents, EventSystem, UIBehaviour).
+// No input module: the host delivers pointer events through ExecuteEvents as one would.
 using System;
 using System.Collections.Generic;
 
@@ -64,6 +65,9 @@ namespace UnityEngine.EventSystems
         public static EventFunction<ISelectHandler> selectHandler { get; } = (h, d) => h.OnSelect(d);
         public static EventFunction<IDeselectHandler> deselectHandler { get; } = (h, d) => h.OnDeselect(d);
         public static EventFunction<IUpdateSelectedHandler> updateSelectedHandler { get; } = (h, d) => h.OnUpdateSelected(d);
+        public static EventFunction<IPointerDownHandler> pointerDownHandler { get; } = (h, d) => h.OnPointerDown((PointerEventData)d);
+        public static EventFunction<IPointerUpHandler> pointerUpHandler { get; } = (h, d) => h.OnPointerUp((PointerEventData)d);
+        public static EventFunction<IPointerClickHandler> pointerClickHandler { get; } = (h, d) => h.OnPointerClick((PointerEventData)d);
 
         // Handlers are components that are enabled (or are not Behaviours) on an active object.
         static List<T> GetHandlers<T>(GameObject go) where T : IEventSystemHandler
@@ -84,6 +88,22 @@ namespace UnityEngine.EventSystems
                 catch (Exception e) { Debug.LogException(e); }
             }
             return handlers.Count > 0;
+        }
+
+        /// <summary>Sends the event to the first object from root up the hierarchy that handles it; that object, or null.</summary>
+        public static GameObject ExecuteHierarchy<T>(GameObject root, BaseEventData eventData, EventFunction<T> callbackFunction) where T : IEventSystemHandler
+        {
+            for (var t = root != null ? root.transform : null; t != null; t = t.parent)
+                if (Execute(t.gameObject, eventData, callbackFunction)) return t.gameObject;
+            return null;
+        }
+
+        /// <summary>The first object from root up the hierarchy with a handler of T, or null.</summary>
+        public static GameObject GetEventHandler<T>(GameObject root) where T : IEventSystemHandler
+        {
+            for (var t = root != null ? root.transform : null; t != null; t = t.parent)
+                if (GetHandlers<T>(t.gameObject).Count > 0) return t.gameObject;
+            return null;
         }
     }
 

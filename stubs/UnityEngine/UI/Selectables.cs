@@ -125,7 +125,7 @@ namespace UnityEngine.UI
         }
     }
 
-    /// <summary>A text field; there is no keyboard, so text changes only through the text property.</summary>
+    /// <summary>A text field; there is no keyboard: text changes through the text property, or as the host types it.</summary>
     public class InputField : Selectable, IPointerClickHandler, IUpdateSelectedHandler, ISubmitHandler
     {
         [Serializable] public class SubmitEvent : UnityEvent<string> { }
@@ -170,6 +170,16 @@ namespace UnityEngine.UI
             if (!m_AllowInput) return;
             m_AllowInput = false;
             m_OnEndEdit.Invoke(m_Text);
+        }
+
+        // The host's keyboard (EngineHost.TypeText): the text typed in, then the edit ended; false if the field takes no input.
+        internal bool Type(string value)
+        {
+            if (!IsActive() || !IsInteractable()) return false;
+            SetText(value, true);
+            m_AllowInput = false;
+            m_OnEndEdit.Invoke(m_Text);
+            return true;
         }
 
         public override void OnSelect(BaseEventData eventData) { base.OnSelect(eventData); ActivateInputField(); }
