@@ -133,7 +133,7 @@ public static class SVO
 	public static List<AchievementListVO> event_achievement_list = new List<AchievementListVO>();
 	public static AchievementListVO gpgs_achievement_list = new AchievementListVO();
 	public static AchievementRewardVO achievement_reward;
-	public static List<RewardBase> m_TutorialRewardList;
+	public static List<RewardBase> m_TutorialRewardList = new List<RewardBase>();
 
 	// ---- character screens ----
 	public static CharacterInfoType m_CharacterInfoType = CharacterInfoType.Normal;
