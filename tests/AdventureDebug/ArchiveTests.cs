@@ -86,11 +86,6 @@ public class ArchiveTests
 		using (QuestWorld world = new QuestWorld(Seed))
 		{
 			AdventureTestAssets.WriteStory(EngineHost.Root, "s0001", "[MES text=\"replayed\"]\n");
-			world.OnScreen = ctrl =>
-			{
-				// As the story scene is laid out: the UI's container sits in the scene's canvas.
-				if (ctrl is SQ_AdventureCtrl) ctrl.transform.Find("m_BaseContainer").SetParent(ctrl.transform.Find("m_UIParent"), false);
-			};
 			var (archive, ui) = Open(world);
 			Transform main = ui.m_ArchiveMainListCtrl.transform;
 
@@ -113,9 +108,7 @@ public class ArchiveTests
 			WaitForTap(archive);
 			Assert.Null(SQ_AdventureCtrl.Instance);
 			Tap(quests[0]);
-			Assert.True(QuestWorld.Until(() => SQ_AdventureCtrl.Instance != null && SQ_AdventureCtrl.Instance.m_Mode == SQ_AdventureCtrl.MODE.LOAD_INIT));
-			AdventureTestAssets.FillArrays();
-			Assert.True(QuestWorld.Until(() => SQ_AdventureCtrl.Instance.m_Mode == SQ_AdventureCtrl.MODE.SCRIPT_LOOP));
+			Assert.True(QuestWorld.Until(() => SQ_AdventureCtrl.Instance != null && SQ_AdventureCtrl.Instance.m_Mode == SQ_AdventureCtrl.MODE.SCRIPT_LOOP));
 			Assert.Equal("s0001", SVO._AdventureScenarioID);
 			AdventureUI story = Object.FindObjectOfType<AdventureUI>();
 			TextAlphaSendCtrl line = story.mfGetMessWindowCtrlP().m_Messages[0];

@@ -78,18 +78,8 @@ sealed class StoryScene : System.IDisposable
 		SVO._AdventureScenarioID = "m0001";
 		SVO._AdventureCallCsRead = false;
 		SVO._AdventureSelectorReturnValue = 0;
-		SA.m_SQManager.LoadAsyncAdditive(SQManager.SQ.ADVENTURE, () =>
-		{
-			// As the scene is laid out: the UI's container sits in the scene's canvas.
-			Transform scene = SQ_AdventureCtrl.Instance.transform;
-			scene.Find("m_BaseContainer").SetParent(scene.Find("m_UIParent"), false);
-			SQ_AdventureCtrl.Instance.Run(false);
-		});
-
-		// The UI prefab is loaded on the next frame (the scene change has dropped Resources' cache by then).
-		Assert.True(EngineHost.RunUntil(() => SQ_AdventureCtrl.Instance != null && SQ_AdventureCtrl.Instance.m_Mode == SQ_AdventureCtrl.MODE.LOAD_INIT, 600));
-		AdventureTestAssets.FillArrays();
-		Assert.True(EngineHost.RunUntil(() => SQ_AdventureCtrl.Instance.m_Mode == SQ_AdventureCtrl.MODE.SCRIPT_LOOP, 600));
+		SA.m_SQManager.LoadAsyncAdditive(SQManager.SQ.ADVENTURE, () => SQ_AdventureCtrl.Instance.Run(false));
+		Assert.True(EngineHost.RunUntil(() => SQ_AdventureCtrl.Instance != null && SQ_AdventureCtrl.Instance.m_Mode == SQ_AdventureCtrl.MODE.SCRIPT_LOOP, 600));
 		Ui = Object.FindObjectOfType<AdventureUI>();
 		Window = Ui.mfGetMessWindowCtrlP();
 	}

@@ -49,11 +49,7 @@ public class CharacterPagesTests
 	[Fact]
 	public void TheStoryListOpensAfterTheGiftAndAStoryReadThereIsMarkedRead()
 	{
-		UnityAction<Scene, LoadSceneMode> open = (scene, mode) =>
-		{
-			// The story scene as laid out: its UI container sits in its canvas.
-			if (ScenePlaceholders.Open(scene) is SQ_AdventureCtrl adv) adv.transform.Find("m_BaseContainer").SetParent(adv.transform.Find("m_UIParent"), false);
-		};
+		UnityAction<Scene, LoadSceneMode> open = (scene, mode) => ScenePlaceholders.Open(scene);
 		using (var kit = new ShopCharacterKit(Seed, ("ui/CommonUI/CharacterViewMessageMiniPrefab.prefab", MessageMini)))
 		{
 			kit.Master("chara_story_condition_mast_VOs", @"[{""chara_id"":""c01"",""scenario_id"":""cs01"",""scenario_type"":""main"",""scenario_num"":1},
@@ -76,9 +72,7 @@ public class CharacterPagesTests
 
 				// The unread story (first in the list) is played; at its end the read is sent (CsRead) and the list comes back with it read.
 				page.OnClickStory(0);
-				RunUntil(() => SQ_AdventureCtrl.Instance != null && SQ_AdventureCtrl.Instance.m_Mode == SQ_AdventureCtrl.MODE.LOAD_INIT);
-				AdventureTestAssets.FillArrays();
-				RunUntil(() => SQ_AdventureCtrl.Instance.m_Mode == SQ_AdventureCtrl.MODE.SCRIPT_LOOP);
+				RunUntil(() => SQ_AdventureCtrl.Instance != null && SQ_AdventureCtrl.Instance.m_Mode == SQ_AdventureCtrl.MODE.SCRIPT_LOOP);
 				AdventureUI ui = UnityEngine.Object.FindObjectOfType<AdventureUI>();
 				Assert.True(EngineHost.RunUntil(() => ui.mfGetMessWindowCtrlP().m_Messages[0].AnimationState == TextAlphaSendCtrl.STATE_END_LOOP, 600));
 				EngineHost.RunFrames(1);
