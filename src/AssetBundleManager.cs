@@ -69,11 +69,13 @@ public class AssetBundleManager : MonoBehaviour
 
 	private void Update()
 	{
-		if (m_IsRunningQueue || m_IsPause || m_Queues.Count == 0)
+		// A pause (AllStop, a list check) holds the downloads back; a load a screen waits on still runs.
+		clsAssetBundleQueue next = m_Queues.Find(q => !m_IsPause || !q.m_tIsDownloadOnly);
+		if (m_IsRunningQueue || next == null)
 		{
 			return;
 		}
-		StartCoroutine(CoRunQueue(m_Queues[0]));
+		StartCoroutine(CoRunQueue(next));
 	}
 
 	#region status
@@ -90,7 +92,7 @@ public class AssetBundleManager : MonoBehaviour
 		m_Mode = enMode.STANDBY;
 	}
 
-	/// <summary>Stops the queue where it is (the bundle being fetched finishes first; see IsRunningQueue).</summary>
+	/// <summary>Stops the downloads where they are (the bundle being fetched finishes first; see IsRunningQueue).</summary>
 	public void AllStop()
 	{
 		m_IsPause = true;

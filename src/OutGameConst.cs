@@ -83,7 +83,7 @@ public static class OutGameConst
 	// 新規ユーザーに見せるシナリオ
 	public static readonly string[] firstUserScenarioIds = { "first_user_scenario_1", "first_user_scenario_2", "first_user_scenario_3", "first_user_scenario_4" };
 	// 新規ユーザーのキャラ
-	public static readonly string[] defaultCharaIdList = { "default_chara_1" };
+	public static readonly string[] defaultCharaIdList = { "c00010" };
 	#endregion
 
 	#region 端末保存のキー

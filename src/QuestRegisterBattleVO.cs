@@ -58,13 +58,15 @@ public class QuestRegisterBattleVO
 	public Dictionary<string, int> m_PartyCharaForm;
 	public List<DropVO> m_Drop;
 
-	/// <summary>Adds a member of the party to what QuestResult is told ({chara_id, form}).</summary>
+	/// <summary>Adds a member of the party to what QuestResult is told ({chara_id, form}); a member added again (the battle's
+	/// end after its start) replaces its entry.</summary>
 	public void AddParty(string a_chara_id, int a_form)
 	{
 		if (m_Party == null)
 		{
 			m_Party = new List<Dictionary<string, object>>();
 		}
+		m_Party.RemoveAll(x => (string)x["chara_id"] == a_chara_id);
 		m_Party.Add(new Dictionary<string, object> { { "chara_id", a_chara_id }, { "form", a_form } });
 	}
 

@@ -382,9 +382,10 @@ namespace GameServer
                 c.User.D["quest_playing"] = new JsonObject { ["quest_no"] = questNo, ["quest_id"] = c.Str("quest_id"), ["dificality"] = c.Long("dificality") };
                 JsonObject helper = users.FirstOrDefault(u => c.Str("helper_token").StartsWith(u.Id + "-")) is User h ? Copy(CharaOf(h, "chara_id", c.Str("helper_chara_id"))) : null;
                 if (helper?["chara_rank"] != null) helper["rank"] = helper["chara_rank"].DeepClone();
+                // No rarity is drawn: the quest runs at the first (1), as a quest's masters start there.
                 return new JsonObject
                 {
-                    ["quest_no"] = questNo, ["rarity"] = 0, ["drop"] = new JsonArray(), ["helper_chara"] = helper,
+                    ["quest_no"] = questNo, ["rarity"] = 1, ["drop"] = new JsonArray(), ["helper_chara"] = helper,
                     ["quest_key"] = P(c.User)["quest_key"]?.DeepClone(), ["exp_boost"] = P(c.User)["exp_boost"]?.DeepClone(),
                 };
             });

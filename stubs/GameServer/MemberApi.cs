@@ -124,9 +124,12 @@ namespace GameServer
 
         void AddMemberRoutes()
         {
+            // A platform account (user_id, the sign-in SDK's) that signed in before gets its player back.
             Route("CreateUUID", "auth/uuid", c =>
             {
-                User user = NewUser();
+                long account = c.Long("user_id");
+                User user = users.FirstOrDefault(u => account != 0 && u.Account == account) ?? NewUser();
+                user.Account = account;
                 user.SakashoToken = c.Str("sakasho_player_token");
                 OpenSession(user, c.Now);
                 return AuthReply(user, true);

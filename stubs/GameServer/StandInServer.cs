@@ -48,6 +48,8 @@ namespace GameServer
         {
             public int Id;
             public string Uuid, Salt, Session, SakashoToken;
+            /// <summary>The platform account (the sign-in SDK's user id) the player signed in with; 0 if none.</summary>
+            public long Account;
             public long SessionExpire;
             /// <summary>The player's stored data: profile fields as GetUserData sends them, and the lists (chara, item, ...).</summary>
             public JsonObject D;

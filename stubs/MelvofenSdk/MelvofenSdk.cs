@@ -41,8 +41,14 @@ namespace JalbeBex
 
 		public void CsSignIn()
 		{
-			// The account stays the same for this machine; each sign-in opens a new session.
-			if (m_Uid == 0) m_Uid = new System.Random().Next(1, int.MaxValue);
+			// The account stays the same for this machine (kept beside the app's data); each sign-in opens a new session.
+			string account = System.IO.Path.Combine(Application.persistentDataPath, "MelvofenSdk.account");
+			if (m_Uid == 0 && !(System.IO.File.Exists(account) && int.TryParse(System.IO.File.ReadAllText(account), out m_Uid)))
+			{
+				m_Uid = new System.Random().Next(1, int.MaxValue);
+				System.IO.Directory.CreateDirectory(Application.persistentDataPath);
+				System.IO.File.WriteAllText(account, m_Uid.ToString());
+			}
 			m_Sid = Guid.NewGuid().ToString("N");
 			string result = "{\"uid\":" + m_Uid + ",\"sid\":\"" + m_Sid + "\"}";
 			StartCoroutine(Later(() => { if (OnSignIn != null) OnSignIn(result); }));

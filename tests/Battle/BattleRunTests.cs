@@ -49,34 +49,6 @@ public class BattleRunTests
           m_EnemyId = e001
 ";
 
-	// The scene's fighter template.
-	const string PlayerTemplate = @"Player
-  +BattlePlayer
-    m_BodyCollider = @Body
-    m_AttackCollider = @Attack
-    m_Shadow = @Shadow
-    m_AnimParent = @Anim
-  Body
-    +CapsuleCollider
-      radius = 0.5
-  Attack
-    +BattleAttackCollider
-  Shadow
-  Anim
-";
-
-	// The scene's enemy template (the map's).
-	const string EnemyTemplate = @"Enemy
-  +BattleEnemy
-    m_BodyCollider = @Body
-    m_AttackCollider = @Attack
-  Body
-    +CapsuleCollider
-      radius = 0.5
-  Attack
-    +BattleAttackCollider
-";
-
 	static string Resource(string path) => Path.Combine(EngineHost.Root, "Assets", "Resources", path);
 
 	/// <summary>
@@ -125,8 +97,6 @@ public class BattleRunTests
 		QuestWorld.Prefab("mini_chara/c001", "c001\n  +SkeletonAnimation\n  +BattleCharacterImageParam\n");
 		QuestWorld.Prefab("chara_cutin/c001", "c001\n  +BattleCharacterCutInParam\n");
 		File.WriteAllBytes(Resource("chara_cutin/c001_image.png"), new byte[0]);
-		QuestWorld.Prefab("scene/Player", PlayerTemplate);
-		QuestWorld.Prefab("scene/Enemy", EnemyTemplate);
 		// The battle's common effects (blank).
 		foreach (string effect in new[] { "RoundCall", "Focus_line", "SpineGuard", "CriticalHit", "GrabGuide", "Drop" })
 			QuestWorld.Prefab("battle_effect/" + effect, effect + "\n  +SkeletonAnimation\n  +BattleEffectBase\n");
@@ -140,7 +110,7 @@ public class BattleRunTests
 	}
 
 	/// <summary>The quest page's sortie (the quest picked from QuestList's list, the default party) up to the battle's loop.</summary>
-	static SQ_BattleCtrl Sortie(QuestWorld world)
+	static SQ_BattleCtrl Sortie()
 	{
 		MemberProxy.GetUserData();
 		QuestWorld.Wait(MemberProxy.m_GetUserData);
@@ -154,18 +124,6 @@ public class BattleRunTests
 		SVO.battle_party = SVO.party_list.default_party;
 		SVO.battle_helper = null;
 		SVO.battle_coop_party = null;
-		world.OnScreen = ctrl =>
-		{
-			if (!(ctrl is SQ_BattleCtrl)) return;
-			// The scene's background canvas and fighters' templates.
-			((SQ_BattleCtrl)ctrl).BgCanvasGameObject.AddComponent<Canvas>();
-			var player = BattleWorld.Field(typeof(SQ_BattleCtrl), "m_PlayerPrefab");
-			UnityEngine.Object.DestroyImmediate(((BattlePlayer)player.GetValue(ctrl)).gameObject);
-			player.SetValue(ctrl, Resources.Load<BattlePlayer>("scene/Player"));
-			var enemy = BattleWorld.Field(typeof(BattleMap), "m_EnemyPrefab");
-			UnityEngine.Object.DestroyImmediate(((BattleEnemy)enemy.GetValue(((SQ_BattleCtrl)ctrl).Map)).gameObject);
-			enemy.SetValue(((SQ_BattleCtrl)ctrl).Map, Resources.Load<BattleEnemy>("scene/Enemy"));
-		};
 		SA.m_SQManager.LoadAsync(SQManager.SQ.BATTLE);
 		SQ_BattleCtrl battle = null;
 		Assert.True(QuestWorld.Until(() => (battle = UnityEngine.Object.FindObjectOfType<SQ_BattleCtrl>()) != null));
@@ -176,10 +134,10 @@ public class BattleRunTests
 	[Fact]
 	public void TheQuestsMapPartyAndEnemyLoadTheWaveComesInAndBeatingItClearsTheBattle()
 	{
-		using (QuestWorld world = new QuestWorld(QuestStartTests.Seed))
+		using (new QuestWorld(QuestStartTests.Seed))
 		{
 			Content();
-			SQ_BattleCtrl battle = Sortie(world);
+			SQ_BattleCtrl battle = Sortie();
 
 			// The stage of the quest's map file, Kiri from the party at its start, the wave's Slime at its place.
 			Assert.Equal(1, battle.Map.AllMapNum);
@@ -198,8 +156,9 @@ public class BattleRunTests
 			attack.OnPointerUp(null);
 			Assert.True(QuestWorld.Until(() => slime.IsDead));
 			Assert.True(QuestWorld.Until(() => battle.m_Mode == SQ_BattleCtrl.MODE.CLEAR));
-			// The clear screen, its wipe, and on to the quest's result.
+			// The clear screen, its wipe, and on to the quest's result, which is told of Kiri once.
 			Assert.True(QuestWorld.Until(() => SA.m_SQManager.GetCurrentSQ() == SQManager.SQ.QUEST_RESULT));
+			Assert.Single(SVO.m_QuestRegisterBattleVO.m_Party);
 		}
 	}
 
@@ -207,10 +166,10 @@ public class BattleRunTests
 	public void TheSlimesAttackBeatsThePartyTheContinueIsRefusedAndTheBattleFails()
 	{
 		// The quest allows three continues.
-		using (QuestWorld world = new QuestWorld(QuestStartTests.Seed.Replace("\"cost\": 5,", "\"cost\": 5, \"continue_cnt\": 3,")))
+		using (new QuestWorld(QuestStartTests.Seed.Replace("\"cost\": 5,", "\"cost\": 5, \"continue_cnt\": 3,")))
 		{
 			Content(slimeAttacks: true);
-			SQ_BattleCtrl battle = Sortie(world);
+			SQ_BattleCtrl battle = Sortie();
 
 			// The Slime, its appearance over, attacks: Kiri, the party's only one, falls; the continue prices are read and
 			// the continue offer opens.

@@ -49,6 +49,8 @@ public class AssetBundleTests
 		Assert.True(EngineHost.RunUntil(() => manager.mfIsStandby(), 3000));
 		Assert.Equal(0, manager.mfGetAssetBundleDownloadedCount());
 		Assert.Equal(0, manager.mfGetAssetBundleHeapLoadedCount());
+		// A screen change stops the downloads (SQManager's AllStop); a load the next screen asks for still runs.
+		manager.AllStop();
 		Assert.Equal("new", LoadText());
 	}
 
