@@ -161,9 +161,10 @@ public static class ResourceUtil
 		});
 	}
 
+	/// <summary>The mini character of that file in the character's folder, lent as LoadMiniChara's is (the caller returns it to the pool).</summary>
 	public static void LoadMiniCharaLightByIdAndFileName(string chara_id, string fileName, Action<GameObject> callback)
 	{
-		LoadAsset<GameObject>(DIR_MINI_CHARA, chara_id + "/" + fileName, callback);
+		LoadMiniChara(chara_id + "/" + fileName, callback);
 	}
 
 	// ---- images ----

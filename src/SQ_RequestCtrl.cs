@@ -167,15 +167,10 @@ public class SQ_RequestCtrl : MonoBehaviour
 			{
 				break;
 			}
-			// A started request has a new character in its slot: the slots are built again (the list is closed now).
-			if (m_RenditionMode == RequestStartEndRenditionCtrl.MODE_START)
-			{
-				m_RequestSlotListCtrl.MakeRq();
-				ModeChange(MODE.SLOT_MAKE_LOOP);
-				break;
-			}
-			m_RequestSlotListCtrl.UpdateView();
-			ModeChange(MODE.CLICK_WAIT);
+			// A started request has a new character in its slot, a picked-up one leaves its slot free: the slots are built
+			// again, as a slot takes the taps of its kind (free or busy) when it is made.
+			m_RequestSlotListCtrl.MakeRq();
+			ModeChange(MODE.SLOT_MAKE_LOOP);
 			break;
 		case MODE.CLOSE_LOOP:
 			if (!SA.m_ChangeViewLoadingCtrl.IsOpen())

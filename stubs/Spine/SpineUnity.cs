@@ -38,6 +38,8 @@ public class SkeletonDataAsset : ScriptableObject
 	}
 }
 
+// As spine-unity's, it draws through the mesh renderer and filter it requires on its object.
+[RequireComponent(typeof(MeshRenderer)), RequireComponent(typeof(MeshFilter))]
 public class SkeletonRenderer : MonoBehaviour
 {
 	public SkeletonDataAsset skeletonDataAsset;

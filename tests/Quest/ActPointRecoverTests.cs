@@ -38,9 +38,6 @@ public class ActPointRecoverTests
 			QuestWorld.QuestPage(ctrl);
 			if (!(ctrl is SQ_ActPointRecoverCtrl)) return;
 			QuestWorld.Deepen(ctrl.gameObject, 1);
-			ActPointRecoverDialogCtrl dialog = QuestWorld.Get<ActPointRecoverDialogCtrl>(ctrl, "m_ActPointRecoverDialogCtrl");
-			QuestWorld.ScrollRow<ActPointRecoverContentCtrl>(dialog);
-			QuestWorld.Get<UnityEngine.UI.ScrollRect>(dialog, "m_ScrollRect").content = new UnityEngine.GameObject("Content", typeof(UnityEngine.RectTransform)).GetComponent<UnityEngine.RectTransform>();
 		};
 		SQ_QuestPageCtrl p = page = world.Load<SQ_QuestPageCtrl>(SQManager.SQ.QUEST_PAGE);
 		Assert.True(QuestWorld.Until(() => QuestWorld.Get<SQ_QuestPageCtrl.MODE>(p, "m_Mode") == SQ_QuestPageCtrl.MODE.CLICK_LOOP));

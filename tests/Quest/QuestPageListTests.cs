@@ -64,23 +64,7 @@ public class QuestPageListTests
 		QuestWorld.Prefab("ui/QuestInfo/QuestInfoDialogPrefab", "QuestInfoDialogPrefab\n  +RectTransform\n  +Animator\n  +QuestInfoDialogCtrl\n");
 		MemberProxy.GetUserData();
 		QuestWorld.Wait(MemberProxy.m_GetUserData);
-		world.OnScreen = ctrl =>
-		{
-			QuestWorld.QuestPage(ctrl);
-			// The event panels open and close through their own animators, the category buttons light up through theirs.
-			foreach (UnityEngine.MonoBehaviour panel in ctrl.GetComponentsInChildren<UnityEngine.MonoBehaviour>(true))
-				if (panel is QuestEventBGCtrl || panel is QuestEventCommonInfoCtrl || panel is QuestEventCommonMenuCtrl || panel is QuestEventFooterMenuCtrl || panel is QuestEventRewardListCtrl || panel is QuestButtonCtrl || panel is QuestCategoryButtonListCtrl)
-				{
-					UnityEngine.Animator animator = panel.GetComponent<UnityEngine.Animator>() ?? panel.gameObject.AddComponent<UnityEngine.Animator>();
-					animator.runtimeAnimatorController = UnityEngine.Resources.Load<UnityEngine.RuntimeAnimatorController>(panel is QuestEventRewardListCtrl ? "Animators/Frame" : panel is QuestButtonCtrl ? "Animators/Toggle" : "Animators/Window");
-					QuestWorld.Set(panel, "m_Animator", animator);
-				}
-			if (ctrl is SQ_QuestPageCtrl)
-			{
-				QuestWorld.ScrollRow<QuestEventRewardCtrl>(QuestWorld.Get<QuestEventRewardListCtrl>(ctrl, "m_QuestEventRewardListCtrl"));
-				QuestWorld.ScrollRow<UnityEngine.UI.Image>(QuestWorld.Get<QuestEventHelpCtrl>(ctrl, "m_QuestEventHelpCtrl"));
-			}
-		};
+		world.OnScreen = QuestWorld.QuestPage;
 		SQ_QuestPageCtrl page = world.Load<SQ_QuestPageCtrl>(SQManager.SQ.QUEST_PAGE);
 		Assert.True(QuestWorld.Until(() => Mode(page) == SQ_QuestPageCtrl.MODE.CLICK_LOOP), Mode(page).ToString());
 		return page;

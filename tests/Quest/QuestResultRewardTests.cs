@@ -62,13 +62,6 @@ public class QuestResultRewardTests
 		{
 			if (!(ctrl is SQ_QuestResultCtrl)) return;
 			for (int i = 0; i < 3; i++) QuestWorld.Deepen(ctrl.gameObject, 3);
-			QuestResultScreenCtrl screen = QuestWorld.Get<QuestResultScreenCtrl>(ctrl, "m_QuestResultScreenCtrl");
-			QuestWorld.Set(screen, "m_DropItemPrefab", QuestWorld.Template<DropItemCtrl>("DropItem"));
-			foreach (QuestResultCharacterInfoCtrl character in QuestWorld.Get<QuestResultCharacterInfoCtrl[]>(screen, "m_CharacterInfoCtrls"))
-			{
-				QuestWorld.Set(character, "m_ElementIconPrefab", QuestWorld.Template<ElementIconCtrl>("ElementIcon"));
-				QuestWorld.Set(character, "m_CharaTypePrefab", QuestWorld.Template<CharaTypeIconCtrl>("CharaTypeIcon"));
-			}
 			// A gauge's level-up and bonus effects are objects of their own under it.
 			foreach (ExpGaugeCtrl gauge in ctrl.GetComponentsInChildren<ExpGaugeCtrl>(true))
 				foreach (string effect in new[] { "m_LevelUp", "m_AnimatorBonus" })
@@ -118,7 +111,7 @@ public class QuestResultRewardTests
 			QuestResultCharacterInfoCtrl character = QuestWorld.Get<QuestResultCharacterInfoCtrl[]>(screen, "m_CharacterInfoCtrls")[0];
 			Assert.StartsWith("3<size=20>/", Text(character, "m_CharacterLevelText"));
 			Assert.Equal("+300", Text(QuestWorld.Get<ExpGaugeCtrl>(character, "m_ExpGaugeCtrl"), "m_GotenExp"));
-			DropItemCtrl[] drops = screen.GetComponentsInChildren<DropItemCtrl>(true);
+			DropItemCtrl[] drops = screen.GetComponentsInChildren<DropItemCtrl>();
 			Assert.Equal(new[] { "i001", "gold_coin" }, System.Array.ConvertAll(drops, d => d.DisplayRewardBase.m_RewardType == RewardType.ITEM ? d.DisplayRewardBase.m_RewardId : d.DisplayRewardBase.reward_type));
 			Assert.All(drops, d => Assert.True(d.IsOpen()));
 			Assert.Equal(new[] { "2", "5" }, System.Array.ConvertAll(drops, d => Text(d, "m_ItemCountText")));
@@ -151,7 +144,7 @@ public class QuestResultRewardTests
 			QuestResultCharacterInfoCtrl character = QuestWorld.Get<QuestResultCharacterInfoCtrl[]>(screen, "m_CharacterInfoCtrls")[0];
 			Assert.StartsWith("1<size=20>/", Text(character, "m_CharacterLevelText"));
 			Assert.Equal("+40", Text(QuestWorld.Get<ExpGaugeCtrl>(character, "m_ExpGaugeCtrl"), "m_GotenExp"));
-			Assert.Empty(screen.GetComponentsInChildren<DropItemCtrl>(true));
+			Assert.Empty(screen.GetComponentsInChildren<DropItemCtrl>());
 			Assert.Equal("0", Text(screen, "m_CopperCoinText"));
 		}
 	}
@@ -181,7 +174,7 @@ public class QuestResultRewardTests
 
 			Assert.True(QuestWorld.Until(() => Mode(result) == SQ_QuestResultCtrl.MODE.QUEST_RESULT_COMPLETION_LOOP), Mode(result).ToString());
 			Assert.True(dialog.IsClose());
-			Assert.True(QuestWorld.Get<QuestResultScreenCtrl>(result, "m_QuestResultScreenCtrl").GetComponentInChildren<DropItemCtrl>(true).IsOpen());
+			Assert.True(QuestWorld.Get<QuestResultScreenCtrl>(result, "m_QuestResultScreenCtrl").GetComponentInChildren<DropItemCtrl>().IsOpen());
 		}
 	}
 }

@@ -24,7 +24,9 @@ public class QuestStartTests
 		QuestWorld.Master("battle_quest_mast_VOs", @"{ ""elements"": [ { ""chapter_id"": ""m001"", ""quest_id"": ""q001"", ""quest_name"": ""First"", ""is_helper"": 1, ""battle_type"": ""N"" } ] }");
 		QuestWorld.Master("chara_leader_skill_level_mast_VOs", @"{ ""elements"": [ { ""chara_id"": ""c001"", ""chara_rank"": 1, ""buff_id"": ""b001"" } ] }");
 		QuestWorld.Master("battle_buff_mast_VOs", @"{ ""elements"": [ { ""id"": ""b001"" } ] }");
-		QuestWorld.Master("chara_mast_VOs", @"{ ""elements"": [ { ""chara_id"": ""c001"", ""chara_name"": ""Kiri"", ""accessory_default_id"": ""a001"", ""hp_growth_id"": ""-"",
+		// Kiri's mini character as the party slots show it (a file in her folder).
+		QuestWorld.Prefab("mini_chara/c001/c001_n", "c001_n\n  +SkeletonAnimation\n");
+		QuestWorld.Master("chara_mast_VOs", @"{ ""elements"": [ { ""chara_id"": ""c001"", ""chara_name"": ""Kiri"", ""minichara_filename_normal"": ""c001_n"", ""accessory_default_id"": ""a001"", ""hp_growth_id"": ""-"",
 			""attack_growth_id"": ""-"", ""defense_growth_id"": ""-"", ""tech_growth_id"": ""-"", ""luck_growth_id"": ""-"", ""speed_growth_id"": ""-"" } ] }");
 		UnityEngine.Resources.UnloadUnusedAssets();
 		chara_mast_Proxy.mfLoadAsync();
