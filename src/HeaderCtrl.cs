@@ -49,7 +49,8 @@ public class HeaderCtrl : BaseUI
 		}
 		if (m_AddGoldCoinButton != null)
 		{
-			m_AddGoldCoinButton.SetOnPointerClickCallback(() => Call(m_AddGoldCoinCallback));
+			// A screen that sets no callback of its own gets the standard one (to the shop).
+			m_AddGoldCoinButton.SetOnPointerClickCallback(() => Call(m_AddGoldCoinCallback ?? OnAddGoldCoinButtonCallback));
 		}
 	}
 

@@ -138,6 +138,7 @@ public class SQ_GachaCtrl : MonoBehaviour
 					ModeChange(MODE.INPUT_WAIT_LOOP);
 					break;
 				}
+				m_GachaContent.OpenRq();
 				int index = SVO.m_GachaList.FindIndex(g => g.gacha_control_id == m_SelectGachaControlId);
 				m_GachaIndex = index >= 0 ? index : Mathf.Min(m_GachaIndex, SVO.m_GachaList.Count - 1);
 				m_GachaBannerScroller.Init(m_GachaIndex);

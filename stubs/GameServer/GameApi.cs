@@ -63,7 +63,7 @@ namespace GameServer
                     break;
                 case "chara":
                     if (CharaOf(user, "chara_id", reward["chara_id"]?.ToString()) == null)
-                        user.List("chara").Add(new JsonObject { ["chara_id"] = reward["chara_id"]?.ToString(), ["chara_group_id"] = reward["chara_group_id"]?.ToString() ?? string.Empty, ["chara_rank"] = 1, ["level"] = 1, ["trust_level"] = 1, ["get_time"] = now, ["slot"] = new JsonArray(), ["status"] = string.Empty });
+                        user.List("chara").Add(new JsonObject { ["chara_id"] = reward["chara_id"]?.ToString(), ["costume_id"] = reward["chara_id"]?.ToString(), ["chara_group_id"] = reward["chara_group_id"]?.ToString() ?? string.Empty, ["chara_rank"] = 1, ["level"] = 1, ["trust_level"] = 1, ["get_time"] = now, ["slot"] = new JsonArray(), ["status"] = string.Empty });
                     break;
                 case "accessory":
                     user.List("accessory").Add(new JsonObject { ["accessory_uqid"] = NextId(user, "accessory_seq"), ["accessory_id"] = reward["accessory_id"]?.ToString(), ["type"] = reward["type"]?.ToString() ?? string.Empty, ["level"] = 1, ["limit_over"] = 0, ["protect"] = false, ["get_time"] = now });
@@ -441,7 +441,20 @@ namespace GameServer
                 // The prizes are the seed's content["GachaSpin"] lists (none computed); a currency that is an item is reported back.
                 string currency = c.Str("currency");
                 int have = In(P(c.User)[currency]) ?? 0;
+                // The step's price (content GachaList; consume_item_info_1 for one draw or a box's draws, each, else _n) is paid
+                // in the coin sent.
+                JsonObject group = (Content("GachaList", new JsonObject())["gacha_control"] as JsonArray ?? new JsonArray()).OfType<JsonObject>()
+                    .FirstOrDefault(g => g["gacha_control_id"]?.ToString() == c.Str("gacha_control_id"));
+                JsonObject step = (group?["gacha"] as JsonArray ?? new JsonArray()).OfType<JsonObject>().FirstOrDefault(g => g["step_no"]?.ToString() == c.Str("step_no"));
+                bool box = group?["gacha_type"]?.ToString() == "box";
+                string info = step?[c.Data["is_one_spin"].IsTrue() || box ? "consume_item_info_1" : "consume_item_info_n"]?.ToString() ?? string.Empty;
+                long price = info.Split(';').Select(i => i.Split(':')).Where(i => i.Length == 2 && i[0] == currency).Select(i => long.Parse(i[1])).FirstOrDefault() * (box ? c.Long("times") : 1);
+                string coin = currency switch { "G" => "gold_coin", "S" => "silver_coin", "C" => "copper_coin", _ => null };
+                JsonObject before = Coins(c.User);
+                if (coin != null && (Ln(P(c.User)[coin]) ?? 0) < price) throw new ApiError("errors.gacha.notenough");
+                if (coin != null) P(c.User)[coin] = (Ln(P(c.User)[coin]) ?? 0) - price;
                 JsonObject reply = Granted(c, Content("GachaSpin", new JsonObject { ["gacha"] = new JsonArray(), ["bonus"] = new JsonArray(), ["reward_order"] = new JsonArray() }), 1);
+                CoinsBefore(reply, before);
                 reply["currency"] = currency;
                 reply["currency_before"] = have; reply["currency_after"] = have;
                 if (Item(c.User, currency) is JsonObject paid) reply["item"] = new JsonObject { ["item_id"] = currency, ["cnt_before"] = paid["cnt"]?.DeepClone(), ["cnt_after"] = paid["cnt"]?.DeepClone() };
@@ -459,7 +472,19 @@ namespace GameServer
 
             // Exchange, missions, achievements, shops.
             Listing("ExchangerList", "exchange/list", "goods");
-            Action("ExchangerExecute", "exchange/execute");
+            // The goods' materials (content ExchangerList consume_item_info, "I:id:n" each) x num are spent; the rewards are the
+            // seed's content["ExchangerExecute"] lists.
+            Route("ExchangerExecute", "exchange/execute", c =>
+            {
+                JsonObject goods = (Content("ExchangerList", new JsonObject())["goods"] as JsonArray ?? new JsonArray()).OfType<JsonObject>()
+                    .FirstOrDefault(g => g["exchange_id"]?.ToString() == c.Str("exchange_id")) ?? throw new ApiError("errors.exchange.notfound");
+                int num = (int)Math.Max(1, c.Long("num"));
+                var spent = new JsonArray((goods["consume_item_info"]?.ToString() ?? string.Empty).Split(';').Select(m => m.Split(':')).Where(m => m.Length == 3)
+                    .Select(m => (JsonNode)UseItem(c.User, m[1], int.Parse(m[2]) * num)).ToArray());
+                JsonObject reply = Granted(c, Content("ExchangerExecute", new JsonObject()), 1);
+                reply["item"] = spent;
+                return reply;
+            });
             Listing("DailyMissionList", "dailymission/list", "daily_mission");
             Action("DailyMissionReceive", "dailymission/receive");
             Action("DailyMissionReceiveAll", "dailymission/receiveall");

@@ -37,7 +37,12 @@ namespace GameServer
                 else data[kv.Key] = kv.Value?.DeepClone();
             }
             foreach (string key in ListKeys) if (!(data[key] is JsonArray)) data[key] = new JsonArray();
-            foreach (JsonObject chara in ((JsonArray)data["chara"]).OfType<JsonObject>()) chara["get_time"] ??= DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+            foreach (JsonObject chara in ((JsonArray)data["chara"]).OfType<JsonObject>())
+            {
+                chara["get_time"] ??= DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+                // A character wears its own costume until one is set.
+                chara["costume_id"] ??= chara["chara_id"]?.ToString();
+            }
         }
 
         static JsonObject P(User user) => (JsonObject)user.D["profile"];

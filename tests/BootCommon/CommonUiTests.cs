@@ -74,5 +74,9 @@ public class CommonUiTests : System.IDisposable
 		SA.m_TipLoadingCtrl.OpenRq(true);
 		Assert.True(EngineHost.RunUntil(() => SA.m_TipLoadingCtrl.IsOpen(), 100));
 		Assert.Equal("Rest well", BootHelper.Placeholder<Text>(SA.m_TipLoadingCtrl, "m_TipsText").text);
+
+		// A screen that sets no add-coin callback (My Page) gets the standard one: to the shop behind the screen-change cover.
+		BootHelper.Placeholder<ButtonCtrl>(header, "m_AddGoldCoinButton").OnPointerClick(null);
+		Assert.True(EngineHost.RunUntil(() => SA.m_SQManager.GetCurrentSQ() == SQManager.SQ.SHOP, 100));
 	}
 }

@@ -96,6 +96,8 @@ public class GachaScreenTests
 				// The first gacha's silver single draw: 30 of the 100 held.
 				GachaContent content = QuestWorld.Get<GachaContent>(gacha, "m_GachaContent");
 				Assert.Equal("g1", content.GachaGroupVO.gacha_control_id);
+				// The content window opens with the list.
+				RunUntil(content.IsOpen, () => gacha.m_Mode);
 				GachaButtonCtrl button = Assert.Single(content.GetComponentsInChildren<GachaButtonCtrl>());
 				Assert.True(button.canGachaSpin);
 				QuestWorld.Get<ButtonCtrl>(button, "m_ButtonCtrl").OnPointerClick(null);
@@ -111,6 +113,8 @@ public class GachaScreenTests
 				RunUntil(() => (rendition = UnityEngine.Object.FindObjectOfType<SQ_GachaRenditionCtrl>()) != null
 					&& rendition.m_Mode == SQ_GachaRenditionCtrl.MODE.INPUT_WAIT_LOOP, () => rendition?.m_Mode ?? (object)gacha?.m_Mode);
 				Assert.Equal(new[] { "i_gem", "copper_coin" }, rendition.resultIconStructs.ConvertAll(s => s.rewardBase.m_RewardId));
+				// The draw's price was paid.
+				Assert.Equal(70, SVO.user_data.silver_coin);
 				Assert.Equal(2, rendition.GetComponentsInChildren<GachaRenditionResultItemIconCtrl>().Length);
 				Assert.All(rendition.GetComponentsInChildren<GachaRenditionResultIconViewCtrl>(), v => Assert.True(v.IsFadeIn()));
 

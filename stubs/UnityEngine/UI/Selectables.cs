@@ -139,6 +139,7 @@ namespace UnityEngine.UI
         bool m_AllowInput;
 
         public bool isFocused { get { return m_AllowInput; } }
+        public SubmitEvent onEndEdit { get { return m_OnEndEdit; } }
 
         public string text
         {
