@@ -2529,7 +2529,8 @@ public abstract class BaseScriptController : MonoBehaviour
             }
             else if (_tIsOptionalWait)
             {
-                if (!SA.m_SoundManagerCtrl.IsPlayingAnySE() && !SA.m_SoundManagerCtrl.IsPlayingAnyVoice())
+                // While a choice is up the script waits for it: the choice's callback runs on.
+                if (!_tIsSelectMode && !SA.m_SoundManagerCtrl.IsPlayingAnySE() && !SA.m_SoundManagerCtrl.IsPlayingAnyVoice())
                 {
                     _tIsOptionalWait = false;
                     if (_NextRunAction != null)

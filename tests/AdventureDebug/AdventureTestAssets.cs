@@ -8,7 +8,7 @@ using UnityEngine;
 /// </summary>
 static class AdventureTestAssets
 {
-	static string RepoRoot([CallerFilePath] string source = "")
+	public static string RepoRoot([CallerFilePath] string source = "")
 	{
 		return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(source), "..", ".."));
 	}

@@ -13,25 +13,6 @@ public class ArchiveTests
 		""main"": [ { ""part_no"": 1, ""chapter"": [ { ""chapter_id"": ""c00002"", ""quest_ids"": [ ""q00003"", ""q00001"" ] } ] } ],
 		""event"": [] } } }";
 
-	// A list slides in and out through the frame controller; its rows come from the scroll's item template.
-	static string List(string name, string type)
-	{
-		return name + "\n  +RectTransform\n  +Animator\n    runtimeAnimatorController = @Animators/Frame\n  +" + type + "\n" +
-			"    m_InfiniteScroll = @" + name + "/Scroll\n    m_ScrollRect = @" + name + "/Scroll\n" +
-			"  Scroll\n    +RectTransform\n    +CustomScrollRect\n      content = @" + name + "/Scroll/Content\n" +
-			"    +InfiniteScroll\n      m_ItemBase = @" + name + "/Scroll/Content/Item\n      m_InstantiateItemCount = 3\n" +
-			"    Content\n      +RectTransform\n      Item\n        +RectTransform\n        +" + type.Replace("ListCtrl", "ContentCtrl") + "\n";
-	}
-
-	const string Ui =
-		"ArchiveUI\n  +RectTransform\n  +ArchiveUI\n" +
-		"    m_BGLayer = @BG\n    m_HeaderLayer = @Header\n    m_ClickLockObject = @Lock\n" +
-		"    m_ArchiveMainListCtrl = @Main\n    m_ArchivePartListCtrl = @Part\n    m_ArchiveEventListCtrl = @Event\n" +
-		"    m_ArchiveChapterListCtrl = @Chapter\n    m_ArchiveQuestListCtrl = @Quest\n" +
-		"  BG\n    +RectTransform\n  Header\n    +RectTransform\n  Lock\n    +RectTransform\n" +
-		"  Main\n    +RectTransform\n    +Animator\n      runtimeAnimatorController = @Animators/Frame\n    +ArchiveMainListCtrl\n" +
-		"    Story\n      +ArchiveMainContentCtrl\n    Event\n      +ArchiveMainContentCtrl\n    Movie\n      +ArchiveMainContentCtrl\n";
-
 	static void Tap(Component row)
 	{
 		QuestWorld.Get<ButtonCtrl>(row, "m_ButtonCtrl").OnPointerClick(null);
@@ -40,9 +21,9 @@ public class ArchiveTests
 	/// <summary>Opens the archive on the seeded server and runs it until its main list is open.</summary>
 	static (SQ_ArchiveCtrl, ArchiveUI) Open(QuestWorld world)
 	{
-		string lists = List("Part", "ArchivePartListCtrl") + List("Event", "ArchiveEventListCtrl") +
-			List("Chapter", "ArchiveChapterListCtrl") + List("Quest", "ArchiveQuestListCtrl");
-		QuestWorld.Prefab("archive/ArchiveUI", Ui + "  " + lists.TrimEnd('\n').Replace("\n", "\n  ") + "\n");
+		// The content's archive UI: the main list's three buttons, the lists' rows with the parts their controllers fill.
+		QuestWorld.Prefab("archive/ArchiveUI", System.IO.File.ReadAllText(System.IO.Path.Combine(AdventureTestAssets.RepoRoot(),
+			"stubs", "GameServer", "content", "v1", "Archive", "Android", "archive", "archiveui", "ArchiveUI.prefab")));
 		QuestWorld.Prefab("ui/CommonUI/CommonBGPrefab", "CommonBGPrefab\n  +RectTransform\n  +CommonBGCtrl\n");
 		QuestWorld.Master("battle_chapter_mast_VOs", @"{ ""elements"": [ { ""chapter_id"": ""c00002"", ""chapter_no"": ""2"", ""chapter_name"": ""Dawn"" },
 			{ ""chapter_id"": ""c00003"", ""chapter_no"": ""3"", ""chapter_name"": ""Dusk"" }, { ""chapter_id"": ""e50012"", ""chapter_no"": ""1"", ""chapter_name"": ""Festival"" } ] }");
@@ -57,12 +38,7 @@ public class ArchiveTests
 
 		SQ_ArchiveCtrl archive = world.Load<SQ_ArchiveCtrl>(SQManager.SQ.ARCHIVE);
 		Assert.True(QuestWorld.Until(() => Mode(archive) == SQ_ArchiveCtrl.MODE.DATA_LOAD_INIT));
-		// What the prefab asset holds beyond the text's single references: the main list's three buttons, the rows' parts.
 		ArchiveUI ui = Object.FindObjectOfType<ArchiveUI>();
-		Transform main = ui.m_ArchiveMainListCtrl.transform;
-		QuestWorld.Set(ui.m_ArchiveMainListCtrl, "m_ContentList", new[] { main.Find("Story"), main.Find("Event"), main.Find("Movie") }
-			.Select(t => t.GetComponent<ArchiveMainContentCtrl>()).ToArray());
-		QuestWorld.Deepen(ui.gameObject, 0);
 
 		// The main list slides in and waits for a tap.
 		WaitForTap(archive);

@@ -154,8 +154,11 @@ public class StorySceneRunTests
 		AdventureSelectNode[] nodes = story.Choices();
 		Assert.Equal(new[] { "A", "B" }, System.Array.ConvertAll(nodes, n => n._txtName.text));
 
-		// Taps on the message window do nothing while the choice is up; choosing B runs label B, then the script goes on.
+		// Taps on the message window do nothing while the choice is up, nor do the frames; choosing B runs label B, then the
+		// script goes on.
 		QuestWorld.Tap(ui.m_MessWindowTouch);
+		EngineHost.RunFrames(2);
+		Assert.Equal("second", story.Line(0));
 		nodes[1].OnPointerClick(null);
 		Assert.Equal("after", story.Line(0));
 
