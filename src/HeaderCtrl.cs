@@ -59,7 +59,8 @@ public class HeaderCtrl : BaseUI
 	public void Init(bool a_IsReturnButton, bool a_IsMenuButton = true)
 	{
 		m_ReturnCallback = null;
-		m_MenuCallback = null;
+		// The menu button's standard action, for a screen that sets none of its own: the common menu opens.
+		m_MenuCallback = () => SA.m_CommonMenuCtrl.OpenRq();
 		m_AddGoldCoinCallback = null;
 		if (m_ReturnButton != null)
 		{

@@ -43,6 +43,10 @@ public class SQ_FollowCtrl : MonoBehaviour
 
 	private void Start()
 	{
+		// The header as the other screens have it: its return button, as the back key, goes back to My Page.
+		SA.m_AndroidBackKeyCtrl.PushBackKeyCallback(OnReturnButtonClickCallback);
+		SA.m_HeaderCtrl.Init(true, true);
+		SA.m_HeaderCtrl.SetCallbackReturnButton(OnReturnButtonClickCallback);
 		m_FollowUICtrl.SetTabCallback(OnClickTab);
 		m_FollowUICtrl.searchButton.SetOnPointerClickCallback(() => OnClickTab(FollowUICtrl.FollowViewType.Search));
 		m_FollowUICtrl.sortButton.SetOnPointerClickCallback(() => m_FollowSortDialogCtrl.OpenSortDialog());
@@ -57,6 +61,22 @@ public class SQ_FollowCtrl : MonoBehaviour
 	public void ModeChange(MODE a_Mode)
 	{
 		m_Mode = a_Mode;
+	}
+
+	private void OnDestroy()
+	{
+		SA.m_AndroidBackKeyCtrl.CallbackCleanupByAdditiveSceneCount();
+	}
+
+	public void OnReturnButtonClickCallback()
+	{
+		if (m_Mode != MODE.INPUT_WAIT)
+		{
+			return;
+		}
+		SA.m_SoundManagerCtrl.PlayCommonSE(SoundManagerCtrl.COMMON_SE_CANCEL);
+		ModeChange(MODE.NONE);
+		SA.m_ChangeViewLoadingCtrl.OpenRq(() => SA.m_SQManager.LoadAsync(SQManager.SQ.MY_PAGE));
 	}
 
 	/// <summary>
@@ -122,6 +142,8 @@ public class SQ_FollowCtrl : MonoBehaviour
 				break;
 			}
 			ShowList();
+			// The cover the screen came in under is lifted once the list is shown.
+			SA.m_ChangeViewLoadingCtrl.CloseRq();
 			ModeChange(MODE.INPUT_WAIT);
 			break;
 		}

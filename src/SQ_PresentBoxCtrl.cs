@@ -41,6 +41,10 @@ public class SQ_PresentBoxCtrl : MonoBehaviour
 
 	private void Start()
 	{
+		// The header as the other screens have it: its return button, as the back key, goes back to My Page.
+		SA.m_AndroidBackKeyCtrl.PushBackKeyCallback(OnReturnButtonClickCallback);
+		SA.m_HeaderCtrl.Init(true, true);
+		SA.m_HeaderCtrl.SetCallbackReturnButton(OnReturnButtonClickCallback);
 		m_PresentBoxUICtrl.Init(this);
 		m_PresentBoxUICtrl.receivePresentCallback = (long presentId) => ReceiveRq(m_PresentBoxUICtrl.GetReceivePresentIds(), false);
 		m_PresentBoxUICtrl.receiveAllButton.SetOnPointerClickCallback(OnClickReceiveAll);
@@ -53,6 +57,22 @@ public class SQ_PresentBoxCtrl : MonoBehaviour
 	public void ModeChange(MODE a_Mode)
 	{
 		m_Mode = a_Mode;
+	}
+
+	private void OnDestroy()
+	{
+		SA.m_AndroidBackKeyCtrl.CallbackCleanupByAdditiveSceneCount();
+	}
+
+	public void OnReturnButtonClickCallback()
+	{
+		if (m_Mode != MODE.INPUT_WAIT || isOpenDialog)
+		{
+			return;
+		}
+		SA.m_SoundManagerCtrl.PlayCommonSE(SoundManagerCtrl.COMMON_SE_CANCEL);
+		ModeChange(MODE.NONE);
+		SA.m_ChangeViewLoadingCtrl.OpenRq(() => SA.m_SQManager.LoadAsync(SQManager.SQ.MY_PAGE));
 	}
 
 	public void OnClickReceiveAll()
@@ -109,6 +129,8 @@ public class SQ_PresentBoxCtrl : MonoBehaviour
 			}
 			m_PresentBoxUICtrl.UpdateContentsRq();
 			m_ClickLock = false;
+			// The cover the screen came in under is lifted once the gifts are listed.
+			SA.m_ChangeViewLoadingCtrl.CloseRq();
 			ModeChange(MODE.INPUT_WAIT);
 			break;
 		case MODE.HISTORY_API_INIT:

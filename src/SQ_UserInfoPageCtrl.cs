@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Controller of the user info screen, loaded on top of another screen. It shows SVO.m_TargetUserId's profile
@@ -50,11 +51,19 @@ public class SQ_UserInfoPageCtrl : MonoBehaviour
 		{
 			Instance = null;
 		}
+		SA.m_AndroidBackKeyCtrl.CallbackCleanupByAdditiveSceneCount();
 	}
 
 	private void Start()
 	{
 		m_IsMine = SVO.m_TargetUserId <= 0 || SVO.m_TargetUserId == SVO.user_data.user_id;
+		// The page is left by the back key, and as a screen of its own (not loaded on top of another) by the header's return.
+		SA.m_AndroidBackKeyCtrl.PushBackKeyCallback(OnBack);
+		if (gameObject.scene == SceneManager.GetActiveScene())
+		{
+			SA.m_HeaderCtrl.Init(true, true);
+			SA.m_HeaderCtrl.SetCallbackReturnButton(OnBack);
+		}
 		m_UserInfoPageDialog.followButton.SetOnPointerClickCallback(() => FollowActionRq(UserInfoPageDialog.FollowAction.Follow));
 		m_UserInfoPageDialog.unFollowButton.SetOnPointerClickCallback(() => FollowActionRq(UserInfoPageDialog.FollowAction.Unfollow));
 		m_UserInfoPageDialog.blockButton.SetOnPointerClickCallback(() => FollowActionRq(UserInfoPageDialog.FollowAction.Block));
@@ -69,7 +78,7 @@ public class SQ_UserInfoPageCtrl : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The callback runs when the screen is left (OnBack).
+	/// The callback runs when the screen is left (OnBack); without one the page goes back to My Page.
 	/// </summary>
 	public void SetBackKeyCallback(Action<bool> a_Callback)
 	{
@@ -82,6 +91,11 @@ public class SQ_UserInfoPageCtrl : MonoBehaviour
 		if (m_BackKeyCallback != null)
 		{
 			m_BackKeyCallback(m_NeedRefresh);
+		}
+		else if (m_Mode == MODE.INPUT_WAIT)
+		{
+			ModeChange(MODE.NONE);
+			SA.m_ChangeViewLoadingCtrl.OpenRq(() => SA.m_SQManager.LoadAsync(SQManager.SQ.MY_PAGE));
 		}
 	}
 
@@ -161,6 +175,7 @@ public class SQ_UserInfoPageCtrl : MonoBehaviour
 				null, SVO.m_EnableFollowAndBlock);
 			m_UserInfoPageDialog.ShowMemberRecordData(SVO.m_MemberRecord);
 			m_UserInfoPageDialog.InfoUIOpenRq();
+			SA.m_ChangeViewLoadingCtrl.CloseRq();
 			ModeChange(MODE.INPUT_WAIT);
 			break;
 		case MODE.FOLLOW_API_LOOP:

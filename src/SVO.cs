@@ -188,10 +188,11 @@ public static class SVO
 		isReadyTimeGapForSv = true;
 	}
 
-	/// <summary>The character whose emotes are shown: the player's own one of that id.</summary>
+	/// <summary>The character whose emotes are shown: the player's own one of that id, else the one on view (the navigator,
+	/// or the favourite before the character list is loaded).</summary>
 	public static CharaVO GetEmoteIdByCharaId(string chara_id)
 	{
-		return chara_list.GetCharaVOByCharaId(chara_id);
+		return chara_list.GetCharaVOByCharaId(chara_id) ?? (on_view_chara != null && on_view_chara.chara_id == chara_id ? on_view_chara : null);
 	}
 
 	/// <summary>True when the version part a is greater than b (compared as numbers).</summary>

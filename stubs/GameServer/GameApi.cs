@@ -63,7 +63,7 @@ namespace GameServer
                     break;
                 case "chara":
                     if (CharaOf(user, "chara_id", reward["chara_id"]?.ToString()) == null)
-                        user.List("chara").Add(new JsonObject { ["chara_id"] = reward["chara_id"]?.ToString(), ["chara_group_id"] = reward["chara_group_id"]?.ToString() ?? string.Empty, ["chara_rank"] = 1, ["level"] = 1, ["trust_level"] = 1, ["get_time"] = now, ["slot"] = new JsonArray(), ["status"] = string.Empty });
+                        user.List("chara").Add(new JsonObject { ["chara_id"] = reward["chara_id"]?.ToString(), ["chara_group_id"] = reward["chara_group_id"]?.ToString() ?? string.Empty, ["chara_rank"] = 1, ["level"] = 1, ["trust_level"] = 1, ["get_time"] = now, ["slot"] = new JsonArray(), ["status"] = string.Empty, ["costume_id"] = reward["chara_id"]?.ToString() });
                     break;
                 case "accessory":
                     user.List("accessory").Add(new JsonObject { ["accessory_uqid"] = NextId(user, "accessory_seq"), ["accessory_id"] = reward["accessory_id"]?.ToString(), ["type"] = reward["type"]?.ToString() ?? string.Empty, ["level"] = 1, ["limit_over"] = 0, ["protect"] = false, ["get_time"] = now });

@@ -37,7 +37,12 @@ namespace GameServer
                 else data[kv.Key] = kv.Value?.DeepClone();
             }
             foreach (string key in ListKeys) if (!(data[key] is JsonArray)) data[key] = new JsonArray();
-            foreach (JsonObject chara in ((JsonArray)data["chara"]).OfType<JsonObject>()) chara["get_time"] ??= DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+            foreach (JsonObject chara in ((JsonArray)data["chara"]).OfType<JsonObject>())
+            {
+                chara["get_time"] ??= DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+                // A character wears its own costume until another is set.
+                chara["costume_id"] ??= chara["chara_id"]?.DeepClone();
+            }
         }
 
         static JsonObject P(User user) => (JsonObject)user.D["profile"];
@@ -97,7 +102,7 @@ namespace GameServer
             return id;
         }
 
-        static string GameDay(long unixMs) => DateTimeOffset.FromUnixTimeMilliseconds(unixMs).AddHours(8).ToString("yyyy-MM-dd");
+        static string GameDay(long unixMs) => DateTimeOffset.FromUnixTimeMilliseconds(unixMs).AddHours(8 - 4).ToString("yyyy-MM-dd");
 
         JsonObject SetProfileField(Call c, string key)
         {
@@ -208,7 +213,7 @@ namespace GameServer
             });
             // The client does not read the reply, and nothing else reads a link: nothing is kept.
             Route("SNSLink", "member/snslink", c => new JsonObject());
-            // Once a game day (UTC+8): the next day of the seed's login_bonus_sheet goes to the present box. Again the same day: {}.
+            // Once a game day (UTC+8, from 04:00, as the client counts it): the next day of the seed's login_bonus_sheet goes to the present box. Again the same day: {}.
             Route("DailyLogin", "member/dailylogin", c =>
             {
                 JsonObject profile = P(c.User);

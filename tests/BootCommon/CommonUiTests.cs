@@ -43,6 +43,15 @@ public class CommonUiTests : System.IDisposable
 	}
 
 	[Fact]
+	public void HeaderMenuButtonOpensTheCommonMenuOnAScreenThatSetsNoMenuAction()
+	{
+		BootHelper.Boot(false);
+		SA.m_HeaderCtrl.Init(true, true);
+		BootHelper.Placeholder<ButtonCtrl>(SA.m_HeaderCtrl, "m_MenuButton").OnPointerClick(null);
+		Assert.True(EngineHost.RunUntil(() => SA.m_CommonMenuCtrl.IsOpen(), 100));
+	}
+
+	[Fact]
 	public void HeaderShowsTheCoinsAndItsButtonsAndTheCoversOpenAndClose()
 	{
 		BootHelper.Boot(false);

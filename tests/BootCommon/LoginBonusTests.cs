@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -18,7 +17,8 @@ public class LoginBonusTests : IDisposable
 	{
 		Directory.CreateDirectory(m_Dir);
 		File.WriteAllText(Path.Combine(m_Dir, "seed.json"), "{\"login_bonus_sheet\":{\"sheet_id\":\"s1\"," +
-			"\"day1\":[{\"reward_type\":\"copper_coin\",\"copper_coin\":2500}],\"day2\":[{\"reward_type\":\"silver_coin\",\"silver_coin\":3}]}}");
+			"\"day1\":[{\"reward_type\":\"copper_coin\",\"copper_coin\":2500}],\"day2\":[{\"reward_type\":\"silver_coin\",\"silver_coin\":3}]," +
+			string.Join(",", System.Linq.Enumerable.Select(System.Linq.Enumerable.Range(3, 5), d => "\"day" + d + "\":[{\"reward_type\":\"copper_coin\",\"copper_coin\":1}]")) + "}}");
 		m_Server = new GameServer.StandInServer(m_Dir, 0, Path.Combine(m_Dir, "seed.json"));
 		m_Server.Start();
 		Environment.SetEnvironmentVariable("GAME_SERVER_URL", m_Server.Url);
@@ -43,18 +43,10 @@ public class LoginBonusTests : IDisposable
 		MemberProxy.mfLoadAsync();
 		Assert.True(EngineHost.RunUntil(() => MemberProxy.mfIsLoadFinish() && chara_anime_mast_Proxy.mfIsLoadFinish(), 100));
 
-		// The sheet's first two day icons, as the screen holds them.
+		// The sheet's seven day icons and the message window's lines are the screen's (the player's blank scene holds them).
 		BootHelper.OnScreen = ctrl =>
 		{
-			if (!(ctrl is SQ_LoginBonusCtrl)) return;
-			BootHelper.EmoteScene(ctrl, BootHelper.Placeholder<EmoteRenderImageCtrl>(ctrl, "m_EmoteRenderImageCtrl"));
-			var ui = BootHelper.Placeholder<LoginBonusUICtrl>(ctrl, "m_LoginBonusUICtrl");
-			var icons = (System.Collections.Generic.List<LoginBonusIcon>)typeof(LoginBonusUICtrl).GetField("m_ItemBoxIconCtrls", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ui);
-			icons.AddRange(BootHelper.Blanks<LoginBonusIcon>(ui, 2));
-			// The message window's three lines and their rubies.
-			var window = BootHelper.Placeholder<AdventureMessageWindowCtrl>(BootHelper.Placeholder<LoginBonusMessageCtrl>(ctrl, "m_LoginBonusMessageCtrl"), "m_AdventureMessageWindowCtrl");
-			window.m_Messages = BootHelper.Blanks<TextAlphaSendCtrl>(window, 3);
-			window.m_Rubys = BootHelper.Blanks<Text>(window, 3);
+			if (ctrl is SQ_LoginBonusCtrl) BootHelper.EmoteScene(ctrl, BootHelper.Placeholder<EmoteRenderImageCtrl>(ctrl, "m_EmoteRenderImageCtrl"));
 		};
 		SVO.user_data.last_login_time = TimeUtil.GetNowUnixTimeStamp() - 24L * 60 * 60 * 1000;
 		SA.m_SQManager.LoadAsync(SQManager.SQ.MY_PAGE);
@@ -66,7 +58,7 @@ public class LoginBonusTests : IDisposable
 		// Day 1 (today, its mark stamped) shows 2500 copper coins; day 2 shows 3 silver coins, not yet taken.
 		var ui = BootHelper.Placeholder<LoginBonusUICtrl>(bonus, "m_LoginBonusUICtrl");
 		Assert.Equal("Spring", BootHelper.Placeholder<Text>(ui, "m_Title").text);
-		Transform day1 = ui.transform.Find("LoginBonusIcon0"), day2 = ui.transform.Find("LoginBonusIcon1");
+		Transform day1 = ui.transform.Find("m_ItemBoxIconCtrls0"), day2 = ui.transform.Find("m_ItemBoxIconCtrls1");
 		Assert.Equal(new[] { "1", "2500", "True" }, new[] { day1.Find("m_DayText").GetComponent<Text>().text, day1.Find("m_CountText").GetComponent<Text>().text, day1.Find("m_TookMark").gameObject.activeSelf.ToString() });
 		Assert.Equal(new[] { "2", "3", "False" }, new[] { day2.Find("m_DayText").GetComponent<Text>().text, day2.Find("m_CountText").GetComponent<Text>().text, day2.Find("m_TookMark").gameObject.activeSelf.ToString() });
 

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -38,14 +39,16 @@ public class MyPageTests : IDisposable
 	public void HomeDataBannersAndMiniCharacterThenTheMenuOpensTheSettingScreen()
 	{
 		BootHelper.SignIn();
-		BootHelper.CharaMasters();
+		// The navigator's greeting lines.
+		string line = "{\"chara_id\":\"c001\",\"voice_id\":\"navi_substitute_{0}\",\"message\":\"Hi\"}";
+		BootHelper.CharaMasters(("chara_voice_mast_VOs", "{\"elements\":[" + string.Join(",", new[] { 1, 2, 3 }.Select(i => line.Replace("{0}", i.ToString()))) + "]}"));
 		// The mini character of c001, whose request has completed.
 		string mini = Path.Combine(EngineHost.Root, "Assets", "Resources", "mini_chara", "c001.prefab");
 		Directory.CreateDirectory(Path.GetDirectoryName(mini));
 		File.WriteAllText(mini, "c001\n  +RectTransform\n");
 		Assert.True(EngineHost.RunUntil(chara_anime_mast_Proxy.mfIsLoadFinish, 100));
 		SVO.user_data.tutorial_progress[9001] = 99;
-		SVO.user_data.favorite.chara_array[(int)FavoriteCharaIndex.MAIN] = new CharaVO { chara_id = "c001" };
+		SVO.user_data.favorite.chara_array[(int)FavoriteCharaIndex.MAIN] = new CharaVO { chara_id = "c001", costume_id = "c001" };
 		SVO.user_data.last_login_time = TimeUtil.GetNowUnixTimeStamp();
 		// The menu's buttons, as the data load sets them up.
 		SA.m_CommonMenuCtrl.Init();
@@ -83,6 +86,13 @@ public class MyPageTests : IDisposable
 		Assert.NotEmpty(BootHelper.Placeholder<ScrollRect>(carousel, "m_ScrollRect").content.GetComponentsInChildren<MyPageBannerContent>());
 		// The mini character of the completed request is loaded.
 		Assert.True(MiniCharaManagerCtrl.Instance.HasCached("c001"));
+		// The news page closed, the navigator greets the player (the character list is not loaded yet).
+		BootHelper.Placeholder<ButtonCtrl>(SA.m_WebViewCtrl, "m_CloseButton").OnPointerClick(null);
+		Text greeting = BootHelper.Placeholder<Text>(BootHelper.Placeholder<CharacterViewMessageCtrl>(home, "m_CharacterViewMessageCtrl"), "m_MessageText");
+		Assert.True(BootHelper.RunUntilReal(() => greeting.text == "Hi" && home.m_Mode == SQ_MyPageCtrl.MODE.CLICK_LOOP, 600), string.Join("\n", BootHelper.Log));
+		// Its voice line plays to its end, so that the next one can play.
+		var voice = (EmoteVoiceSynchronicity)typeof(SQ_MyPageCtrl).GetField("m_EmoteVoiceSynchronicity", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(home);
+		Assert.True(EngineHost.RunUntil(() => !voice.m_IsPlaying, 300));
 
 		// The header's menu button opens the common menu; its setting button closes My Page and opens the setting screen.
 		BootHelper.Placeholder<ButtonCtrl>(SA.m_HeaderCtrl, "m_MenuButton").OnPointerClick(null);

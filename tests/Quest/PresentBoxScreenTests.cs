@@ -3,7 +3,7 @@ using Xunit;
 
 /// <summary>
 /// The present box job through its screen (SQ_PresentBoxCtrl) on the server stand-in: the list, receiving one gift,
-/// receiving all of them, and the history of what was received.
+/// receiving all of them, the history of what was received, and the header's return to My Page.
 /// </summary>
 public class PresentBoxScreenTests
 {
@@ -66,6 +66,10 @@ public class PresentBoxScreenTests
 			Assert.Equal(PresentBoxUICtrl.VIEWTYPE_GETHISTORY, Ui(present).viewType);
 			Assert.Equal(3, Ui(present).presentHistoryList.presents.Count);
 			Assert.All(Ui(present).presentHistoryList.presents, p => Assert.True(p.open_time > 0));
+
+			// The header's return button goes back to My Page.
+			QuestWorld.Tap(QuestWorld.Get<ButtonCtrl>(SA.m_HeaderCtrl, "m_ReturnButton"));
+			Assert.True(QuestWorld.Until(() => SA.m_SQManager.GetCurrentSQ() == SQManager.SQ.MY_PAGE));
 		}
 	}
 }

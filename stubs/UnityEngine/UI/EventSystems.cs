@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: UnityEngine.EventSystems (event data, handler interfaces, ExecuteEvents, EventSystem, UIBehaviour).
-// No input module: the host delivers pointer events through ExecuteEvents as one would.
+// No input module: the host delivers pointer events through ExecuteEvents as one would; the arrow keys move the selected
+// object as the standalone input module's navigation does.
 using System;
 using System.Collections.Generic;
 
@@ -20,6 +21,9 @@ namespace UnityEngine.EventSystems
     public interface IDeselectHandler : IEventSystemHandler { void OnDeselect(BaseEventData eventData); }
     public interface IUpdateSelectedHandler : IEventSystemHandler { void OnUpdateSelected(BaseEventData eventData); }
     public interface ISubmitHandler : IEventSystemHandler { void OnSubmit(BaseEventData eventData); }
+    public interface IMoveHandler : IEventSystemHandler { void OnMove(AxisEventData eventData); }
+
+    public enum MoveDirection { Left, Up, Right, Down, None }
 
     /// <summary>Base class of UI components: the engine's messages as overridable methods.</summary>
     public abstract class UIBehaviour : MonoBehaviour
@@ -57,6 +61,12 @@ namespace UnityEngine.EventSystems
         public InputButton button { get; set; }
     }
 
+    public class AxisEventData : BaseEventData
+    {
+        public AxisEventData(EventSystem eventSystem) : base(eventSystem) { }
+        public MoveDirection moveDir { get; set; }
+    }
+
     /// <summary>Sends an event to the components of an object that implement the handler interface.</summary>
     public static class ExecuteEvents
     {
@@ -68,6 +78,7 @@ namespace UnityEngine.EventSystems
         public static EventFunction<IPointerDownHandler> pointerDownHandler { get; } = (h, d) => h.OnPointerDown((PointerEventData)d);
         public static EventFunction<IPointerUpHandler> pointerUpHandler { get; } = (h, d) => h.OnPointerUp((PointerEventData)d);
         public static EventFunction<IPointerClickHandler> pointerClickHandler { get; } = (h, d) => h.OnPointerClick((PointerEventData)d);
+        public static EventFunction<IMoveHandler> moveHandler { get; } = (h, d) => h.OnMove((AxisEventData)d);
 
         // Handlers are components that are enabled (or are not Behaviours) on an active object.
         static List<T> GetHandlers<T>(GameObject go) where T : IEventSystemHandler
@@ -107,7 +118,7 @@ namespace UnityEngine.EventSystems
         }
     }
 
-    /// <summary>The scene's event system: tracks the selected object. No input is read.</summary>
+    /// <summary>The scene's event system: tracks the selected object; an arrow key pressed moves it.</summary>
     public class EventSystem : UIBehaviour
     {
         static readonly List<EventSystem> s_Systems = new List<EventSystem>();
@@ -139,6 +150,9 @@ namespace UnityEngine.EventSystems
         {
             if (current != this) return;
             ExecuteEvents.Execute(m_Selected, new BaseEventData(this), ExecuteEvents.updateSelectedHandler);
+            var keys = new[] { (KeyCode.LeftArrow, MoveDirection.Left), (KeyCode.UpArrow, MoveDirection.Up), (KeyCode.RightArrow, MoveDirection.Right), (KeyCode.DownArrow, MoveDirection.Down) };
+            foreach (var (key, dir) in keys)
+                if (Input.GetKeyDown(key)) ExecuteEvents.Execute(m_Selected, new AxisEventData(this) { moveDir = dir }, ExecuteEvents.moveHandler);
         }
     }
 }

@@ -85,7 +85,7 @@ namespace UnityEngine.UI
         public virtual void OnSubmit(BaseEventData eventData) { InternalToggle(); }
     }
 
-    public class Slider : Selectable
+    public class Slider : Selectable, IMoveHandler
     {
         [Serializable] public class SliderEvent : UnityEvent<float> { }
         [SerializeField] float m_MinValue, m_MaxValue = 1f, m_Value;
@@ -102,6 +102,14 @@ namespace UnityEngine.UI
             if (m_Value == v) return;
             m_Value = v;
             if (sendCallback) m_OnValueChanged.Invoke(v);
+        }
+
+        // A left-to-right slider, selected, steps by a tenth of its range (a whole number) on a left or right move.
+        public virtual void OnMove(AxisEventData eventData)
+        {
+            if (!IsActive() || !IsInteractable() || (eventData.moveDir != MoveDirection.Left && eventData.moveDir != MoveDirection.Right)) return;
+            float step = m_WholeNumbers ? 1f : (m_MaxValue - m_MinValue) * 0.1f;
+            Set(value + (eventData.moveDir == MoveDirection.Right ? step : -step), true);
         }
     }
 
