@@ -471,7 +471,14 @@ namespace GameServer
             });
 
             // Exchange, missions, achievements, shops.
-            Listing("ExchangerList", "exchange/list", "goods");
+            // The goods' term_times count the player's exchanges on from the content's.
+            Route("ExchangerList", "exchange/list", c =>
+            {
+                JsonObject list = Content("ExchangerList", Empty("goods"));
+                foreach (JsonObject g in (list["goods"] as JsonArray ?? new JsonArray()).OfType<JsonObject>())
+                    g["term_times"] = (g["term_times"]?.GetValue<long>() ?? 0) + ((c.User.D["exchanged"] as JsonObject)?[g["exchange_id"]?.ToString() ?? string.Empty]?.GetValue<long>() ?? 0);
+                return list;
+            });
             // The goods' materials (content ExchangerList consume_item_info, "I:id:n" each) x num are spent; the rewards are the
             // seed's content["ExchangerExecute"] lists.
             Route("ExchangerExecute", "exchange/execute", c =>
@@ -483,6 +490,8 @@ namespace GameServer
                     .Select(m => (JsonNode)UseItem(c.User, m[1], int.Parse(m[2]) * num)).ToArray());
                 JsonObject reply = Granted(c, Content("ExchangerExecute", new JsonObject()), 1);
                 reply["item"] = spent;
+                var exchanged = c.User.D["exchanged"] as JsonObject ?? (JsonObject)(c.User.D["exchanged"] = new JsonObject());
+                exchanged[c.Str("exchange_id")] = (exchanged[c.Str("exchange_id")]?.GetValue<long>() ?? 0) + num;
                 return reply;
             });
             Listing("DailyMissionList", "dailymission/list", "daily_mission");
