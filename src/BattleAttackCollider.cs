@@ -140,7 +140,6 @@ public class BattleAttackCollider : MonoBehaviour {
         // after this is cleared with null data.
         m_OldAttackData = m_AttackData;
         m_AttackData = attackData;
-        if (attackData != null) System.Console.WriteLine("DBG atk " + attacker.name + " id=" + attackData.Id + " power=" + attackData.Power + " skill=" + (skill != null));
         // Null data or a negative Power stops here, after m_AttackData has been replaced. The
         // other fields keep their earlier values.
         if(attackData == null || attackData.Power < 0) {
@@ -368,7 +367,6 @@ public class BattleAttackCollider : MonoBehaviour {
         }
 
         List<BattleCollisionUtil.FindTargetsResult> findTargetList = m_FindTargetList;
-        if (m_Skill != null) System.Console.WriteLine("DBG find " + m_Attacker.name + " id=" + m_AttackData.Id + " n=" + findTargetList.Count + " region=" + m_TargetRegion + " pos=" + m_Attacker.transform.position);
         for( int i=0; i<findTargetList.Count; ++i ){
             //攻撃側を最後にする
             if(findTargetList[i].Target == m_Attacker && i < findTargetList.Count - 1) {
@@ -378,7 +376,6 @@ public class BattleAttackCollider : MonoBehaviour {
             }
 
             BattleCollisionUtil.FindTargetsResult target = findTargetList[i];
-            if (m_Skill != null) System.Console.WriteLine("DBG tgt " + target.Target.name + " inv=" + target.Target.Invalid + " max=" + m_AttackData.MaxHitNum + " hits=" + m_HitList.Count + " mode=" + SQ_BattleCtrl.Instance.m_Mode + " uc=" + updateCount + "/" + m_UpdateCount + "\n" + System.Environment.StackTrace);
             // In CLEAR mode, a player is skipped unless this is a damage attack or an
             // EVENT_ATTACK.
             if(target.Target is BattlePlayer && SQ_BattleCtrl.Instance.m_Mode == SQ_BattleCtrl.MODE.CLEAR && !IsDamageAttack && (m_AttackData.Characteristic & BattleDefine.ATTACK_CHARACTERISTIC.EVENT_ATTACK) != BattleDefine.ATTACK_CHARACTERISTIC.EVENT_ATTACK) {
@@ -571,7 +568,6 @@ public class BattleAttackCollider : MonoBehaviour {
         // The immediate hit always goes through here, whether or not extra delayed hits were
         // queued.
         BattleDamageUtili.DamageResult res = target.Damage(new BattleCharacterBase.DamageArg(Attacker, AttackData, Skill, pos, null, damageRate, true));    //連続HIT
-        if (Skill != null) System.Console.WriteLine("DBG res " + target.name + " " + (res == null ? "null" : res.m_Damage + " guard=" + res.m_IsGuard + " killed=" + res.m_IsKilled + " buffs=" + (res.m_Buffs == null ? 0 : res.m_Buffs.Count)));
         OnDamage(target, res);
         return res;
     }

@@ -417,7 +417,6 @@ public class BattleBuff
 	/// <param name="param"></param>
 	public BattleBuffData AttachBuffFromVo(battle_buff_mast_VO buffVo, float param, float time = -1.0f, Action<BattleBuffData> funcSetEffect = null, bool attachChecked = false)
 	{
-		System.Console.WriteLine("DBG buff " + buffVo.id + " type=" + buffVo.type + " param=" + param + " time=" + time);
 		if ( attachChecked == false )
 		{
 			// 条件が満たない場合バフ付与しない

@@ -1050,7 +1050,6 @@ public partial class BattleCharacterBase : MonoBehaviour
 							if( InputSkillEnable )
 							{
 								int skillno = condition_type - BattleDefine.CONDITION.ON_SKILL1;
-								if (this.m_Input.SkillButtonLastPressTime(skillno) < 1f) System.Console.WriteLine("DBG skill " + name + " en=" + InputSkillEnable + " skl=" + IsSkillEnable(skillno) + " last=" + this.m_Input.SkillButtonLastPressTime(skillno));
 								
 								if(	IsSkillEnable(skillno) )
 								{

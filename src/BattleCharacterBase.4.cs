@@ -88,7 +88,6 @@ public partial class BattleCharacterBase : MonoBehaviour {
 	/// </summary>
 	public virtual void ModeChange(BattleDefine.CHARA_MODE mode)
 	{
-		System.Console.WriteLine("DBG mode " + name + " " + (int)mode + " t=" + UnityEngine.Time.time + " hp=" + Hp);
 		//子エフェクト達のモードチェンジ
 		if (m_ChildEffects != null)
 		{

@@ -242,7 +242,6 @@ public partial class BattleCharacterBase : MonoBehaviour
 				else
 				{
 					m_Hp -= add;
-					System.Console.WriteLine("DBG dmg " + name + " -" + add + " hp=" + m_Hp + " t=" + UnityEngine.Time.time);
 				}
 
 				// Here HP never goes below 1. For example, 30 HP hit for 50 ends at 1. Only

@@ -173,7 +173,6 @@ public class ScaleButton2D : MonoBehaviour, IPointerDownHandler, IPointerUpHandl
 	{
 		// Disabled buttons ignore presses. Release is still handled so that the scale always
 		// restores.
-		System.Console.WriteLine("DBG press " + name + " enable=" + ButtonEnable + " " + (this is BattleUISkillButton sk ? "rate=" + SQ_BattleCtrl.Instance.Player.GetSkillGaugeCountRate(sk.m_Index) + " gray=" + IsGray : ""));
 		if (!ButtonEnable) return;
 		// Z is not scaled so that the 2D sprite depth is unaffected.
 		transform.localScale = new Vector3(m_DefaultScale.x * m_PressScale.x, m_DefaultScale.y * m_PressScale.y, m_DefaultScale.z);

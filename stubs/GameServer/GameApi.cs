@@ -390,7 +390,7 @@ namespace GameServer
                 };
             });
             // The result is recorded against the quest started (its quest_no); no reward or growth is computed: the seed's
-            // content["QuestResult"] (rewards handed out under its reward_order, rank, growth) is answered as it is.
+            // content["QuestResult"][quest_id] (rewards handed out under its reward_order, rank, growth) is answered as it is.
             Route("QuestResult", "quest/register", c =>
             {
                 if (!(c.User.D["quest_playing"] is JsonObject playing) || playing["quest_no"]?.ToString() != c.Str("quest_no")) throw new ApiError("errors.quest.notplaying");
@@ -400,7 +400,7 @@ namespace GameServer
                 var clears = c.User.List("quest_clear");
                 bool first = cleared && !clears.Any(q => q?.ToString() == playing["quest_id"]?.ToString());
                 if (first) clears.Add(playing["quest_id"]?.ToString());
-                JsonObject reply = Granted(c, Content("QuestResult", new JsonObject()), 1);
+                JsonObject reply = Granted(c, Content("QuestResult", new JsonObject())[playing["quest_id"]?.ToString()] as JsonObject ?? new JsonObject(), 1);
                 foreach (var kv in new Dictionary<string, JsonNode>
                 {
                     ["first_clear"] = first, ["party"] = new JsonArray(), ["drop_reward"] = new JsonArray(), ["first_clear_reward"] = new JsonArray(), ["mission_reward"] = new JsonArray(),

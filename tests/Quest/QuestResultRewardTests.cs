@@ -14,7 +14,7 @@ public class QuestResultRewardTests
 	/// <summary>The quest start test's player and quest, with the seed's QuestResult reply.</summary>
 	static string Seed(string questResult)
 	{
-		return QuestStartTests.Seed.Replace(@"""content"": {", @"""content"": { ""QuestResult"": " + questResult + ",");
+		return QuestStartTests.Seed.Replace(@"""content"": {", @"""content"": { ""QuestResult"": { ""m001-q001"": " + questResult + " },");
 	}
 
 	static SQ_QuestResultCtrl.MODE Mode(SQ_QuestResultCtrl result)
