@@ -253,6 +253,7 @@ public class PresentResultDialogCtrl : BaseDialogCtrl
 	{
 		SA.m_SoundManagerCtrl.PlayCommonSE(6);
 		m_Animator.SetTrigger("Close");
+		SA.m_AndroidBackKeyCtrl.PopBackKeyCallback();
 	}
 
 	public bool IsClose()

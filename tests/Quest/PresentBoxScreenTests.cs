@@ -3,7 +3,7 @@ using Xunit;
 
 /// <summary>
 /// The present box job through its screen (SQ_PresentBoxCtrl) on the server stand-in: the list, receiving one gift,
-/// receiving all of them, the history of what was received, and the header's return to My Page.
+/// receiving all of them, the history of what was received, and the back key's return to My Page.
 /// </summary>
 public class PresentBoxScreenTests
 {
@@ -67,8 +67,8 @@ public class PresentBoxScreenTests
 			Assert.Equal(3, Ui(present).presentHistoryList.presents.Count);
 			Assert.All(Ui(present).presentHistoryList.presents, p => Assert.True(p.open_time > 0));
 
-			// The header's return button goes back to My Page.
-			QuestWorld.Tap(QuestWorld.Get<ButtonCtrl>(SA.m_HeaderCtrl, "m_ReturnButton"));
+			// The back key (the result dialogs closed) goes back to My Page.
+			typeof(AndroidBackKeyCtrl).GetMethod("OnBackKey", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(SA.m_AndroidBackKeyCtrl, null);
 			Assert.True(QuestWorld.Until(() => SA.m_SQManager.GetCurrentSQ() == SQManager.SQ.MY_PAGE));
 		}
 	}
