@@ -83,6 +83,9 @@ namespace GameServer
             return reply;
         }
 
+        /// <summary>The profile's coin that a currency letter (G, S, C) names; null for another currency (an item).</summary>
+        static string CoinOf(string currency) => currency switch { "G" => "gold_coin", "S" => "silver_coin", "C" => "copper_coin", _ => null };
+
         /// <summary>Puts the coins' _before values of an earlier Coins into reply.</summary>
         static void CoinsBefore(JsonObject reply, JsonObject before)
         {
@@ -449,7 +452,7 @@ namespace GameServer
                 bool box = group?["gacha_type"]?.ToString() == "box";
                 string info = step?[c.Data["is_one_spin"].IsTrue() || box ? "consume_item_info_1" : "consume_item_info_n"]?.ToString() ?? string.Empty;
                 long price = info.Split(';').Select(i => i.Split(':')).Where(i => i.Length == 2 && i[0] == currency).Select(i => long.Parse(i[1])).FirstOrDefault() * (box ? c.Long("times") : 1);
-                string coin = currency switch { "G" => "gold_coin", "S" => "silver_coin", "C" => "copper_coin", _ => null };
+                string coin = CoinOf(currency);
                 JsonObject before = Coins(c.User);
                 if (coin != null && (Ln(P(c.User)[coin]) ?? 0) < price) throw new ApiError("errors.gacha.notenough");
                 if (coin != null) P(c.User)[coin] = (Ln(P(c.User)[coin]) ?? 0) - price;
@@ -508,7 +511,7 @@ namespace GameServer
                 JsonObject goods = (Content("ShopList", new JsonObject())["shop"] as JsonArray ?? new JsonArray()).OfType<JsonObject>()
                     .FirstOrDefault(g => g["goods_id"]?.ToString() == c.Str("goods_id")) ?? throw new ApiError("errors.shop.notfound");
                 int num = (int)Math.Max(1, c.Long("num"));
-                string coin = c.Str("currency") switch { "G" => "gold_coin", "S" => "silver_coin", "C" => "copper_coin", _ => throw new ApiError("errors.shop.currency") };
+                string coin = CoinOf(c.Str("currency")) ?? throw new ApiError("errors.shop.currency");
                 long price = (Ln(goods["price"]?[c.Str("currency")]) ?? 0) * num, have = Ln(P(c.User)[coin]) ?? 0;
                 if (have < price) throw new ApiError("errors.shop.notenough");
                 JsonObject before = Coins(c.User);

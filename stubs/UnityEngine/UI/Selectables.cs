@@ -104,7 +104,7 @@ namespace UnityEngine.UI
             if (sendCallback) m_OnValueChanged.Invoke(v);
         }
 
-        // A left-to-right slider, selected, steps by a tenth of its range (a whole number) on a left or right move.
+        // A left-to-right slider, selected, steps by a tenth of its range (by one where it takes whole numbers) on a left or right move.
         public virtual void OnMove(AxisEventData eventData)
         {
             if (!IsActive() || !IsInteractable() || (eventData.moveDir != MoveDirection.Left && eventData.moveDir != MoveDirection.Right)) return;
