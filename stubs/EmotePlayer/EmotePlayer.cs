@@ -1,6 +1,6 @@
 // Stand-in for the E-mote player plug-in (draws and animates a character from a PSB motion file).
-// Nothing is drawn and the PSB is not read, so no timeline labels are known and a timeline holds no
-// frames: one that is played reports playing until the next frame, then ends. Settings are kept.
+// Nothing is drawn and the PSB is not read, so no timeline labels are known and no timeline gives its length:
+// one that is played reports playing for TimelineLength seconds of game time, then ends. Settings are kept.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -23,7 +23,10 @@ public class EmotePlayer : MonoBehaviour
 
 	private TextAsset m_Data;
 	private readonly List<string> m_Playing = new List<string>();
-	private int m_PlayedFrame;
+	private float m_EndTime;
+
+	/// <summary>How long a played timeline runs, as a Spine animation that gives no length (1 s).</summary>
+	public const float TimelineLength = 1f;
 
 	public bool animating { get { return m_Playing.Count > 0; } }
 	public string[] mainTimelineLabels { get { return new string[0]; } }
@@ -45,7 +48,7 @@ public class EmotePlayer : MonoBehaviour
 	{
 		if (m_Data == null) return;
 		if (!m_Playing.Contains(label)) m_Playing.Add(label);
-		m_PlayedFrame = Time.frameCount;
+		m_EndTime = Time.time + TimelineLength;
 	}
 
 	public bool IsTimelinePlaying(string label) { return m_Playing.Contains(label); }
@@ -68,6 +71,6 @@ public class EmotePlayer : MonoBehaviour
 
 	private void Update()
 	{
-		if (Time.frameCount > m_PlayedFrame) m_Playing.Clear();
+		if (Time.time >= m_EndTime) m_Playing.Clear();
 	}
 }
