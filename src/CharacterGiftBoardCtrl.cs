@@ -33,6 +33,8 @@ public class CharacterGiftBoardCtrl : MonoBehaviour
 		List<item_mast_VO> masts = item_mast_Proxy.GetItemsByItemType(OutGameConst.item_type_gift);
 		for (int i = 0; i < masts.Count; i++)
 		{
+			// ページを開く度・贈る度に呼ばれるので、二度目からは作ったアイコンを今の所持数で作り直す
+			if (i < m_IconCtrls.Count) { m_IconCtrls[i].Make(m_ItemIds[i], OnIconClick); continue; }
 			var icon = PrefabHolder.InstantiatePrefabTo<cCharacterGiftIconCtrl>(m_IconPrefab, m_IconParent);
 			// アイコンはオブジェクト名を番号としてコールバックに渡す
 			icon.gameObject.name = i.ToString();

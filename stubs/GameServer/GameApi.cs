@@ -1,7 +1,8 @@
 // Stand-in for the game's API server: the rest of APIProxy's table that the game calls. Lists the server alone decides (quests, gacha,
 // shop, missions, ...) come from the seed's "content" object under the API's name, else an empty list of the shape the
 // callers read; calls that change the player's holdings change the in-memory state and answer from it. No game rules
-// (drop rates, growth, battle outcome) are computed: such answers keep before == after.
+// (drop rates, growth, battle outcome) are computed: such answers keep before == after; an item's param is what it gives (act
+// points, a gift's trust).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -194,8 +195,17 @@ namespace GameServer
             Route("Gifting", "chara/gift", c =>
             {
                 JsonObject chara = Chara(c);
-                JsonObject item = UseItem(c.User, c.Str("item_id"), 1);
-                return new JsonObject { ["chara_after_gift"] = new JsonObject { ["chara"] = TrustUnchanged(chara) }, ["item"] = item, ["return_gift"] = new JsonArray(), ["reward_order"] = new JsonArray(), ["chara_story_open"] = new JsonArray(), ["success_degree"] = string.Empty,
+                JsonObject item = UseItem(c.User, c.Str("item_id"), 1), trust = TrustUnchanged(chara);
+                // The gift adds its param to the trust exp; the trust level is then the count of trust_exp_table's levels whose exp
+                // is reached (the table holds each level's starting exp), up to max_trust_level.
+                long exp = (Ln(chara["trust_exp"]) ?? 0) + (In(Item(c.User, c.Str("item_id"))["param"]) ?? 0);
+                int level = Math.Max(In(chara["trust_level"]) ?? 1, (chara["trust_exp_table"] as JsonArray ?? new JsonArray()).Count(t => Ln(t) <= exp));
+                level = Math.Min(level, In(chara["max_trust_level"]) ?? level);
+                trust["trust_exp_after"] = exp;
+                trust["trust_level_after"] = level;
+                chara["trust_exp"] = exp;
+                chara["trust_level"] = level;
+                return new JsonObject { ["chara_after_gift"] = new JsonObject { ["chara"] = trust }, ["item"] = item, ["return_gift"] = new JsonArray(), ["reward_order"] = new JsonArray(), ["chara_story_open"] = new JsonArray(), ["success_degree"] = string.Empty,
                     ["chara_after_care"] = Content("Gifting", new JsonObject())["chara_after_care"]?.DeepClone() ?? new JsonObject() };
             });
             Route("CharaReviseCheck", "chara/revisecheck", c =>
