@@ -60,6 +60,8 @@ public class SQ_CharacterInfo_InfoBoard : SQ_CharacterInfo_Base
 		{
 			case CharacterInfo_Common.MODE.CHARACTER_INFO_OPEN_INIT:
 				m_CharacterInfo_Common.sceneMovemode = CharacterInfo_State_Scene_MoveMode.SCENE_MOVEMODE_CHARA_INFO;
+				// 戻ってきた時（ギフトで親愛度が上がった後など）も今の値を入れ直す
+				CharacterInfoLoadLoop();
 				m_CharacterInfoBoardCtrl.ChangeInformation(CharacterInfoBoardCtrl.StatusType.Info);
 				m_CharacterInfoBoardCtrl.OpenRq();
 				m_CharacterInfoUnderLeftObjects.MakeCharacterInformation();
