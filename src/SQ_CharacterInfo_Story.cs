@@ -17,8 +17,14 @@ public class SQ_CharacterInfo_Story : SQ_CharacterInfo_Base
 	[SerializeField]
 	private Text m_UnreadCountText;
 
+	/** 一覧の行（ストーリーの題名のボタン）の元 */
+	[SerializeField]
+	private ButtonCtrl m_StoryRowPrefab;
+
 	/** 一覧に並んだ開放済みのストーリー（メインとコスチューム） */
 	private List<CharaStoryVO> m_StoryList = new List<CharaStoryVO>();
+
+	private List<ButtonCtrl> m_StoryRows = new List<ButtonCtrl>();
 
 	public override void OnUpdate(CharacterInfo_Common.MODE mode)
 	{
@@ -80,6 +86,16 @@ public class SQ_CharacterInfo_Story : SQ_CharacterInfo_Base
 		m_StoryList.Clear();
 		m_StoryList.AddRange(story.main.FindAll(x => x.open && x.m_chara_story_condition_mast_VO != null));
 		m_StoryList.AddRange(story.costume.FindAll(x => x.open && x.m_chara_story_condition_mast_VO != null));
+		m_StoryRows.ForEach(row => Destroy(row.gameObject));
+		m_StoryRows.Clear();
+		for (int i = 0; i < m_StoryList.Count; i++)
+		{
+			int index = i;
+			ButtonCtrl row = PrefabHolder.InstantiatePrefabTo<ButtonCtrl>(m_StoryRowPrefab.gameObject, m_StoryListObject.transform);
+			row.name = m_StoryList[i].scenario_id;
+			row.SetOnPointerClickCallback(() => OnClickStory(index), m_StoryList[i].m_chara_story_condition_mast_VO.scenario_title);
+			m_StoryRows.Add(row);
+		}
 		m_OpenedCountText.text = story.GetOpenedStoryCntByDisplayMode().ToString();
 		m_UnreadCountText.text = story.GetUnreadStoryCntByDisplayMode().ToString();
 		m_StoryListObject.SetActive(true);
