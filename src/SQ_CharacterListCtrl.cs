@@ -69,7 +69,7 @@ public class SQ_CharacterListCtrl : MonoBehaviour
 			if (CharaProxy.m_List.GetStatusCode() == BaseProxy.STATUS_ERROR)
 			{
 				ModeChange(MODE.ERROR);
-				SA.m_APIErrorDialogCtrl.OpenErrorDialog(CharaProxy.m_List.GetErrorCode(), (APIErrorDialogCtrl.ERROR_TYPE errorType) => ModeChange(MODE.START));
+				SA.m_APIErrorDialogCtrl.OpenErrorDialog(CharaProxy.m_List.GetErrorCode(), (APIErrorDialogCtrl.ERROR_TYPE errorType) => ModeChange(MODE.CLICK_WAIT));
 				break;
 			}
 			foreach (CharaVO chara in SVO.chara_list.chara)

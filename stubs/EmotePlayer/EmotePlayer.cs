@@ -26,7 +26,7 @@ public class EmotePlayer : MonoBehaviour
 	private float m_EndTime;
 
 	/// <summary>How long a played timeline runs, as a Spine animation that gives no length (1 s).</summary>
-	public const float TimelineLength = 1f;
+	private const float TimelineLength = 1f;
 
 	public bool animating { get { return m_Playing.Count > 0; } }
 	public string[] mainTimelineLabels { get { return new string[0]; } }

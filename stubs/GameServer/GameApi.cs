@@ -1,8 +1,8 @@
 // Stand-in for the game's API server: the rest of APIProxy's table that the game calls. Lists the server alone decides (quests, gacha,
 // shop, missions, ...) come from the seed's "content" object under the API's name, else an empty list of the shape the
 // callers read; calls that change the player's holdings change the in-memory state and answer from it. No game rules
-// (drop rates, growth, battle outcome) are computed: such answers keep before == after; an item's param is what it gives (act
-// points, a gift's trust).
+// (drop rates, level growth, battle outcome) are computed: such answers keep before == after. An item's param is what it
+// gives (act points, a gift's trust exp).
 using System;
 using System.Collections.Generic;
 using System.Linq;
