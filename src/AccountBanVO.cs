@@ -119,8 +119,13 @@ public class AccountBanVO
 		// Compares server time of day at minute precision. Play is blocked outside the
 		// start-to-end window: before the start or at or after the end. With start 09:00 and end
 		// 22:00, 08:59 and 22:00 are blocked and 21:59 is allowed. A window that wraps past
-		// midnight blocks at every hour.
+		// midnight blocks only between the end and the start.
 		startTime = new TimeSpan(now.Hour, now.Minute, 0);
+
+		if (startTimeParse > endTime)
+		{
+			return (startTime < startTimeParse && startTime >= endTime);
+		}
 
 		// 開始時間以前か?
 		if (startTime < startTimeParse)
