@@ -73,13 +73,11 @@ public class AchievementProxy {
 		SVO.achievement_list.moddt = DictionaryUtil.GetLong(iResponse, "moddt");
 		SVO.achievement_list.last_moddt = lastUpdateTime;
 
-		// A missing "achievements" key sets the list to null rather than empty, so readers of
-		// SVO.achievement_list.list must handle null; the next successful call then calls Clear on
-		// that null list.
+		// A missing "achievements" key empties the list rather than setting it to null.
 		var achievements = DictionaryUtil.GetListDictionary(iResponse, "achievements");
 		if(achievements == null)
 		{
-			SVO.achievement_list.list = null;
+			SVO.achievement_list.list.Clear();
 			return;
 		}
 		SVO.achievement_list.list.Clear();
@@ -94,11 +92,11 @@ public class AchievementProxy {
 	/// </summary>
 	/// <param name="iResponse">I response.</param>
 	private static void DeserializeGpgsAchievementList( Dictionary<string, object> iResponse ){
-		// Same null-versus-empty rule as the normal list, applied to the gpgs list.
+		// Same empty-on-missing rule as the normal list, applied to the gpgs list.
 		var achievements = DictionaryUtil.GetListDictionary(iResponse, "achievements");
 		if(achievements == null)
 		{
-			SVO.gpgs_achievement_list.list = null;
+			SVO.gpgs_achievement_list.list.Clear();
 			return;
 		}
 		SVO.gpgs_achievement_list.list.Clear();
@@ -146,7 +144,7 @@ public class AchievementProxy {
 
 		var event_achievement_list = DictionaryUtil.GetListDictionary(iResponse, "event_achievement_list");
 		// A missing list returns early and leaves the previous SVO.event_achievement_list
-		// untouched, unlike the normal achievement list which is set to null.
+		// untouched, unlike the normal achievement list which is emptied.
 		if(event_achievement_list == null)
 		{
 			return;
