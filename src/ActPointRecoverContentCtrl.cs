@@ -118,8 +118,11 @@ public class ActPointRecoverContentCtrl:MonoBehaviour
 				m_PoolIconCtrl.Initialize( iconType, m_ItemVo.item_id, () => { SwitchItemIconActive( true ); } );
 			}
 
-			// Runs even when the pool request returned null, so a failed Request throws here.
-			m_PoolIconCtrl.transform.localScale	= Vector3.one * 0.7f;
+			// Skipped when the pool request returned null.
+			if( m_PoolIconCtrl != null )
+			{
+				m_PoolIconCtrl.transform.localScale	= Vector3.one * 0.7f;
+			}
 		}
 
 		// eݒ
