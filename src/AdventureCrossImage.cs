@@ -88,6 +88,11 @@ public class AdventureCrossImage : MonoBehaviour
 			m_Images[0].sprite = sSprTmp;
 			m_Images[0].SetNativeSize();
 			_tIsRegist[0] = true;
+			m_Images[1].gameObject.SetActive(false);
+			m_Images[1].sprite = null;
+			m_Images[1].color = Color.white;
+			_eFadeMode = enFadeMode.eNone;
+			_fAlpha = 1;
 		}
 		// クロスフェード
 		else if(mfIsDisp())
