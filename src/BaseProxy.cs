@@ -86,7 +86,7 @@ public class BaseProxy
 		{
 			// A null response still invokes the success callback with null, so handlers must
 			// accept null; the GameObject is not destroyed on this path.
-			m_callback(null);
+			if( m_callback != null ) m_callback(null);
 			return;
 		}
 
@@ -156,7 +156,7 @@ public class BaseProxy
 		m_call = false;
 		if( response == null )
 		{
-			m_error_callback(null);
+			if( m_error_callback != null ) m_error_callback(null);
 			return;
 		}
 
