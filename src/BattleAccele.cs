@@ -75,7 +75,7 @@ public class BattleAccele
 			rate *= m_Acceleration;
 			sum += rate;
 		}
-		rate *= m_Acceleration;
+		if( step_num > 0 ) { rate *= m_Acceleration; }
 		sum += rate * (fixTime - step_num);
 		speed = 1f/sum;
 		m_Speed = speed;
