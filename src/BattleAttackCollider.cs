@@ -352,6 +352,7 @@ public class BattleAttackCollider : MonoBehaviour {
 
         //親のみ対象
         if(m_AttackData != null && m_AttackData.Shape.ShapeType == BattleDefine.ATTACK_SHAPE.ONLY_PARENT) {
+            m_FindTargetList.Clear();
             if(m_Attacker != null && m_Attacker.transform.parent != null) {//親がいなければスルー仕様変更
                 BattleCharacterBase parent = m_Attacker.transform.parent.GetComponent<BattleCharacterBase>();
                 if(parent != null && !parent.IsAllInvalid && parent.Invalid != BattleDefine.INVALID_TYPE.THROWN) {
