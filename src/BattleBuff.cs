@@ -60,15 +60,15 @@ public class BattleBuff
 	}
 
 	/// <summary>
-	/// Reads m_Parent before the overload below assigns it, so the CharaVO comes from the previous
-	/// parent, not the one passed in; on first use m_Parent is null and the CharaVO stays null.
+	/// Takes the CharaVO from the parent passed in when it is a BattlePlayer; otherwise the
+	/// CharaVO stays null.
 	/// </summary>
 	public void Init(BattleCharacterBase parent, string timeRateForm = null)
 	{
 		CharaVO characterVo = null;
-		if (m_Parent != null)
+		if (parent != null)
 		{
-			var charaPlayer = m_Parent as BattlePlayer;
+			var charaPlayer = parent as BattlePlayer;
 			if (charaPlayer != null)
 			{
 				characterVo = charaPlayer.CharacterVo;
@@ -560,7 +560,7 @@ public class BattleBuff
 		m_BuffList.Remove(buff);
 		EnableTopPriorityEffect();
 
-		if (buff.BuffVo != null && StringExtension.IsNullOrNullStringOrEmpty(buff.BuffVo.end_se_id) == false)
+		if (m_Parent != null && buff.BuffVo != null && StringExtension.IsNullOrNullStringOrEmpty(buff.BuffVo.end_se_id) == false)
 		{
 			SQ_BattleCtrl.Instance.SoundManager.PlaySe(buff.BuffVo.end_se_id, m_Parent.transform.position, 1.0f, 1.0f);
 		}
