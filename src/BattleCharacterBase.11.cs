@@ -352,9 +352,9 @@ public partial class BattleCharacterBase : MonoBehaviour
 				if (m_AttachParentBone != null)
 				{
 					//bug fix
-					speed = new Vector3(m_AttachParentBone.WorldX, m_AttachParentBone.WorldY, 0f);
-					// The first result is the raw unscaled bone position, not an offset from this
-					// character.
+					speed = new Vector3(m_AttachParentBone.WorldX * boneAnim.transform.lossyScale.x, m_AttachParentBone.WorldY * boneAnim.transform.lossyScale.y, 0f);
+					// The first result is scaled and turned into an offset from this character,
+					// the same as later calls.
 					if (float.IsNaN(speed.x))
 					{
 						speed.x = 0f;
@@ -363,6 +363,7 @@ public partial class BattleCharacterBase : MonoBehaviour
 					{
 						speed.y = 0f;
 					}
+					speed = ((boneAnim == Anim) ? m_BoneMoveAnimCenterPos : boneAnim.transform.position) + offset + speed - this.transform.position;
 				}
 				else
 				{
