@@ -220,7 +220,7 @@ public partial class BattleCharacterBase : MonoBehaviour{
                 var effect = m_ChildEffects[i];
                 // Child effects are destroyed with this fighter; plain effects, bullets and
                 // gimmicks are only dropped from the lists, not destroyed.
-                if( effect.gameObject != null ){
+                if( effect != null ){
                     effect.DestroySelf(false);
                 }
             }
