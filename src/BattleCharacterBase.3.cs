@@ -1351,7 +1351,7 @@ public partial class BattleCharacterBase : MonoBehaviour
 							break;
 
 							case BattleDefine.CONDITION.LAST_HIT_TARGET_UNTHROWN: // 通常攻撃で最後に攻撃した相手が気絶状態じゃない
-							if(!(	this.m_AttackCollider.HitNum > 0 && this.m_AttackCollider.HitList[0].IsThrown)
+							if(!(	this.m_AttackCollider != null && this.m_AttackCollider.HitNum > 0 && this.m_AttackCollider.HitList[0].IsThrown)
 							   )
 							{
 								is_next_mode = true;
