@@ -227,9 +227,9 @@ public partial class BattleCharacterBase : MonoBehaviour
                 m_EffectAnim.timeScale = AnimeSpeed;
             }
         }
-        if( buffData.BuffId == BattleDefine.BUFF_ID.VIRTUAL_HP)
+        if( buffData.BuffId == BattleDefine.BUFF_ID.VIRTUAL_HP && m_BattleUiMiniHp != null)
         {
-            // This runs without a null check on m_BattleUiMiniHp, unlike the refresh above, and
+            // Like the refresh above, this checks m_BattleUiMiniHp for null, and
             // runs on both attach and detach.
             m_BattleUiMiniHp.Show(Vector3.zero);
         }
