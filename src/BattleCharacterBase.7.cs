@@ -877,9 +877,9 @@ public partial class BattleCharacterBase : MonoBehaviour
 				level = this.Level;
 			}
 			BattleDefine.REGION region = BattleDefine.REGION.NON;
-			// A trap takes the gimmick side of its owner. IsReverseRegion has an effect only for
-			// players: an enemy already matches the first test.
-			if (this.Region == BattleDefine.REGION.ENEMY || (effectData.IsReverseRegion && this.Region == BattleDefine.REGION.PLAYER))
+			// A trap takes the gimmick side of its owner. IsReverseRegion swaps the side for
+			// both players and enemies.
+			if ((this.Region == BattleDefine.REGION.ENEMY && !effectData.IsReverseRegion) || (effectData.IsReverseRegion && this.Region == BattleDefine.REGION.PLAYER))
 			{
 				region = BattleDefine.REGION.ENEMY_GIMMICK;
 			}
