@@ -60,11 +60,13 @@ public class BattleColor
     public void Load(string[] character_ids)
     {
         color_VOs color_VOs = color_Proxy.Get_color_VOs();
-        // Only logs; a null table still throws at the loop below.
+        // Logs and leaves an empty list when the table is missing.
         if (color_VOs == null)
         {
             BaseDebug basedebug = new BaseDebug();
             basedebug.LogError("BattleColorの読み込みに失敗しました。");
+            Datas = new List<BattleColorData>();
+            return;
         }
         Datas = new List<BattleColorData>();
         int indexNo = -1;
