@@ -237,7 +237,7 @@ public class BattleEnemy : BattleCharacterBase
 		{
 			// An enemy without gauge forms always stays in form 1. This reads m_FormPrefix.Length,
 			// which is only assigned when hp_gauge_num is above zero.
-			if (m_FormPrefix.Length == 0)
+			if (m_FormPrefix == null || m_FormPrefix.Length == 0)
 			{
 				m_form = 1;
 				return;
@@ -298,7 +298,7 @@ public class BattleEnemy : BattleCharacterBase
 			float border = 0;
 			int i = 0;
 			// If the rates sum to less than the current HP rate, i ends equal to the array length
-			// and the index into m_HpBarRate on the following line is out of range.
+			// and every bar is treated as full.
 			for (; i < m_HpBarRate.Length; i++)
 			{
 				if (rate <= border + m_HpBarRate[i])
@@ -310,7 +310,7 @@ public class BattleEnemy : BattleCharacterBase
 			// Maps the HP rate onto a gauge scale where the integer part is the bar index.
 			// Example: rates {0.5,0.5}, HP 75% gives bar 1 (border 0.5), so (0.75-0.5)/0.5+1 =
 			// 1.5.
-			float lastRatio = (rate - border) / m_HpBarRate[i] + i;
+			float lastRatio = (i < m_HpBarRate.Length) ? (rate - border) / m_HpBarRate[i] + i : m_HpBarRate.Length;
 			// Floors the gauge value so it cannot drop below the bars left for the current form.
 			// Example: 3 gauges in form 1 floors at 2.0078125, so the bar never empties before the
 			// form changes.
@@ -1591,7 +1591,7 @@ public class BattleEnemy : BattleCharacterBase
 						{
 							isHitCondCheckTypeFirstHitRecord = true;
 							storeAllWeight = allWeight;
-							continue;
+							break;
 						}
 					}
                 }
@@ -2545,8 +2545,8 @@ public class BattleEnemy : BattleCharacterBase
 		}
 		Vector3 dist = charaBase.transform.position - transform.position;
 		float itemScore = dist.sqrMagnitude;
-		// This keeps the lower squared distance, the same as DamageLowRange.
-		if(itemScore > score)
+		// This keeps the higher squared distance, the opposite of DamageLowRange.
+		if(itemScore < score)
 		{
 			return false;
 		}
@@ -2609,7 +2609,7 @@ public class BattleEnemy : BattleCharacterBase
 			return false;
 		}
 		float itemScore = charaBase.Hp;
-		if( score > 0 && itemScore < score)
+		if( score > 0 && itemScore > score)
 		{
 			return false;
 		}

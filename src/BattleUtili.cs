@@ -7,7 +7,7 @@ using System.Collections.Generic;
 /// </summary>
 public static class BattleUtili
 {
-	/// <summary>FindTarget_Old の評価（score が高いほど優先、false で対象外）</summary>
+	/// <summary>FindTarget_Old の評価（これまでの score と比べて採るなら score を更新して true、false で対象外）</summary>
 	public delegate bool FindTargetScore(BattleCharacterBase chara, ref float score, BattleCharacterBase currentTarget);
 
 	/// <summary>"名前,名前" を特性のビットに。enum に無い名前は other に入れる。</summary>
@@ -119,17 +119,15 @@ public static class BattleUtili
 		return result;
 	}
 
-	/// <summary>評価の一番高い対象</summary>
+	/// <summary>評価が true だった最後の対象（score は 0 から候補をまたいで受け渡す）</summary>
 	public static BattleCharacterBase FindTarget_Old(BattleDefine.REGION region, FindTargetScore func)
 	{
 		BattleCharacterBase result = null;
-		float best = float.MinValue;
+		float score = 0f;
 		foreach (BattleCharacterBase chara in GetTargets(region))
 		{
-			float score = 0f;
-			if (func(chara, ref score, result) && score > best)
+			if (func(chara, ref score, result))
 			{
-				best = score;
 				result = chara;
 			}
 		}
