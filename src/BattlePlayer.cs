@@ -679,21 +679,24 @@ public class BattlePlayer : BattleCharacterBase
                 yield return null;
             }
 
+            bool isCutinImageLoaded = false;
             ResourceUtil.LoadCutinCharaImage(view_chara_id, (Texture2D tex) =>
             {
+                isCutinImageLoaded = true;
                 if (tex == null)
                 {
                     m_BaseDebug.LogError(view_chara_id + " の奥義カットインの読み込みに失敗しました");
+                    return;
                 }
 
-                // If tex is null, the tex.width read throws before the sprite is made.
+                // The sprite is made only when a texture was loaded.
                 this.m_SuperSkillCutInSprite = Sprite.Create(tex, new Rect(0F, 0F, tex.width, tex.height), Vector2.zero);
                 if (this.m_SuperSkillCutInSprite == null)
                 {
                     m_BaseDebug.LogError(view_chara_id + " の奥義カットインの読み込みに失敗しました");
                 }
             });
-            while (this.m_SuperSkillCutInSprite == null)
+            while (!isCutinImageLoaded)
             {
                 yield return null;
             }
