@@ -179,7 +179,7 @@ public class BattleStatus
             GrowthUtil.CalcParamByGrowthId(vo.super_armor_default, vo.super_armor_max, vo.super_armor_growth_id, lv),
             0.0f,
             GrowthUtil.CalcParamByGrowthId(vo.tech_default, vo.tech_max, vo.tech_growth_id, lv),
-            0.0f,
+            1.0f,
             GrowthUtil.CalcParamByGrowthId(vo.speed_default, vo.speed_max, vo.speed_growth_id, lv),
             0.0f,
             buff,
@@ -238,9 +238,9 @@ public class BattleStatus
         {
             bufCharHp = buff.GetBuffParamSum(BattleDefine.BUFF_ID.CHARACTER_HP_ADDUP);
             bufCharHpMul = buff.GetBuffParamSumMul(BattleDefine.BUFF_ID.CHARACTER_HP_RATEUP, 1f);
-            // The accessory flat bonus reads CHARACTER_HP_ADDUP, the same id as the character flat
-            // bonus, so one such buff counts in both parts.
-            bufAccessoryHp = buff.GetBuffParamSum(BattleDefine.BUFF_ID.CHARACTER_HP_ADDUP);
+            // The accessory flat bonus reads ACCESSORY_HP_ADDUP, separate from the character flat
+            // bonus.
+            bufAccessoryHp = buff.GetBuffParamSum(BattleDefine.BUFF_ID.ACCESSORY_HP_ADDUP);
             bufAccessoryHpMul = buff.GetBuffParamSumMul(BattleDefine.BUFF_ID.ACCESSORY_HP_RATEUP, 1f);
 
             bufHpAddup = buff.GetBuffParamSum(BattleDefine.BUFF_ID.HP_ADDUP);
@@ -271,7 +271,7 @@ public class BattleStatus
         {
             bufCharAtk = buff.GetBuffParamSum(BattleDefine.BUFF_ID.CHARACTER_ATK_ADDUP);
             bufCharAtkMul = buff.GetBuffParamSumMul(BattleDefine.BUFF_ID.CHARACTER_ATK_RATEUP, 1f);
-            bufAccessoryAtk = buff.GetBuffParamSum(BattleDefine.BUFF_ID.CHARACTER_ATK_ADDUP);
+            bufAccessoryAtk = buff.GetBuffParamSum(BattleDefine.BUFF_ID.ACCESSORY_ATK_ADDUP);
             bufAccessoryAtkMul = buff.GetBuffParamSumMul(BattleDefine.BUFF_ID.ACCESSORY_ATK_RATEUP, 1f);
 
             bufHpAddup = buff.GetBuffParamSum(BattleDefine.BUFF_ID.ATK_ADDUP);
@@ -298,7 +298,7 @@ public class BattleStatus
         {
             bufCharDef = buff.GetBuffParamSum(BattleDefine.BUFF_ID.CHARACTER_DEF_ADDUP);
             bufCharDefMul = buff.GetBuffParamSumMul(BattleDefine.BUFF_ID.CHARACTER_DEF_RATEUP, 1f);
-            bufAccessoryDef = buff.GetBuffParamSum(BattleDefine.BUFF_ID.CHARACTER_DEF_ADDUP);
+            bufAccessoryDef = buff.GetBuffParamSum(BattleDefine.BUFF_ID.ACCESSORY_DEF_ADDUP);
             bufAccessoryDefMul = buff.GetBuffParamSumMul(BattleDefine.BUFF_ID.ACCESSORY_DEF_RATEUP, 1f);
 
             bufHpAddup = buff.GetBuffParamSum(BattleDefine.BUFF_ID.DEF_ADDUP);
@@ -352,7 +352,7 @@ public class BattleStatus
         {
             bufCharSpd = buff.GetBuffParamSum(BattleDefine.BUFF_ID.CHARACTER_SPD_ADDUP);
             bufCharSpdMul = buff.GetBuffParamSumMul(BattleDefine.BUFF_ID.CHARACTER_SPD_RATEUP, 1f);
-            bufAccessorySpd = buff.GetBuffParamSum(BattleDefine.BUFF_ID.CHARACTER_SPD_ADDUP);
+            bufAccessorySpd = buff.GetBuffParamSum(BattleDefine.BUFF_ID.ACCESSORY_SPD_ADDUP);
             bufAccessorySpdMul = buff.GetBuffParamSumMul(BattleDefine.BUFF_ID.ACCESSORY_SPD_RATEUP, 1f);
 
             bufHpAddup = buff.GetBuffParamSum(BattleDefine.BUFF_ID.SPD_ADDUP);
@@ -392,7 +392,7 @@ public class BattleStatus
         {
             bufCharTech = buff.GetBuffParamSum(BattleDefine.BUFF_ID.CHARACTER_TECH_ADDUP);
             bufCharTechMul = buff.GetBuffParamSumMul(BattleDefine.BUFF_ID.CHARACTER_TECH_RATEUP, 1f);
-            bufAccessoryTech = buff.GetBuffParamSum(BattleDefine.BUFF_ID.CHARACTER_TECH_ADDUP);
+            bufAccessoryTech = buff.GetBuffParamSum(BattleDefine.BUFF_ID.ACCESSORY_TECH_ADDUP);
             bufAccessoryTechMul = buff.GetBuffParamSumMul(BattleDefine.BUFF_ID.ACCESSORY_TECH_RATEUP, 1f);
 
             bufHpAddup = buff.GetBuffParamSum(BattleDefine.BUFF_ID.TECH_ADDUP);
