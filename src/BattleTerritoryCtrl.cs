@@ -109,7 +109,11 @@ public class BattleTerritoryCtrl {
 		moveData.OldTerritoryId = oldTerritoryId;
 		moveData.NewTerritoryId = newTerritoryId;
 
-		// With no free spot and a negative old id, newTerritoryId stays -1 and this index throws.
+		// With no free spot and a negative old id, newTerritoryId stays -1 and no spot is reserved.
+		if (newTerritoryId < 0)
+		{
+			return Vector3.zero;
+		}
 		Territory territory = m_Territories[newTerritoryId];
 		// Reserving takes the spot out of later candidate lists, so two units are never sent to
 		// the same free spot; the old spot stays occupied until the move finishes.
