@@ -626,18 +626,22 @@ public class BattleTutorialCtrl : MonoBehaviour {
         // ボスが通常状態になるのを待つ
         while( true )
         {
-            // Each early exit here returns with Time.timeScale still at 4 and the screen still
-            // faded black, and with IsTutorialPause, IsTutorialAttackDisable and every input left
-            // locked.
+            // An early exit here restores Time.timeScale, fades the screen back in, and unlocks
+            // IsTutorialPause, IsTutorialAttackDisable and every input before returning.
             if( bossEnemy == null
                 || bossEnemy.IsDead
+                || SQ_BattleCtrl.Instance.Player.IsDead
             )
             {
-                yield break;
-            }
-
-            if( SQ_BattleCtrl.Instance.Player.IsDead )
-            {
+                Time.timeScale = backupTimeScale;
+                BattleUI.Instance.Screenfade.ColorToUpdate( Color.clear, Color.clear, 0.25f );
+                SQ_BattleCtrl.Instance.IsTutorialPause = false;
+                SQ_BattleCtrl.Instance.IsTutorialAttackDisable = false;
+                BattleUI.Instance.IsEnableInputStick = true;
+                BattleUI.Instance.IsEnableAttackButton = true;
+                BattleUI.Instance.IsEnableSkillButton = true;
+                BattleUI.Instance.IsEnableSuperSkillButton = true;
+                BattleUI.Instance.IsEnableChangeButton = true;
                 yield break;
             }
 
