@@ -76,6 +76,10 @@ public class BattleUIBuffIcon : MonoBehaviour
 	public void Reset(BattleBuffData buffData, Sprite icon)
 	{
 		BuffData = buffData;
+		if (buffData == null)
+		{
+			IsTrigger = false;
+		}
 		m_Icon.sprite = icon;
 		if (m_AnimIcon != null)
 		{
@@ -140,9 +144,8 @@ public class BattleUIBuffIcon : MonoBehaviour
 			m_Anim.SetInteger("param", (int)BuffData.Param);
 			m_Anim.SetTrigger("trigger");
 		}
-		// Set even when there is no animator, in which case UpdateManual would read state from a
-		// null animator.
-		IsTrigger = true;
+		// Only set when there is an animator, since UpdateManual reads its state to clear it.
+		IsTrigger = m_Anim != null;
 		int iconPram = Mathf.Min((int)BuffData.Param, 9);
 		m_CountParam.text = (iconPram > 1) ? iconPram.ToString() : string.Empty;
 		m_CountParamPlus.text = (BuffData.Param > 9) ? "+" : string.Empty;
