@@ -193,9 +193,8 @@ public class BattleUICharacterHp : MonoBehaviour
 	/// </summary>
 	public virtual void Update()
 	{
-		// Update only stops when both not initialised and without a character; an initialised
-		// gauge with a null character would fail below.
-		if (!m_IsInit && m_Character == null)
+		// Update stops when not initialised or without a character.
+		if (!m_IsInit || m_Character == null)
 		{
 			return;
 		}
