@@ -117,21 +117,19 @@ public class BattleUICharacterSwitchButton : ScaleButton2D
 		m_Buff.Init(player);
 		Reset(player);
 
-		if (m_PlayerNo != null)
+		if (m_PlayerNo != null && coopPlayer != null)
 		{
-			// coopPlayer is read here before the null check below, so Init needs a non-null coop
-			// player.
+			// The player number is only shown when a coop player is given.
 			m_PlayerNo.text = coopPlayer.index.ToString();
 		}
-		if (m_PlayerName != null)
+		if (m_PlayerName != null && coopPlayer != null)
 		{
 			m_PlayerName.text = coopPlayer.user_name;
 		}
 		//switchボタン不可
 		if (coopPlayer != null)
 		{
-			// Switch buttons for coop players are disabled here, though Update sets ButtonEnable
-			// again each frame.
+			// Switch buttons for coop players are disabled here, and Update keeps them disabled.
 			ButtonEnable = false;
 		}
 		m_IsDead.text = text_mast_Proxy.Get_string("BATTLE_TEXT_UI_DEAD");
@@ -282,8 +280,8 @@ public class BattleUICharacterSwitchButton : ScaleButton2D
 			m_CoolGauge.fillAmount = normalizedCT;
 		}
 		// ButtonEnable follows the raycast state, so the button is pressable only at full cool
-		// time and without the switch-disable buff.
-		ButtonEnable = m_Button.raycastTarget;
+		// time and without the switch-disable buff, and never for a coop player.
+		ButtonEnable = m_Button.raycastTarget && m_CoopPlayer == null;
 		for (int i = 0; i < m_Lights.Length; i++)
 		{
 			Image light = m_Lights[i];
