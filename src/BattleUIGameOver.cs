@@ -205,7 +205,7 @@ public class BattleUIGameOver : BaseDialogCtrl
 			if( mode == SHOW_MODE.OPEN ) this.gameObject.SetActive( true );
 
 
-			if( remain == 0 || SVO.gold_shop.GetCostSilver( GoldShopListVO.CATEGORY.CONTINUE_GAME ) > SVO.user_data.silver_coin )
+			if( ( is_infinity == false && remain == 0 ) || SVO.gold_shop.GetCostSilver( GoldShopListVO.CATEGORY.CONTINUE_GAME ) > SVO.user_data.silver_coin )
 			{
 				m_GrayOutSilverButton.SetActive( true );
 				m_GameOverContinueSilver.gameObject.SetActive( false );
