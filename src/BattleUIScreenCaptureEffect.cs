@@ -104,6 +104,9 @@ public class BattleUIScreenCaptureEffect : BaseMeshEffect
 	[SerializeField]
 	private List<MyPolygon>	m_SlashPoly;
 
+	//エディタで設定されたスラッハー時のポリゴンの元データ
+	private List<MyPolygon>	m_SlashPolyOrigin;
+
 	//スクリーンキャプチャー用レンダリングテクスチャ
 	private RenderTexture	m_RenderTexture;
 
@@ -164,6 +167,19 @@ public class BattleUIScreenCaptureEffect : BaseMeshEffect
 
 		m_EndTime = endTime;
 		m_ModeTime = 0.0f;
+
+		if( m_SlashPolyOrigin == null )
+		{
+			m_SlashPolyOrigin = new List<MyPolygon>();
+			for( int i = 0; i < m_SlashPoly.Count; i++ )
+			{
+				m_SlashPolyOrigin.Add( m_SlashPoly[ i ].Clone );
+			}
+		}
+		for( int i = 0; i < m_SlashPolyOrigin.Count; i++ )
+		{
+			m_SlashPoly[ i ] = m_SlashPolyOrigin[ i ].Clone;
+		}
 
 		// 数値はエディタで白マス付近とかブレイク後の割れ線入射角に合わせてUV取得してます。
 		ResetSlash( endTime, angle, centerPos, 0, 2 );
