@@ -59,7 +59,7 @@ public class BattleUISkillButton : ScaleButton2D
         }
 
         // ある分だけ見えるようにしてあとを見えないようにする
-        int count = SQ_BattleCtrl.Instance.Player.GetSkillMaxCount(m_Index) - 1;
+        int count = Mathf.Max(0, SQ_BattleCtrl.Instance.Player.GetSkillMaxCount(m_Index) - 1);
         // The first charge is shown by the gauge itself, so a max count of 3 needs only 2 extra
         // frames. A max of 0 or 1 shows none.
         for (int i = 0; i < count; ++i)
