@@ -60,6 +60,7 @@ public class BattleUITimeUp : MonoBehaviour
     {
         // Sets the animator Id to NON so that a reused instance starts hidden.
         m_Anim.SetInteger("Id", (int)SHOW_MODE.NON);
+        m_Mode = SHOW_MODE.NON;
         m_TimeUpAnim.gameObject.SetActive(false);
         m_Complete = iComplete;
     }
