@@ -876,9 +876,9 @@ public class CharaProxy
 				{
 					trust_level = 0;
 				}
-				// For the after-care character the rule is reversed: a reward is kept when its
-				// threshold is at or above the after-care trust level.
-				if (persistentChara.trust_level_after <= trust_level)
+				// For the after-care character the same rule applies: a reward is kept when its
+				// threshold is at or below the after-care trust level.
+				if (persistentChara.trust_level_after >= trust_level)
 				{
 					List<Dictionary<string, object>> a_response_sublist = DictionaryUtil.GetListDictionary(a_response, reward_order[i]);
 					List<RewardBase> reward_list = ItemBoxProxy.DeserializeRewardList(a_response_sublist, false);
@@ -1256,7 +1256,7 @@ public class CharaProxy
 					// その人物を表すキャラでの更新
 					SVO.on_view_chara = new CharaVO(add_CharaVO);
 					
-					SVO.chara_list.chara[i] = new CharaVO(add_CharaVO);
+					SVO.chara_list.chara[i] = add_CharaVO;
 					
 					// お気に入りの更新
 					for (int j = 0; j < (int)FavoriteCharaIndex.MAX; j++)
@@ -1278,7 +1278,7 @@ public class CharaProxy
 			
 			// パーティの更新
 			if (SVO.m_CallPartyProxyList) {
-				// Party slots get the add_CharaVO object itself, not the copy stored in the list.
+				// Party slots get the add_CharaVO object itself, the same object stored in the list.
 				for (int i = 0; i < SVO.party_list.party.Count; i++)
 				{
 					PartyVO vo = SVO.party_list.party[i];
