@@ -48,8 +48,11 @@ public class CharaSlotVO
 			}
 			accessory_vo = new AccessoryVO();
 			accessory_vo.accessory_id = accessory_id;
-			// Level must have a value here; limit over falls back to 0 when absent.
-			accessory_vo.level = level.Value;
+			// Level keeps the VO's own default when absent; limit over falls back to 0 when absent.
+			if( level.HasValue == true )
+			{
+				accessory_vo.level = level.Value;
+			}
 			accessory_vo.limit_over =
 				(limit_over.HasValue == true) ? (uint)limit_over.Value : 0;
 			accessory_vo.GetClientMaster();
