@@ -170,7 +170,10 @@ public class CharacterInfoProductionDialogCtrl : BaseUI
     // ランクランク画像は非表示
     SetInactiveRankupIcons();
     // 強化パラメータ設定
-    SetReviseParam(soulRelease);
+    if (soulRelease != null)
+    {
+      SetReviseParam(soulRelease);
+    }
 
     m_TrustLvObject.SetActive(false);
     // メッセージをクリア
@@ -349,8 +352,8 @@ public class CharacterInfoProductionDialogCtrl : BaseUI
   /// </summary>
   private void SetReviseParam(SoulSheetVO.SoulRelease soulRelease)
   {
-    // soulRelease defaults to null in SetupRevise, yet it is dereferenced here, so the Revise
-    // setup needs a non-null value.
+    // soulRelease defaults to null in SetupRevise, yet it is dereferenced here, so SetupRevise
+    // calls this only with a non-null value.
     var soulMast = chara_soul_mast_Proxy.Get_chara_soul_mast_VO_From_soul_type(soulRelease.soul_type);
     switch (soulMast.type)
     {
