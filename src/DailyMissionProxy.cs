@@ -72,11 +72,10 @@ public class DailyMissionProxy
         SVO.dailyMission_list.last_moddt = l_LastModified;
 
         List<Dictionary<string, object>> missionList = DictionaryUtil.GetListDictionary(iResponse, Constant.Param.DAILY_MISSION);
-        // A missing mission array sets mission_list to null, and the next successful call then
-        // hits Clear on that null list.
+        // A missing mission array empties mission_list so the next successful call can refill it.
         if (missionList == null)
         {
-            SVO.dailyMission_list.mission_list = null;
+            SVO.dailyMission_list.mission_list.Clear();
             return;
         }
         // Cleared before refilling so missions from an earlier call do not remain.
@@ -100,9 +99,9 @@ public class DailyMissionProxy
         {
             return null;
         }
-        // An empty reward list passes this check but rewardList[0] below then throws.
+        // An empty reward list is treated the same as a missing one.
         List<Dictionary<string, object>> rewardList = DictionaryUtil.GetListDictionary(iResponse, Constant.Param.DAILY_MISSION_REWARD);
-        if (rewardList == null)
+        if (rewardList == null || rewardList.Count == 0)
         {
             return null;
         }
