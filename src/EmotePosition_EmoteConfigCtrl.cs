@@ -43,9 +43,12 @@ public class EmotePosition_EmoteConfigCtrl : MonoBehaviour
     public void LoadEmote()
     {
         string charaId;
-        // Random.Range with ints excludes the upper bound, so the last entry is never chosen; with
-        // a count of zero the index is 0 and the empty array throws.
-        int rnd = Random.Range(0, EmoteNumber() - 1);
+        // Random.Range with ints excludes the upper bound, so the count itself is the upper bound;
+        // with a count of zero there is nothing to load.
+        int count = EmoteNumber();
+        if (count <= 0)
+            return;
+        int rnd = Random.Range(0, count);
         charaId = m_Emotes[rnd].Id;
         m_CharaID = charaId;
         // The render control is initialised before its m_EmoteCtrl is read, replacing the
