@@ -508,7 +508,7 @@ public partial class EmoteRenderImageCtrl : MonoBehaviour,IPointerClickHandler,I
 	public void Scaling(float scale)
 	{
 		// The result is clamped to the minimum for the orientation and to SCALE_MAX; at either
-		// limit localScale is left as it was.
+		// limit localScale is set to that limit.
 		m_Scale += scale * SCALE_POWER;
 		float min = HORIZONTAL_SCALE_MIN;
 		if( m_WindowDirection != WindowDirection.Horizontal )
@@ -518,11 +518,13 @@ public partial class EmoteRenderImageCtrl : MonoBehaviour,IPointerClickHandler,I
 		if(m_Scale <= min)
 		{
 			m_Scale = min;
+			m_rectTransform.localScale = new Vector3( m_Scale, m_Scale, 1 );
 			return;
 		}
 		if(m_Scale >= SCALE_MAX)
 		{
 			m_Scale = SCALE_MAX;
+			m_rectTransform.localScale = new Vector3( m_Scale, m_Scale, 1 );
 			return;
 		}
 		// X and Y always share one factor and Z stays 1.
