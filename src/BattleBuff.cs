@@ -102,7 +102,7 @@ public class BattleBuff
 				var resiVal = 100f;
 				// A failed parse leaves resiVal at 0, so the entry gets TimeRate 0 and zeroes the
 				// time of matching buffs.
-				if(!float.TryParse(idResi[1], out resiVal))
+				if(!float.TryParse(idResi[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out resiVal))
 				{
 					BaseDebug debug = new BaseDebug();
 					debug.LogError("バフ耐性書式エラー:id=" + parent.Id + ":" + buffResiSplit[i]);

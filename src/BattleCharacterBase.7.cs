@@ -326,7 +326,7 @@ public partial class BattleCharacterBase : MonoBehaviour
 						':'
 					});
 					int cloneNo = int.Parse(parameters[0]);
-					float cloneTime = float.Parse(parameters[1]);
+					float cloneTime = float.Parse(parameters[1], System.Globalization.CultureInfo.InvariantCulture);
 					battleEnemy.ModeChangeToFakeClone(cloneNo, cloneTime);
 				}
 				break;
@@ -503,7 +503,7 @@ public partial class BattleCharacterBase : MonoBehaviour
 				this.m_DurationTime = 0f;
 				// A parameter that does not parse sets the limit to 0, because TryParse writes 0
 				// on failure.
-				float.TryParse(effectData.EffectParam, out this.m_DurationTimeLimit);
+				float.TryParse(effectData.EffectParam, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out this.m_DurationTimeLimit);
 				break;
 			case "ReleaseThrowTarget":
 				this.ReleaseThrowChild();

@@ -440,7 +440,7 @@ public partial class BattleCharacterBase : MonoBehaviour
 					float tempFloat = 0;
 					if (!BattleMoveData.MoveParam.IsNullOrNullStringOrEmpty()) {
 						// A numeric MoveParam is used as a y offset above the target.
-						if (float.TryParse(BattleMoveData.MoveParam, out tempFloat)) {
+						if (float.TryParse(BattleMoveData.MoveParam, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out tempFloat)) {
 							posOffset.y = tempFloat;
 						}
 						if (BattleMoveData.MoveParam == "AutoOffset") {

@@ -585,9 +585,9 @@ public class BattleEnemy : BattleCharacterBase
 				string[] pre = m_EnemyMastVo.hp_gauge_rate.Split(',');
 				for (int i = 0; i < m_EnemyMastVo.hp_gauge_num; i++)
 				{
-					// Same length rule as the prefixes. float.Parse follows the current culture,
-					// so decimal separators in the master data must match it.
-					m_HpBarRate[i] = float.Parse(pre[i]);
+					// Same length rule as the prefixes. Parsed with the invariant culture, as the
+					// master data writes its decimals with a dot.
+					m_HpBarRate[i] = float.Parse(pre[i], System.Globalization.CultureInfo.InvariantCulture);
 				}
 			}
 		}

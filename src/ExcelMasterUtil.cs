@@ -85,7 +85,7 @@ public class ExcelMasterUtil
 		
 		foreach( string item in rawStrArray )
 		{
-			retValue.Add( Convert.ToSingle(item) );
+			retValue.Add( Convert.ToSingle(item, System.Globalization.CultureInfo.InvariantCulture) );
 		}
 		
 		return retValue;
@@ -99,7 +99,7 @@ public class ExcelMasterUtil
 		
 		foreach( string item in rawStrArray )
 		{
-			retValue.Add( Convert.ToDouble(item) );
+			retValue.Add( Convert.ToDouble(item, System.Globalization.CultureInfo.InvariantCulture) );
 		}
 		
 		return retValue;
@@ -411,6 +411,11 @@ public class ExcelMasterUtil
 				break;
 			m_iMasterCountTmp++;
 
+			//accessory_rebirth_cost_mast : LoadFinished : true
+			if( accessory_rebirth_cost_mast_Proxy.mfIsLoadFinish() == false )
+				break;
+			m_iMasterCountTmp++;
+
 			//attack : LoadFinished : true
 			if( attack_Proxy.mfIsLoadFinish() == false )
 				break;
@@ -558,6 +563,11 @@ public class ExcelMasterUtil
 			
 		//chara_attack_rate_mast : LoadFinished : true
 		if( chara_attack_rate_mast_Proxy.mfIsLoadFinish() == false )
+			break;
+		m_iMasterCountTmp++;
+
+		//chara_emote_mast : LoadFinished : true
+		if( chara_emote_mast_Proxy.mfIsLoadFinish() == false )
 			break;
 		m_iMasterCountTmp++;
 
