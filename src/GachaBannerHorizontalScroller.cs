@@ -192,7 +192,7 @@ public class GachaBannerHorizontalScroller : MonoBehaviour, IInfiniteScrollSetup
 			this.m_GachaGroupIdList.Add(i, SVO.m_GachaList[i].gacha_control_id);
 
 		// Banners load in a coroutine; IsLoadCompleted stays false until SetScrollAndSelector runs
-		// at the end of it.
+		// at the end of it, or the list is found empty.
 		StartCoroutine (LoadGachaImageForWeb ());
 
 	}
@@ -206,6 +206,7 @@ public class GachaBannerHorizontalScroller : MonoBehaviour, IInfiniteScrollSetup
 		if (SVO.m_GachaList == null || SVO.m_GachaList.Count <= 0)
 		{
 			(new BaseDebug()).LogError("ガチャ一覧が見つかりません");
+			this.m_IsLoadCompleted = true;
 			yield break;
 		}
 			

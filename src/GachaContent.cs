@@ -210,11 +210,16 @@ public class GachaContent : BaseUI
 	//---------------------------------------------------------------------
 	private IEnumerator LoadGachaImageForWeb(Action callback)
 	{
-		// If the list is empty, the method exits before the callback runs and before
-		// m_IsGachaImageLoadCompleted is set. A caller waiting on either one keeps waiting.
+		// If the list is empty, the method logs an error, marks loading as complete and runs the
+		// callback without loading anything.
 		if (SVO.m_GachaList == null || SVO.m_GachaList.Count <= 0)
 		{
 			new BaseDebug().LogError("ガチャ一覧が見つかりません");
+			m_IsGachaImageLoadCompleted = true;
+			if (callback != null)
+			{
+				callback();
+			}
 			yield break;
 		}
 
