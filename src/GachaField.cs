@@ -66,7 +66,7 @@ public class GachaField : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The poly surface and the sakura mesh both use m_Mt_SAKURA_Mat, so one texture covers both.
+	/// The poly surface uses m_Texture_01_Mat and the sakura mesh uses m_Mt_SAKURA_Mat.
 	/// </summary>
 	private void SetModelTexture()
 	{
@@ -74,7 +74,7 @@ public class GachaField : MonoBehaviour
 		this.m_Eda_Model.material = this.m_Eda_Mat;
 		this.m_Ground_Petal_Model.material = this.m_Mt_Ground_Petal_Mat;
 		this.m_Light_Model.material = this.m_Mt_Light_Mat;
-		this.m_PolySurface_Model.material = this.m_Mt_SAKURA_Mat;
+		this.m_PolySurface_Model.material = this.m_Texture_01_Mat;
 		this.m_Sakura_Model.material = this.m_Mt_SAKURA_Mat;
 		// Runs after every material swap, since each renderer now carries a newly assigned
 		// material.
