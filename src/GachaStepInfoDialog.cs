@@ -77,6 +77,18 @@ public class GachaStepInfoDialog : StandardDialogCtrl
         return true;
     }
 
+    // 先頭ステップのガチャコントロールIDからガチャリストのインデックスを取得
+    private int FindGachaIndex(string gachaControlId)
+    {
+        for (int k = 0; k < SVO.m_GachaList.Count; k++)
+        {
+            var steps = SVO.m_GachaList[k].gacha;
+            if (steps == null || steps.Count <= 0 || steps[0] == null) continue;
+            if (steps[0].gacha_control_id == gachaControlId) return k;
+        }
+        return -1;
+    }
+
     /// <summary>
     /// 詳細情報　画像リソースロード
     /// </summary>
@@ -92,10 +104,10 @@ public class GachaStepInfoDialog : StandardDialogCtrl
 
             string sUrl = SVO.m_SakashoAssetBaseUrl + stepInfoImageUrlList[i];
             string imagePass = OutGameUtility.GetFileName(sUrl);
-            // The update times are read from SVO.m_GachaList[i] by the same index as the filtered
-            // id list. This assumes the two orders line up.
-            long updateTime = SVO.m_GachaList[i].data_update_time;
-            long lastUpdateTime = SVO.m_GachaList[i].detail_last_data_update_time;
+            // The update times are read from the SVO.m_GachaList entry whose first step has this id.
+            int gachaIndex = FindGachaIndex(m_GachaControlId);
+            long updateTime = SVO.m_GachaList[gachaIndex].data_update_time;
+            long lastUpdateTime = SVO.m_GachaList[gachaIndex].detail_last_data_update_time;
 
             // 一度ロードしたことがあればスキップ
             if (m_InfoSprites.ContainsKey(m_GachaControlId)) continue;
@@ -129,7 +141,7 @@ public class GachaStepInfoDialog : StandardDialogCtrl
                 SVO.m_GachaDetailImageDatas = new LocalServerAssetData(SVO.m_GachaList.Count);
             }
 
-            if (!isSame)    dataList.Add(new LocalServerAssetData.LocalServerAssetSmallData(m_GachaControlId, imagePass, SVO.m_GachaList[i].data_update_time));
+            if (!isSame)    dataList.Add(new LocalServerAssetData.LocalServerAssetSmallData(m_GachaControlId, imagePass, updateTime));
 
             // A newer server update time forces a download. Otherwise the local file is tried
             // first and the download is used only when that fails.
