@@ -122,10 +122,10 @@ public class LocalFileManager
         FileStream fs = new FileStream(getFilePath(fileName), FileMode.Create, FileAccess.Write, FileShare.Write, STREAM_BUFF_SIZE, true);
 
         m_streamByte.Initialize();
-		m_streamByte = System.Text.Encoding.UTF8.GetBytes(text);
+		byte[] textBytes = System.Text.Encoding.UTF8.GetBytes(text);
 		m_writeCallback = callback;
 
-	    fs.BeginWrite(m_streamByte, 0, m_streamByte.Length, new System.AsyncCallback(WriteCallback), fs);
+	    fs.BeginWrite(textBytes, 0, textBytes.Length, new System.AsyncCallback(WriteCallback), fs);
     }
 
 	/// <summary>バイト列をアシンク書き込む</summary>
@@ -134,10 +134,9 @@ public class LocalFileManager
 		FileStream fs = new FileStream(getFilePath(fileName), FileMode.Create, FileAccess.Write, FileShare.Write, STREAM_BUFF_SIZE, true);
 
 		m_streamByte.Initialize();
-		m_streamByte = bytes;
 		m_writeCallback = callback;
 
-		fs.BeginWrite(m_streamByte, 0, m_streamByte.Length, new System.AsyncCallback(WriteCallback), fs);
+		fs.BeginWrite(bytes, 0, bytes.Length, new System.AsyncCallback(WriteCallback), fs);
 	}
 
 	private static void WriteCallback(System.IAsyncResult result)
@@ -174,6 +173,7 @@ public class LocalFileManager
         m_readText = string.Empty;
         m_streamByte.Initialize();
         m_readCallback = callback;
+        m_readDecoder.Reset();
 
 		FileStream fs = new FileStream(getFilePath (fileName), FileMode.Open, FileAccess.Read, FileShare.Read, STREAM_BUFF_SIZE, true);
 		fs.BeginRead(m_streamByte, 0, m_streamByte.Length, new System.AsyncCallback(ReadTextCallback), fs);
@@ -190,7 +190,9 @@ public class LocalFileManager
                 buf[i] = m_streamByte[i];
             }
 
-            m_readText += System.Text.Encoding.UTF8.GetString(buf);
+            char[] chars = new char[m_readDecoder.GetCharCount(buf, 0, num)];
+            m_readDecoder.GetChars(buf, 0, num, chars, 0);
+            m_readText += new string(chars);
             m_streamByte.Initialize();
 
             fs.BeginRead(m_streamByte, 0, m_streamByte.Length, new System.AsyncCallback(ReadTextCallback), fs);
@@ -218,6 +220,8 @@ public class LocalFileManager
 			(System.IAsyncResult result) => 
 			{
 				FileStream file = (FileStream)result.AsyncState;
+				file.EndRead(result);
+				file.Position = 0;
 				BinaryFormatter formatter = new BinaryFormatter();
 				GameObject obj = (GameObject)formatter.Deserialize(file);
 				file.Close();
@@ -238,6 +242,8 @@ public class LocalFileManager
 			(System.IAsyncResult result) => 
 			{
 				FileStream file = (FileStream)result.AsyncState;
+				file.EndRead(result);
+				file.Position = 0;
 				BinaryReader binaryReader = new BinaryReader(file);
 				byte[] packed_bytes = binaryReader.ReadBytes((int)(binaryReader.BaseStream.Length));
 				file.Close();
@@ -303,5 +309,6 @@ public class LocalFileManager
     private static System.Action m_writeCallback;
 	private static byte[] m_streamByte = new byte[STREAM_BUFF_SIZE];
 	private static string m_readText = string.Empty;
+	private static Decoder m_readDecoder = Encoding.UTF8.GetDecoder();
 	#endregion
 }
