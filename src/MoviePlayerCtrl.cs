@@ -237,7 +237,7 @@ public class MoviePlayerCtrl : MonoBehaviour
     private void ShowSkipDialog()
     {
         // Only while Running, so a second tap during Pause or after End cannot stack dialogs.
-        if(SequenceValue != Sequence.Running)
+        if(SequenceValue != Sequence.Running || SkippableFlg == false)
         {
             //再生中以外はもう一度起動しないようにする
             return;
