@@ -92,12 +92,6 @@ public class MyPageBGCtrl : MonoBehaviour
 
     void Update()
     {
-        // While an event background shows, both the fade and the time switch are skipped.
-        if(isCharaEvent)
-        {
-            return;
-        }
-
         if (m_OpenRq)
         {
             // At 1 per second, a full fade from 0 to 1 takes about one second.
@@ -120,6 +114,12 @@ public class MyPageBGCtrl : MonoBehaviour
         }
 
         m_CanvasGroup.alpha = m_alpha;
+
+        // While an event background shows, the time switch is skipped.
+        if(isCharaEvent)
+        {
+            return;
+        }
 
         // <!-- 背景切り替え
         var now = TimeUtil.GetNowDateTimeForSv();
@@ -160,10 +160,10 @@ public class MyPageBGCtrl : MonoBehaviour
         {
             m_BackImage[0].gameObject.SetActive(false);
             m_BackImage[1].gameObject.SetActive(true);
+            m_Back02Color.a = 1.0f;
         }
 
-        // Outside the fade seconds the alpha stays at its last value, so the night image can keep
-        // a partial alpha.
+        // Outside the fade seconds the night image is shown at full alpha during the night.
         m_BackImage[1].color = m_Back02Color;
         // --!> 背景切り替え
     }
