@@ -80,11 +80,11 @@ public class NewItemDialogCtrl : StandardDialogCtrl
                     rarity = aL_AccessoryReward.m_Rarity;
                     element = (Element)(int)accessory_vo.element_type;
                 }
-                if(aL_AccessoryReward != null)
+                if(aL_AccessoryReward != null && accessory_vo != null)
                 {
                     m_ItemName.text = accessory_vo.accessory_name;              //アクセサリネーム
                 }
-                if (accessory_vo.accessory_type == "skl")      //アクセサリータイプ設定
+                if (accessory_vo != null && accessory_vo.accessory_type == "skl")      //アクセサリータイプ設定
                 {
                     type = 1;
                 }
