@@ -111,15 +111,18 @@ public class PartyCharaStatusCtrl : MonoBehaviour
 		//　省略
 		m_CharaStatusAccessoryCtrls[0].Make(a_CharaVO.m_chara_mast_VO.accessory_default_id);
 
-		// Each slot from index 1 onward is given every "skl" accessory in turn, so all of them end
-		// up showing the last "skl" entry found.
+		// Each slot from index 1 onward is given the next "skl" accessory in turn, so every "skl"
+		// entry found gets its own slot.
+		int j = 0;
 		for (int i = 1; i < m_CharaStatusAccessoryCtrls.Length; i++)
 		{
-			for (int j = 0; j < a_CharaVO.slot.Count; j++)
+			for (; j < a_CharaVO.slot.Count; j++)
 			{
 				if (a_CharaVO.slot[j].type == "skl")
 				{
 					m_CharaStatusAccessoryCtrls[i].Make(a_CharaVO.slot[j].accessory_id);
+					j++;
+					break;
 				}
 			}
 		}
