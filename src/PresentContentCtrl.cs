@@ -578,6 +578,9 @@ public class PresentContentCtrl : MonoBehaviour
 			m_PoolIconCtrl = SA.m_ItemIconPoolCtrl.Request(m_PoolIconParentTransform);
 		}
 
-		m_PoolIconCtrl.SwitchItemIconActive(active);
+		if (m_PoolIconCtrl != null)
+		{
+			m_PoolIconCtrl.SwitchItemIconActive(active);
+		}
 	}
 }
