@@ -444,12 +444,13 @@ public class QuestLineCtrl : MonoBehaviour
 
 		if (a_QuestVO.m_battle_quest_dificality_VO.recommended_force > 0)
 		{
+			m_RecommendObject.SetActive(true);
 			m_RecommendForce.text = OutGameUtility.GetRecommendedForce(a_QuestVO, aEventType).ToString();
 		}
 		else
 		{
-			// This row never turns m_RecommendObject back on, so once it is hidden it stays hidden
-			// for later quests.
+			// Hidden here; the branch above shows it again for quests that have a recommended
+			// force.
 			m_RecommendObject.SetActive(false);
 			m_RecommendForce.text = string.Empty;
 		}
@@ -656,7 +657,7 @@ public class QuestLineCtrl : MonoBehaviour
 
 	private IEnumerator CreateDropItemIcon()
 	{
-		int aMaxItemNum = DROP_ITEM_MAX - 1;
+		int aMaxItemNum = DROP_ITEM_MAX;
 		int aCount = 0;
 
 		if (m_QuestVO != null && m_QuestVO.m_RewardList != null)
@@ -682,8 +683,7 @@ public class QuestLineCtrl : MonoBehaviour
 		// this line runs.
 		m_ItemNum = aCount;
 
-		// Only slots up to index DROP_ITEM_MAX - 2 are hidden, so the last slot keeps whatever
-		// active state it had before when fewer rewards are listed.
+		// Every slot past the listed rewards, up to index DROP_ITEM_MAX - 1, is hidden.
 		while (aCount < aMaxItemNum)
 		{
 			// エリアを非表示
