@@ -86,6 +86,7 @@ public class QuestPartListCtrl : QuestBaseListCtrl, IInfiniteScrollSetup
 					if(SVO.m_NormalQuestPartButtonDatas.datas[j].id == m_Id){
 						// A known part keeps its stored file name but takes the new update time,
 						// so the saved record follows the server.
+						lastUpdateTime = SVO.m_NormalQuestPartButtonDatas.datas[j].lastUpdateTime;
 						SVO.m_NormalQuestPartButtonDatas.datas[j].lastUpdateTime = updateTime;
 						dataList.Add(new LocalServerAssetData.LocalServerAssetSmallData(m_Id, SVO.m_NormalQuestPartButtonDatas.datas[j].fileName, SVO.m_NormalQuestPartButtonDatas.datas[j].lastUpdateTime));
 						isSame = true;
