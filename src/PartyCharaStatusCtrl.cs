@@ -49,16 +49,15 @@ public class PartyCharaStatusCtrl : MonoBehaviour
 		m_ElementIconPrefab = null;
 		m_CharaTypePrefab = null;
 
-		// Icons are detached from this panel before it goes away, so they are not destroyed along
-		// with its hierarchy.
+		// Icons are destroyed with this panel, so none is left behind at the scene root.
 		if (m_ElementIconCtrl != null)
 		{
-			m_ElementIconCtrl.transform.SetParent(null);
+			Destroy(m_ElementIconCtrl.gameObject);
 		}
 
 		if (m_CharaTypeCtrl != null)
 		{
-			m_CharaTypeCtrl.transform.SetParent(null);
+			Destroy(m_CharaTypeCtrl.gameObject);
 		}
 	}
 

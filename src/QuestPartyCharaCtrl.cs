@@ -142,19 +142,19 @@ public class QuestPartyCharaCtrl : MonoBehaviour
     /// </summary>
     private void OnDestroy()
     {
-        // Dropping the prefab references and detaching the icons stops later code from reaching
+        // Dropping the prefab references and destroying the icons stops later code from reaching
         // them through this destroyed slot.
         this.m_ElementIconPrefab = null;
         this.m_CharaTypePrefab = null;
 
         if (null != this.m_ElementIconCtrl)
         {
-            this.m_ElementIconCtrl.transform.SetParent(null);
+            Destroy(this.m_ElementIconCtrl.gameObject);
         }
 
         if (null != this.m_CharaTypeCtrl)
         {
-            this.m_CharaTypeCtrl.transform.SetParent(null);
+            Destroy(this.m_CharaTypeCtrl.gameObject);
         }
     }
 

@@ -57,7 +57,7 @@ public class QuestResultCharacterInfoCtrl : MonoBehaviour
 	public bool m_LoadComplete { get; private set; }
 
 	/// <summary>
-	/// Unparents the icons before destruction, and removes the Complete handler so the skeleton
+	/// Destroys the icons with this component, and removes the Complete handler so the skeleton
 	/// state stops calling this component.
 	/// </summary>
 	private void OnDestroy()
@@ -67,11 +67,11 @@ public class QuestResultCharacterInfoCtrl : MonoBehaviour
 
 		if (m_ElementIconCtrl != null)
 		{
-			m_ElementIconCtrl.transform.SetParent(null);
+			Destroy(m_ElementIconCtrl.gameObject);
 		}
 		if (m_CharaTypeCtrl != null)
 		{
-			m_CharaTypeCtrl.transform.SetParent(null);
+			Destroy(m_CharaTypeCtrl.gameObject);
 		}
 
 		if (m_SkeletonAnim != null)
