@@ -69,6 +69,10 @@ public class RequestStartEndRenditionCtrl : MonoBehaviour
         // not hold more than one.
         if (m_SpineGameObject != null)
         {
+            if (m_SkeletonAnim != null && m_SkeletonAnim.state != null)
+            {
+                m_SkeletonAnim.state.Complete -= FinishAnim;
+            }
             if(MiniCharaManagerCtrl.Instance != null)
             {
                 MiniCharaManagerCtrl.Instance.Return(m_SpineGameObject);
@@ -115,6 +119,10 @@ public class RequestStartEndRenditionCtrl : MonoBehaviour
 
         if (m_SpineGameObject != null)
         {
+            if (m_SkeletonAnim != null && m_SkeletonAnim.state != null)
+            {
+                m_SkeletonAnim.state.Complete -= FinishAnim;
+            }
             if (MiniCharaManagerCtrl.Instance != null)
             {
                 MiniCharaManagerCtrl.Instance.Return(m_SpineGameObject);
@@ -245,8 +253,9 @@ public class RequestStartEndRenditionCtrl : MonoBehaviour
         if (m_SkeletonAnim == null || m_SkeletonAnim.state == null) return;
         string clearPoseName = MiniCharaClearPoseCtrl.GetClearPoseName(m_SkeletonAnim, ref m_ClearAnimIndex);
         m_SkeletonAnim.state.SetAnimation(0, clearPoseName, false);
-        // The handler is added on each clear pose and never removed, so repeated clear runs on the
-        // same figure stack handlers.
+        // The handler is removed before it is added, so repeated clear runs on the
+        // same figure keep a single handler.
+        m_SkeletonAnim.state.Complete -= FinishAnim;
         m_SkeletonAnim.state.Complete += FinishAnim;
 
         m_IsNextPoseStarted = true;
