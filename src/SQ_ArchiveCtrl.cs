@@ -1327,11 +1327,15 @@ public class SQ_ArchiveCtrl : MonoBehaviour
                 {
                     this.ModeChange(MODE.OPEN_PART_LIST_INIT);
                 }
+                else if (m_MainStoryList.Count == 0)
+                {
+                    // No part to show, so the main list is opened again.
+                    this.ModeChange(MODE.OPEN_MAIN_LIST_INIT);
+                }
                 else
                 {
                     // A single-part story goes straight to its chapters. An empty m_MainStoryList
-                    // would make this index throw, because the property above is also false for a
-                    // count of 0.
+                    // is handled above, because the property above is also false for a count of 0.
                     m_SelectPartVO = m_MainStoryList[0];
                     this.ModeChange(MODE.OPEN_CHAPTER_LIST_INIT);
                 }
