@@ -84,7 +84,7 @@ public class SQ_CharacterInfoCtrl : MonoBehaviour
             m_CharacterViewMessageCtrl = null;
         }
 
-        if (m_EmoteRenderImageCtrl != null)
+        if (m_EmoteCtrl != null)
         {
             m_EmoteCtrl.gameObject.SetActive(false);
         }
@@ -670,6 +670,10 @@ public class SQ_CharacterInfoCtrl : MonoBehaviour
                     else if (m_CharacterInfo_Common.sceneMovemode == CharacterInfo_State_Scene_MoveMode.SCENE_MOVEMODE_REQUEST)
                     {
                         SA.m_SQManager.LoadAsync(SQManager.SQ.REQUEST);
+                        ModeChange(CharacterInfo_Common.MODE.CLOSE);
+                    }
+                    else if (m_CharacterInfo_Common.sceneMovemode == CharacterInfo_State_Scene_MoveMode.SCENE_MOVEMODE_CLOSE)
+                    {
                         ModeChange(CharacterInfo_Common.MODE.CLOSE);
                     }
                     break;
