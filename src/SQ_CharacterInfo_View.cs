@@ -162,7 +162,7 @@ public class SQ_CharacterInfo_View : SQ_CharacterInfo_Base
 		// voice list.
 		if (m_FaceCount == 0)
 		{
-			return chara_anime_mast_Proxy.Get_chara_anim_mast_VO(SVO.on_view_chara.chara_id, (int)m_CharacterViewPlayVoiceList[m_PlayVoiceCount].emote_id).face_name;
+			return chara_anime_mast_Proxy.Get_chara_anim_mast_VO(SVO.on_view_chara.voice_key_id, (int)m_CharacterViewPlayVoiceList[m_PlayVoiceCount].emote_id).face_name;
 		}
 		
 		return m_chara_emote_mast_VOs[ m_FaceCount ].face_name;
