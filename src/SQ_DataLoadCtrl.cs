@@ -561,6 +561,8 @@ public class SQ_DataLoadCtrl : MonoBehaviour
 				},
 				                             false
 				                             );
+				//処理移行
+				ModeChange( MODE.PERMISSION_DESCRIPTION_LOOP );
 			}
 			break;
 			
