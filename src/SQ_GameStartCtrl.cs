@@ -247,6 +247,12 @@ public class SQ_GameStartCtrl : MonoBehaviour
     /// </summary>
     private int m_PlayerStatus = -1;
 
+    /// <summary>
+    /// Set once the current SDK sign-in has started its uuid call, so MELVOFEN_LOGIN_LOOP polls
+    /// only that call.
+    /// </summary>
+    private bool m_IsMelvofenUuidCalled;
+
 
     private BaseDebug m_BaseDebug = new BaseDebug();
 
@@ -957,12 +963,14 @@ public class SQ_GameStartCtrl : MonoBehaviour
                 // The handler is set before sign-in starts so the result can't come back with no
                 // handler.
                 MelvofenSdk.Me.OnSignIn = HandleSignIn;
+                m_IsMelvofenUuidCalled = false;
                 MelvofenSdk.Me.CsSignIn();
                 ModeChange( MODE.MELVOFEN_LOGIN_LOOP );
                 break;
             
             case MODE.MELVOFEN_LOGIN_LOOP:
                 AllaLin.LF1("MELVOFEN_LOGIN_LOOP", "TXWY登陆流程进行中");
+                if (!m_IsMelvofenUuidCalled) return;
                 
                 //处理错误
                 error_code = AuthProxy.m_CreateUUID.GetErrorCode();
@@ -2594,6 +2602,7 @@ public class SQ_GameStartCtrl : MonoBehaviour
             SVO.user_id = pp.uid;
             SVO.sakasho_player_token = pp.sid;
             AuthProxy.CreateUUID_Call();
+            m_IsMelvofenUuidCalled = true;
         }
     }
     void SignOut() {
