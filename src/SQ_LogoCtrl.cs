@@ -402,6 +402,11 @@ public class SQ_LogoCtrl : MonoBehaviour
 		{
 			m_LogoCtrl2.SkipOn();
 		}
+
+		if(m_LogoXD != null)
+		{
+			m_LogoXD.SkipOn();
+		}
 		ModeChange(MODE.LOGO_SKIP);
 	}
 
