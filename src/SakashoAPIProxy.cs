@@ -18,10 +18,14 @@ public class SakashoAPIProxy
     /// </summary>
     private static SakashoAPICallContext m_CallingAPI;
     /// <summary>
-    /// The last request built by a public method. The retry dialog re-runs it, so it must rebuild
-    /// the whole call, not just resend it.
+    /// The last request built by a public method. It must rebuild the whole call, not just resend
+    /// it, because the retry dialog re-runs the request that claimed the slot.
     /// </summary>
     private static Action m_FuncAPI;
+    /// <summary>
+    /// The request that last claimed the slot. The retry dialog re-runs it.
+    /// </summary>
+    private static Action m_RetryAPI;
     /// <summary>
     /// While true, any stored request returns at once, so a second request made during another is
     /// dropped without any callback.
@@ -662,6 +666,7 @@ public class SakashoAPIProxy
     {
         AllaLin.LE_SAKASYO();
         m_calling = true;
+        m_RetryAPI = m_FuncAPI;
         m_callback = callback;
         m_errorCallback = errorCallback;
         m_allowResponseCodeList = allowResponseCodeList;
@@ -696,8 +701,9 @@ public class SakashoAPIProxy
 	            	// The loading indicator is not reopened when the view-change loader is already
 	            	// showing, so two loaders are never stacked.
 	            	if ( !SA.m_ChangeViewLoadingCtrl.IsOpen( ) ) {SA.m_APILoadingCtrl.OpenRq( );}
-					// Re-runs the last stored request. The slot was already freed in
+					// Re-runs the request that last claimed the slot. The slot was already freed in
 					// OnErrorCallback, so the guard lets it through.
+					m_FuncAPI = m_RetryAPI;
 					m_FuncAPI();
 				}, string.Empty, true );
             return true;
@@ -713,11 +719,11 @@ public class SakashoAPIProxy
         // The response dictionary is null if the data is not a JSON object, and the callback
         // receives null.
         m_response = Json.Deserialize(data) as Dictionary<string, object>;
-        // The callback runs before the slot is freed. A new request started from inside the
-        // callback is therefore dropped by the busy guard.
-        m_callback(m_response);
+        // The slot is freed before the callback runs, so a new request can be started from
+        // inside the callback.
         m_CallingAPI = null;
         m_calling = false;
+        m_callback(m_response);
         // Cleared after the callback, so m_response is only valid during that call.
         m_response = null;
 
