@@ -14,7 +14,7 @@ public class ScriptParser
         // and branches.
         UnityEngine.Debug.Log("Loaded ScriptText \n" + scriptText);
 
-		StringReader reader = new StringReader(scriptText);
+		StringReader reader = new StringReader(scriptText ?? "");
         clsParsedScript parsedScript = new clsParsedScript();
         List<ScriptCommandAction> actionList = new List<ScriptCommandAction>();
         Dictionary<string, List<ScriptCommandAction>> labelActions = new Dictionary<string, List<ScriptCommandAction>>();
@@ -287,7 +287,7 @@ public class ScriptParser
 
 			// This reads the line after the THEN block, or the line after [IF] if there was no
 			// THEN. When there is no ELSE, that line must be [/IF] or later lines are skipped.
-			line = GetNextLine(scriptReader).ToUpper();
+			if(line.StartsWith("[/THEN")) line = GetNextLine(scriptReader).ToUpper();
 			if(line.StartsWith("[ELSE")) {
 				string elseLabelText = null;
 				for(;;) {
