@@ -120,6 +120,8 @@ public class ShopItemListCtrl : ShopListCtrlBase
 	/// </summary>
 	public bool SetSelectedItemVOForJump(bool isEquipExtension) {
 		for (int itemIndex = 0; itemIndex < m_InfiniteScroll.m_ItemList.Count; ++itemIndex) {
+			if (!m_InfiniteScroll.m_ItemList[itemIndex].gameObject.activeSelf)
+				continue;
 			ShopItemContentCtrl shopItemContentCtrl = m_InfiniteScroll.m_ItemList[itemIndex].GetComponent<ShopItemContentCtrl>();
 			string targetGoodsId = shopItemContentCtrl.GetShopItemVO().goods_id;
 			string item_info = shop_mast_Proxy.GetItemMasterFromGoodsId (targetGoodsId).item_info;
