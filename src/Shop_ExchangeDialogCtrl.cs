@@ -198,7 +198,7 @@ public class Shop_ExchangeDialogCtrl : StandardDialogCtrl
         }
 
         countNumber = OutGameConst.exchangerSelectCountlowerLimit;
-        if (m_ExchangerVo.goods_type == GOODS_TYPE.CHARA)
+        if (m_ExchangerVo != null && m_ExchangerVo.goods_type == GOODS_TYPE.CHARA)
         {
 			m_ItemNumber.text	= string.Format(text_mast_Proxy.Get_string("CHARA_TITLE_COUNT"), countNumber);
         }
