@@ -215,15 +215,16 @@ public partial class SoundManagerCtrl: MonoBehaviour{
         // started after it.
         if (m_IsLoading && SA.m_Adx2Manager.IsLoading == false)
         {
+            m_IsLoading = false;
+
             if (m_OnLoadComplete != null)
             {
-                // Called before being cleared, so a handler that starts a new LoadAsync adds its
-                // callback and then loses it when the event is set to null.
-                m_OnLoadComplete();
+                // Cleared before being called, so a handler that starts a new LoadAsync keeps its
+                // callback for the next completion.
+                var onLoadComplete = m_OnLoadComplete;
                 m_OnLoadComplete = null;
+                onLoadComplete();
             }
-
-            m_IsLoading = false;
         }
     }
 
@@ -382,6 +383,7 @@ public partial class SoundManagerCtrl: MonoBehaviour{
 
         if (onLoadComplete != null)
         {
+            m_IsLoading = true;
             m_OnLoadComplete += onLoadComplete;
         }
 
