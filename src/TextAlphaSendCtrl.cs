@@ -65,6 +65,10 @@ public class TextAlphaSendCtrl : BaseMeshEffect {
     const int ANIM_TEXT_RANGE = 64;
     int m_CurrentAnimTextCnt;
     /// <summary>
+    /// Set by EndSending, so the whole text shows at once.
+    /// </summary>
+    bool m_IsViewAll;
+    /// <summary>
     /// 色のパラメータ
     /// </summary>
     public class TextColorParameter
@@ -178,6 +182,7 @@ public class TextAlphaSendCtrl : BaseMeshEffect {
     public void Initialize() {
         m_State = STATE_OPEN_WAIT;
         m_CurrentAnimTextCnt = 0;
+        m_IsViewAll = false;
         m_MeshInputVertexs.Clear();
         m_MeshOutputVertexs.Clear();
         m_OutlineVertexs.Clear();
@@ -205,6 +210,7 @@ public class TextAlphaSendCtrl : BaseMeshEffect {
 
     public void EndSending() {
         m_State = STATE_ANIMATE;
+        m_IsViewAll = true;
         m_Text.enabled = true;
         for (int i = 0; i < ANIM_TEXT_RANGE; ++i) {
             m_Alpha[i] = 1;
@@ -476,14 +482,16 @@ public class TextAlphaSendCtrl : BaseMeshEffect {
     /// <param name="vertexCnt"></param>
     void UpdateAlpha(int vertexCnt)
     {
-        for (int i = m_CurrentAnimTextCnt; i < ANIM_TEXT_RANGE; ++i)
+        int startCnt = m_CurrentAnimTextCnt;
+        for (int c = startCnt; c < startCnt + ANIM_TEXT_RANGE; ++c)
         {
-            var preIdx = i - 1;
+            int i = c % ANIM_TEXT_RANGE;
+            var preIdx = c - 1;
             if (0 <= preIdx
                 && m_CurrentAnimTextCnt <= preIdx)
             {
                 if (this.m_Alpha[i] <= 0.0f
-                    && m_Alpha[preIdx] - m_Alpha[i] < m_PreTextAlphaBuffer)
+                    && m_Alpha[preIdx % ANIM_TEXT_RANGE] - m_Alpha[i] < m_PreTextAlphaBuffer)
                 {
                     //何もしない
                     continue;
@@ -493,6 +501,7 @@ public class TextAlphaSendCtrl : BaseMeshEffect {
             
             if (m_Alpha[i] >= 1.0f)
             {
+                var prevCnt = m_CurrentAnimTextCnt;
                 m_CurrentAnimTextCnt++;
                 var maxCnt = vertexCnt / 6 - 1;
                 if (m_CurrentAnimTextCnt >= maxCnt)
@@ -500,6 +509,12 @@ public class TextAlphaSendCtrl : BaseMeshEffect {
                     m_CurrentAnimTextCnt = maxCnt;
                 }
                 this.m_Alpha[i] = 1;
+                if (m_CurrentAnimTextCnt > prevCnt)
+                {
+                    // The finished character's slot passes to the character 64 on, which starts hidden
+                    // unless the whole text is shown at once.
+                    this.m_Alpha[prevCnt % ANIM_TEXT_RANGE] = m_IsViewAll ? 1 : 0;
+                }
             }
         }
     }
