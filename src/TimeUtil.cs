@@ -68,7 +68,7 @@ public class TimeUtil : MonoBehaviour {
     }
 
     public static TimeSpan GetRemainTimeFromServerTime(long targetTime) {
-        return UnixTimeToDateTime(targetTime) - GetNowDateTimeForSv();
+        return UnixTimeToDateTime(targetTime).ToLocalTime() - GetNowDateTimeForSv();
     }
 
 
