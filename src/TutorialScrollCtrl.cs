@@ -61,7 +61,7 @@ public class TutorialScrollCtrl : MonoBehaviour, IInfiniteScrollSetup
     bool isLoad = false;
     // Sprites load one at a time, waiting a frame at a time until each callback fires. Images
     // already cached are skipped, which keeps repeated names from being added twice. OnUpdateItem
-    // expects a cache entry for every page's image.
+    // passes a null sprite for any page whose image is not cached.
     for (int cnt = 0; cnt < this.tutorial_mast_VOs.Count; ++cnt)
     {
       tutorial_outgame_mast_VO tutorialOutgameMastVo = this.tutorial_mast_VOs[cnt];
@@ -150,8 +150,10 @@ public class TutorialScrollCtrl : MonoBehaviour, IInfiniteScrollSetup
       obj.SetActive(true);
       TutorialScrollContentCtrl component = obj.GetComponent<TutorialScrollContentCtrl>();
       tutorial_outgame_mast_VO tutorialMastVo = this.tutorial_mast_VOs[itemIndex];
+      Sprite cachedSprite;
+      this.m_CacheTutorialSprites.TryGetValue(tutorialMastVo.image, out cachedSprite);
       // Every page's close button closes the whole viewer.
-      component.Init(tutorialMastVo, this.m_CacheTutorialSprites[tutorialMastVo.image], (Action) (() => this.CloseRq()));
+      component.Init(tutorialMastVo, cachedSprite, (Action) (() => this.CloseRq()));
     }
   }
 
