@@ -710,6 +710,7 @@ public class UserInfoPageDialog : MonoBehaviour
 			m_CloseAnim = null;
 			SA.m_HeaderCtrl.SetTitleName(m_HeaderTitle, true);
 			m_OpenAnim.Play("Open");
+			return;
 		}
 		if (m_OpenAnim != null)
 		{
