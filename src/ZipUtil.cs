@@ -54,6 +54,7 @@ public static class ZipUtil
         {
             if (zip != null)
             {
+                zip.Dispose();
                 zip = null;
             }
             return eResponse.NG_READ;
@@ -82,6 +83,7 @@ public static class ZipUtil
 
         if (zip != null)
         {
+            zip.Dispose();
             zip = null;
         }
         return response;
