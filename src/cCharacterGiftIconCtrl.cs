@@ -90,7 +90,8 @@ public class cCharacterGiftIconCtrl : MonoBehaviour
 	public void UpdateInfomation()
 	{
 		// アイテムの所持数を最新の状態に更新してから表示を変える
-		int itemVO_cnt = SVO.item_list.GetItemVoFromId( m_ItemVo.item_id ).cnt;
+		ItemVO itemVo = SVO.item_list.GetItemVoFromId( m_ItemId );
+		int itemVO_cnt = itemVo == null ? 0 : itemVo.cnt;
 
 		SetItemCount(itemVO_cnt);
 	}
