@@ -129,13 +129,13 @@ public class chara_voice_mast_Proxy
 			}
 		}
 		List<chara_voice_mast_VO> list3 = new List<chara_voice_mast_VO>();
-		// The chosen level is the last collected level not above a_trust_lv, taken in table order
-		// rather than the numeric maximum. With levels [3,1] and a_trust_lv 5 it ends as 1. If
+		// The chosen level is the highest collected level not above a_trust_lv, whatever the
+		// table order. With levels [3,1] and a_trust_lv 5 it ends as 3. If
 		// none qualify it stays 0.
 		int num = 0;
 		for (int j = 0; j < list.Count; j++)
 		{
-			if ((int)list[j] <= a_trust_lv)
+			if ((int)list[j] <= a_trust_lv && (int)list[j] > num)
 			{
 				num = (int)list[j];
 			}
