@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 public class game_const_mast_Proxy
@@ -126,9 +127,9 @@ public class game_const_mast_Proxy
 			if (m_game_const_mast_VOs_local.elements[i].id == a_id)
 			{
                 float l_value = 0f;
-                // float.TryParse uses the current culture, so "1.5" can fail on cultures that use
+                // Parsed with the invariant culture, so "1.5" reads the same on cultures that use
                 // a comma as the decimal separator.
-                if (!float.TryParse(m_game_const_mast_VOs_local.elements[i].param, out l_value))
+                if (!float.TryParse(m_game_const_mast_VOs_local.elements[i].param, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out l_value))
                 {
                     new BaseDebug().LogError("game_const パースエラー:" + a_id + ":" + m_game_const_mast_VOs_local.elements[i].param);
                 }
