@@ -125,6 +125,20 @@ public class ArchiveTests
 	}
 
 	[Fact]
+	public void MainStoryWithNoClearedPartReopensTheMainList()
+	{
+		const string seed = @"{ ""content"": { ""CleardScenarioQuestList"": { ""main"": [], ""event"": [] } } }";
+		using (QuestWorld world = new QuestWorld(seed))
+		{
+			var (archive, ui) = Open(world);
+			Tap(ui.m_ArchiveMainListCtrl.transform.Find("Story").GetComponent<ArchiveMainContentCtrl>());
+			WaitForTap(archive);
+			Assert.True(ui.m_ArchiveMainListCtrl.IsOpen());
+			Assert.False(ui.m_ArchiveChapterListCtrl.gameObject.activeSelf);
+		}
+	}
+
+	[Fact]
 	public void PartsAndEventsListTheirOwnChaptersAndBackReturnsListByList()
 	{
 		const string seed = @"{ ""content"": { ""CleardScenarioQuestList"": {

@@ -49,6 +49,21 @@ public class ScriptParserTests
 		Assert.Equal("FF8000", fade._sArg_Color);
 		Assert.Equal(150, fade._iArg_Time);
 	}
+
+	[Fact]
+	public void AnIfWithOnlyAnElseAndALabelWithNoBodyAreParsed()
+	{
+		EngineHost.Reset();
+
+		clsParsedScript parsed = ScriptParser.ParseScript(
+			"[IF val_L={flag}{A1} compare=EQ val_R={1}]\n[ELSE]\n[MES text=\"no\"]\n[/ELSE]\n[/IF]\n[MES text=\"after\"]\n" +
+			"*empty\n*next\n[MES text=\"x\"]\n");
+
+		Assert.Equal(new[] { "IF", "MES" }, parsed.ScriptCommandActions.Select(a => a._sActionName));
+		Assert.Equal(new[] { "MES" }, ((ScriptCommandBranchAction)parsed.ScriptCommandActions[0])._lLabelFalse.Select(a => a._sActionName));
+		Assert.Empty(parsed.LabelActions["EMPTY"]);
+		Assert.Equal(new[] { "MES" }, parsed.LabelActions["NEXT"].Select(a => a._sActionName));
+	}
 }
 
 /// <summary>
@@ -189,5 +204,22 @@ public class StorySceneRunTests
 		QuestWorld.Tap(ui.m_BtnCtrlEventSkip);
 		story.AssertClosed();
 		Assert.Equal(1, SVO._AdventureSelectorReturnValue);
+	}
+
+	[Fact]
+	public void AMessageOfMoreThan64CharactersIsWrittenOutAndATapShowsItWhole()
+	{
+		string text = new string('a', 130);
+		using var story = new StoryScene("[MES text=\"" + text + "\"]\n[MES text=\"" + text + "\"]\n");
+
+		// Written out to its end with no tap.
+		story.WaitWritten();
+		Assert.Equal(129, story.Window.m_Messages[0].VisibleCharCnt);
+
+		// A tap while the next one is being written shows it whole at once.
+		QuestWorld.Tap(story.Ui.m_MessWindowTouch);
+		EngineHost.RunFrames(2);
+		QuestWorld.Tap(story.Ui.m_MessWindowTouch);
+		Assert.True(EngineHost.RunUntil(() => story.Window.m_Messages[0].AnimationState == TextAlphaSendCtrl.STATE_END_LOOP, 10));
 	}
 }

@@ -77,4 +77,22 @@ public class BattleAiTests : System.IDisposable
 		// The other one is free for it to move to.
 		Assert.Equal(new Vector3(10f, 0.15f, 0f), enemy.GroupAi.TerritoryCtrl.RequestNewTerritory(enemy.UnitId, territory));
 	}
+
+	[Fact]
+	public void TheHighRangeTargetIsTheFarthestTheLowHpTargetTheWeakest()
+	{
+		BattleMap map = m_World.EnemyMap("e001", "g001", Ai(ENEMY_AI.APPEAR_WAIT, -1f, COND.NON, ENEMY_AI.NON));
+		BattleEnemy enemy = BattleWorld.Fighter(1), near = BattleWorld.Fighter(1), far = BattleWorld.Fighter(1);
+		near.transform.position = new Vector3(2f, 0f, 0f);
+		far.transform.position = new Vector3(8f, 0f, 0f);
+		near.Hp = near.MaxHp / 2;
+		map.Enemies.Add(near);
+		map.Enemies.Add(far);
+		MethodInfo change = typeof(BattleEnemy).GetMethod("ChangeTarget", BindingFlags.Instance | BindingFlags.NonPublic);
+
+		change.Invoke(enemy, new object[] { BattleDefine.ENEMY_AI_TARGET.HIGH_RANGE, BattleDefine.REGION.ENEMY });
+		Assert.Same(far, enemy.TargetCharacter);
+		change.Invoke(enemy, new object[] { BattleDefine.ENEMY_AI_TARGET.LOW_HP, BattleDefine.REGION.ENEMY });
+		Assert.Same(near, enemy.TargetCharacter);
+	}
 }

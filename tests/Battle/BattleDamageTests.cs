@@ -119,4 +119,19 @@ public class BattleDamageTests : System.IDisposable
 		Assert.True(guarded.m_IsGuard);
 		Assert.Equal(0f, guarded.m_Damage);
 	}
+
+	[Fact]
+	public void AnEnemysTechIsItsCriticalAndEachFlatBuffCountsInItsOwnPart()
+	{
+		// An enemy of attack 100 and tech 40, with a character flat attack buff of 10 and an accessory one of 5.
+		var vo = new enemy_mast_VO { attack_default = 100, tech_default = 40 };
+		vo.hp_growth_id = vo.attack_growth_id = vo.defense_growth_id = vo.armor_growth_id = vo.super_armor_growth_id = vo.tech_growth_id = vo.speed_growth_id = "-";
+		var buff = new BattleBuff();
+		buff.AttachBuffFromID(BUFF_ID.CHARACTER_ATK_ADDUP, 10f);
+		buff.AttachBuffFromID(BUFF_ID.ACCESSORY_ATK_ADDUP, 5f);
+		var status = new BattleStatus();
+		status.Init(vo, 1, buff);
+		Assert.Equal(40f, status.Critical);
+		Assert.Equal(115f, status.Atk);
+	}
 }

@@ -189,4 +189,43 @@ public class BattleRunTests
 			Assert.True(QuestWorld.Until(() => SA.m_SQManager.GetCurrentSQ() == SQManager.SQ.QUEST_RESULT));
 		}
 	}
+
+	[Fact]
+	public void WithoutItsCutInImageThePlayerStillLoadsAndTheBattleStarts()
+	{
+		using (new QuestWorld(QuestStartTests.Seed))
+		{
+			Content();
+			// Kiri's super skill cut-in image is not in the content.
+			File.Delete(Resource("chara_cutin/c001_image.png"));
+			SQ_BattleCtrl battle = Sortie();
+			Assert.Equal("c001", battle.Player.CharacterVo.chara_id);
+		}
+	}
+
+	[Fact]
+	public void ASecondMemberOfThePartyWaitsBehindTheSwitchButton()
+	{
+		// The party: Kiri leading, Sora behind her.
+		using (new QuestWorld(QuestStartTests.Seed.Replace(@"""level"": 1 } ],", @"""level"": 1 }, { ""chara_id"": ""c002"", ""chara_group_id"": ""g002"", ""level"": 1 } ],")
+			.Replace(@"""leader_chara_id"": ""c001""", @"""leader_chara_id"": ""c001"", ""sub1_chara_id"": ""c002""")))
+		{
+			Content();
+			const string growth = @"""hp_growth_id"": ""-"", ""attack_growth_id"": ""-"", ""defense_growth_id"": ""-"", ""tech_growth_id"": ""-"", ""luck_growth_id"": ""-"", ""speed_growth_id"": ""-""";
+			QuestWorld.Master("chara_mast_VOs", @"{ ""elements"": [ { ""chara_id"": ""c001"", ""chara_name"": ""Kiri"", ""accessory_default_id"": ""a001"", " + growth + @" },
+				{ ""chara_id"": ""c002"", ""chara_name"": ""Sora"", ""accessory_default_id"": ""a001"", " + growth + " } ] }");
+			QuestWorld.Master("chara_special_skill_level_mast_VOs", @"{ ""elements"": [ { ""chara_id"": ""c001"" }, { ""chara_id"": ""c002"" } ] }");
+			Resources.UnloadUnusedAssets();
+			chara_mast_Proxy.mfLoadAsync();
+			chara_special_skill_level_mast_Proxy.mfLoadAsync();
+			QuestWorld.Prefab("mini_chara/c002", "c002\n  +SkeletonAnimation\n  +BattleCharacterImageParam\n");
+			QuestWorld.Prefab("chara_cutin/c002", "c002\n  +BattleCharacterCutInParam\n");
+			File.WriteAllBytes(Resource("chara_cutin/c002_image.png"), new byte[0]);
+
+			// The battle starts with Kiri; Sora's switch button is set up (a local player, no co-op number or name).
+			SQ_BattleCtrl battle = Sortie();
+			Assert.Equal("c001", battle.Player.CharacterVo.chara_id);
+			Assert.Equal("c002", BattleUI.Instance.CharacterSwitchButtons[0].Player.CharacterVo.chara_id);
+		}
+	}
 }

@@ -71,6 +71,29 @@ public class ApiTests
 		Assert.Equal(APIErrorDialogCtrl.ERROR_CODE_APP_UPDATE, ItemBoxProxy.m_List.GetErrorCode());
 	}
 
+	[Fact]
+	public void APlayTimeWindowAcrossMidnightLetsCallsThroughInsideItOnly()
+	{
+		using var host = new DataServerHost(@"{""new_user"":{""profile"":{""member_account_ban"":{""status"":2,
+			""play_time_restriction_start"":""22:00"",""play_time_restriction_end"":""06:00""}}}}");
+		SignIn();
+		MemberProxy.m_GetUserData.Reset();
+		MemberProxy.GetUserData();
+		DataServerHost.WaitFor(MemberProxy.m_GetUserData);
+
+		// The server's clock at 23:00, inside the window: the call goes through; at noon it is refused.
+		SVO.timeGapForSv = System.DateTime.Today.AddHours(23) - System.DateTime.Now;
+		ItemBoxProxy.m_List.Reset();
+		ItemBoxProxy.List();
+		DataServerHost.WaitFor(ItemBoxProxy.m_List);
+		Assert.Equal(BaseProxy.STATUS_SUCCESS, ItemBoxProxy.m_List.GetStatusCode());
+
+		SVO.timeGapForSv = System.DateTime.Today.AddHours(12) - System.DateTime.Now;
+		ItemBoxProxy.List();
+		DataServerHost.WaitFor(ItemBoxProxy.m_List);
+		Assert.Equal("errors.playtime.restriction", ItemBoxProxy.m_List.GetErrorCode());
+	}
+
 	/// <summary>The common dialog as its prefab has it: the window graph, and a button in the given field.</summary>
 	static ButtonCtrl DialogButton(string field)
 	{

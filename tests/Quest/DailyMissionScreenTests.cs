@@ -121,6 +121,16 @@ public class DailyMissionScreenTests
 	}
 
 	[Fact]
+	public void AMissionWithAnEmptyRewardListHasNoRowAndTheOthersAreListed()
+	{
+		using (QuestWorld world = new QuestWorld(Seed.Replace(@"""daily_mission_reward"": [ { ""reward_type"": ""gold_coin"", ""gold_coin"": 5 } ]", @"""daily_mission_reward"": [ ]")))
+		{
+			SQ_DailyMissionCtrl screen = Open(world);
+			Assert.Equal(new[] { "Battle" }, Rows(screen));
+		}
+	}
+
+	[Fact]
 	public void OpenedFromTheQuestPageItReturnsThere()
 	{
 		using (QuestWorld world = new QuestWorld(Seed))

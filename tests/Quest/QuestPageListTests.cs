@@ -49,7 +49,7 @@ public class QuestPageListTests
 		QuestWorld.CharaMasters();
 		QuestStartTests.QuestMasters();
 		QuestWorld.Master("battle_quest_dificality_mast_VOs", @"{ ""elements"": [ { ""chapter_id"": ""m001"", ""quest_id"": ""q001"", ""dificality"": 1, ""cost"": 5 },
-			{ ""chapter_id"": ""m001"", ""quest_id"": ""q001"", ""dificality"": 3, ""cost"": 8 }, { ""chapter_id"": ""m002"", ""quest_id"": ""q001"", ""dificality"": 1, ""cost"": 5 }, { ""chapter_id"": ""e001"", ""quest_id"": ""q001"", ""dificality"": 1, ""cost"": 3 },
+			{ ""chapter_id"": ""m001"", ""quest_id"": ""q001"", ""dificality"": 3, ""cost"": 8, ""recommended_force"": 300 }, { ""chapter_id"": ""m002"", ""quest_id"": ""q001"", ""dificality"": 1, ""cost"": 5 }, { ""chapter_id"": ""e001"", ""quest_id"": ""q001"", ""dificality"": 1, ""cost"": 3 },
 			{ ""chapter_id"": ""s001"", ""quest_id"": ""q001"", ""dificality"": 1, ""cost"": 3 } ] }");
 		QuestWorld.Master("battle_quest_mast_VOs", @"{ ""elements"": [ { ""chapter_id"": ""m001"", ""quest_id"": ""q001"", ""quest_name"": ""First"", ""battle_type"": ""N"" },
 			{ ""chapter_id"": ""m002"", ""quest_id"": ""q001"", ""quest_name"": ""Second"", ""battle_type"": ""N"" }, { ""chapter_id"": ""e001"", ""quest_id"": ""q001"", ""quest_name"": ""Festival"", ""battle_type"": ""N"" },
@@ -128,6 +128,31 @@ public class QuestPageListTests
 			Assert.True(QuestWorld.Until(() => Mode(page) == SQ_QuestPageCtrl.MODE.CLICK_LOOP), Mode(page).ToString());
 			Assert.Same(easy, Assert.Single(Shown(page)));
 			Assert.Equal(1, SVO.m_QuestDifficulty);
+		}
+	}
+
+	[Fact]
+	public void ARowReusedForAQuestWithARecommendedForceShowsItAgain()
+	{
+		using (QuestWorld world = new QuestWorld(Seed))
+		{
+			SVO.m_QuestDifficulty = 0;
+			SQ_QuestPageCtrl page = OpenPage(world);
+			QuestWorld.Get<QuestChapterListCtrl>(page, "m_QuestChapterListCtrl").m_SelectQuestListVO = SVO.main_quests[0].quests[0];
+			page.OnChapterClickCallback();
+			Assert.True(QuestWorld.Until(() => Mode(page) == SQ_QuestPageCtrl.MODE.CLICK_LOOP), Mode(page).ToString());
+			QuestListCtrl list = QuestWorld.Get<QuestListCtrl>(page, "m_QuestListCtrl");
+			QuestLineCtrl row = Assert.Single(Rows<QuestLineCtrl>(list));
+			Assert.False(QuestWorld.Get<UnityEngine.GameObject>(row, "m_RecommendObject").activeSelf);
+
+			// The hard quest, on the same row, has a recommended force of 300.
+			QuestWorld.Tap(QuestWorld.Get<ButtonCtrl>(QuestWorld.Get<QuestSwitchDifficultyButtonCtrl>(list, "m_SwitchDifficultyButtonCtrl"), "m_SwitchDifficultyButton"));
+			Assert.True(QuestWorld.Until(() => Mode(page) == SQ_QuestPageCtrl.MODE.CLICK_LOOP), Mode(page).ToString());
+			Assert.Same(row, Assert.Single(Rows<QuestLineCtrl>(list)));
+			Assert.True(QuestWorld.Get<UnityEngine.GameObject>(row, "m_RecommendObject").activeSelf);
+			Assert.Equal("300", QuestWorld.Get<UnityEngine.UI.Text>(row, "m_RecommendForce").text);
+			// The chosen difficulty is kept; the other cases start on the easy one.
+			SVO.m_QuestDifficulty = 0;
 		}
 	}
 

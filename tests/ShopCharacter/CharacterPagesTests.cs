@@ -91,6 +91,32 @@ public class CharacterPagesTests
 		}
 	}
 
+	[Fact]
+	public void LeavingTheScreenWhileItStillLoadsUnloadsTheCharactersVoice()
+	{
+		using (var kit = new ShopCharacterKit(Seed))
+		{
+			kit.CharaMasters("c01", "cg01", "Chara One");
+			kit.Master("chara_story_condition_mast_VOs", "[]");
+			chara_story_condition_mast_Proxy.mfLoadAsync();
+			string bank = System.IO.Path.Combine(Adx2Const.GetLocalInstallPath(), string.Format(Adx2Const.OUTGAME_VOICE_ACB_FORMAT, "c01"));
+			System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(bank));
+			System.IO.File.WriteAllText(bank, "");
+			SVO.m_CharacterInfoType = CharacterInfoType.Normal;
+			SVO.m_CallCharaProxyList = false;
+			SVO.on_view_chara = new CharaVO { chara_id = "c01" };
+			var ctrl = ShopCharacterKit.Blank<SQ_CharacterInfoCtrl>();
+			BootHelper.EmoteScene(ctrl, BootHelper.Placeholder<EmoteRenderImageCtrl>(ctrl, "m_EmoteRenderImageCtrl"));
+
+			// The voice is loaded while the visit is sent; the screen is left before the character is shown (as an error's return does).
+			RunUntil(() => SA.m_Adx2Manager.IsLoadSoundData(Adx2Const.CATEGORY.VOICE, CharacterInfo_Common.VOICE_LOAD_KEY), () => ctrl.mode);
+			Assert.Equal(CharacterInfo_Common.MODE.VISIT_API_LOOP, ctrl.mode);
+			UnityEngine.Object.Destroy(ctrl.gameObject);
+			EngineHost.RunFrame();
+			Assert.False(SA.m_Adx2Manager.IsLoadSoundData(Adx2Const.CATEGORY.VOICE, CharacterInfo_Common.VOICE_LOAD_KEY));
+		}
+	}
+
 	const string ExchangeSeed = @"{""new_user"":{""item"":[{""item_id"":""i_mat"",""item_type"":""mat"",""param"":0,""cnt"":10}],
 		""chara"":[{""chara_id"":""c01"",""chara_group_id"":""cg01"",""level"":12}]},""content"":{
 		""ExchangerList"":{""goods"":[{""exchange_id"":""e1"",""consume_item_info"":""I:i_mat:3"",""goods_info"":""C:c01:1"",""goods_type"":""cha"",""term_times"":0,""stock_num_per_term"":5}]},

@@ -48,6 +48,26 @@ public class CharacterViewTests
 	}
 
 	[Fact]
+	public void APinchPastTheLimitLeavesTheCharacterAtTheLimit()
+	{
+		EngineHost.Reset();
+		try
+		{
+			var emote = ShopCharacterKit.Blank<EmoteRenderImageCtrl>();
+			BootHelper.EmoteScene(emote, emote);
+			emote.Init();
+
+			// Fingers closing by 5 points zoom in past the maximum in one step: the image stands at the maximum.
+			emote.Scaling(-5f);
+			Assert.Equal(new Vector3(EmoteRenderImageCtrl.SCALE_MAX, EmoteRenderImageCtrl.SCALE_MAX, 1f), emote.transform.localScale);
+		}
+		finally
+		{
+			EngineHost.Reset();
+		}
+	}
+
+	[Fact]
 	public void TheViewsUiTurnsUprightAndBackAndTheSystemButtonFadesTheSubMenu()
 	{
 		using (var kit = new ShopCharacterKit(@"{}"))
