@@ -326,7 +326,7 @@ public partial class BattleCharacterBase : MonoBehaviour
 						':'
 					});
 					int cloneNo = int.Parse(parameters[0]);
-					float cloneTime = float.Parse(parameters[1]);
+					float cloneTime = float.Parse(parameters[1], System.Globalization.CultureInfo.InvariantCulture);
 					battleEnemy.ModeChangeToFakeClone(cloneNo, cloneTime);
 				}
 				break;
@@ -503,7 +503,7 @@ public partial class BattleCharacterBase : MonoBehaviour
 				this.m_DurationTime = 0f;
 				// A parameter that does not parse sets the limit to 0, because TryParse writes 0
 				// on failure.
-				float.TryParse(effectData.EffectParam, out this.m_DurationTimeLimit);
+				float.TryParse(effectData.EffectParam, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out this.m_DurationTimeLimit);
 				break;
 			case "ReleaseThrowTarget":
 				this.ReleaseThrowChild();
@@ -877,9 +877,9 @@ public partial class BattleCharacterBase : MonoBehaviour
 				level = this.Level;
 			}
 			BattleDefine.REGION region = BattleDefine.REGION.NON;
-			// A trap takes the gimmick side of its owner. IsReverseRegion has an effect only for
-			// players: an enemy already matches the first test.
-			if (this.Region == BattleDefine.REGION.ENEMY || (effectData.IsReverseRegion && this.Region == BattleDefine.REGION.PLAYER))
+			// A trap takes the gimmick side of its owner. IsReverseRegion swaps the side for
+			// both players and enemies.
+			if ((this.Region == BattleDefine.REGION.ENEMY && !effectData.IsReverseRegion) || (effectData.IsReverseRegion && this.Region == BattleDefine.REGION.PLAYER))
 			{
 				region = BattleDefine.REGION.ENEMY_GIMMICK;
 			}
