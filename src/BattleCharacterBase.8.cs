@@ -10,7 +10,7 @@ public partial class BattleCharacterBase : MonoBehaviour {
 
   protected void OnCutInFadeStart(BattleEffectBase effectBase) {
     if ((UnityEngine.Object) this.m_CutInEffect == (UnityEngine.Object) effectBase) {
-      (this.m_CutInEffect as BattleEffectAnimatorCutIn).OnFadeInStart = (Action<BattleEffectBase>) null;
+      (this.m_CutInEffect as BattleEffectAnimatorCutIn).OnFadeInStart = null;
       this.m_CutInEffect = (BattleEffectBase) null;
       // Restoring the saved scale at fade start lets normal speed resume before the cut-in
       // finishes; OnCutInComplete skips this step if the fade already cleared m_CutInEffect.

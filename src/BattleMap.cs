@@ -178,7 +178,7 @@ public class BattleMap : MonoBehaviour
 		GameObject prefab = null;
 		bool isEnd = false;
 		ResourceUtil.LoadBattlePrefab(string.Format("{0}_{1:D2}", quest.GetBattleMapEnemyName(), stageNo), (name, obj) => {
-			prefab = obj as GameObject;
+			prefab = obj;
 			isEnd = true;
 		});
 		while (!isEnd)

@@ -195,7 +195,7 @@ public static class OutGameUtility
 		{
 			return 0f;
 		}
-		return Mathf.Clamp01((float)(a_Exp - a_From) / (float)(a_To - a_From));
+		return Mathf.Clamp01((float)(a_Exp - a_From) / (a_To - a_From));
 	}
 	#endregion
 

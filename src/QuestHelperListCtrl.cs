@@ -39,7 +39,7 @@ public class QuestHelperListCtrl : QuestBaseListCtrl
 	/// </summary>
 	public void UpdateList(FavoriteCharaIndex a_Tab)
 	{
-		Transform parent = m_ScrollRect != null ? (Transform)m_ScrollRect.content : transform;
+		Transform parent = m_ScrollRect != null ? m_ScrollRect.content : transform;
 		for (int i = 0; i < SVO.helper_list.Count; i++)
 		{
 			if (i >= m_HelperCtrls.Count)

@@ -190,7 +190,7 @@ namespace GameServer
                     });
                 }
                 chara["slot"] = newSlots;
-                return new JsonObject { ["chara"] = new JsonArray(changed.Select(ch => (JsonNode)ch.DeepClone()).ToArray()) };
+                return new JsonObject { ["chara"] = new JsonArray(changed.Select(ch => ch.DeepClone()).ToArray()) };
             });
             Route("Gifting", "chara/gift", c =>
             {
