@@ -28,11 +28,11 @@ public class AuthProxy {
 			if( SVO.IsDummyProxy ){
 			}
 			else{
-				SVO.uuid = (string)DictionaryUtil.GetString( response, "uuid" );
-				SVO.session = (string)DictionaryUtil.GetString( response, "session" );
-				SVO.session_expire = (long)DictionaryUtil.GetLong( response, "session_expire" );
-				SVO.user_id = (int)DictionaryUtil.GetInt( response, "user_id" );
-				SVO.salt = (string)DictionaryUtil.GetString( response, "salt" );
+				SVO.uuid = DictionaryUtil.GetString( response, "uuid" );
+				SVO.session = DictionaryUtil.GetString( response, "session" );
+				SVO.session_expire = DictionaryUtil.GetLong( response, "session_expire" );
+				SVO.user_id = DictionaryUtil.GetInt( response, "user_id" );
+				SVO.salt = DictionaryUtil.GetString( response, "salt" );
 				OutGameUtility.SaveUUIDAndSalt();
 			}
 			m_CreateUUID.m_callback_task_finish = true;
@@ -120,12 +120,12 @@ public class AuthProxy {
 			if( SVO.IsDummyProxy ){
 			}
 			else{
-				SVO.session = (string)DictionaryUtil.GetString( response, "session" );
-				SVO.session_expire = (long)DictionaryUtil.GetLong( response, "session_expire" );
-				SVO.user_id = (int)DictionaryUtil.GetInt( response, "user_id" );
+				SVO.session = DictionaryUtil.GetString( response, "session" );
+				SVO.session_expire = DictionaryUtil.GetLong( response, "session_expire" );
+				SVO.user_id = DictionaryUtil.GetInt( response, "user_id" );
 				// The server may rotate the salt; it is saved back under the same environment's
 				// key so the next session hash uses the new value.
-				salt = (string)DictionaryUtil.GetString( response, "salt" );
+				salt = DictionaryUtil.GetString( response, "salt" );
 				switch( SVO.server_define_type )
 				{
 					case ServerDefineType.Stage2:
@@ -225,11 +225,11 @@ public class AuthProxy {
 			}
 
 			// Unlike CreateUUID, these fields are stored even in dummy mode.
-			SVO.uuid = (string)DictionaryUtil.GetString( response, "uuid" );
-			SVO.session = (string)DictionaryUtil.GetString( response, "session" );
-			SVO.session_expire = (long)DictionaryUtil.GetLong( response, "session_expire" );
-			SVO.user_id = (int)DictionaryUtil.GetInt( response, "user_id" );
-			SVO.salt = (string)DictionaryUtil.GetString( response, "salt" );
+			SVO.uuid = DictionaryUtil.GetString( response, "uuid" );
+			SVO.session = DictionaryUtil.GetString( response, "session" );
+			SVO.session_expire = DictionaryUtil.GetLong( response, "session_expire" );
+			SVO.user_id = DictionaryUtil.GetInt( response, "user_id" );
+			SVO.salt = DictionaryUtil.GetString( response, "salt" );
 			Debug.Log("SVO.uuid:"+SVO.uuid);
 			OutGameUtility.SaveUUIDAndSalt();
 			m_ActivateDevice.m_callback_task_finish = true;

@@ -11,6 +11,6 @@ public class BaseClickAbleUI : BaseUI
 
   public virtual void SetClickCallback(Action callback)
   {
-    this.m_Button.SetOnPointerClickCallback(callback, (object) null);
+    this.m_Button.SetOnPointerClickCallback(callback, null);
   }
 }

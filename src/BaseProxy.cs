@@ -98,19 +98,19 @@ public class BaseProxy
 
 			// Every successful response refreshes server time and version info before the caller
 			// sees its payload.
-			SVO.SetServerTime( (long)DictionaryUtil.GetLong( response, "time" ) );
+			SVO.SetServerTime( DictionaryUtil.GetLong( response, "time" ) );
 			SVO.last_api_call_time = Time.time;
 
 			Dictionary<string, object> asset_version = DictionaryUtil.GetDictionary( response, "asset_version" );
 
-			SVO.masterVersion = (int)DictionaryUtil.GetInt( asset_version, "master" );
-			SVO.fileListName = (string)DictionaryUtil.GetString( asset_version, "file_list" );
+			SVO.masterVersion = DictionaryUtil.GetInt( asset_version, "master" );
+			SVO.fileListName = DictionaryUtil.GetString( asset_version, "file_list" );
 
 			//appVersion更新
 			Dictionary<string, object> app_version = DictionaryUtil.GetDictionary( response, "app_version" );
 
-			SVO.requiredAppVersion = (string)DictionaryUtil.GetString( app_version, "required" );
-			SVO.latestAppVersion = (string)DictionaryUtil.GetString( app_version, "latest" );
+			SVO.requiredAppVersion = DictionaryUtil.GetString( app_version, "required" );
+			SVO.latestAppVersion = DictionaryUtil.GetString( app_version, "latest" );
 
 			//古いscriptDigest
 			//最新のscriptDigest
@@ -119,8 +119,8 @@ public class BaseProxy
 			string latest_digest = string.Empty;
 			if( digest != null )
 			{
-				older_digest = (string)DictionaryUtil.GetString( digest, "older" );
-				latest_digest = (string)DictionaryUtil.GetString( digest, "latest" );
+				older_digest = DictionaryUtil.GetString( digest, "older" );
+				latest_digest = DictionaryUtil.GetString( digest, "latest" );
 			}
 
 			SVO.latestCodeDigest.Clear();

@@ -52,7 +52,7 @@ public abstract class BaseUI : MonoBehaviour
   public bool IsOpen()
   {
     // With no Animator, IsOpen reports true while IsClose reports false.
-    if ((UnityEngine.Object) this.m_Animator == (UnityEngine.Object) null)
+    if (this.m_Animator == null)
       return true;
     if (this.m_Animator.IsInTransition(0))
       return false;
@@ -70,7 +70,7 @@ public abstract class BaseUI : MonoBehaviour
 
   public bool IsClose()
   {
-    if ((UnityEngine.Object) this.m_Animator == (UnityEngine.Object) null || this.m_Animator.IsInTransition(0))
+    if (this.m_Animator == null || this.m_Animator.IsInTransition(0))
       return false;
     if (this.m_Animator.GetCurrentAnimatorStateInfo(0).IsName("CloseLoop"))
       return true;
@@ -82,7 +82,7 @@ public abstract class BaseUI : MonoBehaviour
   /// </summary>
   public bool IsAnimate()
   {
-    if ((UnityEngine.Object) this.m_Animator == (UnityEngine.Object) null)
+    if (this.m_Animator == null)
       return false;
     if (this.m_Animator.IsInTransition(0))
       return false;

@@ -5,13 +5,13 @@ public partial class BattleCharacterBase : MonoBehaviour {
 
   protected virtual void PlayEffectCutin(BattleEffectCutIn cutIn, BattleEffectData effectData) {
     // Only sign cut-ins take this character's side; all others pass false.
-    BattleUtili.ShowCutInEffect(cutIn, null, null, Vector2.zero, null, 0f, true, effectData.IsSignCutIn ? this.IsLeft : false, effectData.IsVib, new Action<BattleEffectBase>(this.OnCutInComplete));
+    BattleUtili.ShowCutInEffect(cutIn, null, null, Vector2.zero, null, 0f, true, effectData.IsSignCutIn ? this.IsLeft : false, effectData.IsVib, this.OnCutInComplete);
   }
 
   protected void OnCutInFadeStart(BattleEffectBase effectBase) {
-    if ((UnityEngine.Object) this.m_CutInEffect == (UnityEngine.Object) effectBase) {
+    if (this.m_CutInEffect == effectBase) {
       (this.m_CutInEffect as BattleEffectAnimatorCutIn).OnFadeInStart = null;
-      this.m_CutInEffect = (BattleEffectBase) null;
+      this.m_CutInEffect = null;
       // Restoring the saved scale at fade start lets normal speed resume before the cut-in
       // finishes; OnCutInComplete skips this step if the fade already cleared m_CutInEffect.
       SQ_BattleCtrl.Instance.GameTimeScaleCtrl.Set(BattleTimeScaleCtrl.TIME_SCALE_LAYER.SPECIAL_SKILL, this.m_CutinOldTimeScale, -1f);
@@ -19,28 +19,28 @@ public partial class BattleCharacterBase : MonoBehaviour {
   }
 
   public void OnCutInComplete(BattleEffectBase effectBase) {
-    if ((UnityEngine.Object) this.m_CutInEffect == (UnityEngine.Object) effectBase) {
-      this.m_CutInEffect = (BattleEffectBase) null;
+    if (this.m_CutInEffect == effectBase) {
+      this.m_CutInEffect = null;
       SQ_BattleCtrl.Instance.GameTimeScaleCtrl.Set(BattleTimeScaleCtrl.TIME_SCALE_LAYER.SPECIAL_SKILL, this.m_CutinOldTimeScale, -1f);
     }
-    if ((UnityEngine.Object) this.m_BGCutInEffect == (UnityEngine.Object) effectBase)
-      this.m_BGCutInEffect = (BattleEffectBase) null;
+    if (this.m_BGCutInEffect == effectBase)
+      this.m_BGCutInEffect = null;
     // Destroyed whether or not it matched a tracked cut-in, so every completed effect is freed.
     effectBase.DestroySelf(false);
   }
 
   protected void OnChildEffectDelete(BattleEffectBase effect) {
-    if (this.m_ChildEffects.Exists((Predicate<BattleEffectBase>) (x => (UnityEngine.Object) x == (UnityEngine.Object) effect))) {
+    if (this.m_ChildEffects.Exists(x => x == effect)) {
       this.m_ChildEffects.Remove(effect);
-      if ((UnityEngine.Object) this.m_EffectComboRing == (UnityEngine.Object) effect)
-        this.m_EffectComboRing = (BattleUIComboRing) null;
+      if (this.m_EffectComboRing == effect)
+        this.m_EffectComboRing = null;
     }
     // Child effects fall through so they also leave m_Effects and get destroyed.
     this.OnEffectDelete(effect);
   }
 
   protected void OnEffectDelete(BattleEffectBase effect) {
-    if (this.m_Effects.Exists((Predicate<BattleEffectBase>) (x => (UnityEngine.Object) x == (UnityEngine.Object) effect))) {
+    if (this.m_Effects.Exists(x => x == effect)) {
       this.m_Effects.Remove(effect);
     }
     effect.DestroySelf(true);
@@ -49,7 +49,7 @@ public partial class BattleCharacterBase : MonoBehaviour {
   private void OnDeadEndBullet(BattleCharacterBase bullet_) {
     BattleBullet battleBullet = bullet_ as BattleBullet;
     // Unsubscribes before the null check, so the handler detaches even when the list is absent.
-    battleBullet.OnDeadEndEvent -= new Action<BattleCharacterBase>(this.OnDeadEndBullet);
+    battleBullet.OnDeadEndEvent -= this.OnDeadEndBullet;
     if (this.m_BulletList == null)
       return;
     this.m_BulletList.Remove(battleBullet);
@@ -57,7 +57,7 @@ public partial class BattleCharacterBase : MonoBehaviour {
 
   private void OnDeadEndGimmick(BattleCharacterBase gimmick_) {
     BattleGimmick battleGimmick = gimmick_ as BattleGimmick;
-    battleGimmick.OnDeadEndEvent -= new Action<BattleCharacterBase>(this.OnDeadEndGimmick);
+    battleGimmick.OnDeadEndEvent -= this.OnDeadEndGimmick;
     if (this.m_Gimmicks == null)
       return;
     this.m_Gimmicks.Remove(battleGimmick);
@@ -66,7 +66,7 @@ public partial class BattleCharacterBase : MonoBehaviour {
   private void ShowBuffEffect(bool isShow) {
     if (this.Buff != null)
       this.Buff.ShowBuffEffect(isShow);
-    if (!((UnityEngine.Object) this.m_BattleUiMiniHp != (UnityEngine.Object) null))
+    if (!(this.m_BattleUiMiniHp != null))
       return;
     this.m_BattleUiMiniHp.ShowBuffIcon(isShow);
   }

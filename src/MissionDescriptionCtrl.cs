@@ -52,7 +52,7 @@ public class MissionDescriptionCtrl : MonoBehaviour
 
   private string GetDescriptionText(int index, QuestVO a_QuestVO)
   {
-    battle_quest_mission_mast_VO missionMastVo = (battle_quest_mission_mast_VO) null;
+    battle_quest_mission_mast_VO missionMastVo = null;
     // Indices 0, 1 and 2 map to mission_type_1, mission_type_2 and mission_type_3. Any other index
     // gets an empty description.
     switch (index)

@@ -2345,10 +2345,10 @@ public class SQ_BattleCtrl : MonoBehaviour
 
 		// アドベンチャー、チュートリアルコントローラー
 		if (m_AdventureCtrl == null) {
-			m_AdventureCtrl = gameObject.AddComponent<BattleAdventureCtrl>() as BattleAdventureCtrl;
+			m_AdventureCtrl = gameObject.AddComponent<BattleAdventureCtrl>();
 		}
 		if (m_TutorialCtrl == null) {
-			m_TutorialCtrl = gameObject.AddComponent<BattleTutorialCtrl>() as BattleTutorialCtrl;
+			m_TutorialCtrl = gameObject.AddComponent<BattleTutorialCtrl>();
 		}
 
 		if( tutorial_battle_mast_Proxy.HasTutorialBattle( SVO.battle_quest.chapter_id , SVO.battle_quest.quest_id ) ) {
@@ -3243,7 +3243,7 @@ public class SQ_BattleCtrl : MonoBehaviour
 
 			// FirstMap
 			// チュートリアルの先取り実行
-			tutorial_battle_mast_VO tutorial_on_entry_player = tutorial_battle_mast_Proxy.GetTutorialBattle (SVO.battle_quest.chapter_id, SVO.battle_quest.quest_id, (int)m_Map.CurrentMapIndex + 1 , (int)tutorial_battle_mast_Proxy.playTimingIds.PLAYTIMING_ON_ENTRY_PLAYER);
+			tutorial_battle_mast_VO tutorial_on_entry_player = tutorial_battle_mast_Proxy.GetTutorialBattle (SVO.battle_quest.chapter_id, SVO.battle_quest.quest_id, m_Map.CurrentMapIndex + 1 , (int)tutorial_battle_mast_Proxy.playTimingIds.PLAYTIMING_ON_ENTRY_PLAYER);
 			if (tutorial_on_entry_player != null) {
 				yield return StartCoroutine (m_TutorialCtrl.CoPlayTutorial (tutorial_on_entry_player));
 			}
@@ -3265,7 +3265,7 @@ public class SQ_BattleCtrl : MonoBehaviour
 			yield return new WaitForSeconds (0.2f);
 
 			// チュートリアルの先取り実行
-			tutorial_battle_mast_VO tutorial_on_entry_player = tutorial_battle_mast_Proxy.GetTutorialBattle (SVO.battle_quest.chapter_id, SVO.battle_quest.quest_id, (int)m_Map.CurrentMapIndex + 1 , (int)tutorial_battle_mast_Proxy.playTimingIds.PLAYTIMING_ON_ENTRY_PLAYER);
+			tutorial_battle_mast_VO tutorial_on_entry_player = tutorial_battle_mast_Proxy.GetTutorialBattle (SVO.battle_quest.chapter_id, SVO.battle_quest.quest_id, m_Map.CurrentMapIndex + 1 , (int)tutorial_battle_mast_Proxy.playTimingIds.PLAYTIMING_ON_ENTRY_PLAYER);
 			if (tutorial_on_entry_player != null) {
 				yield return StartCoroutine (m_TutorialCtrl.CoPlayTutorial (tutorial_on_entry_player));
 			}
@@ -3394,7 +3394,7 @@ public class SQ_BattleCtrl : MonoBehaviour
 		}
 
 		// ステージ開始時のチュートリアル
-		tutorial_battle_mast_VO tutorial_on_start_wave = tutorial_battle_mast_Proxy.GetTutorialBattle (SVO.battle_quest.chapter_id, SVO.battle_quest.quest_id, (int)m_Map.CurrentMapIndex + 1 , (int)tutorial_battle_mast_Proxy.playTimingIds.PLAYTIMING_ON_START_WAVE );
+		tutorial_battle_mast_VO tutorial_on_start_wave = tutorial_battle_mast_Proxy.GetTutorialBattle (SVO.battle_quest.chapter_id, SVO.battle_quest.quest_id, m_Map.CurrentMapIndex + 1 , (int)tutorial_battle_mast_Proxy.playTimingIds.PLAYTIMING_ON_START_WAVE );
 		if (tutorial_on_start_wave != null) {
 			StartCoroutine(m_TutorialCtrl.CoPlayTutorial(tutorial_on_start_wave));
 		}

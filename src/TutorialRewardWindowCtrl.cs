@@ -22,10 +22,10 @@ public class TutorialRewardWindowCtrl : MonoBehaviour
   {
     // An icon is handed back to the pool only if one was requested. The field is then cleared so
     // the same icon is never returned twice.
-    if (!((UnityEngine.Object) this.m_PoolIconCtrl != (UnityEngine.Object) null))
+    if (!(this.m_PoolIconCtrl != null))
       return;
     SA.m_ItemIconPoolCtrl.Return(this.m_PoolIconCtrl);
-    this.m_PoolIconCtrl = (cItemIconController) null;
+    this.m_PoolIconCtrl = null;
   }
 
   public void Init(RewardBase reward)
@@ -87,7 +87,7 @@ public class TutorialRewardWindowCtrl : MonoBehaviour
 
   private void SetText(string itemName, int count)
   {
-    this.m_CustomText.SetText(string.Format(text_mast_Proxy.Get_string("TUTORIAL_REWARD_ITEM_FORMAT"), (object) itemName, (object) count));
+    this.m_CustomText.SetText(string.Format(text_mast_Proxy.Get_string("TUTORIAL_REWARD_ITEM_FORMAT"), itemName, count));
     this.m_DescriptionText.text = text_mast_Proxy.Get_string("TUTORIAL_REWARD_MESSAGE");
   }
 
@@ -139,17 +139,17 @@ public class TutorialRewardWindowCtrl : MonoBehaviour
     }
     // The first call requests an icon from the pool and later calls reuse it. If the pool returns
     // null, no icon is initialized.
-    if ((UnityEngine.Object) this.m_PoolIconCtrl == (UnityEngine.Object) null)
+    if (this.m_PoolIconCtrl == null)
     {
       this.m_PoolIconCtrl = SA.m_ItemIconPoolCtrl.Request(this.m_PoolIconParentTransform);
-      if ((UnityEngine.Object) this.m_PoolIconCtrl != (UnityEngine.Object) null)
+      if (this.m_PoolIconCtrl != null)
       {
-        this.m_PoolIconCtrl.Initialize(type, rewardid, (Action) (() => this.SwitchItemIconActive(true)), (RarityType) rarity, (Element) element, characterType, CharacterStatusType.None, string.Empty, "normal", false);
+        this.m_PoolIconCtrl.Initialize(type, rewardid, () => this.SwitchItemIconActive(true), (RarityType) rarity, (Element) element, characterType, CharacterStatusType.None, string.Empty, "normal", false);
       }
     }
     else
     {
-      this.m_PoolIconCtrl.Initialize(type, rewardid, (Action) (() => this.SwitchItemIconActive(true)), (RarityType) rarity, (Element) element, characterType, CharacterStatusType.None, string.Empty, "normal", false);
+      this.m_PoolIconCtrl.Initialize(type, rewardid, () => this.SwitchItemIconActive(true), (RarityType) rarity, (Element) element, characterType, CharacterStatusType.None, string.Empty, "normal", false);
     }
   }
 
@@ -186,7 +186,7 @@ public class TutorialRewardWindowCtrl : MonoBehaviour
   /// </summary>
   private void SwitchItemIconActive(bool active)
   {
-    if ((UnityEngine.Object) this.m_PoolIconCtrl == (UnityEngine.Object) null)
+    if (this.m_PoolIconCtrl == null)
       this.m_PoolIconCtrl = SA.m_ItemIconPoolCtrl.Request(this.m_PoolIconParentTransform);
     this.m_PoolIconCtrl.SwitchItemIconActive(active);
   }

@@ -19,13 +19,13 @@ public class TutorialScrollContentCtrl : MonoBehaviour
   private void OnDestroy()
   {
     // Only the reference is cleared. The sprite comes from TutorialScrollCtrl's cache.
-    this.m_TutorialImage.sprite = (Sprite) null;
+    this.m_TutorialImage.sprite = null;
   }
 
   public void Init(tutorial_outgame_mast_VO mastVo, Sprite sprite, Action callbackCloseButton)
   {
     this.m_TutorialImage.sprite = sprite;
     this.m_TutorialImage.gameObject.SetActive(true);
-    this.m_ButtonClose.SetOnPointerClickCallback(callbackCloseButton, (object) null);
+    this.m_ButtonClose.SetOnPointerClickCallback(callbackCloseButton, null);
   }
 }

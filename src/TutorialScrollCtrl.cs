@@ -35,9 +35,9 @@ public class TutorialScrollCtrl : MonoBehaviour, IInfiniteScrollSetup
 
   private void OnDestroy()
   {
-    this.tutorial_mast_VOs = (List<tutorial_outgame_mast_VO>) null;
+    this.tutorial_mast_VOs = null;
     this.m_CacheTutorialSprites.Clear();
-    this.m_CacheTutorialSprites = (Dictionary<string, Sprite>) null;
+    this.m_CacheTutorialSprites = null;
   }
 
   private void Awake()
@@ -70,14 +70,14 @@ public class TutorialScrollCtrl : MonoBehaviour, IInfiniteScrollSetup
         isLoad = false;
         // The callback reads cnt safely because the loop does not advance until the callback sets
         // isLoad.
-        ResourceUtil.LoadTutorialImage(this.tutorial_mast_VOs[cnt].image, (Action<Sprite>) (sprite =>
+        ResourceUtil.LoadTutorialImage(this.tutorial_mast_VOs[cnt].image, sprite =>
         {
-          if ((UnityEngine.Object) sprite != (UnityEngine.Object) null)
+          if (sprite != null)
             this.m_CacheTutorialSprites.Add(this.tutorial_mast_VOs[cnt].image, sprite);
           isLoad = true;
-        }));
+        });
         while (!isLoad)
-          yield return (object) true;
+          yield return true;
       }
     }
     // Setup runs before m_IsLoadCompleted is set, so the first build always takes the
@@ -92,27 +92,27 @@ public class TutorialScrollCtrl : MonoBehaviour, IInfiniteScrollSetup
     this.gameObject.SetActive(true);
     this.m_ListCount = this.tutorial_mast_VOs.Count;
     if (!this.m_IsLoadCompleted)
-      this.m_InfiniteScroll.InitForLimited((IInfiniteScrollSetup) this, this.m_ScrollRect, this.m_ListCount);
+      this.m_InfiniteScroll.InitForLimited(this, this.m_ScrollRect, this.m_ListCount);
     else
       this.m_InfiniteScroll.UpdateList(this, this.m_ScrollRect.content, this.m_ListCount, true);
     this.m_ScrollSelector.Init(this.m_ListCount, 1, this.m_ButtonPrev, this.m_ButtonNext, 0, 0);
     // A swipe updates the pager through this callback. Button clicks update it directly in their
     // own handlers.
-    this.m_ScrollSelector.SetCallbackStartMove((Action) (() =>
+    this.m_ScrollSelector.SetCallbackStartMove(() =>
     {
       this.UpdatePages();
       SA.m_SoundManagerCtrl.PlayCommonSE(9);
-    }));
-    this.m_ButtonPrev.SetOnPointerClickCallback((Action) (() =>
+    });
+    this.m_ButtonPrev.SetOnPointerClickCallback(() =>
     {
       this.m_ScrollSelector.OnHorizontalPrev(false);
       this.UpdatePages();
-    }), (object) null);
-    this.m_ButtonNext.SetOnPointerClickCallback((Action) (() =>
+    }, null);
+    this.m_ButtonNext.SetOnPointerClickCallback(() =>
     {
       this.m_ScrollSelector.OnHorizontalNext(false);
       this.UpdatePages();
-    }), (object) null);
+    }, null);
     this.InitPages(this.tutorial_mast_VOs.Count);
     this.UpdatePages();
   }
@@ -153,14 +153,14 @@ public class TutorialScrollCtrl : MonoBehaviour, IInfiniteScrollSetup
       Sprite cachedSprite;
       this.m_CacheTutorialSprites.TryGetValue(tutorialMastVo.image, out cachedSprite);
       // Every page's close button closes the whole viewer.
-      component.Init(tutorialMastVo, cachedSprite, (Action) (() => this.CloseRq()));
+      component.Init(tutorialMastVo, cachedSprite, () => this.CloseRq());
     }
   }
 
   public void OpenRq()
   {
     this.m_TweenAlpha.SetSpeed(5f);
-    this.m_TweenAlpha.OpenRq((Action) null);
+    this.m_TweenAlpha.OpenRq(null);
     SA.m_SoundManagerCtrl.PlayCommonSE(5);
   }
 

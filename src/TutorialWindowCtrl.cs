@@ -24,7 +24,7 @@ public class TutorialWindowCtrl : MonoBehaviour
 
   private void OnDestroy()
   {
-    this.m_TutorialImage.sprite = (Sprite) null;
+    this.m_TutorialImage.sprite = null;
   }
 
   public void OpenForBattle(string tutorialCaption, string tutorialText, string imageName, Action callbackOnClosed)
@@ -35,9 +35,9 @@ public class TutorialWindowCtrl : MonoBehaviour
     // Until the image arrives, the image, the tap handler and the guide are all off, so a tap
     // cannot close an empty window.
     this.m_TutorialImage.gameObject.SetActive(false);
-    this.m_TapDetector.SetOnPointerClickCallback((Action) null, (object) null);
+    this.m_TapDetector.SetOnPointerClickCallback(null, null);
     this.m_TapGuideImage.SetActive(false);
-    ResourceUtil.LoadTutorialImage(imageName, (Action<Sprite>) (sprite =>
+    ResourceUtil.LoadTutorialImage(imageName, sprite =>
     {
       this.m_TutorialImage.sprite = sprite;
       this.m_TutorialImage.gameObject.SetActive(true);
@@ -45,7 +45,7 @@ public class TutorialWindowCtrl : MonoBehaviour
       // from the end of the load, not from the open call.
       this.Invoke("EnableTap", TutorialWindowCtrl.TAP_ENABLE_DELAY_TIME);
       this.OpenRq();
-    }));
+    });
   }
 
   public void OpenRq()
@@ -71,7 +71,7 @@ public class TutorialWindowCtrl : MonoBehaviour
 
   private void EnableTap()
   {
-    this.m_TapDetector.SetOnPointerClickCallback(new Action(this.OnTapScreen), (object) null);
+    this.m_TapDetector.SetOnPointerClickCallback(new Action(this.OnTapScreen), null);
     this.m_TapGuideImage.SetActive(true);
   }
 
