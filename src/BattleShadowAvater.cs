@@ -52,8 +52,7 @@ public class BattleShadowAvater
 		CharacterBaseInitArg characterBaseInitArg = new CharacterBaseInitArg();
 		chara_special_skill_level_mast_VO mCharacterVo = this.m_Parent.CharacterVo.m_chara_special_skill_level_mast_VO;
 		string id = this.m_Parent.CharacterVo.chara_id;
-		string str = "chara_type";
-		string str1 = string.Concat(str, (this.m_Parent.CharacterVo != null ? this.m_Parent.CharacterVo.m_chara_mast_VO.chara_type : string.Empty));
+		string str1 = string.Concat("chara_type", (this.m_Parent.CharacterVo != null ? this.m_Parent.CharacterVo.m_chara_mast_VO.chara_type : string.Empty));
 		string motionId = (this.m_Parent.CharacterVo != null ? mCharacterVo.motion_id : string.Empty);
 		float damageBodySize = this.m_Parent.DamageBodySize;
 		BattleBuff battleBuff = this.m_Parent.Buff.Clone(this.m_ShadowPlayer);
