@@ -1420,7 +1420,7 @@ public class BattleEnemy : BattleCharacterBase
 							{
 								// The chance comes from the enum value. Example: a value of 113
 								// gives 0.3, so the roll is 30%, made only on put-attack frames.
-								float randomTime = ((int)conditiionAi.Conditiion - 110) / 10.0f;
+								float randomTime = (conditiionAi.Conditiion - BattleDefine.ENEMY_AI_CONDITION.PUT_ATTACK_TIME_0) / 10.0f;
 								if (isPutAi && UnityEngine.Random.Range(0f, 1f) <= randomTime)
 								{
 									chgAi.SetTempWeight(conditiionAi, ref allWeight);
@@ -1438,7 +1438,7 @@ public class BattleEnemy : BattleCharacterBase
                         case BattleDefine.ENEMY_AI_CONDITION.ANY_HEALABLE_ENEMY_HP_LESS_80:
                         case BattleDefine.ENEMY_AI_CONDITION.ANY_HEALABLE_ENEMY_HP_LESS_90:
 							// Example: an enum value of 133 checks for allies at 30% HP or less.
-							float checkHpRateHeal = ((int)conditiionAi.Conditiion - 130) * 0.1f;
+							float checkHpRateHeal = (conditiionAi.Conditiion - BattleDefine.ENEMY_AI_CONDITION.ANY_HEALABLE_ENEMY_HP_LESS_00) * 0.1f;
 							if(FindHealableEnemy(checkHpRateHeal) != null)
 							{
 								chgAi.SetTempWeight(conditiionAi, ref allWeight);
@@ -1456,7 +1456,7 @@ public class BattleEnemy : BattleCharacterBase
                         case BattleDefine.ENEMY_AI_CONDITION.EVENT_ENEMY_NUM_LESS_THAN_9:
                             // Passes when the event enemy count is at most value - 140, so "less
                             // than" includes equality.
-                            int num = (int)conditiionAi.Conditiion - 140;
+                            int num = conditiionAi.Conditiion - BattleDefine.ENEMY_AI_CONDITION.EVENT_ENEMY_NUM_LESS_THAN_0;
                             if (SQ_BattleCtrl.Instance.Map.EventEnemyNum <= num)
                             {
                                 chgAi.SetTempWeight(conditiionAi, ref allWeight);
@@ -1541,7 +1541,7 @@ public class BattleEnemy : BattleCharacterBase
 						case BattleDefine.ENEMY_AI_CONDITION.HP_LESS_THAN_80:
 						case BattleDefine.ENEMY_AI_CONDITION.HP_LESS_THAN_90:
 							// Example: a value of 330 gives 30, which means HP at 30% or less.
-							int checkHp = ((int)conditiionAi.Conditiion - 300) * 10;
+							int checkHp = (conditiionAi.Conditiion - BattleDefine.ENEMY_AI_CONDITION.HP_LESS_THAN_00) * 10;
 							if(CheckLessThanHP(checkHp))
 							{
 								chgAi.SetTempWeight(conditiionAi, ref allWeight);
@@ -1559,7 +1559,7 @@ public class BattleEnemy : BattleCharacterBase
 						case BattleDefine.ENEMY_AI_CONDITION.TIME_ELAPSED_90_SEC:
 							// Example: a value of 420 means the map game time has reached 20
 							// seconds.
-							int elapsed = ((int)conditiionAi.Conditiion - 400) * 10;
+							int elapsed = (conditiionAi.Conditiion - BattleDefine.ENEMY_AI_CONDITION.TIME_ELAPSED_00_SEC) * 10;
 							if(CheckElapsedTime(elapsed))
 							{
 								chgAi.SetTempWeight(conditiionAi, ref allWeight);
@@ -1576,7 +1576,7 @@ public class BattleEnemy : BattleCharacterBase
 						case BattleDefine.ENEMY_AI_CONDITION.FORM_GREATER_08:
 						case BattleDefine.ENEMY_AI_CONDITION.FORM_GREATER_09:
 							// Example: a value of 503 passes in form 3 and later.
-							int formGreater = (int)conditiionAi.Conditiion - 500;
+							int formGreater = conditiionAi.Conditiion - BattleDefine.ENEMY_AI_CONDITION.FORM_GREATER_00;
 							if(Form >= formGreater)
 							{
 								chgAi.SetTempWeight(conditiionAi, ref allWeight);
@@ -2484,7 +2484,7 @@ public class BattleEnemy : BattleCharacterBase
 			case BattleDefine.ENEMY_AI_TARGET.ANY_HEALABLE_ENEMY_HP_LESS_70:
 			case BattleDefine.ENEMY_AI_TARGET.ANY_HEALABLE_ENEMY_HP_LESS_80:
 			case BattleDefine.ENEMY_AI_TARGET.ANY_HEALABLE_ENEMY_HP_LESS_90:
-				float checkHpRate = ((int)targetType - 130) * 0.1f;
+				float checkHpRate = (targetType - BattleDefine.ENEMY_AI_TARGET.ANY_HEALABLE_ENEMY_HP_LESS_00) * 0.1f;
 				TargetCharacter = FindHealableEnemy(checkHpRate);
 				break;
 		}

@@ -115,7 +115,7 @@ public class SQ_CharacterInfo_Story : SQ_CharacterInfo_Base
 		SVO._AdventureCharaID = SVO.on_view_chara.chara_id;
 		SVO._AdventureScenarioID = story.scenario_id;
 		SVO._AdventureCallCsRead = !story.read;
-		SA.m_SoundManagerCtrl.PlayCommonSE(0);
+		SA.m_SoundManagerCtrl.PlayCommonSE(SoundManagerCtrl.COMMON_SE_OK);
 		SA.m_ChangeViewLoadingCtrl.OpenRq(null);
 		m_CharacterInfo_Common.mode = CharacterInfo_Common.MODE.ADV_INIT;
 	}

@@ -121,7 +121,7 @@ public class SQ_PartyCtrl : MonoBehaviour
 		{
 			return;
 		}
-		SA.m_SoundManagerCtrl.PlayCommonSE(9);
+		SA.m_SoundManagerCtrl.PlayCommonSE(SoundManagerCtrl.COMMON_SE_PAGE_CHANGE);
 		Show(a_PartyVO);
 	}
 
@@ -131,7 +131,7 @@ public class SQ_PartyCtrl : MonoBehaviour
 		{
 			return;
 		}
-		SA.m_SoundManagerCtrl.PlayCommonSE(1);
+		SA.m_SoundManagerCtrl.PlayCommonSE(SoundManagerCtrl.COMMON_SE_CANCEL);
 		m_PartySetCtrl.CloseRq();
 		if (m_PartyVO != null && m_PartyVO.party_no != SVO.party_list.default_party_no)
 		{

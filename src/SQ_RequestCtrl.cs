@@ -274,7 +274,7 @@ public class SQ_RequestCtrl : MonoBehaviour
 	{
 		if (m_Mode == MODE.TYPE_SELECT)
 		{
-			SA.m_SoundManagerCtrl.PlayCommonSE(1);
+			SA.m_SoundManagerCtrl.PlayCommonSE(SoundManagerCtrl.COMMON_SE_CANCEL);
 			m_RequestTypeListCtrl.CloseRq();
 			m_RequestSlotListCtrl.OpenRq();
 			ModeChange(MODE.CLICK_WAIT);
@@ -284,7 +284,7 @@ public class SQ_RequestCtrl : MonoBehaviour
 		{
 			return;
 		}
-		SA.m_SoundManagerCtrl.PlayCommonSE(1);
+		SA.m_SoundManagerCtrl.PlayCommonSE(SoundManagerCtrl.COMMON_SE_CANCEL);
 		SA.m_ChangeViewLoadingCtrl.OpenRq();
 		ModeChange(MODE.CLOSE_LOOP);
 	}

@@ -17,7 +17,7 @@ public class SettingEmoteAnimationConfigCtrl : MonoBehaviour
 		m_SwitchSlider.value = PlayerPrefs.GetInt(PREFS_KEY, 0) == 0 ? 1 : 0;
 		m_SwitchSlider.onValueChanged.AddListener((value) =>
 		{
-			SA.m_SoundManagerCtrl.PlayCommonSE(4);
+			SA.m_SoundManagerCtrl.PlayCommonSE(SoundManagerCtrl.COMMON_SE_SELECT);
 			PlayerPrefs.SetInt(PREFS_KEY, value >= 1f ? 0 : 1);
 			PlayerPrefs.Save();
 		});

@@ -23,7 +23,7 @@ public class SettingPerformanceSkipConfigCtrl : MonoBehaviour
 
 		m_SwitchSlider.onValueChanged.AddListener((value) =>
 		{
-			SA.m_SoundManagerCtrl.PlayCommonSE(4);
+			SA.m_SoundManagerCtrl.PlayCommonSE(SoundManagerCtrl.COMMON_SE_SELECT);
 			PlayerPrefs.SetInt(PREFS_KEY, (int)value);
 			setOnOffTextCallback(m_OnOffText, value >= 1f);
 		});

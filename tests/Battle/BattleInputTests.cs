@@ -7,15 +7,13 @@ using Xunit;
 /// </summary>
 public class BattleInputTests
 {
-	const float Frame = 1f / 30f;
-
 	static BattleInputCommand.COMMAND_ID Feed(BattleInputCommand command, params (Vector2 stick, int frames)[] steps)
 	{
 		foreach (var step in steps)
 		{
 			for (int i = 0; i < step.frames; i++)
 			{
-				command.Update(step.stick, Frame);
+				command.Update(step.stick, EngineHost.FrameDeltaTime);
 			}
 		}
 		return command.CheckCommand();
