@@ -1456,8 +1456,8 @@ public class BattleEnemy : BattleCharacterBase
                         case BattleDefine.ENEMY_AI_CONDITION.EVENT_ENEMY_NUM_LESS_THAN_9:
                             // Passes when the event enemy count is at most value - 140, so "less
                             // than" includes equality.
-                            int num = conditiionAi.Conditiion - BattleDefine.ENEMY_AI_CONDITION.EVENT_ENEMY_NUM_LESS_THAN_0;
-                            if (SQ_BattleCtrl.Instance.Map.EventEnemyNum <= num)
+                            int maxEventEnemies = conditiionAi.Conditiion - BattleDefine.ENEMY_AI_CONDITION.EVENT_ENEMY_NUM_LESS_THAN_0;
+                            if (SQ_BattleCtrl.Instance.Map.EventEnemyNum <= maxEventEnemies)
                             {
                                 chgAi.SetTempWeight(conditiionAi, ref allWeight);
                             }

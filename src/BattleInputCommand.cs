@@ -65,22 +65,22 @@ public class BattleInputCommand
 		}
 		// Only about the last 10 frames count: a history of runs of 3, 2, 4 and 2 frames stops
 		// after the fourth run, since 10-3-2-4-2 < 0.
-		int num = Mathf.Min(this.m_InputMax, 10);
+		int restFrames = Mathf.Min(this.m_InputMax, 10);
 		for (int j = 0; j < this.m_List.Count; j++)
 		{
-			int num2 = this.m_ListIndex - j;
-			if (num2 < 0)
+			int listIndex = this.m_ListIndex - j;
+			if (listIndex < 0)
 			{
-				num2 += this.m_List.Count;
+				listIndex += this.m_List.Count;
 			}
 			for (int k = 0; k < this.m_CheckCommandTmpIndex.Length; k++)
 			{
 				if (this.m_CheckCommandTmpIndex[k] >= 0)
 				{
-					BattleInputCommand.KEY_FLAG key_FLAG = BattleInputCommand.COMMAND_LIST[k][this.m_CheckCommandTmpIndex[k]];
+					BattleInputCommand.KEY_FLAG key = BattleInputCommand.COMMAND_LIST[k][this.m_CheckCommandTmpIndex[k]];
 					// A run that does not match is skipped without resetting progress, so other
 					// key states may come between the steps of a command.
-					if (this.m_List[num2].m_Key == key_FLAG)
+					if (this.m_List[listIndex].m_Key == key)
 					{
 						this.m_CheckCommandTmpIndex[k]--;
 						if (this.m_CheckCommandTmpIndex[k] < 0)
@@ -91,8 +91,8 @@ public class BattleInputCommand
 					}
 				}
 			}
-			num -= this.m_List[num2].m_Frame;
-			if (num < 0)
+			restFrames -= this.m_List[listIndex].m_Frame;
+			if (restFrames < 0)
 			{
 				break;
 			}

@@ -36,14 +36,14 @@ public class BattleNavMesh
 		if (null != this.m_NavMeshAgent && this.m_NavMeshAgent.isOnNavMesh)
 		{
 			// Only flyers may path across the GroundGimmick area.
-			int num = 1 << NavMesh.GetAreaFromName("GroundGimmick");
+			int groundGimmickMask = 1 << NavMesh.GetAreaFromName("GroundGimmick");
 			if (this.m_Parent.IsFlying)
 			{
-				this.m_NavMeshAgent.areaMask |= num;
+				this.m_NavMeshAgent.areaMask |= groundGimmickMask;
 			}
 			else
 			{
-				this.m_NavMeshAgent.areaMask &= ~num;
+				this.m_NavMeshAgent.areaMask &= ~groundGimmickMask;
 			}
 		}
 		// Restores the position read on entry, in case adding the agent moved the transform.
@@ -73,18 +73,18 @@ public class BattleNavMesh
 			}
 			Vector3 nextPosition = this.m_NavMeshAgent.nextPosition;
 			nextPosition.y = 0f;
-			Vector3 vector = nextPosition - this.m_Parent.transform.position;
-			vector.y = 0f;
-			vector = vector.normalized;
-			result = new Vector2(vector.x, vector.z);
+			Vector3 toNext = nextPosition - this.m_Parent.transform.position;
+			toNext.y = 0f;
+			toNext = toNext.normalized;
+			result = new Vector2(toNext.x, toNext.z);
 		}
 		else
 		{
 			// Off the mesh, heads straight for the target on the horizontal plane.
-			Vector3 vector2 = targetPos - this.m_Parent.transform.position;
-			vector2.y = 0f;
-			vector2 = vector2.normalized;
-			result = new Vector2(vector2.x, vector2.z);
+			Vector3 toTarget = targetPos - this.m_Parent.transform.position;
+			toTarget.y = 0f;
+			toTarget = toTarget.normalized;
+			result = new Vector2(toTarget.x, toTarget.z);
 		}
 		return result;
 	}

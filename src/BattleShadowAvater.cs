@@ -50,17 +50,17 @@ public class BattleShadowAvater
 		this.m_ShadowPlayer = UnityEngine.Object.Instantiate<BattlePlayer>(SQ_BattleCtrl.Instance.PlayerPrefab);
 		this.m_ShadowPlayer.transform.SetParent(this.m_Parent.transform.parent, false);
 		CharacterBaseInitArg characterBaseInitArg = new CharacterBaseInitArg();
-		chara_special_skill_level_mast_VO mCharacterVo = this.m_Parent.CharacterVo.m_chara_special_skill_level_mast_VO;
+		chara_special_skill_level_mast_VO specialSkillVo = this.m_Parent.CharacterVo.m_chara_special_skill_level_mast_VO;
 		string id = this.m_Parent.CharacterVo.chara_id;
-		string str1 = string.Concat("chara_type", (this.m_Parent.CharacterVo != null ? this.m_Parent.CharacterVo.m_chara_mast_VO.chara_type : string.Empty));
-		string motionId = (this.m_Parent.CharacterVo != null ? mCharacterVo.motion_id : string.Empty);
+		string charaTypeKey = string.Concat("chara_type", (this.m_Parent.CharacterVo != null ? this.m_Parent.CharacterVo.m_chara_mast_VO.chara_type : string.Empty));
+		string motionId = (this.m_Parent.CharacterVo != null ? specialSkillVo.motion_id : string.Empty);
 		float damageBodySize = this.m_Parent.DamageBodySize;
 		BattleBuff battleBuff = this.m_Parent.Buff.Clone(this.m_ShadowPlayer);
 		// The clone drops KORYU_SHADOW so the shadow does not carry the buff that created it.
 		battleBuff.DetachBuff(BattleDefine.BUFF_ID.KORYU_SHADOW);
 		// OnDeadEndEvent is passed as the death callback, so the shadow's death retires it through
 		// the same path as a restart.
-		characterBaseInitArg.Set(BattleCharacterBase.CHARACTER_TYPE.SHADOW_AVATER, BattleDefine.REGION.PLAYER, 9999, this.m_Parent.CharacterVo.m_chara_mast_VO.chara_name, this.m_Parent.CharacterVo.level, this.m_Parent.Status, battleBuff, new BattleInputDummy(), UnityEngine.Object.Instantiate<GameObject>(this.m_Parent.ImageParam.gameObject), null, new string[] { id, motionId, str1, "player", "null" }, this.m_Parent.CharacterVo.chara_id, damageBodySize, damageBodySize, damageBodySize, damageBodySize * 6f, 1f, this.m_Parent.ShadowSize, this.m_Parent.CharacterVo.damage_move_weight, new System.Action<BattleCharacterBase>(this.OnDeadEndEvent));
+		characterBaseInitArg.Set(BattleCharacterBase.CHARACTER_TYPE.SHADOW_AVATER, BattleDefine.REGION.PLAYER, 9999, this.m_Parent.CharacterVo.m_chara_mast_VO.chara_name, this.m_Parent.CharacterVo.level, this.m_Parent.Status, battleBuff, new BattleInputDummy(), UnityEngine.Object.Instantiate<GameObject>(this.m_Parent.ImageParam.gameObject), null, new string[] { id, motionId, charaTypeKey, "player", "null" }, this.m_Parent.CharacterVo.chara_id, damageBodySize, damageBodySize, damageBodySize, damageBodySize * 6f, 1f, this.m_Parent.ShadowSize, this.m_Parent.CharacterVo.damage_move_weight, new System.Action<BattleCharacterBase>(this.OnDeadEndEvent));
 		this.m_Parent.CopyInit(characterBaseInitArg, this.m_ShadowPlayer);
 		this.m_ShadowPlayer.transform.position = pos;
 		this.m_ShadowPlayer.InitialStagePos = pos;
@@ -122,7 +122,7 @@ public class BattleShadowAvater
 		// parent (0,0,3), the shadow goes to (4,0,3).
 		Vector3 vector = this.m_Parent.transform.position - this.m_CenterPos;
 		vector.x = -vector.x;
-		Vector3 vector1 = this.m_CenterPos + vector;
+		Vector3 mirroredPos = this.m_CenterPos + vector;
 		// The clamp is skipped while a centre target is alive, so a shadow mirrored around an
 		// enemy may leave the move area.
 		if (this.m_CenterTarget == null)
@@ -135,32 +135,32 @@ public class BattleShadowAvater
 			}
 			else if (!this.m_Parent.IsOuterWallThrough)
 			{
-				if (vector1.x < moveArea.xMin)
+				if (mirroredPos.x < moveArea.xMin)
 				{
 					// The centre moves by half the overshoot and the shadow is pinned to the edge.
 					// Overshoot 2 past xMin moves the centre 1 toward the shadow, which keeps
 					// parent and shadow symmetric about the new centre.
-					this.m_CenterPos.x = this.m_CenterPos.x + (moveArea.xMin - vector1.x) / 2f;
-					vector1.x = moveArea.xMin;
+					this.m_CenterPos.x = this.m_CenterPos.x + (moveArea.xMin - mirroredPos.x) / 2f;
+					mirroredPos.x = moveArea.xMin;
 				}
-				else if (vector1.x > moveArea.xMax)
+				else if (mirroredPos.x > moveArea.xMax)
 				{
-					this.m_CenterPos.x = this.m_CenterPos.x - (vector1.x - moveArea.xMax) / 2f;
-					vector1.x = moveArea.xMax;
+					this.m_CenterPos.x = this.m_CenterPos.x - (mirroredPos.x - moveArea.xMax) / 2f;
+					mirroredPos.x = moveArea.xMax;
 				}
-				if (vector1.z < moveArea.yMin)
+				if (mirroredPos.z < moveArea.yMin)
 				{
-					this.m_CenterPos.z = this.m_CenterPos.z + (moveArea.yMin - vector1.z) / 2f;
-					vector1.z = moveArea.yMin;
+					this.m_CenterPos.z = this.m_CenterPos.z + (moveArea.yMin - mirroredPos.z) / 2f;
+					mirroredPos.z = moveArea.yMin;
 				}
-				else if (vector1.z > moveArea.yMax)
+				else if (mirroredPos.z > moveArea.yMax)
 				{
-					this.m_CenterPos.z = this.m_CenterPos.z - (vector1.z - moveArea.yMax) / 2f;
-					vector1.z = moveArea.yMax;
+					this.m_CenterPos.z = this.m_CenterPos.z - (mirroredPos.z - moveArea.yMax) / 2f;
+					mirroredPos.z = moveArea.yMax;
 				}
 			}
 		}
-		this.m_ShadowPlayer.SetPos(vector1, vector1 - this.m_ShadowPlayer.transform.position);
+		this.m_ShadowPlayer.SetPos(mirroredPos, mirroredPos - this.m_ShadowPlayer.transform.position);
 	}
 
 	public void OnUpdateAfterPos()

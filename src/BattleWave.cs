@@ -218,7 +218,7 @@ public class BattleWave : MonoBehaviour
                 case ACTIVE_TYPE.PREV_WAVE_ENEMY_HP_RATE:
                 {
                     float hpRate = 0.0f;
-                    int num2 = 0;
+                    int enemyCount = 0;
                     for (int i = 0; i < this.m_CurrentPrevWaves.Count; i++)
                     {
                         BattleWave wave = this.m_CurrentPrevWaves[i];
@@ -230,13 +230,13 @@ public class BattleWave : MonoBehaviour
                         {
                             BattleEnemy enemy = wave.m_Enemies[j];
                             hpRate += enemy.HpRate;
-                            ++num2;
+                            ++enemyCount;
                         }
                     }
 
-                    // If no enemies are left, num2 is 0 and the float division gives NaN, which
+                    // If no enemies are left, enemyCount is 0 and the float division gives NaN, which
                     // compares false, so the wave is ready.
-                    if ((hpRate / num2) > (this.m_ActiveParam / 100.0f))
+                    if ((hpRate / enemyCount) > (this.m_ActiveParam / 100.0f))
                     {
                         return false;
                     }
@@ -245,7 +245,7 @@ public class BattleWave : MonoBehaviour
                 case ACTIVE_TYPE.PREV_WAVE_ENEMY_AND_GIMMICK_HP_RATE:
                 {
                     float hpRate = 0.0f;
-                    int num2 = 0;
+                    int enemyAndGimmickCount = 0;
                     for (int i = 0; i < this.m_CurrentPrevWaves.Count; i++)
                     {
                         BattleWave wave = this.m_CurrentPrevWaves[i];
@@ -257,18 +257,18 @@ public class BattleWave : MonoBehaviour
                         {
                             BattleEnemy enemy = wave.m_Enemies[j];
                             hpRate += enemy.HpRate;
-                            ++num2;
+                            ++enemyAndGimmickCount;
                         }
 
                         for (int j = 0; j < wave.Gimmicks.Count; j++)
                         {
                             BattleGimmick gimmick = wave.Gimmicks[j];
                             hpRate += gimmick.HpRate;
-                            ++num2;
+                            ++enemyAndGimmickCount;
                         }
                     }
 
-                    if ((hpRate / num2) > (this.m_ActiveParam / 100.0f))
+                    if ((hpRate / enemyAndGimmickCount) > (this.m_ActiveParam / 100.0f))
                     {
                         return false;
                     }
