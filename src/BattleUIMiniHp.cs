@@ -110,7 +110,7 @@ public class BattleUIMiniHp : MonoBehaviour
 	/// </summary>
 	public void UpdatePos()
 	{
-		//def#3160 アクティブでないオブジェクトの処理をcamera.WorldToScreenPoint()に渡してエラー()
+		//アクティブでないオブジェクトの処理をcamera.WorldToScreenPoint()に渡してエラー()
 		if ( this.gameObject.activeSelf == false ) return;
 
 		if( SQ_BattleCtrl.Instance.BattleCamera )

@@ -3212,7 +3212,7 @@ public class SQ_QuestPageCtrl : MonoBehaviour {
 			}
 		}
 		
-		// #4300【バトル】［調整］行動力消費緩和
+		// 【バトル】［調整］行動力消費緩和
 		// 消費するスタミナを付き合わせ
 		int cost = a_QuestVO.cost;
 		// The campaign flag is reset on every click, so an expired campaign cannot linger from an
@@ -3490,7 +3490,7 @@ public class SQ_QuestPageCtrl : MonoBehaviour {
 	/// チュートリアルで即開始するときの必要最低限の処理
 	/// </summary>
 	private void GoAheadDirectlyBattle(string chapterId, string questId) {
-		// #4503【バトル】チュートリアル中の編成を固有に
+		// 【バトル】チュートリアル中の編成を固有に
 		// チュートリアルの場合はパーティも変えておく
 		
 		// チュートリアルのパーティをいれてやる
@@ -3599,7 +3599,7 @@ public class SQ_QuestPageCtrl : MonoBehaviour {
 			return;
 		}
 		
-		// #5692【バトル】真のステージ実装
+		// 【バトル】真のステージ実装
 		if ( m_SelectQuestVO.IsLimitQuest() )
 		{
 			if ( IsLimitCharacterTypeNotMatch() )
@@ -3932,7 +3932,7 @@ public class SQ_QuestPageCtrl : MonoBehaviour {
 	private void OnClickGotoGacha() {
 		if (m_ClickLock) return;
 		m_ClickLock = true;
-		// #4438【バトル】スキップガチャ導入
+		// 【バトル】スキップガチャ導入
 		SVO.QuestJumpState = JUMP_STATE_FROM_GACHA;
 		SetJumpSQInfo();
 		ModeChange(MODE.GO_TO_GACHA_INIT);
@@ -4446,7 +4446,7 @@ public class SQ_QuestPageCtrl : MonoBehaviour {
 		}
 		else
 		{
-			// #4630【オフライン】アプリ放置後、クエスト一覧の表示異常
+			// 【オフライン】アプリ放置後、クエスト一覧の表示異常
 			if( m_InitializedUI )
 			{
 				m_NeedQuestPageReload = true;
