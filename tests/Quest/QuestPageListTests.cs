@@ -113,8 +113,11 @@ public class QuestPageListTests
 			QuestVO easy = Assert.Single(Shown(page));
 			Assert.Equal(1, easy.difficulty);
 			Assert.Equal(QuestClearType.CLEARED, easy.m_QuestClearType);
+			QuestListCtrl list = QuestWorld.Get<QuestListCtrl>(page, "m_QuestListCtrl");
+			QuestLineCtrl row = Assert.Single(Rows<QuestLineCtrl>(list));
+			Assert.False(QuestWorld.Get<UnityEngine.GameObject>(row, "m_RecommendObject").activeSelf);
 
-			QuestSwitchDifficultyButtonCtrl difficulty = QuestWorld.Get<QuestSwitchDifficultyButtonCtrl>(QuestWorld.Get<QuestListCtrl>(page, "m_QuestListCtrl"), "m_SwitchDifficultyButtonCtrl");
+			QuestSwitchDifficultyButtonCtrl difficulty = QuestWorld.Get<QuestSwitchDifficultyButtonCtrl>(list, "m_SwitchDifficultyButtonCtrl");
 			QuestWorld.Tap(QuestWorld.Get<ButtonCtrl>(difficulty, "m_SwitchDifficultyButton"));
 			Assert.True(QuestWorld.Until(() => Mode(page) == SQ_QuestPageCtrl.MODE.CLICK_LOOP), Mode(page).ToString());
 			QuestVO hard = Assert.Single(Shown(page));
@@ -123,36 +126,15 @@ public class QuestPageListTests
 			Assert.Equal(QuestClearType.NEW, hard.m_QuestClearType);
 			Assert.Equal(3, SVO.m_QuestDifficulty);
 			Assert.Equal(UnityEngine.Color.gray, QuestWorld.Get<UnityEngine.UI.Image>(difficulty, "m_ImageDifficultyEasyPoint").color);
+			// The same row, reused for the hard quest, shows its recommended force again.
+			Assert.Same(row, Assert.Single(Rows<QuestLineCtrl>(list)));
+			Assert.True(QuestWorld.Get<UnityEngine.GameObject>(row, "m_RecommendObject").activeSelf);
+			Assert.Equal("300", QuestWorld.Get<UnityEngine.UI.Text>(row, "m_RecommendForce").text);
 
 			QuestWorld.Tap(QuestWorld.Get<ButtonCtrl>(difficulty, "m_SwitchDifficultyButton"));
 			Assert.True(QuestWorld.Until(() => Mode(page) == SQ_QuestPageCtrl.MODE.CLICK_LOOP), Mode(page).ToString());
 			Assert.Same(easy, Assert.Single(Shown(page)));
 			Assert.Equal(1, SVO.m_QuestDifficulty);
-		}
-	}
-
-	[Fact]
-	public void ARowReusedForAQuestWithARecommendedForceShowsItAgain()
-	{
-		using (QuestWorld world = new QuestWorld(Seed))
-		{
-			SVO.m_QuestDifficulty = 0;
-			SQ_QuestPageCtrl page = OpenPage(world);
-			QuestWorld.Get<QuestChapterListCtrl>(page, "m_QuestChapterListCtrl").m_SelectQuestListVO = SVO.main_quests[0].quests[0];
-			page.OnChapterClickCallback();
-			Assert.True(QuestWorld.Until(() => Mode(page) == SQ_QuestPageCtrl.MODE.CLICK_LOOP), Mode(page).ToString());
-			QuestListCtrl list = QuestWorld.Get<QuestListCtrl>(page, "m_QuestListCtrl");
-			QuestLineCtrl row = Assert.Single(Rows<QuestLineCtrl>(list));
-			Assert.False(QuestWorld.Get<UnityEngine.GameObject>(row, "m_RecommendObject").activeSelf);
-
-			// The hard quest, on the same row, has a recommended force of 300.
-			QuestWorld.Tap(QuestWorld.Get<ButtonCtrl>(QuestWorld.Get<QuestSwitchDifficultyButtonCtrl>(list, "m_SwitchDifficultyButtonCtrl"), "m_SwitchDifficultyButton"));
-			Assert.True(QuestWorld.Until(() => Mode(page) == SQ_QuestPageCtrl.MODE.CLICK_LOOP), Mode(page).ToString());
-			Assert.Same(row, Assert.Single(Rows<QuestLineCtrl>(list)));
-			Assert.True(QuestWorld.Get<UnityEngine.GameObject>(row, "m_RecommendObject").activeSelf);
-			Assert.Equal("300", QuestWorld.Get<UnityEngine.UI.Text>(row, "m_RecommendForce").text);
-			// The chosen difficulty is kept; the other cases start on the easy one.
-			SVO.m_QuestDifficulty = 0;
 		}
 	}
 
