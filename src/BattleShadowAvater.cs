@@ -60,7 +60,7 @@ public class BattleShadowAvater
 		battleBuff.DetachBuff(BattleDefine.BUFF_ID.KORYU_SHADOW);
 		// OnDeadEndEvent is passed as the death callback, so the shadow's death retires it through
 		// the same path as a restart.
-		characterBaseInitArg.Set(BattleCharacterBase.CHARACTER_TYPE.SHADOW_AVATER, BattleDefine.REGION.PLAYER, 9999, this.m_Parent.CharacterVo.m_chara_mast_VO.chara_name, this.m_Parent.CharacterVo.level, this.m_Parent.Status, battleBuff, new BattleInputDummy(), UnityEngine.Object.Instantiate<GameObject>(this.m_Parent.ImageParam.gameObject), null, new string[] { id, motionId, charaTypeKey, "player", "null" }, this.m_Parent.CharacterVo.chara_id, damageBodySize, damageBodySize, damageBodySize, damageBodySize * 6f, 1f, this.m_Parent.ShadowSize, this.m_Parent.CharacterVo.damage_move_weight, new System.Action<BattleCharacterBase>(this.OnDeadEndEvent));
+		characterBaseInitArg.Set(BattleCharacterBase.CHARACTER_TYPE.SHADOW_AVATER, BattleDefine.REGION.PLAYER, 9999, this.m_Parent.CharacterVo.m_chara_mast_VO.chara_name, this.m_Parent.CharacterVo.level, this.m_Parent.Status, battleBuff, new BattleInputDummy(), UnityEngine.Object.Instantiate<GameObject>(this.m_Parent.ImageParam.gameObject), null, new string[] { id, motionId, charaTypeKey, "player", "null" }, this.m_Parent.CharacterVo.chara_id, damageBodySize, damageBodySize, damageBodySize, damageBodySize * 6f, 1f, this.m_Parent.ShadowSize, this.m_Parent.CharacterVo.damage_move_weight, this.OnDeadEndEvent);
 		this.m_Parent.CopyInit(characterBaseInitArg, this.m_ShadowPlayer);
 		this.m_ShadowPlayer.transform.position = pos;
 		this.m_ShadowPlayer.InitialStagePos = pos;

@@ -71,7 +71,7 @@ public class TutorialWindowCtrl : MonoBehaviour
 
   private void EnableTap()
   {
-    this.m_TapDetector.SetOnPointerClickCallback(new Action(this.OnTapScreen), null);
+    this.m_TapDetector.SetOnPointerClickCallback(this.OnTapScreen, null);
     this.m_TapGuideImage.SetActive(true);
   }
 
