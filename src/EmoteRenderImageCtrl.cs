@@ -613,9 +613,7 @@ public partial class EmoteRenderImageCtrl : MonoBehaviour,IPointerClickHandler,I
                     {
                         if ( m_ClickCallback != null )
                         {
-                            // The reported number comes from the zoom rect list at the touch rect
-                            // index, so both master lists have to line up by index.
-                            m_ClickCallback( (int)SVO.on_view_chara.m_chara_zoom_rect_mast_VOs[k].area_no );
+                            m_ClickCallback( (int)SVO.on_view_chara.m_chara_touch_rect_mast_VOs[k].area_no );
                             m_GazingRectId = -1;
                             return;
                         }
@@ -628,7 +626,7 @@ public partial class EmoteRenderImageCtrl : MonoBehaviour,IPointerClickHandler,I
             {
                 if ( m_ClickCallback != null )
                 {
-                    m_ClickCallback( (int)SVO.on_view_chara.m_chara_zoom_rect_mast_VOs[i].area_no );
+                    m_ClickCallback( (int)SVO.on_view_chara.m_chara_touch_rect_mast_VOs[i].area_no );
                     m_GazingRectId = -1;
                 }
             }

@@ -68,6 +68,34 @@ public class CharacterViewTests
 	}
 
 	[Fact]
+	public void ATapOnATouchAreaReportsThatTouchAreasNumber()
+	{
+		EngineHost.Reset();
+		CharaVO viewed = SVO.on_view_chara;
+		try
+		{
+			// Two touch areas (the body, the head inside it) and no zoom area.
+			SVO.on_view_chara = new CharaVO();
+			SVO.on_view_chara.m_chara_touch_rect_mast_VOs.Add(new chara_touch_rect_mast_VO { area_no = 1, area_rect = new List<int> { -100, -100, 200, 200 } });
+			SVO.on_view_chara.m_chara_touch_rect_mast_VOs.Add(new chara_touch_rect_mast_VO { area_no = 3, area_rect = new List<int> { -10, -10, 20, 20 } });
+			var emote = ShopCharacterKit.Blank<EmoteRenderImageCtrl>();
+			BootHelper.EmoteScene(emote, emote);
+			emote.Init();
+			var areas = new List<int>();
+			emote.SetClickCallback(areas.Add);
+
+			// A tap on the head reports the head's area number.
+			emote.OnPointerClick(new PointerEventData(null) { position = Vector2.zero });
+			Assert.Equal(3, Assert.Single(areas));
+		}
+		finally
+		{
+			SVO.on_view_chara = viewed;
+			EngineHost.Reset();
+		}
+	}
+
+	[Fact]
 	public void TheViewsUiTurnsUprightAndBackAndTheSystemButtonFadesTheSubMenu()
 	{
 		using (var kit = new ShopCharacterKit(@"{}"))
