@@ -504,6 +504,10 @@ public class BattleUI : MonoBehaviour, IBattleInput
 
 	void LateUpdate()
 	{
+		// This keeps the press time of the frame that just ended, so next frame the logic can tell
+		// how long the attack button was held before it was released.
+		AttackButtonLastHoldTime = AttackButtonPressTime;
+
 		// AI or command input set through the property setters lasts one frame only, so it has to
 		// be set again each frame before input is read. Anything that reads input after LateUpdate
 		// sees the real controls.
@@ -512,10 +516,6 @@ public class BattleUI : MonoBehaviour, IBattleInput
 		m_AiIsAttackButtonPressNow = null;
 		m_AiAttackButtonPressTime = null;
 		m_AiSkillButtonPressIndex = null;
-
-		// This keeps the press time of the frame that just ended, so next frame the logic can tell
-		// how long the attack button was held before it was released.
-		AttackButtonLastHoldTime = AttackButtonPressTime;
 	}
 
 	public void LateUpdateAfterCamera ()

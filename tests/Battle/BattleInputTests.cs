@@ -45,4 +45,17 @@ public class BattleInputTests
 		Assert.Equal(BattleInputCommand.COMMAND_ID.NON,
 			Feed(command, (Vector2.zero, 2), (small, 2), (Vector2.zero, 2), (small, 1)));
 	}
+
+	[Fact]
+	public void AnAiHoldOfTheAttackButtonIsKeptAsTheLastHold()
+	{
+		using (new BattleWorld())
+		{
+			var ui = (BattleUI)ScenePlaceholders.Blank(new GameObject("BattleUI"), typeof(BattleUI), 3);
+			// The AI holds attack for half a second this frame: at the frame's end that is the last hold.
+			ui.AttackButtonPressTime = 0.5f;
+			EngineHost.RunFrame();
+			Assert.Equal(0.5f, ui.AttackButtonLastHoldTime);
+		}
+	}
 }
