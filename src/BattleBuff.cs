@@ -660,7 +660,7 @@ public class BattleBuff
     }
 
 	/// <summary>
-	/// Uses up val across matching buffs in list order, then drops every buff of any id whose param
+	/// Uses up val across matching buffs in list order, then drops every buff of that id whose param
 	/// is now exactly 0. Returns the leftover: taking 30 from buffs of 10 and 50 leaves 0 and 30.
 	/// </summary>
 	public float SubBuffParam(BattleDefine.BUFF_ID buffId, float val)
@@ -687,7 +687,7 @@ public class BattleBuff
 		for (int i = 0; i < m_BuffList.Count;)
 		{
 			BattleBuffData buff = m_BuffList[i];
-			if (buff.Param == 0)
+			if (buff.BuffId == buffId && buff.Param == 0)
 			{
 				DetachBuff(buff);
 				continue;

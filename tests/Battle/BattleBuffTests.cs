@@ -62,4 +62,18 @@ public class BattleBuffTests : IDisposable
 		Assert.False(buff.IsBuff(BattleDefine.BUFF_ID.SLOW));
 		Assert.True(buff.IsBuff(BattleDefine.BUFF_ID.GUARD));
 	}
+
+	[Fact]
+	public void UsingUpOneBuffLeavesAnotherBuffWithNoParam()
+	{
+		var enemy = new GameObject("Enemy").AddComponent<BattleEnemy>();
+		var buff = new BattleBuff(enemy);
+		buff.AttachBuffFromID(BattleDefine.BUFF_ID.HYPER_ARMER, 0f, 5f);
+		buff.AttachBuffFromID(BattleDefine.BUFF_ID.GUTS, 1f);
+
+		// The one guts is used up and goes; the hyper armour (a flag, no param) stays.
+		buff.SubBuffParam(BattleDefine.BUFF_ID.GUTS, 1f);
+		Assert.False(buff.IsBuff(BattleDefine.BUFF_ID.GUTS));
+		Assert.True(buff.IsBuff(BattleDefine.BUFF_ID.HYPER_ARMER));
+	}
 }
