@@ -247,11 +247,9 @@ public class ActPointRecoverDialogCtrl : BaseDialogCtrl, IInfiniteScrollSetup
 		// indices.
 		content.Init( m_UserItems[itemIndex], ( _content, _itemId ) =>
 		{
-			// m_CallbackContent runs before m_SelectedItemId is set, so inside it
-			// GetSelectedItemId still gives the previous selection.
 			m_SelectedContentCtrl = _content;
-			m_CallbackContent();
 			m_SelectedItemId		= _itemId;
+			m_CallbackContent();
 		} );
 	}
 

@@ -49,7 +49,7 @@ public class SQ_ActPointRecoverCtrl : MonoBehaviour
 
 	private void Update()
 	{
-		// The item is used a frame after its row is tapped: the dialog keeps the row's item id only after the tap's callback.
+		// The item is used a frame after its row is tapped.
 		if (m_UseItem)
 		{
 			m_UseItem = false;
