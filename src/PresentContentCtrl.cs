@@ -45,7 +45,7 @@ public class PresentContentCtrl : MonoBehaviour
 	private bool m_SlideInRq;
 	private bool m_SlideOutRq;
 
-	private bool m_IsFadeIn;
+	private bool m_IsFadeIn = true;
 	private bool m_IsPress;
 
 	private float m_DefaultHeight;
