@@ -177,10 +177,8 @@ public class QuestBoostRecoverDialogCtrl : MonoBehaviour, IInfiniteScrollSetup
         contentCtrl.Init(m_BoostCurrencyItems[itemIndex],
         (QuestBoostRecoverContentCtrl content, BoostCurrencyItem boostCurrencyItem) =>
         {
-            // The outer callback runs before the selection is stored. A handler that reads
-            // GetSelectedItem inside it sees the previous choice, or null.
-            m_CallbackContent();
             m_SelectedBoostCurrencyItem = boostCurrencyItem;
+            m_CallbackContent();
         }, this.m_CallbackPurchaseIap);
     }
 
