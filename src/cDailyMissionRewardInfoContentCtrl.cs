@@ -174,12 +174,10 @@ public class cDailyMissionRewardInfoContentCtrl : MonoBehaviour
 
         switch(iconType)
         {
-            // "G" pairs the gold coin id with the copper name, and "C" the reverse; the icon comes
-            // from the id and the label from the name key.
             case "G":
                 iconTypeIndex = 8;
                 itemID = OutGameConst.gold_coin;
-                m_NameText.text = text_mast_Proxy.Get_string("CURRENCY_COPPER_NAME");
+                m_NameText.text = text_mast_Proxy.Get_string("CURRENCY_GOLD_NAME");
                 m_CountText.text = string.Format(text_mast_Proxy.Get_string("DAILY_MISSION_REWARD_INFO_DIALOG_COIN_UNIT"), itemCount);
                 break;
             case "S":
@@ -191,7 +189,7 @@ public class cDailyMissionRewardInfoContentCtrl : MonoBehaviour
             case "C":
                 iconTypeIndex = 8;
                 itemID = OutGameConst.copper_coin;
-                m_NameText.text = text_mast_Proxy.Get_string("CURRENCY_GOLD_NAME");
+                m_NameText.text = text_mast_Proxy.Get_string("CURRENCY_COPPER_NAME");
                 m_CountText.text = string.Format(text_mast_Proxy.Get_string("DAILY_MISSION_REWARD_INFO_DIALOG_COIN_UNIT"), itemCount);
                 break;
             case "H":

@@ -121,6 +121,22 @@ public class DailyMissionScreenTests
 	}
 
 	[Fact]
+	public void AnUnreachedAchievementsGoldRewardIsShownWithTheGoldName()
+	{
+		using (QuestWorld world = new QuestWorld(Seed.Replace(@"""current_times"": 5, ""times"": 5, ""achievement_dt"": 1", @"""current_times"": 2, ""times"": 5, ""achievement_dt"": 0")))
+		{
+			SQ_DailyMissionCtrl screen = Open(world);
+			QuestWorld.Tap(QuestWorld.Get<cDailyMissionBannerScrollerCtrl>(screen, "m_BannerScrollerCtrl").ArrowRightButton);
+			Assert.True(QuestWorld.Until(() => Rows(screen).Length == 1 && Rows(screen)[0] == "Clear 5 quests"), string.Join(",", Rows(screen)));
+			TapRow(screen, 0);
+			var info = QuestWorld.Get<cDailyMissionRewardInfoDialogCtrl>(screen, "m_RewardInfoDialogCtrl");
+			Assert.True(QuestWorld.Until(() => info.IsOpen()));
+			var row = QuestWorld.Get<cDailyMissionRewardInfoContentCtrl[]>(info, "m_ContentList")[0];
+			Assert.Equal(text_mast_Proxy.Get_string("CURRENCY_GOLD_NAME"), QuestWorld.Get<Text>(row, "m_NameText").text);
+		}
+	}
+
+	[Fact]
 	public void AMissionWithAnEmptyRewardListHasNoRowAndTheOthersAreListed()
 	{
 		using (QuestWorld world = new QuestWorld(Seed.Replace(@"""daily_mission_reward"": [ { ""reward_type"": ""gold_coin"", ""gold_coin"": 5 } ]", @"""daily_mission_reward"": [ ]")))
