@@ -66,6 +66,7 @@ public class NewItemDialogCtrl : StandardDialogCtrl
                 if (chara_vo != null)
                 {
                     element = (Element)(int)chara_vo.element_type;
+                    m_ItemName.text = chara_vo.chara_name;
                 }
                 type = 0;
                 break;
@@ -120,10 +121,12 @@ public class NewItemDialogCtrl : StandardDialogCtrl
             case "silver_coin":
             case "copper_coin":
                 type = 8;
+                m_ItemName.text = a_Reward.m_RewardTitle;
                 break;
             
             case "soul":
                 type = 7;
+                m_ItemName.text = a_Reward.m_RewardTitle;
                 break;
         }
 

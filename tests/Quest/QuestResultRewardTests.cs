@@ -74,6 +74,19 @@ public class QuestResultRewardTests
 		return world.Load<SQ_QuestResultCtrl>(SQManager.SQ.QUEST_RESULT);
 	}
 
+	/// <summary>Cleared, with the new item dialog's prefab and nothing remembered as got.</summary>
+	static SQ_QuestResultCtrl ClearedWithNewItemDialog(QuestWorld world)
+	{
+		PlayerPrefs.DeleteKey("GotUserRewardList");
+		QuestWorld.Prefab("CommonUI/NewItemDialogPrefab", "NewItemDialogPrefab\n  +RectTransform\n  +Animator\n    runtimeAnimatorController = @Animators/Window\n"
+			+ "  +NewItemDialogCtrl\n    m_DecisionButton = @OK\n    m_FlashImage = @Flash\n    m_ItemName = @Name\n    m_ParentItemIconController = @Icon\n"
+			+ "  OK\n    +UnityEngine.UI.Image\n    +ButtonCtrl\n  Flash\n    +RectTransform\n  Name\n    +UnityEngine.UI.Text\n  Icon\n    +RectTransform\n");
+		GameObject icon = QuestWorld.Template<cItemIconController>("Icon");
+		QuestWorld.Deepen(icon, 4);
+		QuestWorld.Set(SA.m_ItemIconPoolCtrl, "m_IconPrefab", icon.GetComponent<cItemIconController>());
+		return Cleared(world);
+	}
+
 	[Fact]
 	public void RankExperienceLevelUpAndDropsOfTheReplyAreShownAndTheGrowthKept()
 	{
@@ -155,14 +168,7 @@ public class QuestResultRewardTests
 		using (QuestWorld world = new QuestWorld(Seed(@"{ ""reward_order"": [ ""drop_reward"" ],
 			""drop_reward"": [ { ""reward_type"": ""item"", ""item_id"": ""i002"", ""item_type"": ""mat"", ""cnt"": 1, ""box_rarity"": 3 } ] }")))
 		{
-			PlayerPrefs.DeleteKey("GotUserRewardList");
-			QuestWorld.Prefab("CommonUI/NewItemDialogPrefab", "NewItemDialogPrefab\n  +RectTransform\n  +Animator\n    runtimeAnimatorController = @Animators/Window\n"
-				+ "  +NewItemDialogCtrl\n    m_DecisionButton = @OK\n    m_FlashImage = @Flash\n    m_ItemName = @Name\n    m_ParentItemIconController = @Icon\n"
-				+ "  OK\n    +UnityEngine.UI.Image\n    +ButtonCtrl\n  Flash\n    +RectTransform\n  Name\n    +UnityEngine.UI.Text\n  Icon\n    +RectTransform\n");
-			GameObject icon = QuestWorld.Template<cItemIconController>("Icon");
-			QuestWorld.Deepen(icon, 4);
-			QuestWorld.Set(SA.m_ItemIconPoolCtrl, "m_IconPrefab", icon.GetComponent<cItemIconController>());
-			SQ_QuestResultCtrl result = Cleared(world);
+			SQ_QuestResultCtrl result = ClearedWithNewItemDialog(world);
 
 			// The drop was never got: once its box opens, the new item dialog shows it, and it is kept as got.
 			NewItemDialogCtrl dialog = null;
@@ -175,6 +181,26 @@ public class QuestResultRewardTests
 			Assert.True(QuestWorld.Until(() => Mode(result) == SQ_QuestResultCtrl.MODE.QUEST_RESULT_COMPLETION_LOOP), Mode(result).ToString());
 			Assert.True(dialog.IsClose());
 			Assert.True(QuestWorld.Get<QuestResultScreenCtrl>(result, "m_QuestResultScreenCtrl").GetComponentInChildren<DropItemCtrl>().IsOpen());
+		}
+	}
+
+	[Fact]
+	public void ANewCharacterDropAfterANewItemShowsTheCharactersNameInTheNewItemDialog()
+	{
+		using (QuestWorld world = new QuestWorld(Seed(@"{ ""reward_order"": [ ""drop_reward"" ],
+			""drop_reward"": [ { ""reward_type"": ""item"", ""item_id"": ""i002"", ""item_type"": ""mat"", ""cnt"": 1, ""box_rarity"": 3 },
+				{ ""reward_type"": ""chara"", ""chara_id"": ""c001"", ""got_method"": ""new"", ""box_rarity"": 3 } ] }")))
+		{
+			SQ_QuestResultCtrl result = ClearedWithNewItemDialog(world);
+			NewItemDialogCtrl dialog = null;
+			Assert.True(QuestWorld.Until(() => Mode(result) == SQ_QuestResultCtrl.MODE.RESULT_ACQUISITION_ITEM_DIALOG_LOOP
+				&& (dialog = result.GetComponentInChildren<NewItemDialogCtrl>()) != null && dialog.IsOpen()), Mode(result).ToString());
+			QuestWorld.Tap(QuestWorld.Get<ButtonCtrl>(dialog, "m_DecisionButton"));
+			Assert.True(QuestWorld.Until(() => dialog.IsClose()));
+
+			// The second drop, the character, opens the dialog again with its own name.
+			Assert.True(QuestWorld.Until(() => Mode(result) == SQ_QuestResultCtrl.MODE.RESULT_ACQUISITION_ITEM_DIALOG_LOOP && dialog.IsOpen()), Mode(result).ToString());
+			Assert.Equal("Kiri", Text(dialog, "m_ItemName"));
 		}
 	}
 }
