@@ -71,6 +71,7 @@ public class AdventureSelectRequestCtrl : AdventureSelectCtrl
 
             cNode._iCaseNo = i;
             cNode._txtName.text = selectValueArray[i];
+            m_SelectNodes.Add(pObj);
         }
 
         m_objSelectBase.SetActive(true);

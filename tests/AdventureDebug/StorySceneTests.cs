@@ -185,6 +185,28 @@ public class StorySceneRunTests
 	}
 
 	[Fact]
+	public void ARequestChoiceShownAgainHoldsOnlyItsOwnChoices()
+	{
+		using var story = new StoryScene(
+			"[MES text=\"first\"]\n" +
+			"[SELECT type=\"request\"]\n[SELECTCASE label=\"a\" text=\"A\"]\n[SELECTCASE label=\"b\" text=\"B\"]\n[/SELECT]\n" +
+			"[MES text=\"again\"]\n" +
+			"[SELECT type=\"request\"]\n[SELECTCASE label=\"b\" text=\"C\"]\n[/SELECT]\n" +
+			"*a\n[SET_RETURN_VALUE value=1]\n*b\n[SET_RETURN_VALUE value=2]\n");
+		AdventureSelectRequestCtrl select = story.Ui.m_AdvReqestProposalSelectCtrl;
+
+		// The first request's choices are gone once one is chosen; the second shows its own alone.
+		story.WaitWritten();
+		QuestWorld.Tap(story.Ui.m_MessWindowTouch);
+		select.GetComponentsInChildren<AdventureSelectNode>(true)[0].OnPointerClick(null);
+		story.WaitWritten();
+		Assert.Equal("again", story.Line(0));
+		QuestWorld.Tap(story.Ui.m_MessWindowTouch);
+		AdventureSelectNode[] nodes = select.GetComponentsInChildren<AdventureSelectNode>(true);
+		Assert.Equal(new[] { "C" }, System.Array.ConvertAll(nodes, n => n._txtName.text));
+	}
+
+	[Fact]
 	public void AutoPagesWithoutTapsAndSkipStopsAtTheChoiceThenRunsToTheEnd()
 	{
 		using var story = new StoryScene(Scenario);
