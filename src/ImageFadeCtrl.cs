@@ -107,15 +107,13 @@ public class ImageFadeCtrl : MonoBehaviour {
 				m_IsFadeIn = false;
 				m_IsFadeOut = true;
 				m_Mode = 0;
+				// This runs before the callback, so a fade the callback starts activates it again.
+				m_Image.gameObject.SetActive( false );
 
 				if ( m_FadeOutCallBack != null )
 				{
 					m_FadeOutCallBack();
 				}
-
-				// This runs after the callback, so it overrides any SetActive(true) made inside
-				// it.
-				m_Image.gameObject.SetActive( false );
 			}
 		}
 

@@ -88,4 +88,18 @@ public class CommonUiTests : System.IDisposable
 		BootHelper.Placeholder<ButtonCtrl>(header, "m_AddGoldCoinButton").OnPointerClick(null);
 		Assert.True(EngineHost.RunUntil(() => SA.m_SQManager.GetCurrentSQ() == SQManager.SQ.SHOP, 100));
 	}
+
+	[Fact]
+	public void AFadeInStartedWhenTheFadeOutEndsRunsToItsEnd()
+	{
+		BootHelper.Boot(false);
+		ImageFadeCtrl fade = BootHelper.Placeholder<ImageFadeCtrl>(SA.m_CommonCanvasCtrl, "m_Fade2D");
+		SA.m_CommonCanvasCtrl.SetFade2DIn();
+
+		// The fade-out's callback chains a fade-in, which covers the screen again and calls back.
+		bool fadedIn = false;
+		fade.FadeOut(() => fade.FadeIn(() => fadedIn = true));
+		Assert.True(EngineHost.RunUntil(() => fadedIn, 200));
+		Assert.True(fade.gameObject.activeSelf);
+	}
 }
