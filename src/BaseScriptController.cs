@@ -888,12 +888,13 @@ public abstract class BaseScriptController : MonoBehaviour
             return;
         }
 
-        for (int ii = 0; ii < _iScriptCommandLimitCount; ii++)
+        int ii;
+        for (ii = 0; ii < _iScriptCommandLimitCount; ii++)
         {
             // _WaitActions works as a return stack. Jumps, IF arms and choices push the command
-            // that follows them. When a branch body runs out, execution resumes from the top of
-            // the stack.
-            if (_NextRunAction == null && 0 < _WaitActions.Count)
+            // that follows them, null when they end their list. When a branch body runs out,
+            // execution resumes from the nearest entry of the stack that is not null.
+            while (_NextRunAction == null && 0 < _WaitActions.Count)
             {
                 //複数の分岐がかかったのち、取り出した行動がNULLだっただけなので、すでに格納したNULLではないところまで戻ってみる
                 _NextRunAction = _WaitActions[_WaitActions.Count - 1];
@@ -1036,6 +1037,13 @@ public abstract class BaseScriptController : MonoBehaviour
             }
 
             _NextRunAction = _NextRunAction._cNextAction;
+        }
+
+        // At the limit the loop stops between commands: unless the script is done, the next call
+        // starts from the command not yet played.
+        if (ii == _iScriptCommandLimitCount && (_NextRunAction != null || 0 < _WaitActions.Count))
+        {
+            return;
         }
 
         // The script is finished only when both the current command and the return stack are

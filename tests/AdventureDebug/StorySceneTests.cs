@@ -149,6 +149,25 @@ public class StorySceneRunTests
 		"[SET_RETURN_VALUE value=2]\n";
 
 	[Fact]
+	public void AChoiceBranchEndingInAnIfGoesOnAfterTheChoice()
+	{
+		using var story = new StoryScene(
+			"[MES text=\"first\"]\n" +
+			"[SELECT]\n[SELECTCASE label=\"a\" text=\"A\"]\n[/SELECT]\n" +
+			"[MES text=\"after\"]\n" +
+			"*a\n[IF val_L={1} compare=eq val_R={1}]\n[THEN]\n[MES text=\"in\"]\n[/THEN]\n[/IF]\n");
+
+		// The IF's arm ends the branch; the next tap goes on after the choice.
+		story.WaitWritten();
+		QuestWorld.Tap(story.Ui.m_MessWindowTouch);
+		story.Choices()[0].OnPointerClick(null);
+		story.WaitWritten();
+		Assert.Equal("in", story.Line(0));
+		QuestWorld.Tap(story.Ui.m_MessWindowTouch);
+		Assert.Equal("after", story.Line(0));
+	}
+
+	[Fact]
 	public void ScenePagesOnTapBranchesOnTheChoiceAndUnloadsAtTheEnd()
 	{
 		using var story = new StoryScene(Scenario);
@@ -226,6 +245,19 @@ public class StorySceneRunTests
 		QuestWorld.Tap(ui.m_BtnCtrlEventSkip);
 		story.AssertClosed();
 		Assert.Equal(1, SVO._AdventureSelectorReturnValue);
+	}
+
+	[Fact]
+	public void ABlockOfAHundredCommandsWithoutAWaitGoesOnToTheNextMessage()
+	{
+		string block = string.Concat(Enumerable.Repeat("[SET_RETURN_VALUE value=1]\n", 100));
+		using var story = new StoryScene("[MES text=\"first\"]\n" + block + "[MES text=\"second\"]\n");
+
+		// The tap's run stops at the limit; the next tap goes on from the message after the block.
+		story.WaitWritten();
+		QuestWorld.Tap(story.Ui.m_MessWindowTouch);
+		QuestWorld.Tap(story.Ui.m_MessWindowTouch);
+		Assert.Equal("second", story.Line(0));
 	}
 
 	[Fact]
