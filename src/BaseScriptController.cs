@@ -1253,11 +1253,10 @@ public abstract class BaseScriptController : MonoBehaviour
 
             m_AdventureUI.SetSelectWindowMode(AdventureUI.SelectWindowMode.OFF);
             _tIsOptionalWait = false;
+            // This is cleared before the chosen branch runs, so a choice the branch shows keeps it set.
+            _tIsSelectMode = false;
             _NextRunAction = _ParsedScript.LabelActions[strlabel][0];
             PlayNextAction();
-
-            // This is cleared only after the chosen branch has started running.
-            _tIsSelectMode = false;
         };
 
         // 選択肢出現

@@ -276,4 +276,27 @@ public class StorySceneRunTests
 		QuestWorld.Tap(story.Ui.m_MessWindowTouch);
 		Assert.True(EngineHost.RunUntil(() => story.Window.m_Messages[0].AnimationState == TextAlphaSendCtrl.STATE_END_LOOP, 10));
 	}
+
+	[Fact]
+	public void AChoiceWhoseBranchShowsAnotherChoiceWaitsForIt()
+	{
+		using var story = new StoryScene(
+			"[MES text=\"first\"]\n" +
+			"[SELECT]\n[SELECTCASE label=\"a\" text=\"A\"]\n[/SELECT]\n" +
+			"*a\n[SELECT]\n[SELECTCASE label=\"c\" text=\"C\"]\n[SELECTCASE label=\"c\" text=\"D\"]\n[/SELECT]\n" +
+			"[MES text=\"inner\"]\n" +
+			"*c\n[SET_RETURN_VALUE value=1]\n");
+
+		// The branch's choice is up: neither the frames nor a tap go past it.
+		story.WaitWritten();
+		QuestWorld.Tap(story.Ui.m_MessWindowTouch);
+		story.Choices()[0].OnPointerClick(null);
+		EngineHost.RunFrames(2);
+		QuestWorld.Tap(story.Ui.m_MessWindowTouch);
+		Assert.Equal("first", story.Line(0));
+		AdventureSelectNode[] nodes = story.Choices();
+		Assert.Equal(new[] { "C", "D" }, System.Array.ConvertAll(nodes, n => n._txtName.text));
+		nodes[1].OnPointerClick(null);
+		Assert.Equal("inner", story.Line(0));
+	}
 }
