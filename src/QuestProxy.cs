@@ -882,9 +882,7 @@ public static class QuestProxy
 				SVO.user_data.quest_key = SVO.m_QuestRegisterResponseVO.quest_key;
 				SVO.user_data.event_key = SVO.m_QuestRegisterResponseVO.event_key;
 				SVO.user_data.max_party_cnt = DictionaryUtil.GetInt (response, "max_party_cnt_after");
-				// Both GetInt calls write max_party_cnt, so this second call decides the value
-				// that is kept.
-				SVO.user_data.max_party_cnt = DictionaryUtil.GetInt (response, "max_salvage_cnt");
+				SVO.user_data.max_salvage_cnt = DictionaryUtil.GetInt (response, "max_salvage_cnt_after");
 				SVO.user_data.curr_follow_cnt = SVO.m_QuestRegisterResponseVO.curr_follow_cnt;
 				SVO.user_data.max_follow_cnt = SVO.m_QuestRegisterResponseVO.max_follow_cnt;
 				
