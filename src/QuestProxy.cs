@@ -1526,7 +1526,7 @@ public static class QuestProxy
 					if (eventId == SVO.m_eventChapterImageDatas.datas[ii].id)
 					{
 						//クエストイベントは起動時にダウンロード
-						moddt = SVO.m_eventChapterImageDatas.datas[ii].lastUpdateTime;
+						localLastUpdateTime = SVO.m_eventChapterImageDatas.datas[ii].lastUpdateTime;
 						break;
 					}
 				}

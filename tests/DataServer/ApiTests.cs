@@ -131,4 +131,28 @@ public class ApiTests
 		System.IO.File.Delete(table);
 		internal_app_error_text_Proxy.mfLoadAsync();
 	}
+
+	[Fact]
+	public void TheArchivesEventKeepsTheServersUpdateTimeBesideTheLocalImagesTime()
+	{
+		using var host = new DataServerHost(@"{""content"":{""CleardScenarioQuestList"":{""main"":[],
+			""event"":[{""event_id"":""ev170501"",""chapter_image_url"":""ev170501.png"",""moddt"":2000,""chapter"":[]}]}}}");
+		SignIn();
+		string table = System.IO.Path.Combine(UnityEngine.Application.dataPath, "Resources", "master", "event_control_mast_VOs.json");
+		System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(table));
+		System.IO.File.WriteAllText(table, "{\"elements\":[{\"event_id\":\"ev170501\",\"event_type\":\"E1\"}]}");
+		event_control_mast_Proxy.mfLoadAsync();
+		Assert.True(UnityEngine.EngineHost.RunUntil(event_control_mast_Proxy.mfIsLoadFinish, 3000));
+		// The event's chapter image was saved at time 1000; the server's is newer.
+		LocalFileManager.WriteToJson(new LocalServerAssetData(new[] { new LocalServerAssetData.LocalServerAssetSmallData("ev170501", "ev170501.png", 1000) }),
+			"Server_Asset/Json", "EventChapter");
+
+		System.Collections.Generic.List<ArchiveEventVO> events = null;
+		QuestProxy.ArchiveCleardScenarioQuestListCall((parts, list) => events = list);
+		DataServerHost.WaitFor(QuestProxy.m_ArchiveCleardScenarioQuestListProxy);
+
+		ArchiveEventVO archived = Assert.Single(events);
+		Assert.Equal(2000, archived.data_update_time);
+		Assert.Equal(1000, archived.data_last_update_time);
+	}
 }
