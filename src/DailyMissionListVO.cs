@@ -24,7 +24,7 @@ public class DailyMissionListVO
 		
 		for( int i=0; i < mission_list.Count ; ++i )
 		{
-			if( mission_list[i].clear_times >= mission_list[i].target_times && mission_list[i].receive_time == 0 )
+			if( mission_list[i] != null && mission_list[i].clear_times >= mission_list[i].target_times && mission_list[i].receive_time == 0 )
 			{
 				count++;
 			}
@@ -42,7 +42,7 @@ public class DailyMissionListVO
 
 		for( int i=0; i < mission_list.Count ; ++i )
 		{
-			if( mission_list[i].clear_times >= mission_list[i].target_times && mission_list[i].receive_time == 0 )
+			if( mission_list[i] != null && mission_list[i].clear_times >= mission_list[i].target_times && mission_list[i].receive_time == 0 )
 			{
 				list.Add( mission_list[i].daily_mission_id );
 			}

@@ -36,6 +36,21 @@ public class ApiTests
 	}
 
 	[Fact]
+	public void ClearedDailyMissionsAreCountedBesideAMissionWithoutAReward()
+	{
+		using var host = new DataServerHost(@"{""content"":{""DailyMissionList"":{""to_time"":1900000000000,""daily_mission"":[
+			{""daily_mission_id"":""dm1"",""target_times"":3,""clear_times"":3,""receive_time"":0,""daily_mission_reward"":[{""reward_type"":""gold_coin"",""gold_coin"":10}]},
+			{""daily_mission_id"":""dm2"",""target_times"":1,""clear_times"":0,""receive_time"":0}]}}}");
+		SignIn();
+
+		DailyMissionProxy.DailyMissionListCall();
+		DataServerHost.WaitFor(DailyMissionProxy.DailyMissionListProxy);
+
+		Assert.Equal(1, SVO.dailyMission_list.GetClearedCount());
+		Assert.Equal(new[] { "dm1" }, SVO.dailyMission_list.GetCleardMissionIdList());
+	}
+
+	[Fact]
 	public void MaintenanceGoesToTheErrorCallbackWithItsMessage()
 	{
 		using var host = new DataServerHost();
