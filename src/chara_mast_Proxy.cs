@@ -155,9 +155,9 @@ public class chara_mast_Proxy
 	{
 		for (int i = 0; i < chara_mast_Proxy.m_chara_mast_VOs.elements.Count; i++)
 		{
-			// Rebuilds chara_rubi_name from chara_name for every row on each load, overwriting
-			// whatever the table held.
-			chara_mast_Proxy.m_chara_mast_VOs.elements[i].chara_rubi_name = "<r=>" + chara_mast_Proxy.m_chara_mast_VOs.elements[i].chara_name + "</r>";
+			// Rebuilds chara_rubi_name from chara_kana and chara_name for every row on each load,
+			// overwriting whatever the table held.
+			chara_mast_Proxy.m_chara_mast_VOs.elements[i].chara_rubi_name = "<r=" + chara_mast_Proxy.m_chara_mast_VOs.elements[i].chara_kana + ">" + chara_mast_Proxy.m_chara_mast_VOs.elements[i].chara_name + "</r>";
 		}
 	}
 }
