@@ -82,7 +82,11 @@ public class chara_voice_mast_Proxy
 		// highest one unlocked.
 		list.Sort(new Comparison<chara_voice_mast_VO>(chara_voice_mast_Proxy.DecendingSortByTrustLevel));
 		// If no row is at or below a_trust_lv, index stays 0 and the highest-level row is
-		// returned. With no candidates at all, list[0] throws.
+		// returned. With no candidates at all, null is returned.
+		if (list.Count == 0)
+		{
+			return null;
+		}
 		int index = 0;
 		for (int j = 0; j < list.Count; j++)
 		{

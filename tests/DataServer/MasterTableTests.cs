@@ -11,6 +11,21 @@ public class MasterTableTests
 		"{\"chara_id\":\"c00020\",\"chara_name\":\"second\",\"costume_id\":\"cos03\"}]}";
 
 	[Fact]
+	public void CharaVoiceMasterAnswersNoVoiceWhenNoneOfTheIdsIsTheCharacters()
+	{
+		using var host = new DataServerHost();
+		host.PutBundle("master", "chara_voice_mast_vos", ("chara_voice_mast_VOs.json", "{\"elements\":[{\"chara_id\":\"c00010\",\"voice_id\":\"v01\",\"trust_level\":1}]}"));
+		host.PutList("{\"_sAssetVersionName\":\"v1\",\"_lAssetBundleDirLists\":[{\"_sDirName\":\"master\",\"_sHashCode\":\"h1\",\"_sInFiles\":[\"chara_voice_mast_vos\"]}]}");
+		SA.m_AssetBundleManager.mfUpdateAssetVersion();
+		Assert.True(EngineHost.RunUntil(() => SA.m_AssetBundleManager.mfIsStandby(), 3000));
+
+		chara_voice_mast_Proxy.mfLoadAsync();
+		Assert.True(EngineHost.RunUntil(chara_voice_mast_Proxy.mfIsLoadFinish, 3000));
+
+		Assert.Null(chara_voice_mast_Proxy.Get_chara_voice_mast_VO_From_TrustLevel("c00010", 5, new[] { "v02" }));
+	}
+
+	[Fact]
 	public void CharaMasterLoadsFromItsBundleAndAnswersLookups()
 	{
 		using var host = new DataServerHost();
