@@ -123,9 +123,8 @@ public class LocalFileManager
 
         m_streamByte.Initialize();
 		byte[] textBytes = System.Text.Encoding.UTF8.GetBytes(text);
-		m_writeCallback = callback;
 
-	    fs.BeginWrite(textBytes, 0, textBytes.Length, new System.AsyncCallback(WriteCallback), fs);
+	    fs.BeginWrite(textBytes, 0, textBytes.Length, new System.AsyncCallback(result => WriteCallback(result, callback)), fs);
     }
 
 	/// <summary>バイト列をアシンク書き込む</summary>
@@ -134,19 +133,18 @@ public class LocalFileManager
 		FileStream fs = new FileStream(getFilePath(fileName), FileMode.Create, FileAccess.Write, FileShare.Write, STREAM_BUFF_SIZE, true);
 
 		m_streamByte.Initialize();
-		m_writeCallback = callback;
 
-		fs.BeginWrite(bytes, 0, bytes.Length, new System.AsyncCallback(WriteCallback), fs);
+		fs.BeginWrite(bytes, 0, bytes.Length, new System.AsyncCallback(result => WriteCallback(result, callback)), fs);
 	}
 
-	private static void WriteCallback(System.IAsyncResult result)
+	private static void WriteCallback(System.IAsyncResult result, System.Action callback)
 	{
 		FileStream fs = (FileStream)result.AsyncState;
 
 		fs.EndWrite(result);
 		fs.Close();
 
-		m_writeCallback();
+		callback();
 	}
 
     /// <summary>テキストを読み込む</summary>
@@ -170,16 +168,15 @@ public class LocalFileManager
 			callback (string.Empty);
             return;
         }
-        m_readText = string.Empty;
-        m_streamByte.Initialize();
-        m_readCallback = callback;
-        m_readDecoder.Reset();
+        byte[] streamByte = new byte[STREAM_BUFF_SIZE];
+        StringBuilder readText = new StringBuilder();
+        Decoder readDecoder = Encoding.UTF8.GetDecoder();
 
 		FileStream fs = new FileStream(getFilePath (fileName), FileMode.Open, FileAccess.Read, FileShare.Read, STREAM_BUFF_SIZE, true);
-		fs.BeginRead(m_streamByte, 0, m_streamByte.Length, new System.AsyncCallback(ReadTextCallback), fs);
+		fs.BeginRead(streamByte, 0, streamByte.Length, new System.AsyncCallback(result => ReadTextCallback(result, streamByte, readDecoder, readText, callback)), fs);
     }
 
-    private static void ReadTextCallback(System.IAsyncResult result)
+    private static void ReadTextCallback(System.IAsyncResult result, byte[] streamByte, Decoder readDecoder, StringBuilder readText, System.Action<string> callback)
     {
 		FileStream fs = (FileStream)result.AsyncState;
         int num = fs.EndRead(result);
@@ -187,20 +184,20 @@ public class LocalFileManager
             byte[] buf = new byte[num];
             for (int i = 0; i < num; i++)
             {
-                buf[i] = m_streamByte[i];
+                buf[i] = streamByte[i];
             }
 
-            char[] chars = new char[m_readDecoder.GetCharCount(buf, 0, num)];
-            m_readDecoder.GetChars(buf, 0, num, chars, 0);
-            m_readText += new string(chars);
-            m_streamByte.Initialize();
+            char[] chars = new char[readDecoder.GetCharCount(buf, 0, num)];
+            readDecoder.GetChars(buf, 0, num, chars, 0);
+            readText.Append(chars);
+            streamByte.Initialize();
 
-            fs.BeginRead(m_streamByte, 0, m_streamByte.Length, new System.AsyncCallback(ReadTextCallback), fs);
+            fs.BeginRead(streamByte, 0, streamByte.Length, new System.AsyncCallback(r => ReadTextCallback(r, streamByte, readDecoder, readText, callback)), fs);
         }
         else
         {
             fs.Close();
-            m_readCallback(m_readText);
+            callback(readText.ToString());
         }
     }
     #endregion
@@ -305,10 +302,7 @@ public class LocalFileManager
 	#region PRIVATE
 	private const int STREAM_BUFF_SIZE = 4096;
 
-	private static System.Action<string> m_readCallback;
-    private static System.Action m_writeCallback;
 	private static byte[] m_streamByte = new byte[STREAM_BUFF_SIZE];
 	private static string m_readText = string.Empty;
-	private static Decoder m_readDecoder = Encoding.UTF8.GetDecoder();
 	#endregion
 }

@@ -32,4 +32,28 @@ public class UtilTests
 		Assert.Equal(ZipUtil.eResponse.NG_READ, ZipUtil.Extract(zip, Path.Combine(root, "out2")));
 		Directory.Delete(root, true);
 	}
+
+	[Fact]
+	public void TwoAsyncWritesOrReadsAtOnceEachReachTheirOwnCallback()
+	{
+		string root = Path.Combine(Path.GetTempPath(), "localfile-" + Path.GetRandomFileName());
+		UnityEngine.EngineHost.Root = root;
+		int first = 0, second = 0;
+
+		LocalFileManager.WriteTextAsync("a.txt", new string('a', 8 << 20), () => System.Threading.Interlocked.Increment(ref first));
+		LocalFileManager.WriteTextAsync("b.txt", "b", () => System.Threading.Interlocked.Increment(ref second));
+		Assert.True(System.Threading.SpinWait.SpinUntil(() => first + second >= 2, 10000));
+
+		Assert.Equal(1, first);
+		Assert.Equal(1, second);
+
+		string a = null, b = null;
+		LocalFileManager.ReadTextAsync("a.txt", text => a = text);
+		LocalFileManager.ReadTextAsync("b.txt", text => b = text);
+		Assert.True(System.Threading.SpinWait.SpinUntil(() => a != null && b != null, 10000));
+		Assert.Equal(8 << 20, a.Length);
+		Assert.Equal("b", b);
+		UnityEngine.EngineHost.Root = null;
+		Directory.Delete(root, true);
+	}
 }
