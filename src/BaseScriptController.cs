@@ -2663,7 +2663,7 @@ public abstract class BaseScriptController : MonoBehaviour
 
         _tIsSkipAdv = true;
         ScriptCommandAction checkAction = _NextRunAction;
-        while (checkAction != null)
+        while (checkAction != null || _WaitActions.Count != 0)
         {
             // Wait commands would return -1 and block the skip, so the skip moves past them.
             if (IsWaitAction(checkAction))

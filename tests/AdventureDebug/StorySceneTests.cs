@@ -248,6 +248,26 @@ public class StorySceneRunTests
 	}
 
 	[Fact]
+	public void SkipOnABranchsLastMessageStopsAtTheChoiceAfterIt()
+	{
+		using var story = new StoryScene(
+			"[MES text=\"first\"]\n" +
+			"[SELECT]\n[SELECTCASE label=\"a\" text=\"A\"]\n[/SELECT]\n" +
+			"[SELECT]\n[SELECTCASE label=\"b\" text=\"B\"]\n[/SELECT]\n" +
+			"*a\n[MES text=\"in\"]\n" +
+			"*b\n[SET_RETURN_VALUE value=2]\n");
+
+		// The branch's last message is up; skip runs on to the next choice, not to the end.
+		story.WaitWritten();
+		QuestWorld.Tap(story.Ui.m_MessWindowTouch);
+		story.Choices()[0].OnPointerClick(null);
+		story.WaitWritten();
+		Assert.Equal("in", story.Line(0));
+		QuestWorld.Tap(story.Ui.m_BtnCtrlEventSkip);
+		Assert.Equal(new[] { "B" }, System.Array.ConvertAll(story.Choices(), n => n._txtName.text));
+	}
+
+	[Fact]
 	public void ABlockOfAHundredCommandsWithoutAWaitGoesOnToTheNextMessage()
 	{
 		string block = string.Concat(Enumerable.Repeat("[SET_RETURN_VALUE value=1]\n", 100));
