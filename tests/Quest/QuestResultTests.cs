@@ -15,7 +15,7 @@ public class QuestResultTests
 	[Fact]
 	public void ClearedQuestIsRegisteredItsRecordKeptAndTheResultOpens()
 	{
-		using (QuestWorld world = new QuestWorld(QuestStartTests.Seed))
+		using (QuestWorld world = new QuestWorld(QuestStartTests.Seed.Replace(@"""profile"": { ""tutorial_progress""", @"""profile"": { ""max_party_cnt"": 4, ""tutorial_progress""")))
 		{
 			QuestWorld.CharaMasters();
 			QuestStartTests.QuestMasters();
@@ -46,6 +46,8 @@ public class QuestResultTests
 			Assert.True(QuestWorld.Until(() => Mode(result) >= SQ_QuestResultCtrl.MODE.UI_OPEN_LOOP), Mode(result).ToString());
 
 			Assert.Equal(BaseProxy.STATUS_SUCCESS, QuestProxy.m_QuestRegister.GetStatusCode());
+			// The server's party limit is kept.
+			Assert.Equal(4, SVO.user_data.max_party_cnt);
 			Assert.True(SVO.m_QuestRegisterResponseVO.first_clear);
 			// The first clear is the quest's record.
 			List<QuestResultRecordVO> records = UnityJsonHelper.FromJson<QuestResultRecordVO>(PlayerPrefsEx.GetString(OutGameConst.key_QuestRecordDatas, null));

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using Xunit;
 
 /// <summary>
@@ -93,40 +92,6 @@ public class QuestStartTests
 			Assert.Equal(1, SVO.battle_party.party_no);
 			Assert.False(string.IsNullOrEmpty(SVO.m_QuestStartResponseVO.quest_no));
 			Assert.Equal(15, SVO.user_data.quest_key.curr);
-		}
-	}
-
-	[Fact]
-	public void AClearedQuestsRegisterKeepsThePartyLimitTheServerGives()
-	{
-		using (QuestWorld world = new QuestWorld(Seed.Replace(@"""profile"": { ""tutorial_progress""", @"""profile"": { ""max_party_cnt"": 4, ""tutorial_progress""")))
-		{
-			QuestWorld.CharaMasters();
-			QuestMasters();
-			MemberProxy.GetUserData();
-			QuestWorld.Wait(MemberProxy.m_GetUserData);
-			QuestProxy.List(null);
-			QuestWorld.Wait(QuestProxy.m_List);
-			CharaProxy.List();
-			QuestWorld.Wait(CharaProxy.m_List);
-			PartyProxy.List(null);
-			QuestWorld.Wait(PartyProxy.m_List);
-			SVO.battle_quest = SVO.main_quests[0].quests[0].quest[1][0];
-			SVO.battle_party = SVO.party_list.default_party;
-			SVO.battle_party.SetReference();
-			SVO.battle_helper = null;
-			QuestProxy.QuestStart(false);
-			QuestWorld.Wait(QuestProxy.m_QuestStart);
-
-			// The battle cleared, its result registered as the result screen registers it.
-			SVO.m_QuestRegisterBattleVO = new QuestRegisterBattleVO(new List<bool> { true, false, false }, new List<Dictionary<string, object>>(), "clear", 0,
-				new List<Dictionary<string, object>>(), "c001", 42000L, 1, 12, 500f, 30f, 900, false, 0,
-				new Dictionary<string, int> { { "c001", 80 } }, new Dictionary<string, int> { { "c001", 1 } }, new Dictionary<string, int> { { "c001", 100 } }, null);
-			QuestProxy.QuestRegister();
-			QuestWorld.Wait(QuestProxy.m_QuestRegister);
-
-			Assert.Equal(BaseProxy.STATUS_SUCCESS, QuestProxy.m_QuestRegister.GetStatusCode());
-			Assert.Equal(4, SVO.user_data.max_party_cnt);
 		}
 	}
 }
