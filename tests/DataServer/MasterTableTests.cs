@@ -7,7 +7,7 @@ using Xunit;
 public class MasterTableTests
 {
 	const string CharaMast = "{\"elements\":[" +
-		"{\"chara_id\":\"c00010\",\"chara_name\":\"first\",\"costume_id\":\"cos01,cos02\"}," +
+		"{\"chara_id\":\"c00010\",\"chara_name\":\"first\",\"chara_kana\":\"fa\",\"costume_id\":\"cos01,cos02\"}," +
 		"{\"chara_id\":\"c00020\",\"chara_name\":\"second\",\"costume_id\":\"cos03\"}]}";
 
 	[Fact]
@@ -40,20 +40,7 @@ public class MasterTableTests
 		Assert.Equal("second", chara_mast_Proxy.Get_chara_mast_VO_From_chara_id("c00020").chara_name);
 		Assert.Equal("c00010", chara_mast_Proxy.Get_chara_mast_VOd_From_cos_id("cos02").chara_id);
 		Assert.Null(chara_mast_Proxy.Get_chara_mast_VO_From_chara_id("c99999"));
-	}
-
-	[Fact]
-	public void CharaMasterGivesEachNameItsKanaAsTheRubyReading()
-	{
-		using var host = new DataServerHost();
-		host.PutBundle("master", "chara_mast_vos", ("chara_mast_VOs.json", "{\"elements\":[{\"chara_id\":\"c00010\",\"chara_name\":\"霧\",\"chara_kana\":\"きり\"}]}"));
-		host.PutList("{\"_sAssetVersionName\":\"v1\",\"_lAssetBundleDirLists\":[{\"_sDirName\":\"master\",\"_sHashCode\":\"h1\",\"_sInFiles\":[\"chara_mast_vos\"]}]}");
-		SA.m_AssetBundleManager.mfUpdateAssetVersion();
-		Assert.True(EngineHost.RunUntil(() => SA.m_AssetBundleManager.mfIsStandby(), 3000));
-
-		chara_mast_Proxy.mfLoadAsync();
-		Assert.True(EngineHost.RunUntil(chara_mast_Proxy.mfIsLoadFinish, 3000));
-
-		Assert.Equal("<r=きり>霧</r>", chara_mast_Proxy.Get_chara_mast_VO_From_chara_id("c00010").chara_rubi_name);
+		// Each name's ruby reading is its kana.
+		Assert.Equal("<r=fa>first</r>", chara_mast_Proxy.Get_chara_mast_VO_From_chara_id("c00010").chara_rubi_name);
 	}
 }
